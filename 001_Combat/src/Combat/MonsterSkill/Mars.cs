@@ -1,0 +1,24 @@
+namespace Combat.MonsterSkill
+{
+    /// <summary>
+    /// DPS1
+    /// 在生命损失中的1/2转化为护盾值;回合结束时攻击力和魔攻提升
+    /// </summary>
+    public class Mars : BaseSkill
+    {
+        public Mars() : base() { }
+        protected override void Do()
+        {
+            _target.DpsDelegates += (val) =>
+            {
+                // Half of each reported value turns into shield, e.g. 200 gives 100.
+                _target.AddSHD(val * 0.5f);
+            };
+            _target.AfterDamaged += (val) =>
+            {
+                // One Focus stack after every damage taken.
+                _target.AddBuff<Focus>(1, null);
+            };
+        }
+    }
+}
