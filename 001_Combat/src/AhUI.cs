@@ -1,8 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
-using TsData;
 using View;
-using Table;
 using S = Singleton<AhUI>;
 public class AhUI : BaseUI
 {

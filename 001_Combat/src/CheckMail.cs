@@ -1,5 +1,4 @@
 using View;
-using LuaInterface;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;

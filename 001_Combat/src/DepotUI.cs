@@ -1,5 +1,5 @@
 using DG.Tweening;
-using Life.VillageController;
+using static Life.VillageController;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.Events;

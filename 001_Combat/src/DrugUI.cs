@@ -3,7 +3,6 @@ using System.Linq;
 using DG.Tweening;
 using UnityEngine;
 using UnityEngine.UI;
-using DarkTonic.MasterAudio;
 using View;
 using Newtonsoft.Json;
 
@@ -59,14 +58,14 @@ public class DrugUI : BaseUI
 
     void Start()
     {
-        var isFirst = GameManager.Instance.ReadData<UIFirstData>(prefsName: "DrugFirst");
+        var isFirst = GameManager.Instance.ReadData<UIFirstData>(key: "DrugFirst");
         // The tip opens only on the very first visit, and the saved false flag stops it from
         // showing again.
         if (isFirst.isFirst)
         {
             tipToggle.isOn = true;
             Singleton<TipsManager>.Instance.AddUITip(tipToggle.transform);
-            GameManager.Instance.SaveData(prefsName: "DrugFirst", new UIFirstData(false));
+            GameManager.Instance.SaveData(key: "DrugFirst", new UIFirstData(false));
         }
     }
 

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using DG.Tweening;
-using DG.Tweening.Plugins;
 using UnityEngine;
 using UnityEngine.UI;
 using View;

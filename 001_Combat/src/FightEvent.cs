@@ -78,20 +78,20 @@ public class FightEvent : MonoBehaviour
         {
             // The speaking side is shown white and the listener grey; Normal narration greys both
             // and hides the names.
-            case DialogType.Normal:
+            case DialogType.None:
                 nameGo1.SetActive(false);
                 nameGo2.SetActive(false);
                 this.picture1.color = Color.gray;
                 this.picture2.color = Color.gray;
                 break;
-            case DialogType.Player:
+            case DialogType.MyPlayer:
                 nameGo1.SetActive(true);
                 Name1.text = GameManager.Instance.User.nickName;
                 nameGo2.SetActive(false);
                 this.picture1.color = Color.gray;
                 this.picture2.color = Color.gray;
                 break;
-            case DialogType.Hero:
+            case DialogType.MyHero:
                 nameGo1.SetActive(true);
                 Name1.text = GameManager.Instance.GetHero(dialog.id).name;
                 nameGo2.SetActive(false);
@@ -101,7 +101,7 @@ public class FightEvent : MonoBehaviour
                 Singleton<BundleManager>.Instance.LoadImage(BundleConfig.SPRITE_HERO + dialog.id, "dialogue", this.picture1);
                 this.picture2.color = Color.gray;
                 break;
-            case DialogType.Hero2:
+            case DialogType.OpHero:
                 nameGo1.SetActive(false);
                 nameGo2.SetActive(true);
                 Name2.text = GameManager.Instance.GetHero(dialog.id).name;
@@ -109,7 +109,7 @@ public class FightEvent : MonoBehaviour
                 this.picture2.color = Color.white;
                 Singleton<BundleManager>.Instance.LoadImage(BundleConfig.SPRITE_HERO + dialog.id, "dialogue", this.picture2);
                 break;
-            case DialogType.NPC:
+            case DialogType.OpNPC:
                 nameGo1.SetActive(false);
                 nameGo2.SetActive(true);
                 Name2.text = GameManager.Instance.GetNPC(dialog.id).name;

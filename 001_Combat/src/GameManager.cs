@@ -1,5 +1,4 @@
 using System.Linq;
-using View.Enum;
 using UnityEngine;
 using UnityEngine.Networking;
 using System;
@@ -8,15 +7,10 @@ using System.Collections.Generic;
 using Newtonsoft.Json;
 using System.Runtime.Serialization.Formatters.Binary;
 using View;
-using Combat.Actor;
-using Combat.Buff;
-using Combat.Component;
 using Combat;
 using DG.Tweening;
 using MapEditor;
 using System.IO;
-using Combat.Ctrl;
-using Combat.StateMachine;
 
 
 public class GameManager : MonoBehaviour

@@ -1,5 +1,4 @@
 using DG.Tweening;
-using Any;
 using UnityEngine;
 using UnityEngine.UI;
 

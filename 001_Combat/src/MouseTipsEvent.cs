@@ -9,7 +9,7 @@ public class MouseTipsEvent : GameEvent
 {
     /// <param name="Type">类型 ：1 常见的2 文本</param>
     /// <param name="IsShow">是否显示</param>
-    public MouseTipsEvent(int Type, bool IsShow, string S = "", List<int> Terms = null)
+    public MouseTipsEvent(int Type, bool IsShow = false, string S = "", List<int> Terms = null)
     {
 
         // S defaults to "", which shows an empty tip. Terms left null means no term panel.

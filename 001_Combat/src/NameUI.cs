@@ -1,4 +1,3 @@
-using Any;
 using System.Text.RegularExpressions;
 using UnityEngine;
 using UnityEngine.UI;

@@ -10,7 +10,7 @@ public class PlotEvent : GameEvent
     public VPlot plot;
     public int id;
     public List<string> dialog;
-    public PlotEvent(int type, VPlot plot, int id, List<string>  dialog)
+    public PlotEvent(int type, VPlot plot, int id = 0, List<string>  dialog = null)
     {
         this.type = type;
         this.plot = plot;

@@ -1,4 +1,4 @@
-using DG.Tweening;  using OptionEnum;  using RoomVoice;  using System.Collections.Generic;  using System.Linq;  using UnityEngine;  using UnityEngine.UI; namespace Trial {
+using DG.Tweening;  using System.Collections.Generic;  using System.Linq;  using UnityEngine;  using UnityEngine.UI; namespace Trial {
 public class RankHeroShow : MonoBehaviour
 {
     public Transform content;

@@ -6,7 +6,7 @@ namespace MapEditor
         /// Each value is a separate bit, so Water | Hill gives 0x06 without clashing with a single
         /// value.
         /// </summary>
-        None = 0x00, Plain = 0x01, Water = 0x02, Hill = 0x04
+        None = 0x00, Plain = 0x01, Water = 0x02, Hill = 0x04, NoEntry = 0x08, BlackHole = 0x10, NoTurn = 0x20, NoPass = 0x40
     }
 }
 namespace MapEditor

@@ -511,7 +511,7 @@ namespace Combat
     }
 
     public void RemoveMonster (Monster monster) {
-      MapEditor.Trigger trigger = new MapEditor.Trigger(MapEditor.TriggerType.MONSTER, monster.id);
+      MapEditor.Trigger trigger = new MapEditor.Trigger(MapEditor.TriggerType.MonsterDie, monster.id);
       this.DoEvent(trigger);
 
       if (monster.IsEnemy)
@@ -567,7 +567,7 @@ namespace Combat
       // 死亡
       if (isDie)
       {
-        MapEditor.Trigger trigger = new MapEditor.Trigger(MapEditor.TriggerType.HERO, hero.id);
+        MapEditor.Trigger trigger = new MapEditor.Trigger(MapEditor.TriggerType.HeroDie, hero.id);
         this.DoEvent(trigger);
 
         // 英雄死亡，失败条件
@@ -799,7 +799,7 @@ namespace Combat
       }
 
       //行动完毕，触发Trigger.ATTACK
-      DoEvent(new MapEditor.Trigger(MapEditor.TriggerType.ATTACK, attacker.id));
+      DoEvent(new MapEditor.Trigger(attacker is Hero ? MapEditor.TriggerType.HeroMonster : MapEditor.TriggerType.MonsterHero, attacker.id));
     }
     #endregion
 
@@ -1018,7 +1018,7 @@ namespace Combat
           // 给所有怪物赋予该技能
           foreach (var monster in eMonsters)
           {
-            var skill = Activator.CreateInstance(mType) as BaseSkill;
+            var skill = Activator.CreateInstance(mType) as MonsterSkill.BaseSkill;
             skill.id = passiveSkill.id;
             skill.val = passiveSkill.val;
             skill.name = passiveSkill.name;
@@ -1238,7 +1238,7 @@ namespace Combat
             occupyByBoss = i >= bossInfo.y && i <= (bossInfo.y + mc.height);
             occupyByBoss &= j >= bossInfo.x && j <= (bossInfo.x + mc.width);
           }
-          if (item.isDeployable || item.monsterID != 0 || item.element != null || item.attr != MapEditor.TerrainAttr.LAND || occupyByBoss)
+          if (item.isDeployable || item.monsterID != 0 || item.element != null || item.attr != MapEditor.TerrainAttr.Plain || occupyByBoss)
             continue;
           emptyItems.Add(item);
         }
@@ -1714,26 +1714,26 @@ namespace Combat
 
       switch (type)
       {
-        case MapEditor.Result.HERO_ADDHP:
+        case MapEditor.Result.HeroHP:
           Hero hero = GetHero(first);
           if (hero != null)
             hero.AddHP(second);
           break;
-        case MapEditor.Result.ONALL_ADDBUFF:
+        case MapEditor.Result.AllBuff:
           foreach (Character c in this.Armies)
           {
             c.AddBuff(first);
           }
           break;
-        case MapEditor.Result.MONSTER_DIE:
+        case MapEditor.Result.EnemyLeave:
           Monster m1 = GetEMonster(first);
           if (m1 != null)
             m1.Die();
           break;
-        case MapEditor.Result.WIN:
+        case MapEditor.Result.Win:
           Win();
           break;
-        case MapEditor.Result.LOSE:
+        case MapEditor.Result.Lose:
           Lose();
           break;
       }

@@ -9,6 +9,7 @@ namespace Combat
 
         Deploy = 1,
         Move = 2,
-        Reform = 3
+        Reform = 3,
+        Absorb = 4
     }
 }

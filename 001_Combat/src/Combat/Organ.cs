@@ -200,7 +200,7 @@ namespace Combat
 		{
 			base.PropertyCopy(vOrgan);
 			_skin = vOrgan.skin;
-			Status = ItemStatus.Enemy;
+			Status = (int)ItemStatus.Enemy;
 			foreach (var _s in vOrgan.skills)
 			{
 				System.Type t = System.Type.GetType("Combat.BossSkill." + _s.scriptName);

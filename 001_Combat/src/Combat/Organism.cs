@@ -669,8 +669,8 @@ namespace Combat
         public int RES => noRES ? 0 : res + resAdd;
         public float DamageScale => 1f + tempDamegeScale;
         public int Status { get; set; }
-        public bool IsEnemy => Status == (int)ItemStatus.ENEMY;
-        public ItemStatus HostileStatus => Status == (int)ItemStatus.ENEMY ? ItemStatus.FRIEND : ItemStatus.ENEMY;
+        public bool IsEnemy => Status == (int)ItemStatus.Enemy;
+        public ItemStatus HostileStatus => Status == (int)ItemStatus.Enemy ? ItemStatus.Army : ItemStatus.Enemy;
 
         public abstract bool HasNeighbor(bool isEnemy = true);
         public virtual bool CanHitBack(_Vector posA, _Vector posB) { return false; }

@@ -1,4 +1,3 @@
-using NortaNix.Tips;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.EventSystems;

@@ -414,7 +414,7 @@ namespace Combat.BossSkill
 			var items = MapController.Instance.GetBossNeiborItems(_target);
 			foreach (var v in items)
 			{
-				CombatController.Instance.CreateMonster(shadowID, v);
+				CombatController.Instance.CreateMonster(shadowID, v, true);
 				if (--num <= 0)
 				{
 					break;
@@ -520,7 +520,7 @@ namespace Combat.BossSkill
 			var items = MapController.Instance.GetBossNeiborItems(_target.Boss);
 			foreach (var v in items)
 			{
-				CombatController.Instance.CreateMonster(maidID, v);
+				CombatController.Instance.CreateMonster(maidID, v, true);
 				if (--num <= 0)
 				{
 					break;
@@ -585,7 +585,7 @@ namespace Combat.BossSkill
 				var items = MapController.Instance.GetBossNeiborItems(_target);
 				foreach (var v in items)
 				{
-					CombatController.Instance.CreateMonster(maidID, v);
+					CombatController.Instance.CreateMonster(maidID, v, true);
 					break;
 				}
 			}
@@ -740,7 +740,7 @@ namespace Combat.BossSkill
 			var items = MapController.Instance.GetBossNeiborItems(_target.Boss);
 			foreach (var v in items)
 			{
-				CombatController.Instance.CreateMonster(22, v);
+				CombatController.Instance.CreateMonster(22, v, true);
 				if (--num <= 0) break;
 			}
 		}
@@ -929,7 +929,7 @@ namespace Combat.BossSkill
 			var items = MapController.Instance.GetBossNeiborItems(_target);
 			foreach (var v in items)
 			{
-				CombatController.Instance.CreateMonster(killerID, v);
+				CombatController.Instance.CreateMonster(killerID, v, true);
 				if (--num <= 0) break;
 			}
 			yield return null;

@@ -48,7 +48,7 @@ namespace Combat.HeroSkill
             var entry = _target.skeletonAnimation.state.SetAnimation(0, "skill", false);
             yield return new WaitForSpineAnimationComplete(entry);
 
-            var monster = Singleton<CombatController>.Instance.CreateMonster(batteryID, item);
+            var monster = Singleton<CombatController>.Instance.CreateMonster(batteryID, item, false);
             // The battery gets half the hero's max shield as HP, e.g. maxShd 300 gives 150 HP,
             // plus the hero's combat stats.
             monster.hp = _target.maxShd / 2;

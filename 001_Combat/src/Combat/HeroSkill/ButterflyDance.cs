@@ -28,7 +28,7 @@ namespace Combat.HeroSkill
         private void _DoPassive(Organism target)
         {
 
-            if (target.Status == ItemStatus.Army)
+            if (target.Status == (int)ItemStatus.Army)
             {
                 // The shield amount comes from this hero's context, not the healed unit's, so it
                 // scales with the caster of this skill.

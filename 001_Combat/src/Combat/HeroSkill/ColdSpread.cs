@@ -303,7 +303,7 @@ namespace Combat.HeroSkill
         protected override IEnumerator _DoRelease(Organism affecter,Item item)
         {
             var dgValue = this.formulas[0].ToDamage(_target.Context).Final();
-            var damageType = isImmortal ? DamageType.Pure : DamageType.Physic;
+            var damageType = isImmortal ? DamageType.Chaos : DamageType.Physics;
             var damage = Damage.newInstance(dgValue, damageType);
             damage.position = item.position;
             var data = new CombatData(_target, affecter, damage);
@@ -511,7 +511,7 @@ namespace Combat.HeroSkill
             };
             _target.OnMove += (collages) => {          
                 foreach (var item in collages)
-                    _layer += item == Collage.Left ? 1 : 0;
+                    _layer += item == (Collage)4 ? 1 : 0;
             };
             _target.canMoveAtk = false;
         }

@@ -94,7 +94,7 @@ namespace Combat.HeroSkill
                 item.Body.Die();
             }
 
-            var robot = Singleton<CombatController>.Instance.CreateMonster(robotID, item);
+            var robot = Singleton<CombatController>.Instance.CreateMonster(robotID, item, false);
             robot.atk = _target.ATK;
             robot.maxShd = _target.maxShd;
             robot.shd = 0;

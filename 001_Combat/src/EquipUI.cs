@@ -1,0 +1,6 @@
+/// <summary>
+/// Equipment panel of the village; VillageUI only opens it. Its content comes with a later issue.
+/// </summary>
+public class EquipUI : BaseUI
+{
+}

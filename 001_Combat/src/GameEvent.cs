@@ -1,0 +1,6 @@
+/// <summary>
+/// Base of every message sent through EventManager.
+/// </summary>
+public class GameEvent
+{
+}

@@ -1,0 +1,24 @@
+// Stand-in for Unity's UnityEngine.SceneManagement (engine is not available here): scenes are built by host-registered builders.
+namespace UnityEngine.SceneManagement
+{
+    public struct Scene
+    {
+        public string name { get; internal set; }
+    }
+
+    public static class SceneManager
+    {
+        // The load happens at the end of the current frame.
+        public static void LoadScene(string sceneName) => Host.RequestScene(sceneName, null);
+
+        // progress stays at 0.9 until allowSceneActivation is set, then the scene loads at the end of a frame.
+        public static AsyncOperation LoadSceneAsync(string sceneName)
+        {
+            var op = new AsyncOperation();
+            Host.RequestScene(sceneName, op);
+            return op;
+        }
+
+        public static Scene GetActiveScene() => new Scene { name = Host.activeSceneName };
+    }
+}

@@ -1,0 +1,24 @@
+// Stand-in for Unity's UnityEngine.Rect (engine is not available here): position and size.
+using System;
+
+namespace UnityEngine
+{
+    [Serializable]
+    public struct Rect
+    {
+        public float x;
+        public float y;
+        public float width;
+        public float height;
+
+        public Rect(float x, float y, float width, float height)
+        {
+            this.x = x;
+            this.y = y;
+            this.width = width;
+            this.height = height;
+        }
+
+        public Vector2 size => new Vector2(width, height);
+    }
+}

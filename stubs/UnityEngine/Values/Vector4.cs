@@ -1,0 +1,30 @@
+// Stand-in for Unity's UnityEngine.Vector4 (engine is not available here): 4D vector (shader parameters).
+using System;
+
+namespace UnityEngine
+{
+    [Serializable]
+    public struct Vector4
+    {
+        public float x;
+        public float y;
+        public float z;
+        public float w;
+
+        public Vector4(float x, float y, float z, float w)
+        {
+            this.x = x;
+            this.y = y;
+            this.z = z;
+            this.w = w;
+        }
+
+        public static Vector4 zero => new Vector4(0, 0, 0, 0);
+
+        public static Vector4 operator -(Vector4 a, Vector4 b) => new Vector4(a.x - b.x, a.y - b.y, a.z - b.z, a.w - b.w);
+        public static Vector4 operator *(Vector4 a, float d) => new Vector4(a.x * d, a.y * d, a.z * d, a.w * d);
+
+        public static implicit operator Vector4(Vector3 v) => new Vector4(v.x, v.y, v.z, 0);
+        public static implicit operator Vector3(Vector4 v) => new Vector3(v.x, v.y, v.z);
+    }
+}
