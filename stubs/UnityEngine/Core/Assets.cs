@@ -28,7 +28,6 @@ namespace UnityEngine
         public static AssetBundle LoadFromMemory(byte[] binary) => new AssetBundle { name = "" };
 
         public T LoadAsset<T>(string name) where T : Object => (T)Blank.Asset(typeof(T), name);
-        public Object LoadAsset(string name, Type type) => Blank.Asset(type, name);
 
         // A blank animation bundle: one Spine skeleton named "<bundle>_SkeletonData" (Organism.SetAnimationBundle).
         public Object[] LoadAllAssets()
@@ -39,7 +38,5 @@ namespace UnityEngine
 
         // A one-asset bundle: one blank T.
         public T[] LoadAllAssets<T>() where T : Object => new[] { (T)Blank.Asset(typeof(T), name) };
-
-        public void Unload(bool unloadAllLoadedObjects) => destroyed = true;
     }
 }

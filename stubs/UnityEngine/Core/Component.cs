@@ -43,7 +43,7 @@ namespace UnityEngine
             }
         }
 
-        public bool isActiveAndEnabled => on && Alive(go) && go.activeInHierarchy;
+        internal bool isActiveAndEnabled => on && Alive(go) && go.activeInHierarchy;
     }
 
     public class MonoBehaviour : Behaviour

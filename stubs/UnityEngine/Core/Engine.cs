@@ -9,7 +9,7 @@ namespace UnityEngine
     {
         public static float deltaTime => 0.05f;
         public static float time => frameCount * deltaTime;
-        public static int frameCount { get; internal set; }
+        internal static int frameCount { get; set; }
     }
 
     // Keys pressed by the host go down in the next frame and up in the one after.

@@ -22,7 +22,6 @@ namespace UnityEngine
         static int sceneCount;
         static string persistentPath = Path.Combine(Path.GetTempPath(), "Combat", "persistent");
         internal static int activeScene;
-        internal static string activeSceneName = "";
         internal static bool building, atEndOfFrame;
         internal static Vector2 pointer;
 
@@ -59,7 +58,6 @@ namespace UnityEngine
             pendingScene = null;
             pendingOp = null;
             activeScene = ++sceneCount;
-            activeSceneName = "";
             building = atEndOfFrame = false;
             Time.frameCount = 0;
             Input.Clear();
@@ -183,7 +181,6 @@ namespace UnityEngine
             foreach (var g in old) DestroyNow(g, false);
             hidden.Clear();
             activeScene = ++sceneCount;
-            activeSceneName = name;
             Build(build);
         }
 

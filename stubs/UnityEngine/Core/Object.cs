@@ -46,16 +46,10 @@ namespace UnityEngine
             if (Alive(go)) go.transform.root.gameObject.sceneId = 0;
         }
 
-        public static Object Instantiate(Object original) => Blank.Clone(original, null, false, null);
-        public static Object Instantiate(Object original, Transform parent) => Blank.Clone(original, parent, false, null);
-        public static Object Instantiate(Object original, Transform parent, bool instantiateInWorldSpace) => Blank.Clone(original, parent, instantiateInWorldSpace, null);
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) => Blank.Clone(original, null, true, position);
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent) => Blank.Clone(original, parent, true, position);
-        public static T Instantiate<T>(T original) where T : Object => (T)Instantiate((Object)original);
-        public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Instantiate((Object)original, parent);
-        public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object => (T)Instantiate((Object)original, parent, worldPositionStays);
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object => (T)Instantiate((Object)original, position, rotation);
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object => (T)Instantiate((Object)original, position, rotation, parent);
+        public static T Instantiate<T>(T original) where T : Object => (T)Blank.Clone(original, null, false, null);
+        public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Blank.Clone(original, parent, false, null);
+        public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object => (T)Blank.Clone(original, parent, worldPositionStays, null);
+        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object => (T)Blank.Clone(original, parent, true, position);
 
         // Finds live scene objects, inactive ones too (active ones first), as the game's singletons need.
         public static Object FindObjectOfType(Type type) => FindObjectsOfType(type).FirstOrDefault();

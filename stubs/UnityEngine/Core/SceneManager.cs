@@ -1,11 +1,6 @@
 // Stand-in for Unity's UnityEngine.SceneManagement (engine is not available here): scenes are built by host-registered builders.
 namespace UnityEngine.SceneManagement
 {
-    public struct Scene
-    {
-        public string name { get; internal set; }
-    }
-
     public static class SceneManager
     {
         // The load happens at the end of the current frame.
@@ -18,7 +13,5 @@ namespace UnityEngine.SceneManagement
             Host.RequestScene(sceneName, op);
             return op;
         }
-
-        public static Scene GetActiveScene() => new Scene { name = Host.activeSceneName };
     }
 }

@@ -31,7 +31,5 @@ namespace UnityEngine
             }
             return CreateInstance(type);
         }
-
-        public static T CreateInstance<T>() where T : ScriptableObject => (T)CreateInstance(typeof(T));
     }
 }

@@ -30,22 +30,12 @@ namespace UnityEngine
         public static Color gray => new Color(0.5f, 0.5f, 0.5f);
         public static Color grey => gray;
         public static Color clear => new Color(0, 0, 0, 0);
-
-        public static bool operator ==(Color a, Color b) => a.r == b.r && a.g == b.g && a.b == b.b && a.a == b.a;
-        public static bool operator !=(Color a, Color b) => !(a == b);
-        public override bool Equals(object o) => o is Color c && c == this;
-        public override int GetHashCode() => HashCode.Combine(r, g, b, a);
-        public override string ToString() => $"RGBA({r:F3}, {g:F3}, {b:F3}, {a:F3})";
     }
 
-    // Byte colour; the Spine mesh buffers name it.
+    // Byte colour: the Spine mesh buffers only name the type.
     [Serializable]
     public struct Color32
     {
-        public byte r;
-        public byte g;
-        public byte b;
-        public byte a;
     }
 
     public static class ColorUtility

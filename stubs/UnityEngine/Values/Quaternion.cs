@@ -1,24 +1,8 @@
-// Stand-in for Unity's UnityEngine.Quaternion (engine is not available here): rotation value.
-using System;
-
+// Stand-in for Unity's UnityEngine.Quaternion (engine is not available here): the game only passes identity along.
 namespace UnityEngine
 {
-    [Serializable]
     public struct Quaternion
     {
-        public float x;
-        public float y;
-        public float z;
-        public float w;
-
-        public Quaternion(float x, float y, float z, float w)
-        {
-            this.x = x;
-            this.y = y;
-            this.z = z;
-            this.w = w;
-        }
-
-        public static Quaternion identity => new Quaternion(0, 0, 0, 1);
+        public static Quaternion identity => default;
     }
 }

@@ -1,4 +1,4 @@
-// Stand-in for Unity's UnityEngine.Rect (engine is not available here): position and size.
+// Stand-in for Unity's UnityEngine.Rect (engine is not available here): its size (nothing reads the position).
 using System;
 
 namespace UnityEngine
@@ -6,15 +6,11 @@ namespace UnityEngine
     [Serializable]
     public struct Rect
     {
-        public float x;
-        public float y;
         public float width;
         public float height;
 
         public Rect(float x, float y, float width, float height)
         {
-            this.x = x;
-            this.y = y;
             this.width = width;
             this.height = height;
         }
