@@ -165,6 +165,7 @@ public class GameManager : MonoBehaviour
                 serverUrl = "http://203.0.113.67:3739"; break;
         }
 
+        serverUrl = System.Environment.GetEnvironmentVariable("GAME_SERVER_URL") ?? serverUrl; // the host points the game at its server here
         GameConfig.ServerUrl = serverUrl;
         //下载静态资源;
         HttpManager.BaseUrl = serverUrl;

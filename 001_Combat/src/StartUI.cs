@@ -202,7 +202,7 @@ public class StartUI : BaseUI
         {
 
             //提示，让steam退出进行重连
-            Singleton<TipsManager>.Instance.ShowConfirm("Steam未登录！", GameManager.Instance.Quit, GameManager.Instance.Quit);
+            Singleton<TipsManager>.Instance.ShowConfirm("Steam未登录！", GameManager.Instance.Quit, () => StartCoroutine(OpenMain()));
 
         }
 

@@ -164,7 +164,7 @@ namespace GameServer
             return new { nickName = (string)p.S["nickName"], token = p.Token };
         }
 
-        static readonly Regex mail = new Regex(@"^[^@\s]+@[^@\s]+\.[^@\s]+$");
+        static readonly Regex mail = new Regex(@"^[^@\s]+@[^@\s]+\.[^@\s]+$"), nick = new Regex(@"^[\u4E00-\u9FA5A-Za-z0-9]+$");
 
         void Account()
         {
@@ -188,7 +188,7 @@ namespace GameServer
             {
                 var email = (string)b["email"] ?? "";
                 if (!mail.IsMatch(email)) return Reply.Param("email", "Enter a valid email address");
-                if (Accounts.ContainsKey(email)) return new Reply(Codes.username_exist);
+                if (Accounts.ContainsKey(email)) return Reply.Param("email", "This email is already registered");
                 var code = random.Next(100000, 1000000).ToString();
                 MailCodes[email] = code;
                 Console.WriteLine("Mail code for " + email + ": " + code);
@@ -202,17 +202,18 @@ namespace GameServer
                 if (password.Length < 6 || password.Length > 20) errors.AddRange(new[] { "password", "Use 6 to 20 characters" });
                 if ((string)b["confirmPassword"] != password) errors.AddRange(new[] { "confirmPassword", "The passwords differ" });
                 if (!MailCodes.TryGetValue(email, out code) || code != (string)b["code"]) errors.AddRange(new[] { "code", "Wrong code" });
+                if (Accounts.ContainsKey(email)) errors.AddRange(new[] { "email", "This email is already registered" });
                 if (errors.Count > 0) return Reply.Param(errors.ToArray());
-                if (Accounts.ContainsKey(email)) return new Reply(Codes.username_exist);
                 MailCodes.Remove(email);
                 NewPlayer(email, password);
                 return null;
             }, true);
             Route("/user/setNickName", (p, b) =>
             {
-                var name = ((string)b["nickName"] ?? "").Trim();
-                if (name.Length == 0) return Reply.Param("nickName", "Enter a name");
-                if (Accounts.Values.Any(a => a != p && (string)a.S["nickName"] == name)) return new Reply(Codes.nickname_exist);
+                // The game's name dialogs show any refusal through param_error.
+                var name = (string)b["nickName"] ?? "";
+                if (!nick.IsMatch(name) || Encoding.UTF8.GetByteCount(name) > 18) return Reply.Param("nickName", "Letters, digits or CJK, at most 18 bytes");
+                if (Accounts.Values.Any(a => a != p && (string)a.S["nickName"] == name)) return Reply.Param("nickName", "This nickname is taken");
                 p.S["nickName"] = name;
                 return null;
             });

@@ -1,0 +1,116 @@
+// The host: does Unity's part for the game (registers the scenes, loads "Start", runs the frames) and answers typed
+// commands, one a line, by running frames and printing the screen. See README for the commands.
+using System;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace Example
+{
+    public static class Program
+    {
+        public static void Main(string[] args)
+        {
+            Console.WriteLine(Boot());
+            string line;
+            while (!Host.QuitRequested && (line = Console.ReadLine()) != null)
+            {
+                if (line.Trim().Length == 0) continue;
+                Console.WriteLine("> " + line);
+                Console.WriteLine(Do(line));
+            }
+            if (Host.QuitRequested) Console.WriteLine("(the game quit)");
+        }
+
+        // Points the game at the server stand-in (unless GAME_SERVER_URL is set), loads "Start" and runs the title.
+        public static string Boot()
+        {
+            if (System.Environment.GetEnvironmentVariable("GAME_SERVER_URL") == null)
+                System.Environment.SetEnvironmentVariable("GAME_SERVER_URL", "http://127.0.0.1:3000");
+            Scenes.Register();
+            UnityEngine.SceneManagement.SceneManager.LoadScene("Start");
+            Host.Run(30f);
+            return Screen();
+        }
+
+        // Runs one command and returns the screen after it (or what went wrong).
+        public static string Do(string line)
+        {
+            var words = line.Trim().Split(' ', 3, StringSplitOptions.RemoveEmptyEntries);
+            string arg = words.Length > 1 ? words[1] : null;
+            switch (words[0])
+            {
+                case "key":
+                    Host.PressAnyKey();
+                    break;
+                case "click":
+                case "hover":
+                case "leave":
+                case "type":
+                case "drag":
+                    var target = Find(arg);
+                    if (target == null) return "no object at " + arg;
+                    if (words[0] == "click" && !Pointer.Click(target)) return "nothing takes a click at " + arg;
+                    if (words[0] == "hover") Pointer.Enter(target);
+                    if (words[0] == "leave") Pointer.Exit(target);
+                    if (words[0] == "type" && !Pointer.Type(target, words.Length > 2 ? words[2] : "")) return "no input at " + arg;
+                    if (words[0] == "drag")
+                    {
+                        var to = Find(words.Length > 2 ? words[2] : null);
+                        if (to == null) return "no object at " + (words.Length > 2 ? words[2] : "");
+                        Pointer.Drag(target, to);
+                    }
+                    break;
+                case "wait":
+                    Host.Run(float.Parse(arg ?? "1", System.Globalization.CultureInfo.InvariantCulture));
+                    return Screen();
+                case "screen":
+                    return Screen();
+                case "quit":
+                    Host.QuitRequested = true;
+                    return "bye";
+                default:
+                    return "commands: key, click <path>, hover <path>, leave <path>, drag <from> <to>, type <path> <text>, wait <seconds>, screen, quit";
+            }
+            Settle();
+            return Screen();
+        }
+
+        // Frames for replies and short animations: 0.5 s, then on until nothing on the screen (texts, states, colours)
+        // has changed for 0.3 s, at most 30 s (a note stays 2 s, so it is still seen).
+        public static void Settle()
+        {
+            Host.Run(0.5f);
+            string last = Look();
+            float still = 0, end = UnityEngine.Time.time + 30f;
+            while (still < 0.3f && UnityEngine.Time.time < end && !Host.QuitRequested)
+            {
+                Host.Frame();
+                string now = Look();
+                still = now == last ? still + UnityEngine.Time.deltaTime : 0;
+                last = now;
+            }
+        }
+
+        static string Look() => ScreenPrint.Print() + string.Join(",", UnityEngine.Object.FindObjectsOfType<Graphic>()
+            .Where(g => g.enabled && g.gameObject.activeInHierarchy).Select(g => $"{g.color.r} {g.color.g} {g.color.b} {g.color.a}"));
+
+        public static string Screen()
+        {
+            string s = ScreenPrint.Print();
+            return s.Length > 0 ? s : "(nothing on the screen)\n";
+        }
+
+        // An object by its names from a root, as transform.Find does (without making blank objects); active ones first.
+        public static GameObject Find(string path)
+        {
+            if (string.IsNullOrEmpty(path)) return null;
+            var names = path.Split('/');
+            var found = Host.Roots().Where(r => r.name == names[0]);
+            foreach (var name in names.Skip(1))
+                found = found.SelectMany(g => Enumerable.Range(0, g.transform.childCount).Select(i => g.transform.GetChild(i).gameObject))
+                    .Where(g => g.name == name);
+            return found.OrderBy(g => g.activeInHierarchy ? 0 : 1).FirstOrDefault();
+        }
+    }
+}

@@ -1,0 +1,54 @@
+// Scene builders of the host: each creates the root game scripts of a scene the code loads and names the panels
+// hidden at load; the engine stand-in's blank-scene rule wires the rest.
+using System.Linq;
+using Life;
+using UnityEngine;
+
+namespace Example
+{
+    public static class Scenes
+    {
+        public static void Register()
+        {
+            Host.RegisterScene("Start", Start);
+            Host.RegisterScene("Village", Village);
+        }
+
+        static void Start()
+        {
+            Host.HideAtLoad("MainUI", "AccountPanel", "OptionsPanel", "NameUI", "main");
+            // Prefab assets: kept under an inactive holder, so only GameManager's copies live.
+            var prefabs = new GameObject("Prefabs");
+            prefabs.SetActive(false);
+            var gm = Add<GameManager>(null);
+            var progress = Add<UIProgress>(prefabs);
+            progress.main = Add<Transform>(progress.gameObject, "main").gameObject;
+            progress.num = Add<UnityEngine.UI.Text>(progress.main, "num");
+            progress.dot = Add<UnityEngine.UI.Text>(progress.main, "dot");
+            gm.initPrefabs = new[] { progress.transform, Add<TipsManager>(prefabs).transform };
+            Add<StartUI>(null);
+            Add<MainUI>(null);
+            Add<AccountPanel>(null);
+            Add<OptionsPanel>(null);
+            Add<NameUI>(null);
+        }
+
+        static void Village()
+        {
+            Host.HideAtLoad("depotUI", "ahUI", "labUI", "marketUI", "heroUI", "bagUI", "equipUI", "missionUI", "mailUI",
+                "boxUI", "shopUI", "optionsUI", "noticeUI", "userUI", "mask");
+            Host.HideAtLoad(Enumerable.Range(0, 10).Select(i => $"childCities[{i}]").ToArray()); // shown per sub-town
+            Add<VillageController>(null);
+            Add<VillageUI>(null);
+            Add<MyInfo>(Add<HallUI>(null).gameObject);
+        }
+
+        // A new object holding T, named after T unless a name is given.
+        static T Add<T>(GameObject parent, string name = null) where T : Component
+        {
+            var go = new GameObject(name ?? typeof(T).Name);
+            if (parent != null) go.transform.SetParent(parent.transform, false);
+            return go.AddComponent<T>();
+        }
+    }
+}

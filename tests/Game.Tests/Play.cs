@@ -1,0 +1,63 @@
+using System;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using Example;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+    // One game as a player starts it: the server stand-in in process on a free port, a fresh engine and
+    // PlayerPrefs folder, the host's scenes and commands (example/), booted to the title screen.
+    public sealed class Play : IDisposable
+    {
+        public readonly GameServer.Server Server;
+        public string Screen { get; private set; }
+
+        public Play(string steamUser = null, Action<Play> beforeBoot = null)
+        {
+            Host.Reset();
+            Host.PersistentDataPath = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
+            var probe = new TcpListener(IPAddress.Loopback, 0);
+            probe.Start();
+            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+            probe.Stop();
+            Server = new GameServer.Server(port);
+            Server.Start();
+            System.Environment.SetEnvironmentVariable("GAME_SERVER_URL", Server.Url);
+            System.Environment.SetEnvironmentVariable("STEAM_USER", steamUser);
+            beforeBoot?.Invoke(this);
+            Screen = Program.Boot();
+        }
+
+        // Runs a host command; the screen after it is kept in Screen.
+        public string Do(string command) => Screen = Program.Do(command);
+
+        public void Shows(string text) => Assert.Contains(text, Screen);
+        public void Hides(string text) => Assert.DoesNotContain(text, Screen);
+
+        public GameObject Find(string path) => Program.Find(path);
+
+        // An account made through the server's own endpoints, optionally with a nickname.
+        public void Account(string email, string password, string nickName = null)
+        {
+            Server.Answer("/user/emailValidate", "{\"email\":\"" + email + "\"}", null);
+            Server.Answer("/user/regist", $"{{\"email\":\"{email}\",\"password\":\"{password}\",\"confirmPassword\":\"{password}\",\"code\":\"{Server.MailCodes[email]}\"}}", null);
+            if (nickName != null) Server.Accounts[email].S["nickName"] = nickName;
+        }
+
+        // From the title through the "Steam not logged in" confirm to the main menu.
+        public void ToMainMenu()
+        {
+            Do("key");
+            Do("click TipsManager(Clone)/confirm/confirm");
+        }
+
+        public void Dispose()
+        {
+            Server.Stop();
+            System.Environment.SetEnvironmentVariable("STEAM_USER", null);
+        }
+    }
+}
