@@ -3,10 +3,9 @@ using System.Collections.Generic;
 
 namespace View
 {
-    // Undone: the last run's fight was left unfinished; Done (0) otherwise.
+    // Undone: the last run's fight was left unfinished.
     public enum TStatus
     {
-        Done = 0,
         Undone = 1
     }
 
