@@ -54,6 +54,16 @@ namespace Game.Tests
             Do("click TipsManager(Clone)/confirm/confirm");
         }
 
+        // A named player signed in through Steam and standing in the village hall.
+        public static Play InVillage(string user = "vic", Action<Play> beforeBoot = null)
+        {
+            var play = new Play(user, beforeBoot);
+            play.Server.Answer("/steam/login", "{\"ticket\":\"" + Convert.ToHexString(System.Text.Encoding.UTF8.GetBytes(user)) + "\"}", null);
+            play.Server.Accounts["steam:" + user].S["nickName"] = user;
+            play.Do("key");
+            return play;
+        }
+
         public void Dispose()
         {
             Server.Stop();

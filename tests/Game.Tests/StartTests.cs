@@ -42,11 +42,8 @@ namespace Game.Tests
         [Fact]
         public void SteamLoginTakesANamedPlayerToTheVillage()
         {
-            using var play = new Play("bob");
-            play.Server.Answer("/steam/login", "{\"ticket\":\"626F62\"}", null);
-            play.Server.Accounts["steam:bob"].S["nickName"] = "Bob";
-            play.Do("key");
-            play.Shows("Name \"Bob\"");
+            using var play = Play.InVillage("bob");
+            play.Shows("Name \"bob\"");
             Assert.NotNull(UnityEngine.Object.FindObjectOfType<HallUI>());
         }
 
