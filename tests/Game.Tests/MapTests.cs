@@ -19,6 +19,8 @@ namespace Game.Tests
             return play;
         }
 
+        static bool Shown(Play play, string path) => play.Find(path).GetComponent<Image>().enabled;
+
         [Fact]
         public void OpeningTheMapFetchesProgressPlotsAndTheDailyBoss()
         {
@@ -40,6 +42,28 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AnAreaHighlightsSelectsAndDeselects()
+        {
+            using var play = OnMap("ned");
+            play.Do("hover Map/1");
+            play.Shows("tipBottom\n    tip \"Highlands\"");
+            play.Do("click Map/1");
+            play.Hides("tipBottom");
+            Assert.True(play.Find("MapController/dimMaskGO").activeSelf);
+            Assert.Equal(500, Camera.main.transform.position.x, 0);
+            play.Shows("10 [click hover]\n      MapCityInfo\n        bottom \"Camp\"");
+            Assert.True(Shown(play, "Map/1/20/MapCityInfo/Lock"));
+            Assert.False(Shown(play, "Map/1/10/MapCityInfo/Lock"));
+            play.Shows("points\n  0 [click hover]\n    title \"Mountain Pass\"\n  1 [click hover]\n    title \"Old Mill\"\n"
+                + "  2 [click hover]\n    title \"Ridge\"\n  3 [click hover]\n    title \"Wolf Den\"");
+            play.Do("click Map/1");
+            play.Hides("MapCityInfo");
+            play.Hides("points");
+            Assert.False(play.Find("MapController/dimMaskGO").activeSelf);
+            Assert.Equal(0, Camera.main.transform.position.x, 0);
+        }
+
+        [Fact]
         public void ALockedTownTellsWhatOpensItAndAnOpenOneLoadsItsVillage()
         {
             using var play = OnMap("ola");
@@ -50,6 +74,30 @@ namespace Game.Tests
             play.Hides("HallUI");
             play.Do("click Map/1/10");
             Assert.NotNull(UnityEngine.Object.FindObjectOfType<HallUI>());
+        }
+
+        [Fact]
+        public void ACheckpointShowsItsStateAndTheBossWaitsForTomorrow()
+        {
+            using var play = OnMap("pia", "{checkpoints:[101],bossDay:'" + DateTime.UtcNow.AddHours(8).ToString("yyyy-MM-dd") + "'}");
+            play.Do("click Map/1");
+            Assert.True(Shown(play, "points/0/clear"));
+            Assert.False(Shown(play, "points/1/Lock"));
+            Assert.True(Shown(play, "points/2/Lock"));
+            play.Do("hover points/2");
+            play.Shows("MouseTipsName \"Finish the previous story first.\"");
+            play.Do("click Map/2");
+            play.Do("click Map/2");
+            play.Do("hover points/0");
+            play.Shows("MouseTipsName \"Locked\\nClear Ridge first.\"");
+            play.Do("click Map/2");
+            play.Do("click Map/1");
+            play.Do("click points/3");
+            play.Shows("note \"The boss can't be challenged yet.\"");
+            Assert.Equal(1, GameManager.Instance.PointId);
+            // The open point picks its checkpoint map (the maps and the battle scene come with the battle issue).
+            play.Do("click points/0");
+            Assert.Equal(101, GameManager.Instance.PointId);
         }
     }
 }

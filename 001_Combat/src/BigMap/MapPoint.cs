@@ -18,7 +18,22 @@ namespace BigMap
 
         public void Start()
         {
+            Singleton<EventManager>.Instance.AddListener<SelectArea>(Show, true);
+            Hide();
+        }
 
+        // The slot at sibling index i shows the i-th checkpoint of the chosen area.
+        private void Show(SelectArea area)
+        {
+            int i = transform.GetSiblingIndex();
+            if (area.isShow && i < area.checkpoints.Count)
+            {
+                SetData(area.checkpoints[i]);
+            }
+            else
+            {
+                Hide();
+            }
         }
 
         public void SetData(View.Checkpoint checkpoint)

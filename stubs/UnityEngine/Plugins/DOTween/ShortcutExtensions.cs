@@ -21,6 +21,11 @@ namespace DG.Tweening
             return To(target, duration, () => target.localScale.y, y => { var s = target.localScale; s.y = y; target.localScale = s; }, endValue);
         }
 
+        public static Tweener DOMove(this Transform target, Vector3 endValue, float duration)
+        {
+            return To(target, duration, () => target.position, v => target.position = v, endValue);
+        }
+
         public static Tweener DOMoveY(this Transform target, float endValue, float duration)
         {
             return To(target, duration, () => target.position.y, y => { var p = target.position; p.y = y; target.position = p; }, endValue);
