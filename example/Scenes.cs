@@ -38,9 +38,26 @@ namespace Example
             Host.HideAtLoad("depotUI", "ahUI", "labUI", "marketUI", "heroUI", "bagUI", "equipUI", "missionUI", "mailUI",
                 "boxUI", "shopUI", "optionsUI", "noticeUI", "userUI", "mask");
             Host.HideAtLoad(Enumerable.Range(0, 10).Select(i => $"childCities[{i}]").ToArray()); // shown per sub-town
+            Host.HideAtLoad("headView", "modifyName");
             Add<VillageController>(null);
-            Add<VillageUI>(null);
-            Add<MyInfo>(Add<HallUI>(null).gameObject);
+            var village = Add<VillageUI>(null);
+            var info = Add<MyInfo>(Add<HallUI>(null).gameObject);
+            Add<UserVip>(info.gameObject);
+            var tip = Add<UnityEngine.UI.Text>(null, "MouseTipsName");
+            Add<UnityEngine.UI.Text>(tip.gameObject, "Text");
+            tip.gameObject.AddComponent<MouseTipsName>();
+            // The mission log with its row and reward prefabs, kept under an inactive holder.
+            var prefabs = new GameObject("Prefabs");
+            prefabs.SetActive(false);
+            var mission = village.missionUI = Add<MissionUI>(village.gameObject, "missionUI");
+            mission.gameObject.SetActive(false);
+            mission.chapterItem = Add<ChapterItem>(prefabs);
+            mission.line = Add<Transform>(prefabs, "line");
+            mission.storyItem = Add<StoryItem>(prefabs);
+            mission.awardItem = Add<AwardItem>(prefabs);
+            mission.awardHero = Add<AwardHero>(prefabs);
+            mission.awardGold = Add<UnityEngine.UI.Text>(prefabs, "awardGold").transform;
+            mission.awardReputation = Add<AwardReputation>(prefabs);
         }
 
         // A new object holding T, named after T unless a name is given.

@@ -201,6 +201,8 @@ public class VillageUI : Singleton<VillageUI>
 
     public void OpenNotice()
     {
+        OpenMask(true);
+        noticeUI.gameObject.SetActive(true);
     }
 
     /// <summary>

@@ -116,11 +116,11 @@ namespace UnityEngine.UI
         static GameObject Press(GameObject target, PointerEventData data) =>
             ExecuteEvents.ExecuteHierarchy(target, data, ExecuteEvents.pointerDownHandler) ?? ExecuteEvents.GetEventHandler<IPointerClickHandler>(target);
 
-        // Types text into target's InputField (onValueChanged, then onEndEdit) or picks the Dropdown option with
-        // that text (or index). False if target holds neither or it is not interactable.
+        // Types text into target's InputField (onValueChanged, then onEndEdit), picks the Dropdown option with
+        // that text (or index) or sets the Slider to that number. False if target holds none or it is not interactable.
         public static bool Type(GameObject target, string text)
         {
-            var c = target == null || !target.activeInHierarchy ? null : target.components.OfType<Selectable>().FirstOrDefault(s => s is InputField || s is Dropdown);
+            var c = target == null || !target.activeInHierarchy ? null : target.components.OfType<Selectable>().FirstOrDefault(s => s is InputField || s is Dropdown || s is Slider);
             if (c == null || !c.isActiveAndEnabled || !c.interactable) return false;
             try
             {
@@ -134,6 +134,7 @@ namespace UnityEngine.UI
                     int i = d.options.FindIndex(o => o.text == text);
                     d.value = i >= 0 ? i : int.Parse(text);
                 }
+                else if (c is Slider s) s.value = float.Parse(text, CultureInfo.InvariantCulture);
             }
             catch (Exception e)
             {
