@@ -3,6 +3,7 @@
 using System.Linq;
 using Life;
 using UnityEngine;
+using UnityEngine.UI;
 
 namespace Example
 {
@@ -41,6 +42,77 @@ namespace Example
             Add<VillageController>(null);
             Add<VillageUI>(null);
             Add<MyInfo>(Add<HallUI>(null).gameObject);
+            Market();
+        }
+
+        // The market and its panels under VillageUI. Each workshop gets its own level-up popup, craft panel and
+        // item trees (the blank-scene rule would hand one object of a script type to every field of that type);
+        // the tavern's dialog and the hiring list sit under the objects the code hides.
+        static void Market()
+        {
+            Host.HideAtLoad("wineUI", "weaponUI", "armorUI", "decorationUI", "drugUI", "ratUI", "employUI", "employPay",
+                "heroDetails", "levelUp", "upItem", "feedRat", "pickCard");
+            var market = Add<MarketUI>(Object.FindObjectOfType<VillageUI>().gameObject, "marketUI").gameObject;
+            var prefabs = new GameObject("Prefabs");
+            prefabs.SetActive(false);
+            var wine = Add<WineUI>(market, "wineUI");
+            wine.dialogGo = Add<Transform>(wine.gameObject, "dialogGo").gameObject;
+            wine.dialog = Add<Text>(wine.dialogGo, "dialog");
+            wine.sign = Add<Button>(wine.dialogGo, "sign");
+            wine.employ = Add<Button>(wine.dialogGo, "employ");
+            wine.leave = Add<Button>(wine.dialogGo, "leave");
+            wine.sure = Add<Button>(wine.dialogGo, "sure");
+            wine.cancel = Add<Button>(wine.dialogGo, "cancel");
+            var employ = Add<EmployUI>(wine.gameObject, "employUI");
+            employ.main = Add<Transform>(employ.gameObject, "main");
+            employ.content = Add<Transform>(employ.main.gameObject, "content");
+            employ.typeT = Add<ToggleGroup>(employ.main.gameObject, "typeT");
+            employ.typeT.allowSwitchOff = true;
+            employ.types = new[] { "Tank", "Output", "Assist" }.Select(n => Add<Toggle>(employ.typeT.gameObject, n)).ToArray();
+            foreach (var t in employ.types) t.group = employ.typeT;
+            var weapon = Add<WeaponUI>(market, "weaponUI");
+            weapon.levelUp = Add<FacilityLevelUp>(weapon.gameObject, "levelUp");
+            weapon.compound = Compound(weapon.gameObject);
+            weapon.wood = Add<Transform>(weapon.gameObject, "wood");
+            weapon.woodItem = Tree(weapon.wood.gameObject, "woodItem", 2);
+            weapon.iron = Add<Transform>(weapon.gameObject, "iron");
+            weapon.ironItem = Tree(weapon.iron.gameObject, "ironItem", 2);
+            var armor = Add<ArmorUI>(market, "armorUI");
+            armor.levelUp = Add<FacilityLevelUp>(armor.gameObject, "levelUp");
+            armor.compound = Compound(armor.gameObject);
+            armor.armorItem = new[] { Tree(armor.gameObject, "armorItem[0]", 2), Tree(armor.gameObject, "armorItem[1]", 2) };
+            var drug = Add<DrugUI>(market, "drugUI");
+            drug.levelUp = Add<FacilityLevelUp>(drug.gameObject, "levelUp");
+            drug.compound = Compound(drug.gameObject);
+            drug.drugItem = Tree(drug.gameObject, "drugItem", 2);
+            var decoration = Add<DecorationUI>(market, "decorationUI");
+            decoration.compound = Compound(decoration.gameObject);
+            decoration.decorationItem = Tree(prefabs, "decorationItem", 1);
+            var rat = Add<RatUI>(market, "ratUI");
+            rat.levelUp = Add<FacilityLevelUp>(rat.gameObject, "levelUp");
+            var hall = Object.FindObjectOfType<HallUI>();
+            var timer = Add<CollectTimer>(hall.gameObject, "collect");
+            timer.key = "FEATURE_LABEL_COLLECT";
+            hall.collect = timer.gameObject.AddComponent<Button>();
+        }
+
+        static EquipCompound Compound(GameObject parent)
+        {
+            var compound = Add<EquipCompound>(parent, "compound");
+            compound.compoundItem = Add<CompoundItem>(compound.gameObject, "compoundItem");
+            Add<RawImage>(compound.compoundItem.gameObject, "Icon").enabled = false; // nothing chosen yet
+            var slots = Add<Transform>(compound.compoundItem.gameObject, "Child").gameObject;
+            for (int i = 0; i < 3; i++) Add<MaterialItem>(slots, "material" + i);
+            return compound;
+        }
+
+        // A gear slot with `depth - 1` levels of two child slots under its "Child".
+        static MarketEquipItem Tree(GameObject parent, string name, int depth)
+        {
+            var item = Add<MarketEquipItem>(parent, name);
+            var child = Add<Transform>(item.gameObject, "Child").gameObject;
+            for (int i = 0; i < 2 && depth > 1; i++) Tree(child, "slot" + i, depth - 1);
+            return item;
         }
 
         // A new object holding T, named after T unless a name is given.

@@ -33,7 +33,8 @@ namespace GameServer
     {
         public const int success = 1, param_error = 10001, token_error = 10002, id_not_exist = 20001, lack_of_gold = 20003,
             full_of_bag = 20004, lack_of_num = 20006, top_of_level = 20007, lack_of_diamond = 20009, username_exist = 20101,
-            nickname_exist = 20102, login_fail = 20103, sign_duplicate = 20104;
+            nickname_exist = 20102, login_fail = 20103, sign_duplicate = 20104, facility_work = 20301, collect_fail = 20302,
+            lack_of_rat = 20303, feed_item_error = 20304, last_not_compose = 20406, lack_of_level = 20407;
     }
 
     public class Player
@@ -78,6 +79,7 @@ namespace GameServer
             }
             Route("/basic/getTime", (p, b) => DateTime.UtcNow, true);
             Account();
+            Market();
         }
 
         public JToken Table(string name) { return tables[name]; }
