@@ -66,10 +66,8 @@ namespace Example
             var employ = Add<EmployUI>(wine.gameObject, "employUI");
             employ.main = Add<Transform>(employ.gameObject, "main");
             employ.content = Add<Transform>(employ.main.gameObject, "content");
-            employ.typeT = Add<ToggleGroup>(employ.main.gameObject, "typeT");
-            employ.typeT.allowSwitchOff = true;
-            employ.types = new[] { "Tank", "Output", "Assist" }.Select(n => Add<Toggle>(employ.typeT.gameObject, n)).ToArray();
-            foreach (var t in employ.types) t.group = employ.typeT;
+            employ.types = Toggles(employ.main.gameObject, "typeT", "Tank", "Output", "Assist");
+            employ.typeT = employ.types[0].group;
             var weapon = Add<WeaponUI>(market, "weaponUI");
             weapon.levelUp = Add<FacilityLevelUp>(weapon.gameObject, "levelUp");
             weapon.compound = Compound(weapon.gameObject);
@@ -90,10 +88,25 @@ namespace Example
             decoration.decorationItem = Tree(prefabs, "decorationItem", 1);
             var rat = Add<RatUI>(market, "ratUI");
             rat.levelUp = Add<FacilityLevelUp>(rat.gameObject, "levelUp");
+            rat.types = Toggles(rat.gameObject, "types", "farm", "mine", "fish");
+            rat.content = Add<RatContent>(rat.gameObject, "content");
+            rat.content.chooses = Toggles(rat.content.gameObject, "chooseT", "1h", "3h", "6h");
+            rat.content.chooseT = rat.content.chooses[0].group.transform;
+            rat.ratItems = new[] { "farmRat", "mineRat", "fishRat" }.Select(n => Add<RatItem>(rat.gameObject, n)).ToArray();
             var hall = Object.FindObjectOfType<HallUI>();
             var timer = Add<CollectTimer>(hall.gameObject, "collect");
             timer.key = "FEATURE_LABEL_COLLECT";
             hall.collect = timer.gameObject.AddComponent<Button>();
+        }
+
+        // Toggles in a group of that name (all may be off).
+        static Toggle[] Toggles(GameObject parent, string group, params string[] names)
+        {
+            var toggleGroup = Add<ToggleGroup>(parent, group);
+            toggleGroup.allowSwitchOff = true;
+            var toggles = names.Select(n => Add<Toggle>(toggleGroup.gameObject, n)).ToArray();
+            foreach (var t in toggles) t.group = toggleGroup;
+            return toggles;
         }
 
         static EquipCompound Compound(GameObject parent)

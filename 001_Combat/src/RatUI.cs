@@ -43,7 +43,7 @@ public class RatUI : BaseUI
             {
                 // Ignore toggle changes while the window is inactive. OnDisable resets the tabs,
                 // and without this check a request would be sent for a closed window.
-                if (!gameObject.activeSelf)
+                if (!gameObject.activeInHierarchy)
                     return;
                 // Only the tab being switched on triggers a refresh. The one switched off raises
                 // no second request.

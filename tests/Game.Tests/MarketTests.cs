@@ -179,7 +179,7 @@ namespace Game.Tests
             play.Shows("ratNum \"5/5\"");
             play.Do("click " + Rat + "content/add");
             play.Do("click " + Rat + "content/add");
-            play.Do("click " + Rat + "content/chooses[0]");
+            play.Do("click " + Rat + "content/chooseT/1h");
             play.Shows("gold \"40\"");
             play.Do("click " + Rat + "content/start");
             play.Shows("ratNum \"3/5\"");
@@ -188,7 +188,7 @@ namespace Game.Tests
             play.Shows("farmT \"00:59:5");
             play.Shows("oreT \"Idle\"");
             // Bread fed to the farm's rat takes half an hour off.
-            play.Do("click " + Rat + "ratItems[0]");
+            play.Do("click " + Rat + "farmRat");
             play.Do("click " + Rat + "feedRat/content/foodItem(Clone)");
             play.Shows("timeLeave \"00:29:5");
             Assert.Equal(1, Have(state, 301));
