@@ -102,14 +102,19 @@ namespace Example
         }
 
         // An object by its names from a root, as transform.Find does (without making blank objects); active ones first.
+        // "name#n" picks the n-th (from 0) active object of that name, where several share it.
         public static GameObject Find(string path)
         {
             if (string.IsNullOrEmpty(path)) return null;
             var names = path.Split('/');
             var found = Host.Roots().Where(r => r.name == names[0]);
             foreach (var name in names.Skip(1))
+            {
+                var nth = name.Split('#');
                 found = found.SelectMany(g => Enumerable.Range(0, g.transform.childCount).Select(i => g.transform.GetChild(i).gameObject))
-                    .Where(g => g.name == name);
+                    .Where(g => g.name == nth[0]);
+                if (nth.Length > 1) found = found.Where(g => g.activeInHierarchy).Skip(int.Parse(nth[1])).Take(1);
+            }
             return found.OrderBy(g => g.activeInHierarchy ? 0 : 1).FirstOrDefault();
         }
     }

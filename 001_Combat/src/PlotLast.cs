@@ -286,8 +286,10 @@ public class PlotLast : MonoBehaviour
         // Placeholder first, since the NPC portrait loads separately.
         picture.texture = plotUI.startTexture;
 
-        Name.text = GameManager.Instance.GetNPC(currentPlot.triggerId).name;
-        Singleton<BundleManager>.Instance.LoadImage(BundleConfig.SPRITE_NPC + currentPlot.triggerId, "dialogue", picture);
+        // Town plots (types 1 and 2) are triggered by a town: their speaker is the last NPC who spoke.
+        int npcId = currentPlot.type > 2 ? currentPlot.triggerId : currentPlot.dialog.FindLast(m => m.type == View.DType.OpNPC).id;
+        Name.text = GameManager.Instance.GetNPC(npcId).name;
+        Singleton<BundleManager>.Instance.LoadImage(BundleConfig.SPRITE_NPC + npcId, "dialogue", picture);
     }
 
     /// <summary>

@@ -78,6 +78,7 @@ namespace GameServer
             }
             Route("/basic/getTime", (p, b) => DateTime.UtcNow, true);
             Account();
+            Story();
         }
 
         public JToken Table(string name) { return tables[name]; }
@@ -224,7 +225,6 @@ namespace GameServer
                 p.S["feature"][(int)b["type"] == 1 ? "mail" : "chapter"] = false;
                 return null;
             });
-            Route("/plot/query", (p, b) => p.S["plots"]);
             Route("/checkpoint/query", (p, b) => p.S["checkpoints"]);
         }
     }

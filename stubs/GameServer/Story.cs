@@ -1,0 +1,100 @@
+// The story endpoints of the server stand-in: the player's open plots ("plots": plot id -> status, 2 = accepted)
+// are rows of data/plots.json; "then" (server only) names the plots a finished one opens.
+using System;
+using System.Linq;
+using Newtonsoft.Json.Linq;
+
+namespace GameServer
+{
+    public partial class Server
+    {
+        const int cp_not_succeed = 20601;
+
+        void Story()
+        {
+            Route("/plot/query", (p, b) => Open(p).Properties().Select(x => PlotOf(p, int.Parse(x.Name))).ToList());
+            Route("/plot/accept", (p, b) =>
+            {
+                var id = (string)b["id"];
+                if (Open(p)[id] == null) return new Reply(Codes.id_not_exist);
+                Open(p)[id] = 2;
+                return null;
+            });
+            // Ends a plot: a task takes its items (the checkpoint must be cleared), a choice (nextId) answers
+            // with the chosen follow-up plot, anything else gives the reward and opens the next plots.
+            Route("/plot/success", (p, b) =>
+            {
+                int id = (int)b["id"], nextId = (int?)b["nextId"] ?? 0;
+                if (Open(p)[id.ToString()] == null) return new Reply(Codes.id_not_exist);
+                var plot = Plot(id);
+                var content = plot["content"];
+                var task = content["task"];
+                if (task != null)
+                {
+                    var items = task["items"] ?? new JArray();
+                    if (items.Any(i => ItemSum(p, (int)i["id"]) < (int)i["num"])) return new Reply(Codes.lack_of_num);
+                    int cp = (int?)task["checkpoint"] ?? 0;
+                    if (cp > 0 && !p.S["checkpoints"].Any(c => (int)c == cp)) return new Reply(cp_not_succeed);
+                    foreach (var i in items) AddItem(p, (int)i["id"], -(int)i["num"]);
+                }
+                if (nextId > 0 && !content["next"].Any(n => (int)n["id"] == nextId)) return new Reply(Codes.id_not_exist);
+                Open(p).Remove(id.ToString());
+                if (nextId > 0)
+                {
+                    Open(p)[nextId.ToString()] = 0;
+                    return PlotOf(p, nextId);
+                }
+                foreach (var next in plot["then"] ?? new JArray()) Open(p)[(string)next] = 0;
+                Give(p, content["reward"]);
+                return null;
+            });
+            Route("/item/sum", (p, b) => ItemSum(p, (int)b["id"]));
+        }
+
+        JObject Open(Player p) { return (JObject)p.S["plots"]; }
+
+        JToken Plot(int id) { return Table("plots").First(r => (int)r["id"] == id); }
+
+        JToken PlotOf(Player p, int id)
+        {
+            var plot = Plot(id).DeepClone();
+            plot["status"] = Open(p)[id.ToString()];
+            return plot;
+        }
+
+        int ItemSum(Player p, int itemId) { return p.S["items"].Where(r => (int)r["itemId"] == itemId).Sum(r => (int)r["num"]); }
+
+        /// <summary>Adds num of an item to its first stack or a new one in the bag; a negative num takes, emptied stacks go.</summary>
+        void AddItem(Player p, int itemId, int num)
+        {
+            var items = (JArray)p.S["items"];
+            foreach (var row in items.Where(r => (int)r["itemId"] == itemId).ToList())
+            {
+                int n = (int)row["num"] + num;
+                if (n > 0)
+                {
+                    row["num"] = n;
+                    return;
+                }
+                row.Remove();
+                num = n;
+                if (num == 0) return;
+            }
+            if (num <= 0) return;
+            int pos = Enumerable.Range(0, int.MaxValue).First(i => !items.Any(r => (int)r["status"] == 1 && (int)r["pos"] == i));
+            items.Add(new JObject { ["id"] = items.Select(r => (int)r["id"]).DefaultIfEmpty().Max() + 1, ["itemId"] = itemId, ["num"] = num, ["pos"] = pos, ["status"] = 1 });
+        }
+
+        void Give(Player p, JToken reward)
+        {
+            if (reward == null) return;
+            var info = p.S["info"];
+            info["gold"] = (int)info["gold"] + ((int?)reward["gold"] ?? 0);
+            foreach (var f in new[] { "oran", "zanty", "elf", "parliament" }) info[f] = (int)info[f] + ((int?)reward["prestige"]?[f] ?? 0);
+            foreach (var i in reward["items"] ?? new JArray()) AddItem(p, (int)i["id"], (int)i["num"]);
+            var heroes = (JArray)p.S["heroes"];
+            foreach (var h in reward["heroes"] ?? new JArray())
+                heroes.Add(new JObject { ["id"] = heroes.Count + 1, ["heroId"] = h, ["status"] = 2 });
+        }
+    }
+}

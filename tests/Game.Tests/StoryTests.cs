@@ -1,0 +1,201 @@
+using System.Linq;
+using Newtonsoft.Json.Linq;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Game.Tests
+{
+    // Issue 9: the story, each job run through the host against the server stand-in (plots in data/plots.json).
+    // The camp's NPC items in table order: #0 Guide (no plot), #1 Elder, #2 Smith, #3 Scout.
+    public class StoryTests
+    {
+        const string Npc = "click HallUI/npcContent/npcItem(Clone)#", Next = "click PlotUI/all/next",
+            Yes = "click PlotUI/all/plotLast/taskT/yes", Sure = "click AwardUI/all/sure";
+
+        [Fact]
+        public void TownPlotShowsSpeakersNickColourBackdropAndSkips()
+        {
+            using var play = Play.InVillage("pia");
+            play.Do("click HallUI/childCities[0]"); // the harbour's town plot plays on entry
+            play.Shows("nameGo2 \"Elder\"\n      content \"Welcome to the harbour, pia!\"");
+            Assert.Equal(Color.white, Picture(play, 2).color);
+            play.Do(Next);
+            play.Shows("nameGo1 \"pia\"\n      content \"The sea smells of <color=#FF0000>smoke</color>.\"");
+            Assert.True(play.Find("HallUI/plotChange").GetComponent<RawImage>().enabled);
+            play.Do(Next);
+            play.Shows("nameGo1 \"Ayla\"\n      content \"Ships burn in the bay.\"");
+            Assert.Equal(Color.white, Picture(play, 1).color);
+            Assert.Equal(Color.gray, Picture(play, 2).color);
+            Assert.False(play.Find("HallUI/plotChange").GetComponent<RawImage>().enabled);
+            play.Do(Next);
+            play.Shows("nameGo2 \"Borin\"\n      content \"Pirates came at dawn.\"");
+            play.Do("click PlotUI/all/plotDialog/skip");
+            play.Shows("plotDialog\n      content \"The bells ring.\"");
+            play.Do(Next);
+            play.Shows("awardGold(Clone) \"50\"");
+            play.Do(Sure);
+            play.Hides("PlotUI");
+            Assert.Equal(1050, (int)State(play, "pia")["info"]["gold"]);
+            Assert.Equal(new[] { "3", "4", "5", "2" }, Open(play, "pia")); // the choice that follows is open
+        }
+
+        [Fact]
+        public void NpcWithoutAPlotChatters()
+        {
+            using var play = Play.InVillage("nat");
+            play.Do(Npc + "0");
+            play.Shows("PlotUI\n  all\n    next [button]\n    plotRandom\n      Name \"Guide\"\n      content \"Welcome to the camp.\"");
+            play.Do(Next);
+            play.Hides("PlotUI");
+        }
+
+        [Fact]
+        public void GuideRepliesJumpToTheirNodeAndMinusOneCloses()
+        {
+            using var play = Play.InVillage("ola");
+            var tree = new Special.DataSaver();
+            play.Do("click HallUI/specialNpc");
+            play.Shows("Name \"Guide\"\n    content \"" + tree.GetData(0).dialog + "\"");
+            play.Do("click SpecialPlot/all/next");
+            play.Do("click SpecialPlot/all/selectT/selects[1]");
+            play.Shows("content \"" + tree.GetData(2).dialog + "\"");
+            play.Do("click SpecialPlot/all/next");
+            play.Shows("selects[4] [button] \"" + tree.GetData(2).next[4].text + "\"");
+            play.Do("click SpecialPlot/all/selectT/selects[4]");
+            play.Hides("SpecialPlot");
+        }
+
+        [Fact]
+        public void PlainPlotRewardShowsHeroesThenTheRestThenCloses()
+        {
+            using var play = Play.InVillage("ora");
+            play.Do(Npc + "1");
+            play.Do(Next);
+            play.Shows("title \"New Hero!\"\n    content\n      awardHero(Clone) [hover]\n    sure [button]");
+            Assert.Equal("Borin", play.Find("AwardUI/all/content/awardHero(Clone)").GetComponent<AwardHero>().Info.name);
+            play.Do(Sure);
+            play.Shows("title \"Rewards\"\n    content\n      awardItem(Clone) [hover]\n        numT \"2\"\n      awardGold(Clone) \"100\"\n"
+                + "    reputationTr\n      awardReputation(Clone) [hover]\n        numT \"20\"");
+            play.Do(Sure);
+            play.Hides("AwardUI");
+            play.Hides("PlotUI");
+            play.Shows("gold \"1100\"");
+            var state = State(play, "ora");
+            Assert.Equal(3, (int)state["items"][0]["num"]);
+            Assert.Equal(20, (int)state["info"]["oran"]);
+            Assert.Equal(3, (int)state["heroes"][0]["heroId"]);
+        }
+
+        [Fact]
+        public void BoxesShowOnOnePageAndCloseRunsTheCallersAction()
+        {
+            using var play = Play.InVillage("bea");
+            bool closed = false;
+            EventManager.Instance.QueueEvent(new AwardEvent(0, null, null, null, new View.BoxInfo { normalBox = 1, vipBox = 2 }, () => closed = true));
+            play.Do("wait 0.1");
+            play.Shows("title \"Rewards\"\n    content\n      awardBox(Clone) [hover]\n        numT \"1\"\n      awardBox(Clone) [hover]\n        numT \"2\"");
+            Assert.Equal(4, play.Find("AwardUI/all/content/awardBox(Clone)#1").GetComponent<AwardBox>().Type);
+            play.Do(Sure);
+            Assert.True(closed);
+            play.Hides("AwardUI");
+        }
+
+        [Fact]
+        public void TownChoiceShowsItsBranchesAndPlaysTheChosenFollowUp()
+        {
+            using var play = With("quin", "{ \"2\": 0 }");
+            play.Do("click HallUI/childCities[0]");
+            play.Do(Next);
+            play.Shows("selects[0] [button] \"Sail east\"\n        selects[1] [button] \"Stay ashore\"\n"
+                + "      last \"Will you <color=#FFD700>follow</color> them?\"\n      Name \"Elder\"");
+            play.Do("click PlotUI/all/plotLast/selectT/selects[0]");
+            play.Shows("content \"We sail at dusk.\"");
+            play.Do(Next);
+            play.Shows("awardGold(Clone) \"30\"");
+        }
+
+        [Fact]
+        public void ItemTaskIsAcceptedThenSubmittedWhenEnoughIsOwned()
+        {
+            using var play = Play.InVillage("ros");
+            play.Do(Npc + "2");
+            play.Do(Next);
+            play.Shows("needItems[0] [hover]\n            numT \"1/3\"\n        no [button] \"拒绝\"\n        yes [button] \"接受\"\n"
+                + "      last \"Bring me 3 iron ore.\"\n      Name \"Smith\"");
+            Assert.Equal(Color.red, play.Find("PlotUI/all/plotLast/taskT/showItemT/needItems[0]/numT").GetComponent<Text>().color);
+            play.Do(Yes);
+            play.Hides("PlotUI");
+            play.Do(Npc + "2"); // accepted: straight to the submit screen
+            play.Shows("no [button] \"离开\"\n        yes [button] \"提交\"\n      last \"Did you bring the ore?\"");
+            play.Do(Yes);
+            play.Shows("note \"" + Localizer.GetText("GLOBAL_CODE_LACK_OF_NUM") + "\"");
+            State(play, "ros")["items"][0]["num"] = 3;
+            play.Do(Yes);
+            play.Shows("awardGold(Clone) \"200\"");
+            Assert.Empty(State(play, "ros")["items"]);
+        }
+
+        [Fact]
+        public void SubmitNeedsTheTasksCheckpointCleared()
+        {
+            using var play = With("sam", "{ \"7\": 2 }"); // accepted: the Smith opens on the submit screen
+            play.Do(Npc + "1");
+            play.Do(Yes);
+            play.Shows("note \"" + Localizer.GetText("GLOBAL_CODE_CP_NOT_SUCCEED") + "\"");
+            State(play, "sam")["checkpoints"] = new JArray(31);
+            play.Do(Yes);
+            play.Shows("awardItem(Clone) [hover]\n        numT \"5\"");
+        }
+
+        [Fact]
+        public void CheckpointTaskShowsItsStateAndAcceptAsksForTheBattle()
+        {
+            using var play = Play.InVillage("tia");
+            play.Do(Npc + "3");
+            play.Do(Next);
+            play.Do("click PlotUI/all/plotLast/selectT/selects[0]");
+            play.Do(Next);
+            play.Shows("neenPoint \"完成关卡：Wolf Pass（<color=#FF0000FF>未完成</color>）\"");
+            play.Do(Yes);
+            Assert.Equal(31, GameManager.Instance.PointId);
+            Assert.Equal(1, GameManager.Instance.CombatBackPos);
+            Assert.Equal(2, (int)State(play, "tia")["plots"]["41"]);
+        }
+
+        [Fact]
+        public void ForcedTaskIsAcceptedAndAsksForTheBattle()
+        {
+            using var play = With("uma", "{ \"6\": 0 }");
+            play.Do(Npc + "1");
+            play.Do(Next);
+            Assert.Equal(32, GameManager.Instance.PointId);
+            Assert.Equal(1, GameManager.Instance.CombatBackPos);
+            Assert.Equal(2, (int)State(play, "uma")["plots"]["6"]);
+        }
+
+        [Fact]
+        public void ClosingThePlotRefreshesTheNpcList()
+        {
+            using var play = Play.InVillage("vio");
+            Assert.Equal(4, Count(play.Screen, "npcItem(Clone)"));
+            play.Do(Npc + "3");
+            play.Do(Next);
+            play.Do("click PlotUI/all/plotLast/selectT/selects[1]");
+            play.Do(Next);
+            play.Hides("PlotUI");
+            Assert.Equal(3, Count(play.Screen, "npcItem(Clone)"));
+        }
+
+        // A player whose open plots (id: status) are these.
+        static Play With(string user, string plots) => Play.InVillage(user, p => p.Server.Table("player")["plots"] = JObject.Parse(plots));
+
+        static RawImage Picture(Play play, int side) => play.Find("PlotUI/all/plotDialog/picture" + side).GetComponent<RawImage>();
+
+        static JObject State(Play play, string user) => play.Server.Accounts["steam:" + user].S;
+
+        static string[] Open(Play play, string user) => ((JObject)State(play, user)["plots"]).Properties().Select(p => p.Name).ToArray();
+
+        static int Count(string screen, string text) => screen.Split(text).Length - 1;
+    }
+}
