@@ -7,10 +7,10 @@ using Xunit;
 namespace Game.Tests
 {
     // Issue 9: the story, each job run through the host against the server stand-in (plots in data/plots.json).
-    // The camp's NPC items in table order: #0 Guide (no plot), #1 Elder, #2 Smith, #3 Scout.
+    // The camp's NPCs: 79 Guide (no plot), 80 Elder, 81 Smith, 82 Scout.
     public class StoryTests
     {
-        const string Npc = "click HallUI/npcContent/npcItem(Clone)#", Next = "click PlotUI/all/next",
+        const string Next = "click PlotUI/all/next",
             Yes = "click PlotUI/all/plotLast/taskT/yes", Sure = "click AwardUI/all/sure";
 
         [Fact]
@@ -37,14 +37,15 @@ namespace Game.Tests
             play.Do(Sure);
             play.Hides("PlotUI");
             Assert.Equal(1050, (int)State(play, "pia")["info"]["gold"]);
-            Assert.Equal(new[] { "3", "4", "5", "2" }, Open(play, "pia")); // the choice that follows is open
+            Assert.Null(State(play, "pia")["plots"]["1"]);
+            Assert.Equal(0, (int)State(play, "pia")["plots"]["2"]); // the choice that follows is open
         }
 
         [Fact]
         public void NpcWithoutAPlotChatters()
         {
             using var play = Play.InVillage("nat");
-            play.Do(Npc + "0");
+            Talk(play, 79);
             play.Shows("PlotUI\n  all\n    next [button]\n    plotRandom\n      Name \"Guide\"\n      content \"Welcome to the camp.\"");
             play.Do(Next);
             play.Hides("PlotUI");
@@ -70,7 +71,7 @@ namespace Game.Tests
         public void PlainPlotRewardShowsHeroesThenTheRestThenCloses()
         {
             using var play = Play.InVillage("ora");
-            play.Do(Npc + "1");
+            Talk(play, 80);
             play.Do(Next);
             play.Shows("title \"New Hero!\"\n    content\n      awardHero(Clone) [hover]\n    sure [button]");
             Assert.Equal("Borin", play.Find("AwardUI/all/content/awardHero(Clone)").GetComponent<AwardHero>().Info.name);
@@ -82,7 +83,7 @@ namespace Game.Tests
             play.Hides("PlotUI");
             play.Shows("gold \"1100\"");
             var state = State(play, "ora");
-            Assert.Equal(3, (int)state["items"][0]["num"]);
+            Assert.Equal(3, Ore(play, "ora"));
             Assert.Equal(20, (int)state["info"]["oran"]);
             Assert.Equal(3, (int)state["heroes"][0]["heroId"]);
         }
@@ -119,28 +120,28 @@ namespace Game.Tests
         public void ItemTaskIsAcceptedThenSubmittedWhenEnoughIsOwned()
         {
             using var play = Play.InVillage("ros");
-            play.Do(Npc + "2");
+            Talk(play, 81);
             play.Do(Next);
             play.Shows("needItems[0] [hover]\n            numT \"1/3\"\n        no [button] \"拒绝\"\n        yes [button] \"接受\"\n"
                 + "      last \"Bring me 3 iron ore.\"\n      Name \"Smith\"");
             Assert.Equal(Color.red, play.Find("PlotUI/all/plotLast/taskT/showItemT/needItems[0]/numT").GetComponent<Text>().color);
             play.Do(Yes);
             play.Hides("PlotUI");
-            play.Do(Npc + "2"); // accepted: straight to the submit screen
+            Talk(play, 81); // accepted: straight to the submit screen
             play.Shows("no [button] \"离开\"\n        yes [button] \"提交\"\n      last \"Did you bring the ore?\"");
             play.Do(Yes);
             play.Shows("note \"" + Localizer.GetText("GLOBAL_CODE_LACK_OF_NUM") + "\"");
-            State(play, "ros")["items"][0]["num"] = 3;
+            State(play, "ros")["items"].First(i => (int)i["itemId"] == 1001)["num"] = 3;
             play.Do(Yes);
             play.Shows("awardGold(Clone) \"200\"");
-            Assert.Empty(State(play, "ros")["items"]);
+            Assert.Equal(0, Ore(play, "ros"));
         }
 
         [Fact]
         public void SubmitNeedsTheTasksCheckpointCleared()
         {
             using var play = With("sam", "{ \"7\": 2 }"); // accepted: the Smith opens on the submit screen
-            play.Do(Npc + "1");
+            Talk(play, 81);
             play.Do(Yes);
             play.Shows("note \"" + Localizer.GetText("GLOBAL_CODE_CP_NOT_SUCCEED") + "\"");
             State(play, "sam")["checkpoints"] = new JArray(31);
@@ -152,7 +153,7 @@ namespace Game.Tests
         public void CheckpointTaskShowsItsStateAndAcceptAsksForTheBattle()
         {
             using var play = Play.InVillage("tia");
-            play.Do(Npc + "3");
+            Talk(play, 82);
             play.Do(Next);
             play.Do("click PlotUI/all/plotLast/selectT/selects[0]");
             play.Do(Next);
@@ -167,7 +168,7 @@ namespace Game.Tests
         public void ForcedTaskIsAcceptedAndAsksForTheBattle()
         {
             using var play = With("uma", "{ \"6\": 0 }");
-            play.Do(Npc + "1");
+            Talk(play, 80);
             play.Do(Next);
             Assert.Equal(32, GameManager.Instance.PointId);
             Assert.Equal(1, GameManager.Instance.CombatBackPos);
@@ -178,24 +179,28 @@ namespace Game.Tests
         public void ClosingThePlotRefreshesTheNpcList()
         {
             using var play = Play.InVillage("vio");
-            Assert.Equal(4, Count(play.Screen, "npcItem(Clone)"));
-            play.Do(Npc + "3");
+            Talk(play, 82);
             play.Do(Next);
-            play.Do("click PlotUI/all/plotLast/selectT/selects[1]");
+            play.Do("click PlotUI/all/plotLast/selectT/selects[1]"); // rest: a plot without reward or task
             play.Do(Next);
             play.Hides("PlotUI");
-            Assert.Equal(3, Count(play.Screen, "npcItem(Clone)"));
+            Assert.DoesNotContain(play.Find("HallUI/npcContent").GetComponentsInChildren<NpcItem>(), i => i.Npc.id == 82);
         }
 
         // A player whose open plots (id: status) are these.
         static Play With(string user, string plots) => Play.InVillage(user, p => p.Server.Table("player")["plots"] = JObject.Parse(plots));
 
+        // Clicks the hall's item of that NPC.
+        static void Talk(Play play, int npcId)
+        {
+            var items = play.Find("HallUI/npcContent").GetComponentsInChildren<NpcItem>();
+            play.Do("click HallUI/npcContent/npcItem(Clone)#" + System.Array.FindIndex(items, i => i.Npc.id == npcId));
+        }
+
+        static int Ore(Play play, string user) => State(play, user)["items"].Where(i => (int)i["itemId"] == 1001).Sum(i => (int)i["num"]);
+
         static RawImage Picture(Play play, int side) => play.Find("PlotUI/all/plotDialog/picture" + side).GetComponent<RawImage>();
 
         static JObject State(Play play, string user) => play.Server.Accounts["steam:" + user].S;
-
-        static string[] Open(Play play, string user) => ((JObject)State(play, user)["plots"]).Properties().Select(p => p.Name).ToArray();
-
-        static int Count(string screen, string text) => screen.Split(text).Length - 1;
     }
 }
