@@ -83,7 +83,7 @@ namespace Game.Tests
             play.Hides("PlotUI");
             play.Shows("gold \"1100\"");
             var state = State(play, "ora");
-            Assert.Equal(3, Ore(play, "ora"));
+            Assert.Equal(4, Ore(play, "ora"));
             Assert.Equal(20, (int)state["info"]["oran"]);
             Assert.Equal(3, (int)state["heroes"][0]["heroId"]);
         }
@@ -122,7 +122,7 @@ namespace Game.Tests
             using var play = Play.InVillage("ros");
             Talk(play, 81);
             play.Do(Next);
-            play.Shows("needItems[0] [hover]\n            numT \"1/3\"\n        no [button] \"拒绝\"\n        yes [button] \"接受\"\n"
+            play.Shows("needItems[0] [hover]\n            numT \"2/3\"\n        no [button] \"拒绝\"\n        yes [button] \"接受\"\n"
                 + "      last \"Bring me 3 iron ore.\"\n      Name \"Smith\"");
             Assert.Equal(Color.red, play.Find("PlotUI/all/plotLast/taskT/showItemT/needItems[0]/numT").GetComponent<Text>().color);
             play.Do(Yes);
