@@ -1,6 +1,5 @@
 // The story endpoints of the server stand-in: the player's open plots ("plots": plot id -> status, 2 = accepted)
 // are rows of data/plots.json; "then" (server only) names the plots a finished one opens.
-using System;
 using System.Linq;
 using Newtonsoft.Json.Linq;
 
@@ -12,12 +11,12 @@ namespace GameServer
 
         void Story()
         {
-            Route("/plot/query", (p, b) => Open(p).Properties().Select(x => PlotOf(p, int.Parse(x.Name))).ToList());
+            Route("/plot/query", (p, b) => Plots(p).Properties().Select(x => PlotOf(p, int.Parse(x.Name))).ToList());
             Route("/plot/accept", (p, b) =>
             {
                 var id = (string)b["id"];
-                if (Open(p)[id] == null) return new Reply(Codes.id_not_exist);
-                Open(p)[id] = 2;
+                if (Plots(p)[id] == null) return new Reply(Codes.id_not_exist);
+                Plots(p)[id] = 2;
                 return null;
             });
             // Ends a plot: a task takes its items (the checkpoint must be cleared), a choice (nextId) answers
@@ -25,7 +24,7 @@ namespace GameServer
             Route("/plot/success", (p, b) =>
             {
                 int id = (int)b["id"], nextId = (int?)b["nextId"] ?? 0;
-                if (Open(p)[id.ToString()] == null) return new Reply(Codes.id_not_exist);
+                if (Plots(p)[id.ToString()] == null) return new Reply(Codes.id_not_exist);
                 var plot = Plot(id);
                 var content = plot["content"];
                 var task = content["task"];
@@ -38,27 +37,27 @@ namespace GameServer
                     foreach (var i in items) AddItem(p, (int)i["id"], -(int)i["num"]);
                 }
                 if (nextId > 0 && !content["next"].Any(n => (int)n["id"] == nextId)) return new Reply(Codes.id_not_exist);
-                Open(p).Remove(id.ToString());
+                Plots(p).Remove(id.ToString());
                 if (nextId > 0)
                 {
-                    Open(p)[nextId.ToString()] = 0;
+                    Plots(p)[nextId.ToString()] = 0;
                     return PlotOf(p, nextId);
                 }
-                foreach (var next in plot["then"] ?? new JArray()) Open(p)[(string)next] = 0;
+                foreach (var next in plot["then"] ?? new JArray()) Plots(p)[(string)next] = 0;
                 Give(p, content["reward"]);
                 return null;
             });
             Route("/item/sum", (p, b) => ItemSum(p, (int)b["id"]));
         }
 
-        JObject Open(Player p) { return (JObject)p.S["plots"]; }
+        JObject Plots(Player p) { return (JObject)p.S["plots"]; }
 
         JToken Plot(int id) { return Table("plots").First(r => (int)r["id"] == id); }
 
         JToken PlotOf(Player p, int id)
         {
             var plot = Plot(id).DeepClone();
-            plot["status"] = Open(p)[id.ToString()];
+            plot["status"] = Plots(p)[id.ToString()];
             return plot;
         }
 
