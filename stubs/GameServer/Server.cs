@@ -82,6 +82,7 @@ namespace GameServer
             WorldMap();
             Village();
             Market();
+            Story();
         }
 
         public JToken Table(string name) { return tables[name]; }
@@ -228,7 +229,6 @@ namespace GameServer
                 p.S["feature"][(int)b["type"] == 1 ? "mail" : "chapter"] = false;
                 return null;
             });
-            Route("/plot/query", (p, b) => p.S["plots"]);
             Route("/checkpoint/query", (p, b) => p.S["checkpoints"]);
         }
     }

@@ -8,7 +8,6 @@ namespace GameServer
     {
         void Village()
         {
-            Route("/item/sum", (p, b) => p.S["items"].Where(i => (int)i["itemId"] == (int)b["id"]).Sum(i => (int)i["num"]));
             Route("/hero/query", (p, b) => p.S["heroes"]);
             // The player's chapters (id, isRead, status) joined with their rows of the chapter table.
             Route("/plot/queryChapter", (p, b) => p.S["chapters"].Select(c =>

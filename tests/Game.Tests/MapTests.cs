@@ -24,7 +24,7 @@ namespace Game.Tests
         [Fact]
         public void OpeningTheMapFetchesProgressPlotsAndTheDailyBoss()
         {
-            using var play = OnMap("mia", "{checkpoints:[101],plots:[{id:1,type:1,triggerId:11}],bossDay:'2000-01-01'}");
+            using var play = OnMap("mia", "{checkpoints:[101],plots:{'1':0},bossDay:'2000-01-01'}");
             Assert.Contains(101, MapController.Instance.MyPoints);
             // Harbour (11) is a sub-town of Camp (10): Camp carries the plot marker.
             Assert.True(play.Find("Map/1/10/Plot").activeSelf);

@@ -16,7 +16,7 @@ namespace Game.Tests
         public void EnteringATownBuildsTheHallAndPollsTheDots()
         {
             // A story waits in the Harbour, so its sub-town button carries the marker.
-            using var play = Play.InVillage("vic", p => p.Server.Table("player")["plots"] = JArray.Parse("[{\"id\":1,\"type\":1,\"triggerId\":11}]"));
+            using var play = Play.InVillage("vic", p => p.Server.Table("player")["plots"] = JObject.Parse("{\"1\":0}"));
             Assert.True(AudioManager.Instance.GetComponent<AudioSource>().isPlaying);
             Assert.Equal(1000, VillageController.Instance.UserInfo.gold);
             play.Shows("npcContent\n    npcItem(Clone) [click hover]\n  specialNpc [click hover]");
