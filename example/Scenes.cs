@@ -3,6 +3,7 @@
 using System.Linq;
 using Life;
 using UnityEngine;
+using UnityEngine.UI;
 
 namespace Example
 {
@@ -36,11 +37,54 @@ namespace Example
         static void Village()
         {
             Host.HideAtLoad("depotUI", "ahUI", "labUI", "marketUI", "heroUI", "bagUI", "equipUI", "missionUI", "mailUI",
-                "boxUI", "shopUI", "optionsUI", "noticeUI", "userUI", "mask");
+                "boxUI", "shopUI", "optionsUI", "noticeUI", "userUI", "mask", "batchBuy");
             Host.HideAtLoad(Enumerable.Range(0, 10).Select(i => $"childCities[{i}]").ToArray()); // shown per sub-town
             Add<VillageController>(null);
-            Add<VillageUI>(null);
+            var ui = Add<VillageUI>(null);
             Add<MyInfo>(Add<HallUI>(null).gameObject);
+            var prefabs = new GameObject("Prefabs");
+            prefabs.SetActive(false);
+            Award(Add<AwardUI>(null), prefabs);
+            Shop(Add<ShopUI>(ui.gameObject, "shopUI"), prefabs);
+        }
+
+        // The reward popup: its parts inside "all", hidden until a reward comes; its cell prefabs.
+        static void Award(AwardUI award, GameObject prefabs)
+        {
+            var all = award.all = Add<Transform>(award.gameObject, "all").gameObject;
+            award.title = Add<Text>(all, "title");
+            award.heroTip = Add<Transform>(all, "heroTip").gameObject;
+            award.content = Add<Transform>(all, "content");
+            award.reputationTr = Add<Transform>(all, "reputationTr");
+            award.sure = Add<Button>(all, "sure");
+            all.SetActive(false);
+            award.awardItem = Add<AwardItem>(prefabs);
+            award.awardHero = Add<AwardHero>(prefabs);
+            award.awardBox = Add<AwardBox>(prefabs);
+            award.awardReputation = Add<AwardReputation>(prefabs);
+            award.awardGold = Add<Transform>(prefabs, "awardGold");
+        }
+
+        // The shop: its seven tabs in one group (in Tag order) and its tile prefabs.
+        static void Shop(ShopUI shop, GameObject prefabs)
+        {
+            shop.gameObject.SetActive(false);
+            var group = shop.gameObject.AddComponent<ToggleGroup>();
+            shop.types = Enumerable.Range(0, 7).Select(i => Add<Toggle>(shop.gameObject, $"types[{i}]")).ToArray();
+            foreach (var t in shop.types) t.group = group;
+            shop.types[0].isOn = true;
+            var goods = Tile<ShopGoodsItem>(prefabs);
+            goods.reputationTr = Add<Transform>(goods.gameObject, "reputation");
+            goods.reNum = Add<Text>(goods.reputationTr.gameObject, "reNum");
+            shop.shopItem = new[] { goods.transform, Tile<ShopServiceItem>(prefabs).transform, Tile<ShopGiftItem>(prefabs).transform };
+        }
+
+        // A shop tile with its hover area.
+        static T Tile<T>(GameObject prefabs) where T : ShopItem
+        {
+            var tile = Add<T>(prefabs);
+            Add<ShopItemEnter>(tile.gameObject, "enter");
+            return tile;
         }
 
         // A new object holding T, named after T unless a name is given.

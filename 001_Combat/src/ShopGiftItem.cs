@@ -71,7 +71,7 @@ public class ShopGiftItem : ShopItem
     {
         //判断时间线是否到了
         //限时时长 - 现在距离开始时间的时间段
-        TimeSpan dateSpan = GameManager.Instance.ServerTime - MallGift.startDate;
+        TimeSpan dateSpan = GameManager.Instance.ServerTime.AddHours(-8) - MallGift.startDate;
         TimeSpan timeSpan = new TimeSpan(MallGift.duration, 0, 0, 0);
         string showTime = ParseMessage.PraseTimeToSeconds(timeSpan - dateSpan);
         if (!string.IsNullOrEmpty(showTime))

@@ -1,0 +1,62 @@
+using System.Linq;
+using Newtonsoft.Json.Linq;
+using Steamworks;
+using Xunit;
+
+namespace Game.Tests
+{
+    // Issue 10: shop, mail, boxes and tooltips, each job run through the host against the server stand-in.
+    public class ShopTests
+    {
+        const string Shop = "VillageUI/shopUI/";
+
+        static JObject State(Play play, string user) => play.Server.Accounts["steam:" + user].S;
+
+        [Fact]
+        public void ShopShowsTabsAndWalletAndBuysGoodsInQuantity()
+        {
+            using var play = Play.InVillage("sam");
+            State(play, "sam")["items"] = JArray.Parse("[{ 'id': 1, 'itemId': 99999, 'num': 7, 'pos': 0, 'status': 3 }]");
+            play.Do("click HallUI/shop");
+            play.Shows("money[0] \"1000\"\n    money[1] \"0\"\n    money[2] \"7\"\n    money[3] \"0\"");
+            play.Shows("reNum \"Needs Oran reputation (Friendly)\"\n        Name \"Elf Herb\"\n        moneyNum \"5\"\n        buy [button disabled]");
+            play.Do("click " + Shop + "types[4]");
+            play.Hides("Elf Herb");
+            play.Do("click " + Shop + "content/ShopGoodsItem(Clone)/buy");
+            play.Shows("tip \"How many Bread do you want to buy?\"");
+            play.Do("click " + Shop + "batchBuy/add");
+            play.Do("click " + Shop + "batchBuy/sure");
+            play.Shows("AwardItem(Clone) [hover]\n        numT \"2\"");
+            play.Do("click AwardUI/all/sure");
+            play.Hides("batchBuy");
+            play.Shows("money[0] \"980\"");
+            Assert.Equal(2, (int)State(play, "sam")["items"].Single(i => (int)i["itemId"] == 3001)["num"]);
+        }
+
+        [Fact]
+        public void BuyingGoodsChecksAmountAndPrice()
+        {
+            using var play = Play.InVillage("sam");
+            play.Do("click HallUI/shop");
+            play.Do("click " + Shop + "content/ShopGoodsItem(Clone)/buy");
+            play.Do("type " + Shop + "batchBuy/numInput 1500");
+            play.Shows("numInput [input \"999\"]");
+            play.Do("click " + Shop + "batchBuy/sure");
+            play.Shows("note \"Not enough gold.\"");
+            play.Do("click " + Shop + "batchBuy/cancel");
+            play.Do("click " + Shop + "types[4]");
+            play.Do("click " + Shop + "content/ShopGoodsItem(Clone)/buy");
+            play.Do("click " + Shop + "batchBuy/delete");
+            play.Do("click " + Shop + "batchBuy/sure");
+            play.Shows("note \"Enter an amount.\"");
+            // Zanty fish costs rat coins, which a new player has none of.
+            play.Do("click " + Shop + "batchBuy/cancel");
+            play.Do("click " + Shop + "types[1]");
+            play.Do("click " + Shop + "content/ShopGoodsItem(Clone)/buy");
+            play.Do("click " + Shop + "batchBuy/sure");
+            play.Shows("note \"You don't have enough.\"");
+            Assert.Equal(1000, (int)State(play, "sam")["info"]["gold"]);
+            Assert.Empty(State(play, "sam")["items"]);
+        }
+    }
+}
