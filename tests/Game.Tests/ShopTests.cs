@@ -18,7 +18,7 @@ namespace Game.Tests
             using var play = Play.InVillage("sam");
             State(play, "sam")["items"] = JArray.Parse("[{ 'id': 1, 'itemId': 99999, 'num': 7, 'pos': 0, 'status': 3 }]");
             play.Do("click HallUI/shop");
-            play.Shows("money[0] \"1000\"\n    money[1] \"0\"\n    money[2] \"7\"\n    money[3] \"0\"");
+            play.Shows("money[0] \"1000\"\n    money[1] \"20\"\n    money[2] \"7\"\n    money[3] \"0\"");
             play.Shows("reNum \"Needs Oran reputation (Friendly)\"\n        Name \"Elf Herb\"\n        moneyNum \"5\"\n        buy [button disabled]");
             play.Do("click " + Shop + "types[4]");
             play.Hides("Elf Herb");
@@ -57,6 +57,65 @@ namespace Game.Tests
             play.Shows("note \"You don't have enough.\"");
             Assert.Equal(1000, (int)State(play, "sam")["info"]["gold"]);
             Assert.Empty(State(play, "sam")["items"]);
+        }
+
+        [Fact]
+        public void GiftBundleShowsItsCountdownAndQuota()
+        {
+            using var play = Play.InVillage("sam");
+            play.Do("click HallUI/shop");
+            play.Do("click " + Shop + "types[6]");
+            play.Shows("quotaNum \"Left: 1/1\"\n        Name \"Starter Gift\"");
+            play.Shows("timeNum \"Days left: ");
+            var state = State(play, "sam");
+            state["info"]["diamond"] = 9;
+            play.Do("click " + Shop + "content/ShopGiftItem(Clone)/buy");
+            play.Shows("note \"Not enough diamonds.\"");
+            state["info"]["diamond"] = 20;
+            play.Do("click " + Shop + "content/ShopGiftItem(Clone)/buy");
+            play.Shows("note \"Purchase successful.\"");
+            play.Shows("quotaNum \"Left: 0/1\"\n        Name \"Starter Gift\"\n        moneyNum \"10\"\n        buy [button disabled]");
+            play.Shows("money[1] \"10\"");
+            Assert.Equal(3, (int)state["info"]["normalBox"]);
+            Assert.Equal(5, (int)state["items"].Single(i => (int)i["itemId"] == 3001)["num"]);
+        }
+
+        [Fact]
+        public void ServicePaidThroughSteamAddsToTheAccount()
+        {
+            using var play = Play.InVillage("sam");
+            play.Do("click HallUI/shop");
+            play.Do("click " + Shop + "types[5]");
+            play.Shows("Name \"Auction Slot\"\n        moneyNum \"$ 1.99\"");
+            play.Do("click " + Shop + "content/ShopServiceItem(Clone)/buy");
+            var orders = State(play, "sam")["orders"];
+            SteamTest.Authorize(ulong.Parse((string)orders.Single()["orderId"]), true);
+            play.Do("wait 0.5");
+            play.Shows("note \"Purchase complete.\"");
+            Assert.Equal(6, (int)State(play, "sam")["info"]["auction"]);
+            // Unpaid: Steam's cancel leaves the account as it was.
+            play.Do("click " + Shop + "content/ShopServiceItem(Clone)/buy");
+            SteamTest.Authorize(ulong.Parse((string)orders.Single()["orderId"]), false);
+            play.Do("wait 0.5");
+            play.Shows("note \"Purchase cancelled.\"");
+            Assert.Equal(6, (int)State(play, "sam")["info"]["auction"]);
+            Assert.Empty(orders);
+        }
+
+        [Fact]
+        public void WithoutSteamNoServiceIsOrdered()
+        {
+            using var play = new Play();
+            play.Account("ray@example.com", "secret1", "Ray");
+            play.ToMainMenu();
+            play.Do("click MainUI/account");
+            play.Do("type AccountPanel/idL ray@example.com");
+            play.Do("type AccountPanel/pswL secret1");
+            play.Do("click AccountPanel/loginL");
+            play.Do("click HallUI/shop");
+            play.Do("click " + Shop + "types[5]");
+            play.Do("click " + Shop + "content/ShopServiceItem(Clone)/buy");
+            Assert.Empty(play.Server.Accounts["ray@example.com"].S["orders"]);
         }
     }
 }
