@@ -44,8 +44,22 @@ namespace Example
             Add<MyInfo>(Add<HallUI>(null).gameObject);
             var prefabs = new GameObject("Prefabs");
             prefabs.SetActive(false);
-            Award(Add<AwardUI>(null), prefabs);
+            var award = Add<AwardUI>(null);
+            Award(award, prefabs);
             Shop(Add<ShopUI>(ui.gameObject, "shopUI"), prefabs);
+            Mail(Add<MailUI>(ui.gameObject, "mailUI"), award, prefabs);
+        }
+
+        // The mail box: row and separator prefabs, the reading panel showing attachments with the reward cells.
+        static void Mail(MailUI mail, AwardUI award, GameObject prefabs)
+        {
+            mail.gameObject.SetActive(false);
+            mail.mail = Add<MailItem>(prefabs, "mail");
+            mail.line = Add<Transform>(prefabs, "line");
+            mail.check = Add<CheckMail>(mail.gameObject, "check");
+            mail.check.gameObject.SetActive(false);
+            mail.check.awardItem = award.awardItem;
+            mail.check.awardGold = award.awardGold;
         }
 
         // The reward popup: its parts inside "all", hidden until a reward comes; its cell prefabs.

@@ -8,7 +8,7 @@ namespace Game.Tests
     // Issue 10: shop, mail, boxes and tooltips, each job run through the host against the server stand-in.
     public class ShopTests
     {
-        const string Shop = "VillageUI/shopUI/";
+        const string Shop = "VillageUI/shopUI/", Mail = "VillageUI/mailUI/";
 
         static JObject State(Play play, string user) => play.Server.Accounts["steam:" + user].S;
 
@@ -116,6 +116,41 @@ namespace Game.Tests
             play.Do("click " + Shop + "types[5]");
             play.Do("click " + Shop + "content/ShopServiceItem(Clone)/buy");
             Assert.Empty(play.Server.Accounts["ray@example.com"].S["orders"]);
+        }
+
+        [Fact]
+        public void MailIsListedReadAndClaimed()
+        {
+            using var play = Play.InVillage("mia");
+            var state = State(play, "mia");
+            play.Do("click HallUI/mail");
+            play.Shows("title \"Welcome (Official)\"\n        day \"Days left: 14\"");
+            play.Do("click " + Mail + "parent/mail(Clone)");
+            play.Shows("message \"Welcome to the village, commander!\\n(Official notice)\"");
+            play.Shows("AwardItem(Clone) [hover]\n          numT \"5\"\n        awardGold(Clone) \"500\"");
+            Assert.True((bool)state["mails"][0]["isRead"]);
+            Assert.False(play.Find(Mail + "parent/mail(Clone)").GetComponent<MailItem>().point.enabled);
+            play.Do("click " + Mail + "check/receive");
+            play.Hides("Welcome");
+            play.Do("click " + Mail + "receiveAll");
+            play.Do("wait 1");
+            play.Hides("mail(Clone)");
+            play.Do("click " + Mail + "close");
+            play.Shows("gold \"1700\"");
+            Assert.Equal(new[] { "3001:5", "99999:10" }, state["items"].Select(i => i["itemId"] + ":" + i["num"]));
+        }
+
+        [Fact]
+        public void ClaimingAllStopsAtAFullBag()
+        {
+            using var play = Play.InVillage("mia");
+            State(play, "mia")["info"]["capacity"] = 0;
+            play.Do("click HallUI/mail");
+            play.Do("click " + Mail + "receiveAll");
+            play.Shows("note \"Your bag is full.\"");
+            play.Do("wait 1");
+            Assert.Equal(3, play.Find(Mail + "parent").GetComponentsInChildren<MailItem>().Length);
+            Assert.Equal(3, State(play, "mia")["mails"].Count());
         }
     }
 }
