@@ -48,6 +48,22 @@ namespace Example
             Award(award, prefabs);
             Shop(Add<ShopUI>(ui.gameObject, "shopUI"), prefabs);
             Mail(Add<MailUI>(ui.gameObject, "mailUI"), award, prefabs);
+            Box(Add<BoxUI>(ui.gameObject, "boxUI"));
+        }
+
+        // The box panel: the four box types, each named by its label and on hover, and the opener.
+        static void Box(BoxUI box)
+        {
+            box.gameObject.SetActive(false);
+            string[] kinds = { "NORMAL", "MIDDLE", "SENIOR", "VIP" };
+            box.boxes = Enumerable.Range(0, 4).Select(i =>
+            {
+                var item = Add<BoxItem>(box.gameObject, $"boxes[{i}]");
+                item.gameObject.AddComponent<LanguageEnterTips>().key = "GLOBAL_BOX_" + kinds[i];
+                Add<LanguageLabelTips>(item.gameObject, "label").key = "GLOBAL_BOX_" + kinds[i];
+                return item;
+            }).ToArray();
+            Add<OpenBox>(box.gameObject);
         }
 
         // The mail box: row and separator prefabs, the reading panel showing attachments with the reward cells.

@@ -8,7 +8,7 @@ namespace Game.Tests
     // Issue 10: shop, mail, boxes and tooltips, each job run through the host against the server stand-in.
     public class ShopTests
     {
-        const string Shop = "VillageUI/shopUI/", Mail = "VillageUI/mailUI/";
+        const string Shop = "VillageUI/shopUI/", Mail = "VillageUI/mailUI/", Box = "VillageUI/boxUI/";
 
         static JObject State(Play play, string user) => play.Server.Accounts["steam:" + user].S;
 
@@ -151,6 +151,41 @@ namespace Game.Tests
             play.Do("wait 1");
             Assert.Equal(3, play.Find(Mail + "parent").GetComponentsInChildren<MailItem>().Length);
             Assert.Equal(3, State(play, "mia")["mails"].Count());
+        }
+
+        [Fact]
+        public void OpeningABoxShowsItsReward()
+        {
+            using var play = Play.InVillage("bo");
+            play.Do("click HallUI/box");
+            play.Shows("boxes[0] [click hover]\n      label \"Common Chest\"\n      numT \"1\"");
+            play.Do("click " + Box + "boxes[0]");
+            play.Do("click " + Box + "OpenBox/openOne");
+            play.Do("wait 1");
+            play.Shows("AwardItem(Clone) [hover]\n        numT \"2\"");
+            play.Do("click AwardUI/all/sure");
+            play.Shows("label \"Common Chest\"\n      numT \"0\"");
+            Assert.Equal("3002:2", State(play, "bo")["items"].Select(i => i["itemId"] + ":" + i["num"]).Single());
+        }
+
+        [Fact]
+        public void OpeningBoxesChecksChoiceCountAndVip()
+        {
+            using var play = Play.InVillage("bo");
+            State(play, "bo")["info"]["vipBox"] = 1;
+            play.Do("click HallUI/box");
+            play.Do("click " + Box + "OpenBox/openOne");
+            play.Shows("note \"Choose a chest first.\"");
+            play.Do("click " + Box + "boxes[0]");
+            play.Do("click " + Box + "OpenBox/openFive");
+            play.Shows("note \"You don't have enough chests.\"");
+            play.Do("click " + Box + "boxes[3]");
+            play.Do("click " + Box + "OpenBox/openOne");
+            play.Shows("text \"Only VIPs can open this chest. Go to the shop?\"");
+            play.Do("click TipsManager(Clone)/confirm/confirm");
+            play.Hides("boxUI");
+            play.Shows("shopUI");
+            Assert.Equal(1, (int)State(play, "bo")["info"]["vipBox"]);
         }
     }
 }

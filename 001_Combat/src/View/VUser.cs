@@ -14,6 +14,7 @@ namespace View
         public int gold, diamond, auction, capacity, store, seniorStore, bag1, bag2, bag3, bag4;
         public int oran, zanty, elf, parliament;
         public int bronzeMedal, silverMedal, goldMedal, diamondMedal;
+        public int normalBox, middleBox, seniorBox, vipBox;
         public DateTime vipDatetime;
     }
 
