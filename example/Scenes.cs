@@ -41,7 +41,10 @@ namespace Example
             Host.HideAtLoad(Enumerable.Range(0, 10).Select(i => $"childCities[{i}]").ToArray()); // shown per sub-town
             Add<VillageController>(null);
             var ui = Add<VillageUI>(null);
-            Add<MyInfo>(Add<HallUI>(null).gameObject);
+            var hall = Add<HallUI>(null);
+            Add<MyInfo>(hall.gameObject);
+            Teach(hall);
+            Tips();
             var prefabs = new GameObject("Prefabs");
             prefabs.SetActive(false);
             var award = Add<AwardUI>(null);
@@ -76,6 +79,30 @@ namespace Example
             mail.check.gameObject.SetActive(false);
             mail.check.awardItem = award.awardItem;
             mail.check.awardGold = award.awardGold;
+        }
+
+        // The hall's feature buttons, each with its label shown brighter on hover.
+        static void Teach(HallUI hall)
+        {
+            foreach (var name in new[] { "depot", "transmit", "ah", "lab", "market", "hero", "bag", "equip", "mission", "mail", "box", "collect", "shop" })
+            {
+                var button = Add<Button>(hall.gameObject, name);
+                button.gameObject.AddComponent<TeachTip>().key = "FEATURE_LABEL_";
+                typeof(HallUI).GetField(name).SetValue(hall, button);
+            }
+        }
+
+        // The hover tips: the common one (text and a term panel) and the name one.
+        static void Tips()
+        {
+            var common = Add<MouseTipsCommon>(null);
+            common.gameObject.AddComponent<HorizontalLayoutGroup>();
+            Add<Text>(Add<Transform>(common.gameObject, "Info").gameObject, "text");
+            var terms = Add<TermContent>(common.gameObject, "Terms").gameObject;
+            for (int i = 0; i < 3; i++) Add<Text>(Add<TermItem>(terms, $"term[{i}]").gameObject, "text");
+            var name = Add<Text>(null, "MouseTipsName");
+            name.gameObject.AddComponent<MouseTipsName>();
+            Add<Text>(name.gameObject, "Text");
         }
 
         // The reward popup: its parts inside "all", hidden until a reward comes; its cell prefabs.

@@ -41,7 +41,7 @@ public class TermContent : MonoBehaviour
         var h = 0f;
         int n = terms.Count;
         // Items past terms.Count are hidden. Terms past the number of items are dropped. A term id
-        // with no data adds no height.
+        // with no data hides its item and adds no height.
         for (int i = 0; i < termItems.Count; i++)
         {
             var term = termItems[i];
@@ -51,7 +51,11 @@ public class TermContent : MonoBehaviour
                 continue;
             }
             var vnm = GameManager.Instance.GetTerm(terms[i]);
-            if (vnm == null) continue;
+            if (vnm == null)
+            {
+                term.Hide();
+                continue;
+            }
             term.SetData(vnm);
             h += term.GetHeight;
         }

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using Newtonsoft.Json.Linq;
 using Steamworks;
@@ -186,6 +187,42 @@ namespace Game.Tests
             play.Hides("boxUI");
             play.Shows("shopUI");
             Assert.Equal(1, (int)State(play, "bo")["info"]["vipBox"]);
+        }
+
+        [Fact]
+        public void HoveringItemsAndLabelsShowsTheirText()
+        {
+            using var play = Play.InVillage("tia");
+            play.Do("hover HallUI/shop");
+            play.Shows("shop [button] [hover]\n    tip0 \"Shop\"\n    tip1 \"Shop\"");
+            play.Do("leave HallUI/shop");
+            play.Hides("tip0");
+            play.Do("click HallUI/shop");
+            play.Do("hover " + Shop + "content/ShopGoodsItem(Clone)/enter");
+            play.Shows("MouseTipsCommon\n  Info\n    text \"<size=25><color=#FFB32BFF>Iron Ore</color></size>\\nOre\\nMax stack: 50\\n"
+                + "Found in：Mine，Shop\\n<color=#9F9F9FFF>Smiths want it.</color>\"");
+            play.Do("leave " + Shop + "content/ShopGoodsItem(Clone)/enter");
+            Assert.False(play.Find("MouseTipsCommon").GetComponent<MouseTipsCommon>().IsShow);
+            play.Do("click " + Shop + "close");
+            play.Do("click HallUI/box");
+            play.Do("hover " + Box + "boxes[0]");
+            play.Shows("MouseTipsName \"Common Chest\"\n  Text \"Common Chest\"");
+        }
+
+        [Fact]
+        public void TermPanelShowsOnlyTheTermsOfTheCurrentTip()
+        {
+            using var play = Play.InVillage("tia");
+            EventManager.Instance.QueueEvent(new MouseTipsEvent(1, true, "Blade", new List<int> { 901, 902 }));
+            play.Do("wait 0.1");
+            play.Shows("term[0]\n      text \"<size=20><color=#FF6529FF>Bleed</color></size>：<color=#2BA7FFFF>Loses HP at the start of each turn.</color>\"\n    term[1]\n      text \"<size=20><color=#FF6529FF>Burn");
+            EventManager.Instance.QueueEvent(new MouseTipsEvent(1, true, "Axe", new List<int> { 901, 999 }));
+            play.Do("wait 0.1");
+            play.Shows("Bleed");
+            play.Hides("Burn");
+            EventManager.Instance.QueueEvent(new MouseTipsEvent(1, true, "Cap"));
+            play.Do("wait 0.1");
+            play.Hides("Bleed");
         }
     }
 }
