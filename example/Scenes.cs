@@ -42,30 +42,125 @@ namespace Example
         static void Village()
         {
             Host.HideAtLoad("depotUI", "ahUI", "labUI", "marketUI", "heroUI", "bagUI", "equipUI", "missionUI", "mailUI",
-                "boxUI", "shopUI", "optionsUI", "noticeUI", "userUI", "mask");
+                "boxUI", "shopUI", "optionsUI", "noticeUI", "userUI", "mask", "batchBuy");
             Host.HideAtLoad(Enumerable.Range(0, 10).Select(i => $"childCities[{i}]").ToArray()); // shown per sub-town
             Host.HideAtLoad("headView", "modifyName");
             Add<VillageController>(null);
-            var village = Add<VillageUI>(null);
-            var info = Add<MyInfo>(Add<HallUI>(null).gameObject);
-            Add<UserVip>(info.gameObject);
-            var tip = Add<UnityEngine.UI.Text>(null, "MouseTipsName");
-            Add<UnityEngine.UI.Text>(tip.gameObject, "Text");
-            tip.gameObject.AddComponent<MouseTipsName>();
-            // The mission log with its row and reward prefabs, kept under an inactive holder.
+            var ui = Add<VillageUI>(null);
+            var hall = Add<HallUI>(null);
+            Add<UserVip>(Add<MyInfo>(hall.gameObject).gameObject);
+            Teach(hall);
+            Tips();
+            // Prefabs (rows, cells, tiles) are kept under an inactive holder.
             var prefabs = new GameObject("Prefabs");
             prefabs.SetActive(false);
-            var mission = village.missionUI = Add<MissionUI>(village.gameObject, "missionUI");
+            // The mission log with its row and reward prefabs.
+            var mission = ui.missionUI = Add<MissionUI>(ui.gameObject, "missionUI");
             mission.gameObject.SetActive(false);
             mission.chapterItem = Add<ChapterItem>(prefabs);
             mission.line = Add<Transform>(prefabs, "line");
             mission.storyItem = Add<StoryItem>(prefabs);
             mission.awardItem = Add<AwardItem>(prefabs);
             mission.awardHero = Add<AwardHero>(prefabs);
-            mission.awardGold = Add<UnityEngine.UI.Text>(prefabs, "awardGold").transform;
+            mission.awardGold = Add<Text>(prefabs, "awardGold").transform;
             mission.awardReputation = Add<AwardReputation>(prefabs);
+            var award = Add<AwardUI>(null);
+            Award(award, prefabs);
+            Shop(Add<ShopUI>(ui.gameObject, "shopUI"), prefabs);
+            Mail(Add<MailUI>(ui.gameObject, "mailUI"), award, prefabs);
+            Box(Add<BoxUI>(ui.gameObject, "boxUI"));
             Market();
             Story();
+        }
+
+        // The box panel: the four box types, each named by its label and on hover, and the opener.
+        static void Box(BoxUI box)
+        {
+            box.gameObject.SetActive(false);
+            string[] kinds = { "NORMAL", "MIDDLE", "SENIOR", "VIP" };
+            box.boxes = Enumerable.Range(0, 4).Select(i =>
+            {
+                var item = Add<BoxItem>(box.gameObject, $"boxes[{i}]");
+                item.gameObject.AddComponent<LanguageEnterTips>().key = "GLOBAL_BOX_" + kinds[i];
+                Add<LanguageLabelTips>(item.gameObject, "label").key = "GLOBAL_BOX_" + kinds[i];
+                return item;
+            }).ToArray();
+            Add<OpenBox>(box.gameObject);
+        }
+
+        // The mail box: row and separator prefabs, the reading panel showing attachments with the reward cells.
+        static void Mail(MailUI mail, AwardUI award, GameObject prefabs)
+        {
+            mail.gameObject.SetActive(false);
+            mail.mail = Add<MailItem>(prefabs, "mail");
+            mail.line = Add<Transform>(prefabs, "line");
+            mail.check = Add<CheckMail>(mail.gameObject, "check");
+            mail.check.gameObject.SetActive(false);
+            mail.check.awardItem = award.awardItem;
+            mail.check.awardGold = award.awardGold;
+        }
+
+        // The hall's feature buttons, each with its label shown brighter on hover.
+        static void Teach(HallUI hall)
+        {
+            foreach (var name in new[] { "depot", "transmit", "ah", "lab", "market", "hero", "bag", "equip", "mission", "mail", "box", "collect", "shop" })
+            {
+                var button = Add<Button>(hall.gameObject, name);
+                button.gameObject.AddComponent<TeachTip>().key = "FEATURE_LABEL_";
+                typeof(HallUI).GetField(name).SetValue(hall, button);
+            }
+        }
+
+        // The hover tips: the common one (text and a term panel) and the name one.
+        static void Tips()
+        {
+            var common = Add<MouseTipsCommon>(null);
+            common.gameObject.AddComponent<HorizontalLayoutGroup>();
+            Add<Text>(Add<Transform>(common.gameObject, "Info").gameObject, "text");
+            var terms = Add<TermContent>(common.gameObject, "Terms").gameObject;
+            for (int i = 0; i < 3; i++) Add<Text>(Add<TermItem>(terms, $"term[{i}]").gameObject, "text");
+            var name = Add<Text>(null, "MouseTipsName");
+            name.gameObject.AddComponent<MouseTipsName>();
+            Add<Text>(name.gameObject, "Text");
+        }
+
+        // The reward popup: its parts inside "all", hidden until a reward comes; its cell prefabs.
+        static void Award(AwardUI award, GameObject prefabs)
+        {
+            var all = award.all = Add<Transform>(award.gameObject, "all").gameObject;
+            award.title = Add<Text>(all, "title");
+            award.heroTip = Add<Transform>(all, "heroTip").gameObject;
+            award.content = Add<Transform>(all, "content");
+            award.reputationTr = Add<Transform>(all, "reputationTr");
+            award.sure = Add<Button>(all, "sure");
+            all.SetActive(false);
+            award.awardItem = Add<AwardItem>(prefabs);
+            award.awardHero = Add<AwardHero>(prefabs);
+            award.awardBox = Add<AwardBox>(prefabs);
+            award.awardReputation = Add<AwardReputation>(prefabs);
+            award.awardGold = Add<Transform>(prefabs, "awardGold");
+        }
+
+        // The shop: its seven tabs in one group (in Tag order) and its tile prefabs.
+        static void Shop(ShopUI shop, GameObject prefabs)
+        {
+            shop.gameObject.SetActive(false);
+            var group = shop.gameObject.AddComponent<ToggleGroup>();
+            shop.types = Enumerable.Range(0, 7).Select(i => Add<Toggle>(shop.gameObject, $"types[{i}]")).ToArray();
+            foreach (var t in shop.types) t.group = group;
+            shop.types[0].isOn = true;
+            var goods = Tile<ShopGoodsItem>(prefabs);
+            goods.reputationTr = Add<Transform>(goods.gameObject, "reputation");
+            goods.reNum = Add<Text>(goods.reputationTr.gameObject, "reNum");
+            shop.shopItem = new[] { goods.transform, Tile<ShopServiceItem>(prefabs).transform, Tile<ShopGiftItem>(prefabs).transform };
+        }
+
+        // A shop tile with its hover area.
+        static T Tile<T>(GameObject prefabs) where T : ShopItem
+        {
+            var tile = Add<T>(prefabs);
+            Add<ShopItemEnter>(tile.gameObject, "enter");
+            return tile;
         }
 
         // The market and its panels under VillageUI. Each workshop gets its own level-up popup, craft panel and
@@ -117,9 +212,7 @@ namespace Example
             rat.content.chooseT = rat.content.chooses[0].group.transform;
             rat.ratItems = new[] { "farmRat", "mineRat", "fishRat" }.Select(n => Add<RatItem>(rat.gameObject, n)).ToArray();
             var hall = Object.FindObjectOfType<HallUI>();
-            var timer = Add<CollectTimer>(hall.gameObject, "collect");
-            timer.key = "FEATURE_LABEL_COLLECT";
-            hall.collect = timer.gameObject.AddComponent<Button>();
+            hall.collect.gameObject.AddComponent<CollectTimer>().key = "FEATURE_LABEL_COLLECT";
         }
 
         // Toggles in a group of that name (all may be off).
@@ -178,10 +271,10 @@ namespace Example
             (Dictionary<int, T>)typeof(GameManager).GetField(name, BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
 
         // The story panels: a panel's parts sit under its "all" (hidden at load), choice buttons alone under their
-        // parent (a button's sibling index is its choice), the reward cells (prefabs) under a hidden holder.
+        // parent (a button's sibling index is its choice).
         static void Story()
         {
-            Host.HideAtLoad("all", "plotRandom", "prefabs");
+            Host.HideAtLoad("all", "plotRandom");
             var plot = Add<PlotUI>(null);
             plot.all = Add<Transform>(plot.gameObject, "all").gameObject;
             plot.next = Add<Button>(plot.all, "next");
@@ -205,19 +298,6 @@ namespace Example
             special.next = Add<Button>(special.all, "next");
             special.selectT = Add<Transform>(special.all, "selectT");
             special.selects = Many<Button>(special.selectT, "selects");
-
-            var award = Add<AwardUI>(null);
-            award.all = Add<Transform>(award.gameObject, "all").gameObject;
-            award.title = Add<Text>(award.all, "title");
-            award.content = Add<Transform>(award.all, "content");
-            award.reputationTr = Add<Transform>(award.all, "reputationTr");
-            award.sure = Add<Button>(award.all, "sure");
-            var prefabs = Add<Transform>(award.gameObject, "prefabs").gameObject;
-            award.awardItem = Add<AwardItem>(prefabs, "awardItem");
-            award.awardHero = Add<AwardHero>(prefabs, "awardHero");
-            award.awardBox = Add<AwardBox>(prefabs, "awardBox");
-            award.awardGold = Add<Transform>(prefabs, "awardGold");
-            award.awardReputation = Add<AwardReputation>(prefabs, "awardReputation");
         }
 
         // Five objects holding T under parent (the guide offers up to five replies), named as array elements.

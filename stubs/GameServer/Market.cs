@@ -126,7 +126,6 @@ namespace GameServer
             });
         }
 
-        JToken Row(string table, int id) => Table(table).First(r => (int)r["id"] == id);
 
         int Level(Player p, string facility) => (int?)p.S["facility"][facility] ?? 0;
 

@@ -83,6 +83,7 @@ namespace GameServer
             Village();
             Market();
             Story();
+            Shop();
         }
 
         public JToken Table(string name) { return tables[name]; }

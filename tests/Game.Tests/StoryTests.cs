@@ -73,11 +73,11 @@ namespace Game.Tests
             using var play = Play.InVillage("ora");
             Talk(play, 80);
             play.Do(Next);
-            play.Shows("title \"New Hero!\"\n    content\n      awardHero(Clone) [hover]\n    sure [button]");
-            Assert.Equal("Priest", play.Find("AwardUI/all/content/awardHero(Clone)").GetComponent<AwardHero>().Info.name);
+            play.Shows("title \"New Hero!\"\n    content\n      AwardHero(Clone) [hover]\n    sure [button]");
+            Assert.Equal("Priest", play.Find("AwardUI/all/content/AwardHero(Clone)").GetComponent<AwardHero>().Info.name);
             play.Do(Sure);
-            play.Shows("title \"Rewards\"\n    content\n      awardItem(Clone) [hover]\n        numT \"2\"\n      awardGold(Clone) \"100\"\n"
-                + "    reputationTr\n      awardReputation(Clone) [hover]\n        numT \"20\"");
+            play.Shows("title \"Rewards\"\n    content\n      AwardItem(Clone) [hover]\n        numT \"2\"\n      awardGold(Clone) \"100\"\n"
+                + "    reputationTr\n      AwardReputation(Clone) [hover]\n        numT \"20\"");
             play.Do(Sure);
             play.Hides("AwardUI");
             play.Hides("PlotUI");
@@ -95,8 +95,8 @@ namespace Game.Tests
             bool closed = false;
             EventManager.Instance.QueueEvent(new AwardEvent(0, null, null, null, new View.BoxInfo { normalBox = 1, vipBox = 2 }, () => closed = true));
             play.Do("wait 0.1");
-            play.Shows("title \"Rewards\"\n    content\n      awardBox(Clone) [hover]\n        numT \"1\"\n      awardBox(Clone) [hover]\n        numT \"2\"");
-            Assert.Equal(4, play.Find("AwardUI/all/content/awardBox(Clone)#1").GetComponent<AwardBox>().Type);
+            play.Shows("title \"Rewards\"\n    content\n      AwardBox(Clone) [hover]\n        numT \"1\"\n      AwardBox(Clone) [hover]\n        numT \"2\"");
+            Assert.Equal(4, play.Find("AwardUI/all/content/AwardBox(Clone)#1").GetComponent<AwardBox>().Type);
             play.Do(Sure);
             Assert.True(closed);
             play.Hides("AwardUI");
@@ -146,7 +146,7 @@ namespace Game.Tests
             play.Shows("note \"" + Localizer.GetText("GLOBAL_CODE_CP_NOT_SUCCEED") + "\"");
             State(play, "sam")["checkpoints"] = new JArray(31);
             play.Do(Yes);
-            play.Shows("awardItem(Clone) [hover]\n        numT \"5\"");
+            play.Shows("AwardItem(Clone) [hover]\n        numT \"5\"");
         }
 
         [Fact]

@@ -84,7 +84,7 @@ namespace Game.Tests
             play.Do("click HallUI/userInfo");
             play.Shows("nickName \"vic\"");
             play.Shows("oran \"1999 (Indifferent)\"\n    zanty \"2000 (Friendly)\"\n    parliament \"5000 (Respected)\"\n    elf \"10000 (Revered)\"\n    heroNum \"3/4\"");
-            play.Shows("goldMoney \"1000\"\n    diamondMoney \"0\"\n    boxMoney \"5\"\n    highBoxMoney \"0\"\n    heroMoney \"0\"\n    ratMoney \"7\"");
+            play.Shows("goldMoney \"1000\"\n    diamondMoney \"20\"\n    boxMoney \"5\"\n    highBoxMoney \"0\"\n    heroMoney \"0\"\n    ratMoney \"7\"");
             play.Shows("goldMedal \"4\"");
             play.Do("click VillageUI/userUI/changeHead");
             Assert.True(Active(play, "VillageUI/userUI/headView"));
