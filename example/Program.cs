@@ -3,6 +3,7 @@
 using System;
 using System.Linq;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.UI;
 
 namespace Example
@@ -44,13 +45,17 @@ namespace Example
                     Host.PressAnyKey();
                     break;
                 case "click":
+                case "rclick":
                 case "hover":
                 case "leave":
                 case "type":
                 case "drag":
                     var target = Find(arg);
                     if (target == null) return "no object at " + arg;
-                    if (words[0] == "click" && !Pointer.Click(target)) return "nothing takes a click at " + arg;
+                    // click <path> <under>: what is under the pointer when target covers it (a carried item)
+                    var under = words.Length > 2 ? Find(words[2]) : null;
+                    if (words[0].EndsWith("click") && !Pointer.Click(target, under, words[0] == "click" ? PointerEventData.InputButton.Left
+                        : PointerEventData.InputButton.Right)) return "nothing takes a click at " + arg;
                     if (words[0] == "hover") Pointer.Enter(target);
                     if (words[0] == "leave") Pointer.Exit(target);
                     if (words[0] == "type" && !Pointer.Type(target, words.Length > 2 ? words[2] : "")) return "no input at " + arg;
@@ -70,7 +75,7 @@ namespace Example
                     Host.QuitRequested = true;
                     return "bye";
                 default:
-                    return "commands: key, click <path>, hover <path>, leave <path>, drag <from> <to>, type <path> <text>, wait <seconds>, screen, quit";
+                    return "commands: key, click <path> [<under>], rclick <path>, hover <path>, leave <path>, drag <from> <to>, type <path> <text>, wait <seconds>, screen, quit";
             }
             Settle();
             return Screen();
@@ -102,14 +107,19 @@ namespace Example
         }
 
         // An object by its names from a root, as transform.Find does (without making blank objects); active ones first.
+        // "name#2" is the third of the children so named.
         public static GameObject Find(string path)
         {
             if (string.IsNullOrEmpty(path)) return null;
             var names = path.Split('/');
             var found = Host.Roots().Where(r => r.name == names[0]);
             foreach (var name in names.Skip(1))
+            {
+                var part = name.Split('#');
                 found = found.SelectMany(g => Enumerable.Range(0, g.transform.childCount).Select(i => g.transform.GetChild(i).gameObject))
-                    .Where(g => g.name == name);
+                    .Where(g => g.name == part[0]);
+                if (part.Length > 1) found = found.Skip(int.Parse(part[1])).Take(1);
+            }
             return found.OrderBy(g => g.activeInHierarchy ? 0 : 1).FirstOrDefault();
         }
     }

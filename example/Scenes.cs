@@ -3,6 +3,7 @@
 using System.Linq;
 using Life;
 using UnityEngine;
+using UnityEngine.UI;
 
 namespace Example
 {
@@ -36,10 +37,21 @@ namespace Example
         static void Village()
         {
             Host.HideAtLoad("depotUI", "ahUI", "labUI", "marketUI", "heroUI", "bagUI", "equipUI", "missionUI", "mailUI",
-                "boxUI", "shopUI", "optionsUI", "noticeUI", "userUI", "mask");
+                "boxUI", "shopUI", "optionsUI", "noticeUI", "userUI", "mask", "levelUp", "bagSprcial");
             Host.HideAtLoad(Enumerable.Range(0, 10).Select(i => $"childCities[{i}]").ToArray()); // shown per sub-town
             Add<VillageController>(null);
-            Add<VillageUI>(null);
+            var ui = Add<VillageUI>(null).gameObject;
+            var prefabs = new GameObject("Prefabs");
+            prefabs.SetActive(false);
+            var item = Add<UserItem>(prefabs, "bagItem");
+            item.mask = Add<Image>(item.gameObject, "mask");
+            item.mask.enabled = false; // on while the item is carried
+            var bag = Add<BagUI>(ui, "bagUI");
+            bag.gameObject.SetActive(false);
+            // The weapon box holds four bags.
+            bag.bagLevels = Enumerable.Range(0, 4).Select(i => Add<BagLevel>(bag.gameObject, $"bagLevels[{i}]")).ToArray();
+            Add<BagCommon>(bag.gameObject, "bagCommon").bagItem = item.transform;
+            Add<TempBagItem>(null);
             Add<MyInfo>(Add<HallUI>(null).gameObject);
         }
 

@@ -34,6 +34,8 @@ namespace GameServer
         public const int success = 1, param_error = 10001, token_error = 10002, id_not_exist = 20001, lack_of_gold = 20003,
             full_of_bag = 20004, lack_of_num = 20006, top_of_level = 20007, lack_of_diamond = 20009, username_exist = 20101,
             nickname_exist = 20102, login_fail = 20103, sign_duplicate = 20104;
+        public const int item_exist = 20201, recipe_erro = 20202, num_overflow = 20203, auction_not_self = 20501, auction_closed = 20502,
+            lack_of_auction = 20503;
     }
 
     public class Player
@@ -78,6 +80,7 @@ namespace GameServer
             }
             Route("/basic/getTime", (p, b) => DateTime.UtcNow, true);
             Account();
+            Items();
         }
 
         public JToken Table(string name) { return tables[name]; }

@@ -1,0 +1,60 @@
+using UnityEngine.UI;
+using Xunit;
+
+namespace Game.Tests
+{
+    // Issue 11: bag, item panel, depot, auction house and lab, each job run through the host against the server stand-in.
+    public class BagTests
+    {
+        const string Bag = "VillageUI/bagUI/bagCommon/commonContent/bagGrid(Clone)#";
+
+        static string Num(Play play, string slot) => play.Find(slot + "/bagItem(Clone)/num")?.GetComponent<Text>().text;
+
+        [Fact]
+        public void BagShowsMovesMergesSortsAndExpands()
+        {
+            using var play = Play.InVillage("bea");
+            play.Do("click HallUI/bag");
+            play.Shows("gold \"1000\"");
+            Assert.Equal(8, play.Find("VillageUI/bagUI/bagCommon/commonContent").transform.childCount);
+            Assert.Equal(new[] { "12", "5", "3" }, new[] { Num(play, Bag + 0), Num(play, Bag + 1), Num(play, Bag + 2) });
+            play.Do("click VillageUI/bagUI/specialToggle");
+            play.Shows("specialItem(Clone) [hover]\n          num \"1\"");
+            play.Do("click VillageUI/bagUI/specialToggle");
+            // The 5 wheat go onto the 12, the ore to the last slot; sorting brings it back beside the wheat.
+            play.Do("click " + Bag + "1/bagItem(Clone)");
+            play.Do("click TempBagItem " + Bag + "0");
+            Assert.Equal("17", Num(play, Bag + 0));
+            Assert.Null(Num(play, Bag + 1));
+            play.Do("click " + Bag + "2/bagItem(Clone)");
+            play.Do("click TempBagItem " + Bag + "7");
+            Assert.Equal("3", Num(play, Bag + 7));
+            play.Do("click VillageUI/bagUI/bagCommon/sort");
+            Assert.Equal("3", Num(play, Bag + 1));
+            play.Do("click VillageUI/bagUI/bagLevels[0]");
+            play.Shows("tips \"Upgrade this bag from level 1?\\nCost: 500 gold\"");
+            play.Do("click VillageUI/bagUI/levelUp/sure");
+            play.Shows("gold \"500\"");
+            Assert.Equal(16, play.Find("VillageUI/bagUI/bagCommon/commonContent").transform.childCount);
+        }
+
+        [Fact]
+        public void BagRefusesTakenSlotsFullStacksAndUnpaidBags()
+        {
+            using var play = Play.InVillage("bo");
+            play.Server.Accounts["steam:bo"].S["items"][0]["num"] = 18;
+            play.Do("click HallUI/bag");
+            play.Do("click " + Bag + "2/bagItem(Clone)");
+            play.Do("click TempBagItem " + Bag + "0");
+            play.Shows("note \"That slot is already taken.\"");
+            play.Do("click " + Bag + "1/bagItem(Clone)");
+            play.Do("click TempBagItem " + Bag + "0");
+            play.Shows("note \"Too many items for that slot.\"");
+            Assert.Equal(new[] { "18", "5", "3" }, new[] { Num(play, Bag + 0), Num(play, Bag + 1), Num(play, Bag + 2) });
+            play.Do("click VillageUI/bagUI/bagLevels[1]");
+            play.Do("click VillageUI/bagUI/levelUp/sure");
+            play.Shows("note \"Not enough gold.\"");
+            play.Hides("levelUp");
+        }
+    }
+}
