@@ -52,6 +52,7 @@ namespace Example
             bag.bagLevels = Enumerable.Range(0, 4).Select(i => Add<BagLevel>(bag.gameObject, $"bagLevels[{i}]")).ToArray();
             Add<BagCommon>(bag.gameObject, "bagCommon").bagItem = item.transform;
             Add<TempBagItem>(null);
+            Add<ItemOperate>(ui, "itemOperate");
             Add<MyInfo>(Add<HallUI>(null).gameObject);
         }
 

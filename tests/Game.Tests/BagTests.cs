@@ -39,6 +39,27 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void ItemPanelSplitsAStackAndLinksUsesAndSources()
+        {
+            using var play = Play.InVillage("cy");
+            play.Do("click HallUI/bag");
+            play.Do("rclick " + Bag + "0/bagItem(Clone)");
+            play.Shows("use[0]\n        text \"鼠粮\"");
+            play.Shows("access[0]\n        text \"农场\"");
+            play.Do("click VillageUI/itemOperate/itemSplit/add");
+            play.Do("click VillageUI/itemOperate/itemSplit/add");
+            play.Do("click VillageUI/itemOperate/itemSplit/yes");
+            play.Hides("itemOperate");
+            play.Do("click TempBagItem " + Bag + "5");
+            Assert.Equal(new[] { "9", "3" }, new[] { Num(play, Bag + 0), Num(play, Bag + 5) });
+            // The ore is a research material: its link leaves the bag for the lab.
+            play.Do("rclick " + Bag + "2/bagItem(Clone)");
+            play.Do("click VillageUI/itemOperate/itemUse/use[1]/button");
+            Assert.False(play.Find("VillageUI/bagUI").activeSelf);
+            Assert.True(play.Find("VillageUI/labUI").activeSelf);
+        }
+
+        [Fact]
         public void BagRefusesTakenSlotsFullStacksAndUnpaidBags()
         {
             using var play = Play.InVillage("bo");
