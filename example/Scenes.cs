@@ -51,6 +51,18 @@ namespace Example
             // The weapon box holds four bags.
             bag.bagLevels = Enumerable.Range(0, 4).Select(i => Add<BagLevel>(bag.gameObject, $"bagLevels[{i}]")).ToArray();
             Add<BagCommon>(bag.gameObject, "bagCommon").bagItem = item.transform;
+            var depot = Add<DepotUI>(ui, "depotUI");
+            depot.gameObject.SetActive(false);
+            depot.depotItem = item.transform;
+            // The common and the senior store are tabs of one group, the common one first.
+            var tabs = depot.gameObject.AddComponent<ToggleGroup>();
+            depot.commonT = Add<Toggle>(depot.gameObject, "commonT");
+            depot.higherT = Add<Toggle>(depot.gameObject, "higherT");
+            depot.commonT.group = depot.higherT.group = tabs;
+            depot.commonT.isOn = true;
+            // A depot page holds 64 slots.
+            depot.content = Add<Transform>(depot.gameObject, "content");
+            for (int i = 0; i < 64; i++) Add<DepotGrid>(depot.content.gameObject, "depotGrid");
             Add<TempBagItem>(null);
             Add<ItemOperate>(ui, "itemOperate");
             Add<MyInfo>(Add<HallUI>(null).gameObject);

@@ -1,3 +1,4 @@
+using Newtonsoft.Json.Linq;
 using UnityEngine.UI;
 using Xunit;
 
@@ -57,6 +58,33 @@ namespace Game.Tests
             play.Do("click VillageUI/itemOperate/itemUse/use[1]/button");
             Assert.False(play.Find("VillageUI/bagUI").activeSelf);
             Assert.True(play.Find("VillageUI/labUI").activeSelf);
+        }
+
+        [Fact]
+        public void DepotPagesStoresAndMovesItemsBothWays()
+        {
+            const string Depot = "VillageUI/depotUI/content/depotGrid#";
+            using var play = Play.InVillage("dee");
+            var state = play.Server.Accounts["steam:dee"].S;
+            state["info"]["store"] = 2;
+            state["info"]["seniorStore"] = 1;
+            ((JArray)state["items"]).Add(JObject.Parse("{ id: 10, itemId: 1002, num: 7, pos: 65, status: 2 }"));
+            ((JArray)state["items"]).Add(JObject.Parse("{ id: 11, itemId: 1003, num: 2, pos: 0, status: 4 }"));
+            play.Do("click HallUI/depot");
+            play.Shows("pageT \"1\\n一一\\n2\"");
+            play.Do("click " + Bag + "0/bagItem(Clone)");
+            play.Do("click TempBagItem " + Depot + "3");
+            Assert.Equal("12", Num(play, Depot + 3));
+            Assert.Null(Num(play, Bag + 0));
+            play.Do("click VillageUI/depotUI/down");
+            play.Shows("pageT \"2\\n一一\\n2\"");
+            play.Do("click " + Depot + "1/bagItem(Clone)");
+            play.Do("click TempBagItem " + Bag + "0");
+            Assert.Equal("7", Num(play, Bag + 0));
+            Assert.Null(Num(play, Depot + 1));
+            play.Do("click VillageUI/depotUI/higherT");
+            play.Shows("pageT \"1\\n一一\\n1\"");
+            Assert.Equal("2", Num(play, Depot + 0));
         }
 
         [Fact]
