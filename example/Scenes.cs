@@ -37,7 +37,7 @@ namespace Example
         static void Village()
         {
             Host.HideAtLoad("depotUI", "ahUI", "labUI", "marketUI", "heroUI", "bagUI", "equipUI", "missionUI", "mailUI",
-                "boxUI", "shopUI", "optionsUI", "noticeUI", "userUI", "mask", "levelUp", "bagSprcial");
+                "boxUI", "shopUI", "optionsUI", "noticeUI", "userUI", "mask", "levelUp", "bagSprcial", "ahSell");
             Host.HideAtLoad(Enumerable.Range(0, 10).Select(i => $"childCities[{i}]").ToArray()); // shown per sub-town
             Add<VillageController>(null);
             var ui = Add<VillageUI>(null).gameObject;
@@ -54,18 +54,28 @@ namespace Example
             var depot = Add<DepotUI>(ui, "depotUI");
             depot.gameObject.SetActive(false);
             depot.depotItem = item.transform;
-            // The common and the senior store are tabs of one group, the common one first.
-            var tabs = depot.gameObject.AddComponent<ToggleGroup>();
-            depot.commonT = Add<Toggle>(depot.gameObject, "commonT");
-            depot.higherT = Add<Toggle>(depot.gameObject, "higherT");
-            depot.commonT.group = depot.higherT.group = tabs;
-            depot.commonT.isOn = true;
+            var tabs = Tabs(depot, "commonT", "higherT");
+            (depot.commonT, depot.higherT) = (tabs[0], tabs[1]);
             // A depot page holds 64 slots.
             depot.content = Add<Transform>(depot.gameObject, "content");
             for (int i = 0; i < 64; i++) Add<DepotGrid>(depot.content.gameObject, "depotGrid");
+            var ah = Add<AhUI>(ui, "ahUI");
+            ah.gameObject.SetActive(false);
+            tabs = Tabs(ah, "buyT", "sellT");
+            (ah.buyT, ah.sellT) = (tabs[0], tabs[1]);
             Add<TempBagItem>(null);
             Add<ItemOperate>(ui, "itemOperate");
             Add<MyInfo>(Add<HallUI>(null).gameObject);
+        }
+
+        // Toggles of one group (tabs), the first on.
+        static Toggle[] Tabs(Component panel, params string[] names)
+        {
+            var group = panel.gameObject.AddComponent<ToggleGroup>();
+            var tabs = names.Select(n => Add<Toggle>(panel.gameObject, n)).ToArray();
+            foreach (var tab in tabs) tab.group = group;
+            tabs[0].isOn = true;
+            return tabs;
         }
 
         // A new object holding T, named after T unless a name is given.

@@ -1,4 +1,5 @@
-// Items of the server stand-in: the player's items with their slots and stacks (bag, special list, depot pages).
+// Items of the server stand-in: the player's items with their slots and stacks (bag, special list, depot pages),
+// the auction house's listings of all players.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -8,8 +9,15 @@ namespace GameServer
 {
     public partial class Server
     {
-        // Bag slots each bag level adds.
-        const int SlotsPerLevel = 8;
+        // Bag slots each bag level adds; auction listings a page; the auction house's fee and deposit on the price.
+        const int SlotsPerLevel = 8, AuctionPage = 8;
+        const float ChargeRatio = 0.1f, DepositRatio = 0.05f;
+
+        /// <summary>True closes the auction house.</summary>
+        public bool AuctionLock;
+        // The listings of all players: {id, itemId, num, val (unit price), seller (login), deposit}.
+        readonly JArray auctions = new JArray();
+        int lastAuction;
 
         // The player's items: {id, itemId, num, pos, status} (status: 1 bag, 2 store, 3 special, 4 senior store).
         JArray Held(Player p) => (JArray)p.S["items"];
@@ -30,6 +38,18 @@ namespace GameServer
             var item = JObject.FromObject(new { id = Held(p).Select(i => (int)i["id"]).DefaultIfEmpty(0).Max() + 1, itemId, num = 0, pos, status });
             Held(p).Add(item);
             return item;
+        }
+
+        // A mail of the auction house to a player (the goods or the gold are attached).
+        void Mail(Player p, int type, JToken listing, int gold = 0, int charge = 0)
+        {
+            var mails = (JArray)p.S["mails"];
+            mails.Add(JObject.FromObject(new
+            {
+                id = mails.Select(m => (int)m["id"]).DefaultIfEmpty(0).Max() + 1, type, isRead = false, gold, createdAt = DateTime.UtcNow,
+                content = new { itemId = (int)listing["itemId"], num = (int)listing["num"], price = (int)listing["val"] * (int)listing["num"], charge, deposit = (int)listing["deposit"] },
+                mailItems = gold > 0 ? new object[0] : new[] { new { itemId = (int)listing["itemId"], num = (int)listing["num"] } }
+            }));
         }
 
         void Items()
@@ -88,6 +108,57 @@ namespace GameServer
                 info["gold"] = (int)info["gold"] - price;
                 info[bag] = level + 1;
                 info["capacity"] = (int)info["capacity"] + SlotsPerLevel;
+                return null;
+            });
+            Route("/auction/getLock", (p, b) => AuctionLock);
+            Route("/auction/getInfo", (p, b) => new { guideGold = (int)ItemRow((int)b["id"])["price"], chargeRatio = ChargeRatio, depositRatio = DepositRatio });
+            Route("/auction/query", (p, b) =>
+            {
+                // 0 (or "") leaves a filter out.
+                int category = (int)b["category"], minNum = (int)b["minNum"], maxNum = (int)b["maxNum"], minVal = (int)b["minVal"], maxVal = (int)b["maxVal"];
+                var found = auctions.Where(a => (category == 0 || (int)ItemRow((int)a["itemId"])["category"] == category)
+                    && ((string)ItemRow((int)a["itemId"])["name"]).Contains((string)b["name"] ?? "", StringComparison.OrdinalIgnoreCase)
+                    && (int)a["num"] >= minNum && (maxNum == 0 || (int)a["num"] <= maxNum) && (int)a["val"] >= minVal && (maxVal == 0 || (int)a["val"] <= maxVal)).ToList();
+                return new { data = found.Skip(((int)b["page"] - 1) * AuctionPage).Take(AuctionPage), totalPage = (found.Count + AuctionPage - 1) / AuctionPage };
+            });
+            Route("/auction/queryOn", (p, b) => auctions.Where(a => (string)a["seller"] == p.Login));
+            Route("/auction/on", (p, b) =>
+            {
+                // The whole stack goes up for sale; the deposit comes back when it sells.
+                var info = p.S["info"];
+                var item = Held(p).FirstOrDefault(i => (int)i["id"] == (int)b["id"] && (int)i["status"] == 1);
+                if (AuctionLock) return new Reply(Codes.auction_closed);
+                if (item == null) return new Reply(Codes.id_not_exist);
+                if (auctions.Count(a => (string)a["seller"] == p.Login) >= (int)info["auction"]) return new Reply(Codes.lack_of_auction);
+                int deposit = (int)Math.Ceiling(DepositRatio * (int)b["price"] * (int)item["num"]);
+                if ((int)info["gold"] < deposit) return new Reply(Codes.lack_of_gold);
+                info["gold"] = (int)info["gold"] - deposit;
+                item.Remove();
+                auctions.Add(JObject.FromObject(new { id = ++lastAuction, itemId = (int)item["itemId"], num = (int)item["num"], val = (int)b["price"], seller = p.Login, deposit }));
+                return null;
+            });
+            Route("/auction/off", (p, b) =>
+            {
+                // The goods come back by mail; the deposit is kept.
+                var listing = auctions.FirstOrDefault(a => (int)a["id"] == (int)b["id"] && (string)a["seller"] == p.Login);
+                if (AuctionLock) return new Reply(Codes.auction_closed);
+                if (listing == null) return new Reply(Codes.id_not_exist);
+                listing.Remove();
+                Mail(p, 3, listing);
+                return null;
+            });
+            Route("/auction/purchase", (p, b) =>
+            {
+                var listing = auctions.FirstOrDefault(a => (int)a["id"] == (int)b["id"]);
+                if (AuctionLock) return new Reply(Codes.auction_closed);
+                if (listing == null) return new Reply(Codes.id_not_exist);
+                if ((string)listing["seller"] == p.Login) return new Reply(Codes.auction_not_self);
+                int price = (int)listing["val"] * (int)listing["num"], charge = (int)Math.Ceiling(ChargeRatio * price);
+                if ((int)p.S["info"]["gold"] < price) return new Reply(Codes.lack_of_gold);
+                p.S["info"]["gold"] = (int)p.S["info"]["gold"] - price;
+                listing.Remove();
+                Mail(p, 2, listing);
+                Mail(Accounts[(string)listing["seller"]], 1, listing, price - charge + (int)listing["deposit"], charge);
                 return null;
             });
         }

@@ -1,3 +1,4 @@
+using System.Linq;
 using Newtonsoft.Json.Linq;
 using UnityEngine.UI;
 using Xunit;
@@ -85,6 +86,69 @@ namespace Game.Tests
             play.Do("click VillageUI/depotUI/higherT");
             play.Shows("pageT \"1\\n一一\\n1\"");
             Assert.Equal("2", Num(play, Depot + 0));
+        }
+
+        [Fact]
+        public void AuctionHouseSearchesPagesAndBuys()
+        {
+            const string Buy = "VillageUI/ahUI/ahBuy/";
+            using var play = Play.InVillage("al");
+            // Another player lists wheat stacks of 1 to 9 (11 to 19 gold each) and 10 ore.
+            play.Server.Answer("/steam/login", "{\"ticket\":\"7A6564\"}", null);
+            var zed = play.Server.Accounts["steam:zed"];
+            zed.S["info"]["auction"] = 10;
+            zed.S["items"] = new JArray(Enumerable.Range(1, 10).Select(i => JObject.FromObject(new { id = i, itemId = i < 10 ? 1001 : 1002, num = i, pos = i, status = 1 })));
+            for (int i = 1; i <= 10; i++) play.Server.Answer("/auction/on", $"{{\"id\":{i},\"price\":{10 + i}}}", zed.Token);
+            play.Do("click HallUI/ah");
+            Assert.Equal("1000", play.Find("VillageUI/ahUI/gold").GetComponent<Text>().text);
+            play.Do("click " + Buy + "search");
+            play.Shows("page \"1/2\"");
+            Assert.Equal(8, play.Find(Buy + "parent").transform.childCount);
+            play.Do("click " + Buy + "right");
+            play.Shows("page \"2/2\"");
+            play.Shows("Name \"Iron Ore\"");
+            play.Do("type " + Buy + "numLower 9");
+            play.Do("type " + Buy + "typeDown Crop");
+            play.Do("click " + Buy + "search");
+            play.Hides("Iron Ore");
+            play.Do("click " + Buy + "parent/buyItem(Clone)");
+            play.Do("click " + Buy + "buy");
+            play.Shows("note \"" + Localizer.GetText("GLOBAL_TIP_NORESULT") + "\"");
+            play.Shows("gold \"829\"");
+            Assert.Equal(9, (int)play.Server.Accounts["steam:al"].S["mails"][0]["mailItems"][0]["num"]);
+            Assert.Equal(171 - 18 + 9, (int)zed.S["mails"][0]["gold"]);
+            // Closed, the auction house doesn't open.
+            play.Do("click VillageUI/ahUI/close");
+            play.Server.AuctionLock = true;
+            play.Do("click HallUI/ah");
+            play.Shows("note \"The auction house is closed.\"");
+            play.Hides("ahUI");
+        }
+
+        [Fact]
+        public void AuctionHouseListsAnItemAndWithdrawsIt()
+        {
+            const string Sell = "VillageUI/ahUI/ahSell/";
+            using var play = Play.InVillage("sy");
+            play.Do("click HallUI/ah");
+            play.Do("click VillageUI/ahUI/sellT");
+            Assert.Equal(5, play.Find(Sell + "parent").transform.childCount);
+            play.Do("click " + Bag + "0/bagItem(Clone)");
+            play.Do("click TempBagItem " + Sell + "toSell");
+            play.Shows("suggest \"10\"\n      commission \"12\"\n      ensure \"6\"");
+            play.Do("type " + Sell + "priceInput 13");
+            play.Do("click " + Sell + "on");
+            play.Shows("note \"The price must be within 20% of the suggested price.\"");
+            play.Do("type " + Sell + "priceInput 11");
+            play.Do("click " + Sell + "on");
+            play.Shows("one \"Unit price: 11\"\n          all \"Total: 132\"");
+            play.Shows("gold \"993\"");
+            Assert.Null(Num(play, Bag + 0));
+            play.Do("click " + Sell + "parent/sellItem(Clone)");
+            play.Do("click " + Sell + "cancel");
+            // The emptied slot is masked again.
+            Assert.False(play.Find(Sell + "parent/sellItem(Clone)").GetComponent<SellItem>().IsHave);
+            Assert.Equal(12, (int)play.Server.Accounts["steam:sy"].S["mails"][0]["mailItems"][0]["num"]);
         }
 
         [Fact]
