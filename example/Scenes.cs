@@ -43,9 +43,15 @@ namespace Example
             var ui = Add<VillageUI>(null).gameObject;
             var prefabs = new GameObject("Prefabs");
             prefabs.SetActive(false);
+            // An item's mask is on while it is carried (or used up in the lab).
+            Image Mask(Component c)
+            {
+                var mask = Add<Image>(c.gameObject, "mask");
+                mask.enabled = false;
+                return mask;
+            }
             var item = Add<UserItem>(prefabs, "bagItem");
-            item.mask = Add<Image>(item.gameObject, "mask");
-            item.mask.enabled = false; // on while the item is carried
+            item.mask = Mask(item);
             var bag = Add<BagUI>(ui, "bagUI");
             bag.gameObject.SetActive(false);
             // The weapon box holds four bags.
@@ -63,6 +69,14 @@ namespace Example
             ah.gameObject.SetActive(false);
             tabs = Tabs(ah, "buyT", "sellT");
             (ah.buyT, ah.sellT) = (tabs[0], tabs[1]);
+            var lab = Add<LabUI>(ui, "labUI");
+            lab.gameObject.SetActive(false);
+            lab.recipeContent = Add<Transform>(lab.gameObject, "recipes");
+            lab.recipeNeed = Add<RecipeNeed>(lab.recipeContent.gameObject, "recipeNeed");
+            lab.recipeNeed.recipeShow = Add<RecipeShow>(prefabs, "recipeShow");
+            lab.recipeItem = Add<RecipeItem>(prefabs, "recipeItem");
+            lab.studyUserItem = Add<StudyUserItem>(prefabs, "studyItem");
+            lab.studyUserItem.mask = Mask(lab.studyUserItem);
             Add<TempBagItem>(null);
             Add<ItemOperate>(ui, "itemOperate");
             Add<MyInfo>(Add<HallUI>(null).gameObject);

@@ -1,5 +1,5 @@
 // Items of the server stand-in: the player's items with their slots and stacks (bag, special list, depot pages),
-// the auction house's listings of all players.
+// the auction house's listings of all players, the lab's recipes (data/recipes.json).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -38,6 +38,31 @@ namespace GameServer
             var item = JObject.FromObject(new { id = Held(p).Select(i => (int)i["id"]).DefaultIfEmpty(0).Max() + 1, itemId, num = 0, pos, status });
             Held(p).Add(item);
             return item;
+        }
+
+        // The bag's stacks of an item.
+        IEnumerable<JToken> InBag(Player p, int itemId) => Held(p).Where(i => (int)i["status"] == 1 && (int)i["itemId"] == itemId).ToList();
+
+        int BagSum(Player p, int itemId) => InBag(p, itemId).Sum(i => (int)i["num"]);
+
+        // Takes num of an item out of the bag's stacks.
+        void Take(Player p, int itemId, int num)
+        {
+            foreach (var i in InBag(p, itemId))
+            {
+                int take = Math.Min(num, (int)i["num"]);
+                i["num"] = (int)i["num"] - take;
+                num -= take;
+                if ((int)i["num"] == 0) i.Remove();
+            }
+        }
+
+        // The bag stack one more of an item goes on: one of it with room, else a new one in the first free slot; null when full.
+        JToken Room(Player p, int itemId)
+        {
+            var stack = InBag(p, itemId).FirstOrDefault(i => (int)i["num"] < (int)ItemRow(itemId)["layNum"]);
+            int pos = Enumerable.Range(0, Slots(p, 1)).FirstOrDefault(n => At(p, 1, n) == null, -1);
+            return stack ?? (pos < 0 ? null : NewItem(p, itemId, 1, pos));
         }
 
         // A mail of the auction house to a player (the goods or the gold are attached).
@@ -108,6 +133,32 @@ namespace GameServer
                 info["gold"] = (int)info["gold"] - price;
                 info[bag] = level + 1;
                 info["capacity"] = (int)info["capacity"] + SlotsPerLevel;
+                return null;
+            });
+            Route("/item/queryRecipe", (p, b) => p.S["recipes"].Select(id => new { itemId = (int)id, name = (string)ItemRow((int)id)["name"] }));
+            Route("/item/getRecipe", (p, b) => Table("recipes").First(r => (int)r["itemId"] == (int)b["id"])["items"]
+                .Select(n => new { id = (int)n["id"], num = (int)n["num"], have = BagSum(p, (int)n["id"]) }));
+            Route("/item/compose", (p, b) =>
+            {
+                // One of a known recipe's item, from the bag's materials into the bag.
+                var recipe = Table("recipes").First(r => (int)r["itemId"] == (int)b["id"] && p.S["recipes"].Any(id => (int)id == (int)b["id"]));
+                if (recipe["items"].Any(n => BagSum(p, (int)n["id"]) < (int)n["num"])) return new Reply(Codes.lack_of_num);
+                var room = Room(p, (int)recipe["itemId"]);
+                if (room == null) return new Reply(Codes.full_of_bag);
+                foreach (var n in recipe["items"]) Take(p, (int)n["id"], (int)n["num"]);
+                room["num"] = (int)room["num"] + 1;
+                return null;
+            });
+            Route("/item/recipe", (p, b) =>
+            {
+                // Studying the exact materials of an unknown recipe teaches it and uses them up.
+                var given = b["items"].GroupBy(i => (int)i).ToDictionary(g => g.Key, g => g.Count());
+                var recipe = Table("recipes").FirstOrDefault(r => r["items"].Count() == given.Count && r["items"].All(n => given.GetValueOrDefault((int)n["id"]) == (int)n["num"])
+                    && !p.S["recipes"].Any(id => (int)id == (int)r["itemId"]));
+                if (recipe == null) return new Reply(Codes.recipe_erro);
+                if (given.Any(g => BagSum(p, g.Key) < g.Value)) return new Reply(Codes.lack_of_num);
+                foreach (var g in given) Take(p, g.Key, g.Value);
+                ((JArray)p.S["recipes"]).Add((int)recipe["itemId"]);
                 return null;
             });
             Route("/auction/getLock", (p, b) => AuctionLock);

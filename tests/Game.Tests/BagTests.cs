@@ -151,6 +151,36 @@ namespace Game.Tests
             Assert.Equal(12, (int)play.Server.Accounts["steam:sy"].S["mails"][0]["mailItems"][0]["num"]);
         }
 
+        const string Lab = "VillageUI/labUI/";
+
+        [Fact]
+        public void LabShowsARecipesNeedsAndComposesIt()
+        {
+            using var play = Play.InVillage("lu");
+            play.Do("click HallUI/lab");
+            play.Shows("recipeItem(Clone) [click]\n        Name \"Tonic\"");
+            play.Do("click " + Lab + "recipes/recipeItem(Clone)");
+            play.Shows("recipeNeed\n        recipeShow(Clone) [hover]\n          numT \"17/2\"\n        recipeShow(Clone) [hover]\n          numT \"3/1\"");
+            play.Do("click " + Lab + "compose");
+            play.Shows("numT \"15/2\"");
+            Assert.Contains(play.Server.Accounts["steam:lu"].S["items"], i => (int)i["itemId"] == 1003 && (int)i["num"] == 1 && (int)i["status"] == 1);
+        }
+
+        [Fact]
+        public void LabStudyTeachesARecipeForItsExactMaterialsOnly()
+        {
+            using var play = Play.InVillage("ly");
+            play.Do("click HallUI/lab");
+            play.Do("click " + Lab + "studyContent/studyItem(Clone)");
+            play.Do("click " + Lab + "study");
+            play.Shows("note \"Wrong recipe.\"");
+            play.Shows("numT \"12\"");
+            for (int i = 0; i < 3; i++) play.Do("click " + Lab + "studyContent/studyItem(Clone)");
+            play.Do("click " + Lab + "study");
+            play.Shows("Name \"Ration\"");
+            play.Shows("numT \"9\"");
+        }
+
         [Fact]
         public void BagRefusesTakenSlotsFullStacksAndUnpaidBags()
         {
