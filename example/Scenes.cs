@@ -52,25 +52,21 @@ namespace Example
             }
             var item = Add<UserItem>(prefabs, "bagItem");
             item.mask = Mask(item);
-            var bag = Add<BagUI>(ui, "bagUI");
-            bag.gameObject.SetActive(false);
+            var bag = Hidden<BagUI>(ui, "bagUI");
             // The weapon box holds four bags.
             bag.bagLevels = Enumerable.Range(0, 4).Select(i => Add<BagLevel>(bag.gameObject, $"bagLevels[{i}]")).ToArray();
             Add<BagCommon>(bag.gameObject, "bagCommon").bagItem = item.transform;
-            var depot = Add<DepotUI>(ui, "depotUI");
-            depot.gameObject.SetActive(false);
+            var depot = Hidden<DepotUI>(ui, "depotUI");
             depot.depotItem = item.transform;
             var tabs = Tabs(depot, "commonT", "higherT");
             (depot.commonT, depot.higherT) = (tabs[0], tabs[1]);
             // A depot page holds 64 slots.
             depot.content = Add<Transform>(depot.gameObject, "content");
             for (int i = 0; i < 64; i++) Add<DepotGrid>(depot.content.gameObject, "depotGrid");
-            var ah = Add<AhUI>(ui, "ahUI");
-            ah.gameObject.SetActive(false);
+            var ah = Hidden<AhUI>(ui, "ahUI");
             tabs = Tabs(ah, "buyT", "sellT");
             (ah.buyT, ah.sellT) = (tabs[0], tabs[1]);
-            var lab = Add<LabUI>(ui, "labUI");
-            lab.gameObject.SetActive(false);
+            var lab = Hidden<LabUI>(ui, "labUI");
             lab.recipeContent = Add<Transform>(lab.gameObject, "recipes");
             lab.recipeNeed = Add<RecipeNeed>(lab.recipeContent.gameObject, "recipeNeed");
             lab.recipeNeed.recipeShow = Add<RecipeShow>(prefabs, "recipeShow");
@@ -80,6 +76,14 @@ namespace Example
             Add<TempBagItem>(null);
             Add<ItemOperate>(ui, "itemOperate");
             Add<MyInfo>(Add<HallUI>(null).gameObject);
+        }
+
+        // A panel hidden at load.
+        static T Hidden<T>(GameObject parent, string name) where T : Component
+        {
+            var panel = Add<T>(parent, name);
+            panel.gameObject.SetActive(false);
+            return panel;
         }
 
         // Toggles of one group (tabs), the first on.
