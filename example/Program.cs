@@ -3,6 +3,7 @@
 using System;
 using System.Linq;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.UI;
 
 namespace Example
@@ -44,13 +45,17 @@ namespace Example
                     Host.PressAnyKey();
                     break;
                 case "click":
+                case "rclick":
                 case "hover":
                 case "leave":
                 case "type":
                 case "drag":
                     var target = Find(arg);
                     if (target == null) return "no object at " + arg;
-                    if (words[0] == "click" && !Pointer.Click(target)) return "nothing takes a click at " + arg;
+                    // click <path> <under>: what is under the pointer when target covers it (a carried item)
+                    var under = words.Length > 2 ? Find(words[2]) : null;
+                    if (words[0].EndsWith("click") && !Pointer.Click(target, under, words[0] == "click" ? PointerEventData.InputButton.Left
+                        : PointerEventData.InputButton.Right)) return "nothing takes a click at " + arg;
                     if (words[0] == "hover") Pointer.Enter(target);
                     if (words[0] == "leave") Pointer.Exit(target);
                     if (words[0] == "type" && !Pointer.Type(target, words.Length > 2 ? words[2] : "")) return "no input at " + arg;
@@ -70,7 +75,7 @@ namespace Example
                     Host.QuitRequested = true;
                     return "bye";
                 default:
-                    return "commands: key, click <path>, hover <path>, leave <path>, drag <from> <to>, type <path> <text>, wait <seconds>, screen, quit";
+                    return "commands: key, click <path> [<under>], rclick <path>, hover <path>, leave <path>, drag <from> <to>, type <path> <text>, wait <seconds>, screen, quit";
             }
             Settle();
             return Screen();

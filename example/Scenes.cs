@@ -42,7 +42,8 @@ namespace Example
         static void Village()
         {
             Host.HideAtLoad("depotUI", "ahUI", "labUI", "marketUI", "heroUI", "bagUI", "equipUI", "missionUI", "mailUI",
-                "boxUI", "shopUI", "optionsUI", "noticeUI", "userUI", "mask", "batchBuy");
+                "boxUI", "shopUI", "optionsUI", "noticeUI", "userUI", "mask", "batchBuy",
+                "levelUp", "bagSprcial", "ahSell");
             Host.HideAtLoad(Enumerable.Range(0, 10).Select(i => $"childCities[{i}]").ToArray()); // shown per sub-town
             Host.HideAtLoad("headView", "modifyName");
             Add<VillageController>(null);
@@ -69,8 +70,64 @@ namespace Example
             Shop(Add<ShopUI>(ui.gameObject, "shopUI"), prefabs);
             Mail(Add<MailUI>(ui.gameObject, "mailUI"), award, prefabs);
             Box(Add<BoxUI>(ui.gameObject, "boxUI"));
+            Items(ui.gameObject, prefabs);
             Market();
             Story();
+        }
+
+        // The bag, depot, auction house and lab with their item prefabs, the carried item and the item panel.
+        static void Items(GameObject ui, GameObject prefabs)
+        {
+            // An item's mask is on while it is carried (or used up in the lab).
+            Image Mask(Component c)
+            {
+                var mask = Add<Image>(c.gameObject, "mask");
+                mask.enabled = false;
+                return mask;
+            }
+            var item = Add<UserItem>(prefabs, "bagItem");
+            item.mask = Mask(item);
+            var bag = Hidden<BagUI>(ui, "bagUI");
+            // The weapon box holds four bags.
+            bag.bagLevels = Enumerable.Range(0, 4).Select(i => Add<BagLevel>(bag.gameObject, $"bagLevels[{i}]")).ToArray();
+            Add<BagCommon>(bag.gameObject, "bagCommon").bagItem = item.transform;
+            var depot = Hidden<DepotUI>(ui, "depotUI");
+            depot.depotItem = item.transform;
+            var tabs = Tabs(depot, "commonT", "higherT");
+            (depot.commonT, depot.higherT) = (tabs[0], tabs[1]);
+            // A depot page holds 64 slots.
+            depot.content = Add<Transform>(depot.gameObject, "content");
+            for (int i = 0; i < 64; i++) Add<DepotGrid>(depot.content.gameObject, "depotGrid");
+            var ah = Hidden<AhUI>(ui, "ahUI");
+            tabs = Tabs(ah, "buyT", "sellT");
+            (ah.buyT, ah.sellT) = (tabs[0], tabs[1]);
+            var lab = Hidden<LabUI>(ui, "labUI");
+            lab.recipeContent = Add<Transform>(lab.gameObject, "recipes");
+            lab.recipeNeed = Add<RecipeNeed>(lab.recipeContent.gameObject, "recipeNeed");
+            lab.recipeNeed.recipeShow = Add<RecipeShow>(prefabs, "recipeShow");
+            lab.recipeItem = Add<RecipeItem>(prefabs, "recipeItem");
+            lab.studyUserItem = Add<StudyUserItem>(prefabs, "studyItem");
+            lab.studyUserItem.mask = Mask(lab.studyUserItem);
+            Add<TempBagItem>(null);
+            Add<ItemOperate>(ui, "itemOperate");
+        }
+
+        // A panel hidden at load.
+        static T Hidden<T>(GameObject parent, string name) where T : Component
+        {
+            var panel = Add<T>(parent, name);
+            panel.gameObject.SetActive(false);
+            return panel;
+        }
+
+        // Toggles of one group (tabs), the first on.
+        static Toggle[] Tabs(Component panel, params string[] names)
+        {
+            var group = panel.gameObject.AddComponent<ToggleGroup>();
+            var tabs = names.Select(n => Add<Toggle>(panel.gameObject, n)).ToArray();
+            foreach (var tab in tabs) tab.group = group;
+            tabs[0].isOn = true;
+            return tabs;
         }
 
         // The box panel: the four box types, each named by its label and on hover, and the opener.
@@ -270,13 +327,14 @@ namespace Example
         static Dictionary<int, T> Table<T>(string name) =>
             (Dictionary<int, T>)typeof(GameManager).GetField(name, BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
 
-        // The story panels: a panel's parts sit under its "all" (hidden at load), choice buttons alone under their
+        // The story panels: a panel's parts sit under its hidden "all", choice buttons alone under their
         // parent (a button's sibling index is its choice).
         static void Story()
         {
-            Host.HideAtLoad("all", "plotRandom");
+            Host.HideAtLoad("plotRandom");
             var plot = Add<PlotUI>(null);
             plot.all = Add<Transform>(plot.gameObject, "all").gameObject;
+            plot.all.SetActive(false);
             plot.next = Add<Button>(plot.all, "next");
             Add<PlotRandom>(plot.all, "plotRandom");
             Add<PlotDialog>(plot.all, "plotDialog");
@@ -293,6 +351,7 @@ namespace Example
 
             var special = Add<SpecialPlot>(null);
             special.all = Add<Transform>(special.gameObject, "all").gameObject;
+            special.all.SetActive(false);
             special.Name = Add<Text>(special.all, "Name");
             special.content = Add<Text>(special.all, "content");
             special.next = Add<Button>(special.all, "next");

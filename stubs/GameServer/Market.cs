@@ -39,7 +39,6 @@ namespace GameServer
                 if (refused == null) hero["status"] = 2;
                 return refused;
             });
-            Route("/item/sum", (p, b) => Have(p, (int)b["id"]));
             Route("/item/query", (p, b) => new JArray(p.S["items"].Where(i => (int)i["status"] == (int)b["status"])));
             Route("/equipment/query", (p, b) => p.S["equips"]);
             Route("/equipment/queryCompose", (p, b) =>

@@ -35,6 +35,8 @@ namespace GameServer
             full_of_bag = 20004, lack_of_num = 20006, top_of_level = 20007, lack_of_diamond = 20009, username_exist = 20101,
             nickname_exist = 20102, login_fail = 20103, sign_duplicate = 20104, facility_work = 20301, collect_fail = 20302,
             lack_of_rat = 20303, feed_item_error = 20304, last_not_compose = 20406, lack_of_level = 20407;
+        public const int item_exist = 20201, recipe_erro = 20202, num_overflow = 20203, auction_not_self = 20501, auction_closed = 20502,
+            lack_of_auction = 20503;
     }
 
     public class Player
@@ -84,6 +86,7 @@ namespace GameServer
             Market();
             Story();
             Shop();
+            Items();
         }
 
         public JToken Table(string name) { return tables[name]; }

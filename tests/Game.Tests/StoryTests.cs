@@ -131,7 +131,7 @@ namespace Game.Tests
             play.Shows("no [button] \"离开\"\n        yes [button] \"提交\"\n      last \"Did you bring the ore?\"");
             play.Do(Yes);
             play.Shows("note \"" + Localizer.GetText("GLOBAL_CODE_LACK_OF_NUM") + "\"");
-            State(play, "ros")["items"].First(i => (int)i["itemId"] == 1001)["num"] = 3;
+            State(play, "ros")["items"].First(i => (int)i["itemId"] == 3002)["num"] = 3;
             play.Do(Yes);
             play.Shows("awardGold(Clone) \"200\"");
             Assert.Equal(0, Ore(play, "ros"));
@@ -197,7 +197,7 @@ namespace Game.Tests
             play.Do("click HallUI/npcContent/npcItem(Clone)#" + System.Array.FindIndex(items, i => i.Npc.id == npcId));
         }
 
-        static int Ore(Play play, string user) => State(play, user)["items"].Where(i => (int)i["itemId"] == 1001).Sum(i => (int)i["num"]);
+        static int Ore(Play play, string user) => State(play, user)["items"].Where(i => (int)i["itemId"] == 3002).Sum(i => (int)i["num"]);
 
         static RawImage Picture(Play play, int side) => play.Find("PlotUI/all/plotDialog/picture" + side).GetComponent<RawImage>();
 
