@@ -12,6 +12,7 @@ namespace Example
         {
             Host.RegisterScene("Start", Start);
             Host.RegisterScene("Village", Village);
+            Host.RegisterScene("CombatTemplate", CombatTemplate);
         }
 
         static void Start()
@@ -41,6 +42,58 @@ namespace Example
             Add<VillageController>(null);
             Add<VillageUI>(null);
             Add<MyInfo>(Add<HallUI>(null).gameObject);
+        }
+
+        // The battle: controllers, the grid ("Grid/<column>,<row>"), the HUD at the paths the tutorials look up, the
+        // prepare screen (normalCanvas) and the prefabs the battle clones.
+        static void CombatTemplate()
+        {
+            Host.HideAtLoad("all", "ResultUI", "startGo", "resultReward", "setting", "bossGuide", "operateGo", "equipTr");
+            var prefabs = new GameObject("Prefabs");
+            prefabs.SetActive(false);
+            var cc = Add<Combat.CombatController>(null, "CombatTemplate");
+            cc.gameObject.AddComponent<Combat.CheatController>();
+            var prepare = Add<Combat.Normal.PrepareUI>(Add<Transform>(prefabs, "normalCanvas").gameObject, "PrepareUI");
+            cc.normalCanvas = prepare.transform.parent;
+            prepare.heroPrefab = Add<Combat.Normal.PreHero>(prefabs, "PreHero");
+            prepare.heroSelects = Enumerable.Range(0, 4).Select(i => Add<Combat.Normal.HeroSelect>(prepare.gameObject, $"heroSelects[{i}]")).ToArray();
+            foreach (var slot in prepare.heroSelects)
+            {
+                slot.icon = Add<UnityEngine.UI.RawImage>(slot.gameObject, "icon");
+                slot.icon.enabled = false; // an empty slot
+                slot.Lock = Add<UnityEngine.UI.Image>(slot.gameObject, "Lock");
+                slot.Lock.enabled = false;
+            }
+            Add<Combat.MapController>(null, "Grid").itemPT = Add<Combat.Item>(prefabs, "itemPT");
+            var canvas = new GameObject("BGCanvas");
+            var fight = Add<FightUI>(canvas, "FightPanel");
+            fight.allObject = new GameObject("AllObject");
+            fight.allObject.transform.SetParent(fight.transform, false);
+            var collages = Add<Combat.CollageController>(Add<Transform>(fight.allObject, "Bottom").gameObject, "CollagePanel");
+            collages.collagePanel = Add<Transform>(collages.gameObject, "Collages");
+            collages.discardBoard = Add<DiscardBoard>(collages.gameObject, "Discards");
+            collages.collagePT = Add<Combat.CollageItem>(prefabs, "Collage").transform;
+            collages.collagePT.gameObject.AddComponent<Canvas>();
+            collages.lockPT = Add<Transform>(prefabs, "Lock");
+            Add<Combat.OverTurn>(collages.transform.parent.gameObject, "Over");
+            Add<FightEnergy>(fight.allObject, "Energy");
+            Add<FightTech>(fight.allObject, "Tech");
+            var background = Add<Combat.BackgroundUI>(canvas, "BackgroundUI");
+            background.heroPT = Add<Combat.Hero>(prefabs, "Hero");
+            background.monsterPT = Add<Combat.Monster>(prefabs, "Monster");
+            background.bossPT = Add<Combat.Boss>(prefabs, "Boss");
+            background.organPT = Add<Combat.Organ>(prefabs, "Organ");
+            background.platePT = Add<RectTransform>(prefabs, "Plate");
+            background.triggerPT = Add<Transform>(prefabs, "Trigger");
+            background.effectPT = Add<Combat.Effect>(prefabs, "Effect").transform;
+            Add<AnimationScript>(canvas).damagePT = Add<Combat.DamagePanel>(prefabs, "Damage").transform;
+            Add<Combat.RoundUI>(canvas);
+            var story = Add<FightEvent>(canvas);
+            story.all = Add<Transform>(story.gameObject, "all");
+            story.content = Add<UnityEngine.UI.Text>(story.all.gameObject, "content");
+            story.next = Add<UnityEngine.UI.Button>(story.all.gameObject, "next");
+            story.skip = Add<UnityEngine.UI.Button>(story.all.gameObject, "skip");
+            Add<Combat.ResultUI>(canvas);
         }
 
         // A new object holding T, named after T unless a name is given.

@@ -64,6 +64,28 @@ namespace Game.Tests
             return play;
         }
 
+        // A named player entering a checkpoint battle from the village, as the story does (the result leads back there).
+        public static Play InBattle(int checkpoint, string user = "vic")
+        {
+            var play = InVillage(user);
+            GameManager.Instance.LoadCheckpoint(checkpoint);
+            GameManager.Instance.CombatMode = (CombatMode)GameManager.Instance.GetCheckpoint(checkpoint).type;
+            GameManager.Instance.CombatBackPos = 1;
+            Singleton<UIProgress>.Instance.LoadScene("CombatTemplate");
+            Host.RunUntil(() => UnityEngine.Object.FindObjectOfType<Combat.CombatController>()?.Initialized == true, 30);
+            play.Do("wait 1");
+            return play;
+        }
+
+        // Places the first hero of the roster on a deploy cell, stakes the normal chest and starts the fight.
+        public void StartFight()
+        {
+            Do("click OverlayCanvas/PrepareUI/content/PreHero(Clone)");
+            Do("click OverlayCanvas/PrepareUI/box");
+            Do("click OverlayCanvas/PrepareUI/start");
+            Do("click BGCanvas/FightPanel/start");
+        }
+
         public void Dispose()
         {
             Server.Stop();

@@ -182,7 +182,7 @@ namespace Combat
                 }
                 // Only the last tile of the path becomes the unit's Item; tiles passed over are
                 // not set or triggered.
-                if (path.Current != null) { SetItem(path.Current); }
+                if (currentI != null) { SetItem(currentI); }
             }
         }
 

@@ -836,6 +836,7 @@ namespace Combat
 
 			//所有死亡表现完后才轮到玩家
       IsYours = true;
+      ExitMode();
     }
 
     public void EndYourTurn () {
@@ -848,6 +849,7 @@ namespace Combat
       }
 
       IsYours = false;
+      ExitMode();
       if (!isEnd)
       {
         StartCoroutine(EndHeroAction());
@@ -942,7 +944,7 @@ namespace Combat
       CombatMode = GameManager.Instance.CombatMode;//设置战斗模式
 
       //初始化地图
-      MapInfo = GameManager.Instance.LoadMap(mapName+ ".eld");
+      MapInfo = GameManager.Instance.LoadMap(mapName+ ".eld", false); //关卡地图已由LoadCheckpoint读取
       events = MapInfo.events;
 
       int pointMusic = GameManager.Instance.GetPointMusic();
@@ -1527,7 +1529,7 @@ namespace Combat
     public void EnterReform ()
     {
       // Reform can only be entered from the Normal mode during the player's turn.
-      if (Mode != OpMode.Normal || !IsYours)
+      if (Mode != OpMode.Absorb || !IsYours)
       {
         return;
       }
@@ -1562,7 +1564,8 @@ namespace Combat
       }
       MapController.Instance.CancelMove();
       MapController.Instance.CancelShowItems();
-      Mode = OpMode.Normal;
+      // In the player's turn the collage row may be rearranged (Absorb).
+      Mode = IsYours ? OpMode.Absorb : OpMode.Normal;
     }
     #endregion
 

@@ -1,0 +1,87 @@
+// Stand-in for the game's map editor (not available here): writes the battle maps (.eld, a BinaryFormatter MapEditor.Map,
+// the format Serializer reads) to 001_Combat/StreamingAssets. Run: dotnet run --project stubs/MapWriter
+using System.Collections.Generic;
+using System.IO;
+using System.Runtime.Serialization.Formatters.Binary;
+using MapEditor;
+
+static class Program
+{
+    static string dir = Path.Combine("001_Combat", "StreamingAssets");
+
+    static void Main(string[] args)
+    {
+        if (args.Length > 0) dir = args[0];
+        // 1: the road (kill all): terrain kinds, two deploy cells, a melee and a ranged bandit, a chartlet, a box,
+        // an event point and story events.
+        var road = New(1, new Condition { killEnermy = 0 },
+            "..^^....",
+            "D.~.C...",
+            "D...1.P2",
+            "..#..B..");
+        road.events = new List<MapEvent>
+        {
+            Event(new Trigger(TriggerType.Enter), "Bandits hold the road. Clear them out!"),
+            Event(new Trigger(TriggerType.MonsterDie, 1), "One bandit down!"),
+            Event(new Trigger(TriggerType.Point, 1), "A spring: the hero drinks.", new EventResult { type = Result.HeroHP, first = 1, second = 30 }),
+            Event(new Trigger(TriggerType.Win), "The road is clear."),
+            Event(new Trigger(TriggerType.Lose), "Fall back!"),
+        };
+        Write("Checkpoint/1.eld", road);
+        Write("default.eld", New(0, new Condition { killEnermy = 0 }, "D.1"));
+        // 2: the gate (all heroes escape before round 3), a guard on the way.
+        var gate = New(2, new Condition { heroLeave = true, loseRound = 3 },
+            ".....",
+            "D...E",
+            "..3..");
+        gate.events = new List<MapEvent> { Event(new Trigger(TriggerType.Enter), "Reach the gate before round 3!") };
+        Write("Checkpoint/2.eld", gate);
+        // 3: the lair (kill the boss, 2x2 at column 4, row 1).
+        var lair = New(3, new Condition { killBoss = true },
+            "......",
+            "D.....",
+            "D.....",
+            "......");
+        lair.boss = new Boss { id = 1, x = 4, y = 1 };
+        Write("Checkpoint/3.eld", lair);
+    }
+
+    // Rows top first: '.' plain, '~' water, '^' hill, '#' no terrain, 'D' deploy cell, a digit: enemy monster of that
+    // id, 'C' chartlet 1, 'P' event point 1, 'B' treasure box (normal), 'E' escape point.
+    static Map New(int id, Condition condition, params string[] rows)
+    {
+        var map = new Map { id = id, condition = condition, items = new Item[rows.Length][] };
+        for (int y = 0; y < rows.Length; y++)
+        {
+            string row = rows[rows.Length - 1 - y];
+            map.items[y] = new Item[row.Length];
+            for (int x = 0; x < row.Length; x++)
+            {
+                char c = row[x];
+                var item = map.items[y][x] = new Item { isDeployable = c == 'D', isEnemy = char.IsDigit(c) };
+                item.attr = c == '~' ? TerrainAttr.Water : c == '^' ? TerrainAttr.Hill : c == '#' ? TerrainAttr.None : TerrainAttr.Plain;
+                item.monsterID = char.IsDigit(c) ? c - '0' : 0;
+                item.element = c == 'C' ? new Chartlet { id = 1 } : c == 'P' ? new EventPoint { id = 1 } : c == 'B' ? new TreasureBox { itemId = 1 } : c == 'E' ? new EscapePoint() : null;
+            }
+        }
+        return map;
+    }
+
+    static MapEvent Event(Trigger trigger, string msg, params EventResult[] results)
+    {
+        return new MapEvent
+        {
+            trigger = trigger,
+            dialogs = new List<Dialog> { new Dialog { msg = msg, type = DialogType.None } },
+            results = new List<EventResult>(results),
+        };
+    }
+
+    static void Write(string name, Map map)
+    {
+        string path = Path.Combine(dir, name);
+        Directory.CreateDirectory(Path.GetDirectoryName(path));
+        using (var stream = File.Create(path))
+            new BinaryFormatter().Serialize(stream, map);
+    }
+}
