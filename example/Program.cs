@@ -41,7 +41,8 @@ namespace Example
             switch (words[0])
             {
                 case "key":
-                    Host.PressAnyKey();
+                    if (arg == null) Host.PressAnyKey();
+                    else Host.PressKey(Enum.Parse<KeyCode>(arg)); // a key by its name: key Tab
                     break;
                 case "click":
                 case "hover":
@@ -70,7 +71,7 @@ namespace Example
                     Host.QuitRequested = true;
                     return "bye";
                 default:
-                    return "commands: key, click <path>, hover <path>, leave <path>, drag <from> <to>, type <path> <text>, wait <seconds>, screen, quit";
+                    return "commands: key [name], click <path>, hover <path>, leave <path>, drag <from> <to>, type <path> <text>, wait <seconds>, screen, quit";
             }
             Settle();
             return Screen();

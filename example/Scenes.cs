@@ -79,10 +79,10 @@ namespace Example
             Add<FightEnergy>(fight.allObject, "Energy");
             Add<FightTech>(fight.allObject, "Tech");
             var background = Add<Combat.BackgroundUI>(canvas, "BackgroundUI");
-            background.heroPT = Add<Combat.Hero>(prefabs, "Hero");
-            background.monsterPT = Add<Combat.Monster>(prefabs, "Monster");
-            background.bossPT = Add<Combat.Boss>(prefabs, "Boss");
-            background.organPT = Add<Combat.Organ>(prefabs, "Organ");
+            background.heroPT = Idle(Add<Combat.Hero>(prefabs, "Hero"));
+            background.monsterPT = Idle(Add<Combat.Monster>(prefabs, "Monster"));
+            background.bossPT = Idle(Add<Combat.Boss>(prefabs, "Boss"));
+            background.organPT = Idle(Add<Combat.Organ>(prefabs, "Organ"));
             background.platePT = Add<RectTransform>(prefabs, "Plate");
             background.triggerPT = Add<Transform>(prefabs, "Trigger");
             background.effectPT = Add<Combat.Effect>(prefabs, "Effect").transform;
@@ -93,7 +93,18 @@ namespace Example
             story.content = Add<UnityEngine.UI.Text>(story.all.gameObject, "content");
             story.next = Add<UnityEngine.UI.Button>(story.all.gameObject, "next");
             story.skip = Add<UnityEngine.UI.Button>(story.all.gameObject, "skip");
-            Add<Combat.ResultUI>(canvas);
+            var reward = Add<Combat.ResultUI>(canvas).resultReward = Add<Combat.ResultReward>(canvas.transform.Find("ResultUI").gameObject, "resultReward");
+            reward.item = Add<AwardItem>(prefabs, "AwardItem");
+            reward.box = Add<AwardBox>(prefabs, "AwardBox");
+        }
+
+        // A unit prefab whose skeleton starts in its looping idle animation.
+        static T Idle<T>(T unit) where T : Combat.Organism
+        {
+            unit.skeletonAnimation = Add<Spine.Unity.SkeletonAnimation>(unit.gameObject, "skeletonAnimation");
+            unit.skeletonAnimation.AnimationName = "idle";
+            unit.skeletonAnimation.loop = true;
+            return unit;
         }
 
         // A new object holding T, named after T unless a name is given.

@@ -15,15 +15,15 @@ static class Program
         // 1: the road (kill all): terrain kinds, two deploy cells, a melee and a ranged bandit, a chartlet, a box,
         // an event point and story events.
         var road = New(1, new Condition { killEnermy = 0 },
-            "..^^....",
-            "D.~.C...",
-            "D...1.P2",
-            "..#..B..");
+            "..^^xotp",
+            "D.~.....",
+            "D..C1..2",
+            "BP#.....");
         road.events = new List<MapEvent>
         {
             Event(new Trigger(TriggerType.Enter), "Bandits hold the road. Clear them out!"),
             Event(new Trigger(TriggerType.MonsterDie, 1), "One bandit down!"),
-            Event(new Trigger(TriggerType.Point, 1), "A spring: the hero drinks.", new EventResult { type = Result.HeroHP, first = 1, second = 30 }),
+            Event(new Trigger(TriggerType.Point, 1), "A spring: the heroes feel refreshed.", new EventResult { type = Result.AllBuff, first = 5 }),
             Event(new Trigger(TriggerType.Win), "The road is clear."),
             Event(new Trigger(TriggerType.Lose), "Fall back!"),
         };
@@ -46,8 +46,9 @@ static class Program
         Write("Checkpoint/3.eld", lair);
     }
 
-    // Rows top first: '.' plain, '~' water, '^' hill, '#' no terrain, 'D' deploy cell, a digit: enemy monster of that
-    // id, 'C' chartlet 1, 'P' event point 1, 'B' treasure box (normal), 'E' escape point.
+    // Rows top first: '.' plain, '~' water, '^' hill, '#' no terrain, 'x' no entry, 'o' black hole, 't' no turn, 'p' no pass,
+    // 'D' deploy cell, a digit: enemy monster of that id, 'C' chartlet 1, 'P' event point 1, 'B' treasure box (normal),
+    // 'E' escape point.
     static Map New(int id, Condition condition, params string[] rows)
     {
         var map = new Map { id = id, condition = condition, items = new Item[rows.Length][] };
@@ -59,7 +60,8 @@ static class Program
             {
                 char c = row[x];
                 var item = map.items[y][x] = new Item { isDeployable = c == 'D', isEnemy = char.IsDigit(c) };
-                item.attr = c == '~' ? TerrainAttr.Water : c == '^' ? TerrainAttr.Hill : c == '#' ? TerrainAttr.None : TerrainAttr.Plain;
+                item.attr = c == '~' ? TerrainAttr.Water : c == '^' ? TerrainAttr.Hill : c == '#' ? TerrainAttr.None : c == 'x' ? TerrainAttr.NoEntry
+                    : c == 'o' ? TerrainAttr.BlackHole : c == 't' ? TerrainAttr.NoTurn : c == 'p' ? TerrainAttr.NoPass : TerrainAttr.Plain;
                 item.monsterID = char.IsDigit(c) ? c - '0' : 0;
                 item.element = c == 'C' ? new Chartlet { id = 1 } : c == 'P' ? new EventPoint { id = 1 } : c == 'B' ? new TreasureBox { itemId = 1 } : c == 'E' ? new EscapePoint() : null;
             }

@@ -22,9 +22,9 @@ namespace Game.Tests
             Assert.Equal(new[] { Cell(0, 1), Cell(0, 2) }, MapController.Instance.ShowItems);
             Assert.Equal(new[] { "Bandit", "Bandit archer" }, CombatController.Instance.EMonsters.Select(m => m.cname).OrderBy(n => n));
             Assert.Equal(1, ((Monster)Cell(4, 1).Body).id);
-            Assert.Equal(1, ((Chartlet)Cell(4, 2).Trigger).buffID);
-            Assert.IsType<TreasureBox>(Cell(5, 0).Trigger);
-            Assert.IsType<EventPoint>(Cell(6, 1).Trigger);
+            Assert.Equal(1, ((Chartlet)Cell(3, 1).Trigger).buffID);
+            Assert.IsType<TreasureBox>(Cell(0, 0).Trigger);
+            Assert.IsType<EventPoint>(Cell(1, 0).Trigger);
             play.Shows("Win conditions：</color></size>\\n   Defeat all enemies");
             play.Shows("start [button]");
         }
@@ -69,6 +69,115 @@ namespace Game.Tests
             Assert.Null(Cell(4, 1).Body);
             Assert.False(knight.CanAction);
             play.Shows("content \"One bandit down!\"");
+            Assert.True(knight.HasBuff<AttackUp>()); // the chartlet where he stopped
+            Assert.Null(Cell(3, 1).Trigger);
+        }
+
+        // The knight kills the bandit at 4,1 from 3,1.
+        static Hero FirstBlood(Play play)
+        {
+            play.StartFight();
+            play.Do("click BGCanvas/FightEvent/all/next");
+            play.Do("click Grid/0,1");
+            play.Do("click Grid/3,1");
+            play.Do("click Grid/4,1");
+            play.Do("click BGCanvas/FightEvent/all/next");
+            return CombatController.Instance.Heroes[0];
+        }
+
+        [Fact]
+        public void EndingTheTurnLetsTheBanditsActAndStartsRoundTwo()
+        {
+            using var play = Play.InBattle(1);
+            var knight = FirstBlood(play);
+            Assert.True(play.Find("BGCanvas/FightPanel/AllObject/Bottom/Over/light").GetComponent<UnityEngine.UI.Image>().enabled);
+            play.Do("click BGCanvas/FightPanel/AllObject/Bottom/Over");
+            var archer = CombatController.Instance.EMonsters[0];
+            Assert.Same(archer, Cell(5, 1).Body); // two steps toward the knight, then a shot from range 2
+            Assert.Equal(275, knight.hp); // 30 physical against armour 20
+            Assert.Equal(2, CombatController.Instance.Round);
+            var banner = UnityEngine.Object.FindObjectOfType<RoundUI>();
+            Assert.Same(banner.roundS[2], banner.units.sprite);
+            Assert.True(knight.CanAction);
+            Assert.Equal(3, CollageController.Instance.Count);
+            Assert.Equal(1, knight.Buffs[0].turn);
+        }
+
+        [Fact]
+        public void TheCollageRowStoresOnePieceOnTheBoard()
+        {
+            using var play = Play.InBattle(1);
+            play.StartFight();
+            play.Do("click BGCanvas/FightEvent/all/next");
+            var row = CollageController.Instance.collagePanel;
+            var first = row.GetChild(0).gameObject;
+            play.Do("drag BGCanvas/FightPanel/AllObject/Bottom/CollagePanel/Collages/Collage(Clone) BGCanvas/FightPanel/AllObject/Bottom/CollagePanel/Discards");
+            Assert.Equal(2, CollageController.Instance.Count);
+            Assert.Equal("Discards", first.transform.parent.name);
+            play.Do("drag BGCanvas/FightPanel/AllObject/Bottom/CollagePanel/Collages/Collage(Clone) BGCanvas/FightPanel/AllObject/Bottom/CollagePanel/Discards");
+            Assert.Equal(2, CollageController.Instance.Count); // one store slot is locked at the start
+            play.Do("click Grid/0,1");
+            play.Do("drag BGCanvas/FightPanel/AllObject/Bottom/CollagePanel/Discards/Collage(Clone) BGCanvas/FightPanel/AllObject/Bottom/CollagePanel/Collages");
+            Assert.Equal("Discards", first.transform.parent.name); // no dragging while a hero is selected
+            play.Do("click Grid/7,0");
+            play.Do("drag BGCanvas/FightPanel/AllObject/Bottom/CollagePanel/Discards/Collage(Clone) BGCanvas/FightPanel/AllObject/Bottom/CollagePanel/Collages");
+            Assert.Equal(3, CollageController.Instance.Count);
+            Assert.Equal(3, CollageController.Instance.lockPanel.childCount); // three of four hero places are empty
+        }
+
+        [Fact]
+        public void HoldingTabTintsTheSpecialTerrain()
+        {
+            using var play = Play.InBattle(1);
+            UnityEngine.Host.PressKey(UnityEngine.KeyCode.Tab);
+            UnityEngine.Host.Frame();
+            Assert.Equal(UnityEngine.Color.grey, Cell(4, 3).GetComponent<UnityEngine.UI.Image>().color);
+            Assert.Equal(UnityEngine.Color.blue, Cell(7, 3).GetComponent<UnityEngine.UI.Image>().color);
+            UnityEngine.Host.Frame();
+            Assert.Equal(UnityEngine.Color.white, Cell(4, 3).GetComponent<UnityEngine.UI.Image>().color);
+        }
+
+        [Fact]
+        public void WinningShowsTheServersRewardAndLeadsBackToTheVillage()
+        {
+            using var play = Play.InBattle(2);
+            play.StartFight();
+            play.Do("click BGCanvas/FightEvent/all/next");
+            play.Do("click Grid/0,1");
+            play.Do("click Grid/3,1");
+            play.Do("click Grid/3,1");
+            play.Do("click BGCanvas/FightPanel/AllObject/Bottom/Over");
+            play.Do("click Grid/3,1");
+            play.Do("click Grid/4,1");
+            play.Do("click Grid/4,1"); // the gate: the knight escapes, and no hero is left
+            Assert.True(UnityEngine.Object.FindObjectOfType<ResultUI>().Result.isWin);
+            play.Do("click BGCanvas/ResultUI/next");
+            play.Shows("common \"150\"");
+            play.Do("click BGCanvas/ResultUI/resultReward/back");
+            play.Shows("gold \"1150\"");
+            Assert.Contains(2, play.Server.Accounts["steam:vic"].S["checkpoints"].ToObject<int[]>());
+        }
+
+        [Fact]
+        public void LosingByTheRoundLimitLeadsBackWithoutReward()
+        {
+            using var play = Play.InBattle(2);
+            play.StartFight();
+            play.Do("click BGCanvas/FightEvent/all/next");
+            play.Do("click BGCanvas/FightPanel/AllObject/Bottom/Over");
+            play.Do("click BGCanvas/FightPanel/AllObject/Bottom/Over");
+            Assert.False(UnityEngine.Object.FindObjectOfType<ResultUI>().Result.isWin);
+            play.Do("click BGCanvas/ResultUI/next");
+            play.Shows("gold \"1000\"");
+        }
+
+        [Fact]
+        public void RetreatAsksAndLeavesForTheVillage()
+        {
+            using var play = Play.InBattle(1);
+            play.Do("click BGCanvas/FightPanel/back");
+            play.Do("click TipsManager(Clone)/confirm/confirm");
+            Assert.NotNull(UnityEngine.Object.FindObjectOfType<HallUI>());
         }
     }
 }

@@ -1,10 +1,13 @@
-// Stand-in for spine-unity's SkeletonAnimation: a SkeletonRenderer whose AnimationState advances each frame by game time times timeScale.
+// Stand-in for spine-unity's SkeletonAnimation: a SkeletonRenderer whose AnimationState advances each frame by game time times timeScale;
+// a new state starts the prefab's starting animation (AnimationName, loop).
 namespace Spine.Unity
 {
     public class SkeletonAnimation : SkeletonRenderer
     {
         public AnimationState state;
         public float timeScale = 1;
+        public string AnimationName;
+        public bool loop;
 
         public AnimationState AnimationState
         {
@@ -20,6 +23,10 @@ namespace Spine.Unity
             }
             base.Initialize(overwrite);
             state = new AnimationState();
+            if (!string.IsNullOrEmpty(AnimationName))
+            {
+                state.SetAnimation(0, AnimationName, loop);
+            }
         }
 
         void Update()
