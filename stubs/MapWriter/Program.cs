@@ -19,6 +19,7 @@ static class Program
             "D.~.....",
             "D..C1..2",
             "BP#.....");
+        road.plates = new[] { new Plate { imageBytes = Png(320, 160), x = 0, y = 0 } };
         road.events = new List<MapEvent>
         {
             Event(new Trigger(TriggerType.Enter), "Bandits hold the road. Clear them out!"),
@@ -29,10 +30,10 @@ static class Program
         };
         Write("Checkpoint/1.eld", road);
         Write("default.eld", New(0, new Condition { killEnermy = 0 }, "D.1"));
-        // 2: the gate (all heroes escape before round 3), a guard on the way.
+        // 2: the gate (all heroes escape before round 3), a box and a guard on the way.
         var gate = New(2, new Condition { heroLeave = true, loseRound = 3 },
             ".....",
-            "D...E",
+            "D..BE",
             "..3..");
         gate.events = new List<MapEvent> { Event(new Trigger(TriggerType.Enter), "Reach the gate before round 3!") };
         Write("Checkpoint/2.eld", gate);
@@ -77,6 +78,15 @@ static class Program
             dialogs = new List<Dialog> { new Dialog { msg = msg, type = DialogType.None } },
             results = new List<EventResult>(results),
         };
+    }
+
+    // A blank placeholder image: the PNG signature and header (its size) only.
+    static byte[] Png(int width, int height)
+    {
+        var bytes = new List<byte> { 0x89, (byte)'P', (byte)'N', (byte)'G', 13, 10, 26, 10, 0, 0, 0, 13, (byte)'I', (byte)'H', (byte)'D', (byte)'R' };
+        foreach (int v in new[] { width, height })
+            bytes.AddRange(new[] { (byte)(v >> 24), (byte)(v >> 16), (byte)(v >> 8), (byte)v });
+        return bytes.ToArray();
     }
 
     static void Write(string name, Map map)

@@ -25,6 +25,9 @@ namespace Game.Tests
             Assert.Equal(1, ((Chartlet)Cell(3, 1).Trigger).buffID);
             Assert.IsType<TreasureBox>(Cell(0, 0).Trigger);
             Assert.IsType<EventPoint>(Cell(1, 0).Trigger);
+            var plate = UnityEngine.Object.FindObjectOfType<BackgroundUI>().plateT.GetChild(0) as UnityEngine.RectTransform;
+            Assert.Equal(new UnityEngine.Vector2(244, 122), plate.sizeDelta); // a 320x160 image covers two cells
+            Assert.Equal(7, GameManager.Instance.GetPointMusic());
             play.Shows("Win conditions：</color></size>\\n   Defeat all enemies");
             play.Shows("start [button]");
         }
@@ -153,6 +156,7 @@ namespace Game.Tests
             Assert.True(UnityEngine.Object.FindObjectOfType<ResultUI>().Result.isWin);
             play.Do("click BGCanvas/ResultUI/next");
             play.Shows("common \"150\"");
+            play.Shows("AwardBox(Clone)"); // the box the knight opened on the way
             play.Do("click BGCanvas/ResultUI/resultReward/back");
             play.Shows("gold \"1150\"");
             Assert.Contains(2, play.Server.Accounts["steam:vic"].S["checkpoints"].ToObject<int[]>());
@@ -169,6 +173,77 @@ namespace Game.Tests
             Assert.False(UnityEngine.Object.FindObjectOfType<ResultUI>().Result.isWin);
             play.Do("click BGCanvas/ResultUI/next");
             play.Shows("gold \"1000\"");
+        }
+
+        [Fact]
+        public void AnEventPointPlaysItsStoryThenAppliesItsResult()
+        {
+            using var play = Play.InBattle(1);
+            play.StartFight();
+            play.Do("click BGCanvas/FightEvent/all/next");
+            var knight = CombatController.Instance.Heroes[0];
+            knight.Blink(Cell(1, 0), false); // a forced move triggers the cell
+            play.Do("wait 1");
+            play.Shows("content \"A spring: the heroes feel refreshed.\"");
+            Assert.False(knight.HasBuff<Recovery>());
+            play.Do("click BGCanvas/FightEvent/all/next");
+            Assert.True(knight.HasBuff<Recovery>());
+            play.Hides("A spring");
+        }
+
+        [Fact]
+        public void EveryBuffOfTheTableTakesHoldStacksAndExpires()
+        {
+            using var play = Play.InBattle(1);
+            play.StartFight();
+            play.Do("click BGCanvas/FightEvent/all/next");
+            var knight = CombatController.Instance.Heroes[0];
+            var archer = (Monster)Cell(7, 1).Body;
+            archer.hp = archer.maxHp = knight.hp = knight.maxHp = 100000;
+            for (int id = 1; GameManager.Instance.GetBuff(id) != null; id++)
+            {
+                var buff = GameManager.Instance.GetBuff(id);
+                var unit = buff.type == 2 && buff.scriptName != "Immortal" ? (Organism)knight : archer; // Immortal kills when it ends
+                unit.AddBuff(id);
+                Assert.Contains(unit.Buffs, b => b.id == id && b.GetType().Name == buff.scriptName);
+            }
+            archer.EndTurn();
+            archer.EndTurn();
+            knight.EndTurn();
+            knight.EndTurn();
+            Assert.Empty(archer.Buffs);
+            Assert.Empty(knight.Buffs);
+            knight.AddBuff<Poison>();
+            knight.AddBuff<Poison>();
+            Assert.Equal(2, knight.Buffs[0].layer);
+            int hp = knight.hp;
+            knight.EndTurn();
+            Assert.Equal(hp - 20000, knight.hp); // 10% of max hp a layer, as chaos damage
+        }
+
+        [Fact]
+        public void DamageMeetsArmourResistanceShieldAndCrits()
+        {
+            using var play = Play.InBattle(1);
+            play.StartFight();
+            play.Do("click BGCanvas/FightEvent/all/next");
+            var knight = CombatController.Instance.Heroes[0]; // armour 20, resistance 10, shield up to 50
+            knight.Damaged(new Damage(120, 110));
+            Assert.Equal(300 - 200, knight.hp);
+            knight.AddSHD(50);
+            knight.Damaged(new Damage(60));
+            Assert.Equal(100, knight.hp);
+            Assert.Equal(0, knight.shd);
+            var bandit = (Monster)Cell(4, 1).Body;
+            bandit.hp = bandit.maxHp = 1000;
+            knight.Attack(bandit, knight.NormalDamage); // 60 attack + half of 10 magic power
+            Assert.Equal(1000 - 65, bandit.hp);
+            bandit.AddBuff<Sleep>();
+            knight.Attack(bandit, knight.NormalDamage);
+            Assert.Equal(1000 - 65 - 97, bandit.hp); // a sleeper takes a critical hit (x1.5)
+            knight.Attack(bandit, new Damage(0, 0, 2000));
+            Assert.Null(Cell(4, 1).Body);
+            Assert.DoesNotContain(bandit, CombatController.Instance.EMonsters);
         }
 
         [Fact]
