@@ -246,6 +246,30 @@ namespace Game.Tests
             Assert.DoesNotContain(bandit, CombatController.Instance.EMonsters);
         }
 
+        // Fights the checkpoint with the knight, deals the blow and closes the story dialogs: the outcome.
+        static bool Outcome(int checkpoint, System.Action<Hero> blow)
+        {
+            using var play = Play.InBattle(checkpoint);
+            play.StartFight();
+            var knight = CombatController.Instance.Heroes[0];
+            for (int i = 0; i < 2; i++)
+            {
+                while (play.Find("BGCanvas/FightEvent/all").activeSelf) play.Do("click BGCanvas/FightEvent/all/next");
+                if (i == 0)
+                    blow(knight);
+                play.Do("wait 1");
+            }
+            return UnityEngine.Object.FindObjectOfType<ResultUI>().Result.isWin;
+        }
+
+        [Fact]
+        public void WinAndLossFollowTheMapsConditions()
+        {
+            Assert.True(Outcome(1, knight => CombatController.Instance.Enemies.ForEach(e => knight.Attack(e, new Damage(0, 0, 1000))))); // all killed
+            Assert.True(Outcome(3, knight => knight.Attack(CombatController.Instance.boss, new Damage(0, 0, 1000)))); // the boss killed
+            Assert.False(Outcome(1, knight => knight.Damaged(new Damage(0, 0, 1000)))); // a hero lost
+        }
+
         [Fact]
         public void RetreatAsksAndLeavesForTheVillage()
         {
