@@ -93,9 +93,10 @@ namespace Example
             story.content = Add<UnityEngine.UI.Text>(story.all.gameObject, "content");
             story.next = Add<UnityEngine.UI.Button>(story.all.gameObject, "next");
             story.skip = Add<UnityEngine.UI.Button>(story.all.gameObject, "skip");
-            var reward = Add<Combat.ResultUI>(canvas).resultReward = Add<Combat.ResultReward>(canvas.transform.Find("ResultUI").gameObject, "resultReward");
-            reward.item = Add<AwardItem>(prefabs, "AwardItem");
-            reward.box = Add<AwardBox>(prefabs, "AwardBox");
+            var result = Add<Combat.ResultUI>(canvas);
+            result.resultReward = Add<Combat.ResultReward>(result.gameObject, "resultReward");
+            result.resultReward.item = Add<AwardItem>(prefabs, "AwardItem");
+            result.resultReward.box = Add<AwardBox>(prefabs, "AwardBox");
         }
 
         // A unit prefab whose skeleton starts in its looping idle animation.

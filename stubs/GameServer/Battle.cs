@@ -1,5 +1,5 @@
-// The battle endpoints of the server stand-in: the player's heroes and equipment pages, the start of a checkpoint battle (a key the
-// result must bring back) and a won checkpoint with its reward.
+// The battle endpoints of the server stand-in: the player's heroes and equipment pages, the start of a checkpoint
+// battle (a key the result must bring back) and a won checkpoint with its reward.
 using System;
 using System.Linq;
 using Newtonsoft.Json.Linq;
