@@ -42,7 +42,8 @@ namespace Example
             switch (words[0])
             {
                 case "key":
-                    Host.PressAnyKey();
+                    if (arg == null) Host.PressAnyKey();
+                    else Host.PressKey(Enum.Parse<KeyCode>(arg)); // a key by its name: key Tab
                     break;
                 case "click":
                 case "rclick":
@@ -75,7 +76,7 @@ namespace Example
                     Host.QuitRequested = true;
                     return "bye";
                 default:
-                    return "commands: key, click <path> [<under>], rclick <path>, hover <path>, leave <path>, drag <from> <to>, type <path> <text>, wait <seconds>, screen, quit";
+                    return "commands: key [name], click <path> [<under>], rclick <path>, hover <path>, leave <path>, drag <from> <to>, type <path> <text>, wait <seconds>, screen, quit";
             }
             Settle();
             return Screen();

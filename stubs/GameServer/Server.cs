@@ -87,6 +87,7 @@ namespace GameServer
             Story();
             Shop();
             Items();
+            Battle();
         }
 
         public JToken Table(string name) { return tables[name]; }

@@ -82,7 +82,7 @@ namespace Game.Tests
             play.Do("click " + Employ + "search");
             Assert.Equal(new[] { "Archer", "Mage" }, Heroes(play));
             play.Do("click " + Employ + "main/content/employ(Clone)");
-            play.Shows("heroName \"Archer\"\n          attr \"HP 80\\nShield 0\\nAttack 18");
+            play.Shows("heroName \"Archer\"\n          attr \"HP 200\\nShield 20\\nAttack 45");
             Assert.False(play.Find(Employ + "main").activeSelf);
             play.Do("click " + Employ + "heroDetails/close");
             Assert.True(play.Find(Employ + "main").activeSelf);

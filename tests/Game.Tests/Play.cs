@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
+using Newtonsoft.Json.Linq;
 using Example;
 using UnityEngine;
 using Xunit;
@@ -62,6 +63,29 @@ namespace Game.Tests
             play.Server.Accounts["steam:" + user].S["nickName"] = user;
             play.Do("key");
             return play;
+        }
+
+        // A named player entering a checkpoint battle from the village, as the story does (the result leads back there).
+        public static Play InBattle(int checkpoint, string user = "vic")
+        {
+            // Two heroes of the player's own, neither deployed by default.
+            var play = InVillage(user, p => p.Server.Table("player")["heroes"] = JArray.Parse("[{id:1,heroId:1,status:0},{id:2,heroId:2,status:0}]"));
+            GameManager.Instance.LoadCheckpoint(checkpoint);
+            GameManager.Instance.CombatMode = (CombatMode)GameManager.Instance.GetCheckpoint(checkpoint).type;
+            GameManager.Instance.CombatBackPos = 1;
+            Singleton<UIProgress>.Instance.LoadScene("CombatTemplate");
+            Host.RunUntil(() => UnityEngine.Object.FindObjectOfType<Combat.CombatController>()?.Initialized == true, 30);
+            play.Do("wait 1");
+            return play;
+        }
+
+        // Places the first hero of the roster on a deploy cell, stakes the normal chest and starts the fight.
+        public void StartFight()
+        {
+            Do("click OverlayCanvas/PrepareUI/content/PreHero(Clone)");
+            Do("click OverlayCanvas/PrepareUI/box");
+            Do("click OverlayCanvas/PrepareUI/start");
+            Do("click BGCanvas/FightPanel/start");
         }
 
         public void Dispose()
