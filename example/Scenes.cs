@@ -3,6 +3,7 @@
 using System.Linq;
 using Life;
 using UnityEngine;
+using UnityEngine.UI;
 
 namespace Example
 {
@@ -12,6 +13,7 @@ namespace Example
         {
             Host.RegisterScene("Start", Start);
             Host.RegisterScene("Village", Village);
+            Host.RegisterScene("Scenes/Trial/Main", TrialMain);
         }
 
         static void Start()
@@ -42,6 +44,54 @@ namespace Example
             Add<VillageUI>(null);
             Add<MyInfo>(Add<HallUI>(null).gameObject);
         }
+
+        // The trial scene. Arrays whose length or sibling order the code relies on are laid out here: six statues
+        // and the team slots (their sibling index is the statue, the slot number), five equipment slots, three top
+        // ranks and the player's own row (a field of its own), and the wagers as the first three toggles of their group.
+        static void TrialMain()
+        {
+            Host.HideAtLoad("cardUI", "feteUI", "divineUI", "rankUI", "rewardUI", "moneyGo", "summonHero",
+                "heroShow", "rankMe");
+            Add<Trial.TrialController>(null);
+            var ui = Add<Trial.TrialUI>(null);
+            var hall = Add<Trial.HallUI>(ui.gameObject, "hallUI");
+            hall.statueShows = Many<Trial.StatueShow>(Add<Transform>(hall.gameObject, "statues").gameObject, "statueShows", 6);
+            hall.equipShows = Many<Trial.EquipShow>(hall.gameObject, "equipShows", 5);
+            hall.rankShows = Many<Trial.RankShow>(hall.gameObject, "rankShows", 3);
+            hall.rankeMe = Add<Trial.RankShow>(hall.gameObject, "rankeMe");
+            var summon = Hidden(Add<Trial.SummonUI>(ui.gameObject, "summonUI"));
+            summon.equipSelects = Many<EquipSelect>(summon.gameObject, "equipSelects", 5);
+            summon.heroSelects = Many<Trial.HeroSelect>(Add<Transform>(summon.gameObject, "team").gameObject, "heroSelects", 10);
+            var summonEquip = Hidden(Add<Trial.SummonEquip>(summon.gameObject, "summonEquip"));
+            summonEquip.grids = Many<Trial.EquipGrid>(summonEquip.gameObject, "grids", 5);
+            var military = Hidden(Add<Trial.MilitaryUI>(ui.gameObject, "militaryUI"));
+            military.grids = Many<Trial.EquipGrid>(military.gameObject, "grids", 5);
+            var statue = Hidden(Add<Trial.StatueUI>(ui.gameObject, "statueUI"));
+            statue.statues = Many<Trial.StatueItem>(statue.gameObject, "statues", 6);
+            var gamble = Hidden(Add<Trial.GambleUI>(ui.gameObject, "gambleUI"));
+            var sides = Add<ToggleGroup>(gamble.gameObject, "sides");
+            gamble.wagerGroup = Add<ToggleGroup>(gamble.gameObject, "wagerGroup");
+            (gamble.singleT, gamble.doubleT) = (Join(sides, "singleT"), Join(sides, "doubleT"));
+            (gamble.wager10, gamble.wager20, gamble.wager50) = (Join(gamble.wagerGroup, "wager10"), Join(gamble.wagerGroup, "wager20"), Join(gamble.wagerGroup, "wager50"));
+        }
+
+        static Toggle Join(ToggleGroup group, string name)
+        {
+            group.allowSwitchOff = true;
+            var t = Add<Toggle>(group.gameObject, name);
+            t.group = group;
+            return t;
+        }
+
+        static T Hidden<T>(T c) where T : Component
+        {
+            c.gameObject.SetActive(false);
+            return c;
+        }
+
+        // n new objects holding T under parent, named as the blank-scene rule names array elements.
+        static T[] Many<T>(GameObject parent, string field, int n) where T : Component =>
+            Enumerable.Range(0, n).Select(i => Add<T>(parent, $"{field}[{i}]")).ToArray();
 
         // A new object holding T, named after T unless a name is given.
         static T Add<T>(GameObject parent, string name = null) where T : Component

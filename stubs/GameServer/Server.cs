@@ -78,6 +78,7 @@ namespace GameServer
             }
             Route("/basic/getTime", (p, b) => DateTime.UtcNow, true);
             Account();
+            Trial();
         }
 
         public JToken Table(string name) { return tables[name]; }
