@@ -50,8 +50,10 @@ namespace Example
         // ranks and the player's own row (a field of its own), and the wagers as the first three toggles of their group.
         static void TrialMain()
         {
-            Host.HideAtLoad("cardUI", "feteUI", "divineUI", "rankUI", "rewardUI", "moneyGo", "summonHero",
-                "heroShow", "rankMe");
+            Host.HideAtLoad("cardUI", "feteUI", "divineUI", "rankUI", "rewardUI", "moneyGo", "heroShow", "rankMe");
+            // Prefab assets of the pickers, kept under an inactive holder; their choose marks start off.
+            var prefabs = new GameObject("Prefabs");
+            prefabs.SetActive(false);
             Add<Trial.TrialController>(null);
             var ui = Add<Trial.TrialUI>(null);
             var hall = Add<Trial.HallUI>(ui.gameObject, "hallUI");
@@ -62,10 +64,14 @@ namespace Example
             var summon = Hidden(Add<Trial.SummonUI>(ui.gameObject, "summonUI"));
             summon.equipSelects = Many<EquipSelect>(summon.gameObject, "equipSelects", 5);
             summon.heroSelects = Many<Trial.HeroSelect>(Add<Transform>(summon.gameObject, "team").gameObject, "heroSelects", 10);
+            var heroItem = Hidden(Add<Trial.SummonHero>(summon.gameObject, "summonHero")).heroItem = Add<Trial.HeroItem>(prefabs, "heroItem");
+            heroItem.choose = Off(heroItem);
+            var equipItem = Add<Trial.EquipItem>(prefabs, "equipItem");
+            equipItem.choose = Off(equipItem);
             var summonEquip = Hidden(Add<Trial.SummonEquip>(summon.gameObject, "summonEquip"));
-            summonEquip.grids = Many<Trial.EquipGrid>(summonEquip.gameObject, "grids", 5);
+            (summonEquip.grids, summonEquip.equipItem) = (Many<Trial.EquipGrid>(summonEquip.gameObject, "grids", 5), equipItem);
             var military = Hidden(Add<Trial.MilitaryUI>(ui.gameObject, "militaryUI"));
-            military.grids = Many<Trial.EquipGrid>(military.gameObject, "grids", 5);
+            (military.grids, military.equipItem) = (Many<Trial.EquipGrid>(military.gameObject, "grids", 5), equipItem);
             var statue = Hidden(Add<Trial.StatueUI>(ui.gameObject, "statueUI"));
             statue.statues = Many<Trial.StatueItem>(statue.gameObject, "statues", 6);
             var gamble = Hidden(Add<Trial.GambleUI>(ui.gameObject, "gambleUI"));
@@ -81,6 +87,13 @@ namespace Example
             var t = Add<Toggle>(group.gameObject, name);
             t.group = group;
             return t;
+        }
+
+        static Image Off(Component c)
+        {
+            var choose = Add<Image>(c.gameObject, "choose");
+            choose.enabled = false;
+            return choose;
         }
 
         static T Hidden<T>(T c) where T : Component

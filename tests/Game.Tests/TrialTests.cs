@@ -50,5 +50,36 @@ namespace Game.Tests
             play.Do("wait 3");
             Assert.NotNull(Object.FindObjectOfType<HallUI>());
         }
+
+        // Clicks the i-th child of the object at path (pooled rows share one name).
+        static void ClickChild(Play play, string path, int i)
+        {
+            Pointer.Click(play.Find(path).transform.GetChild(i).gameObject);
+            Example.Program.Settle();
+        }
+
+        [Fact]
+        public void JoinAndSummonATeamWithEquipment()
+        {
+            using var play = InHall("ivo");
+            play.Do("click TrialUI/hallUI/start");
+            play.Do("click TipsManager(Clone)/confirm/confirm");
+            play.Shows("end [button]\n    next [button]");
+            play.Do("click TrialUI/hallUI/summon");
+            play.Do("click TrialUI/summonUI/team/heroSelects[0]");
+            ClickChild(play, "TrialUI/summonUI/summonHero/content", 2);
+            ClickChild(play, "TrialUI/summonUI/summonHero/content", 0);
+            play.Do("click TrialUI/summonUI/summonHero/sure");
+            play.Do("click TrialUI/summonUI/openEquip");
+            play.Do("click TrialUI/summonUI/summonEquip/contents[0]/equipItem(Clone)");
+            play.Do("click TrialUI/summonUI/summonEquip/sure");
+            play.Do("click TrialUI/summonUI/sureSummon");
+            play.Do("click TipsManager(Clone)/confirm/confirm");
+            play.Shows("heroShows[0]\n      hpT \"80/80\"\n      Name \"Priest\"\n    heroShows[1]\n      hpT \"120/120\"\n      Name \"Knight\"");
+            play.Shows("summon [button disabled]");
+            var run = play.Server.Accounts["steam:ivo"].S;
+            Assert.Equal(2, (int)run["trialTickets"]);
+            Assert.Equal(1101, (int)run["trial"]["equip"]["weaponId"]);
+        }
     }
 }
