@@ -50,13 +50,14 @@ namespace Example
         // ranks and the player's own row (a field of its own), and the wagers as the first three toggles of their group.
         static void TrialMain()
         {
-            Host.HideAtLoad("cardUI", "feteUI", "divineUI", "rankUI", "rewardUI", "moneyGo", "heroShow", "rankMe");
+            Host.HideAtLoad("feteUI", "divineUI", "rankUI", "rewardUI", "moneyGo", "heroShow", "rankMe");
             // Prefab assets of the pickers, kept under an inactive holder; their choose marks start off.
             var prefabs = new GameObject("Prefabs");
             prefabs.SetActive(false);
             Add<Trial.TrialController>(null);
             var ui = Add<Trial.TrialUI>(null);
             var hall = Add<Trial.HallUI>(ui.gameObject, "hallUI");
+            Hidden(Add<Trial.CardUI>(ui.gameObject, "cardUI")).cardItem = Add<Trial.CardItem>(prefabs, "cardItem");
             hall.statueShows = Many<Trial.StatueShow>(Add<Transform>(hall.gameObject, "statues").gameObject, "statueShows", 6);
             hall.equipShows = Many<Trial.EquipShow>(hall.gameObject, "equipShows", 5);
             hall.rankShows = Many<Trial.RankShow>(hall.gameObject, "rankShows", 3);

@@ -129,7 +129,8 @@ namespace GameServer
             Route("/trial/card/pass", (p, b) =>
             {
                 var t = p.S["trial"] as JObject;
-                if (t == null || (int)t["status"] != 1) return new Reply(trial_not_join);
+                if (t == null || (int)t["status"] != 1 || (int)t["card"]["select"] >= Normal && (int)t["card"]["select"] <= Boss)
+                    return new Reply(trial_not_join);
                 Climb(t);
                 return null;
             });
@@ -157,7 +158,8 @@ namespace GameServer
                     h["hp"] = System.Math.Max(0, (int?)r?["hp"] ?? 0);
                     h["status"] = (int)h["hp"] > 0 ? 0 : 1;
                 }
-                int gold = 10 * ((int)t["floor"] / 10 + 1) * ((int)t["card"]["select"] - 1);
+                // Coins by card (normal, elite, boss) and floor block; the greed statue adds 8% a level.
+                int gold = 10 * ((int)t["floor"] / 10 + 1) * ((int)t["card"]["select"] - 1) * (100 + 8 * (int)t["statue"]["greed"]) / 100;
                 t["gold"] = (int)t["gold"] + gold;
                 Climb(t);
                 return gold;
@@ -166,8 +168,9 @@ namespace GameServer
             {
                 var t = p.S["trial"] as JObject;
                 if (t == null) return new Reply(trial_closed);
-                int gold = (int)t["gold"], step = (int)t["floor"] * 10, statue = statues.Sum(s => (int)t["statue"][s]) * 5;
-                int total = gold + step + statue;
+                // Scores: the coins, 100 a boss beaten (every tenth floor), 100 a statue at level 5; triumph adds 4% a level.
+                int gold = (int)t["gold"], step = (int)t["floor"] / 10 * 100, statue = statues.Count(s => (int)t["statue"][s] == 5) * 100;
+                int total = (gold + step + statue) * (100 + 4 * (int)t["statue"]["triumph"]) / 100;
                 var reward = new { gold = total, items = new object[0], box = new { normalBox = (int)t["floor"] / 5, middleBox = (int)t["floor"] / 10, seniorBox = (int)t["floor"] / 20, vipBox = 0 } };
                 p.S["info"]["gold"] = (int)p.S["info"]["gold"] + total;
                 if (!(p.S["trialBest"] is JObject) || (int)p.S["trialBest"]["point"] < total)

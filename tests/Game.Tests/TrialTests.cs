@@ -81,5 +81,111 @@ namespace Game.Tests
             Assert.Equal(2, (int)run["trialTickets"]);
             Assert.Equal(1101, (int)run["trial"]["equip"]["weaponId"]);
         }
+
+        // The run above with the given card being played (price 10, no use yet).
+        static string Playing(int card) => Run.Replace("status: 0", "status: 1").Replace("card: { select: 0 }", $"card: {{ select: {card}, gold: 10, times: 0 }}");
+
+        // From the hall: "next" finds the unfinished card and the player goes on with it.
+        static void Resume(Play play)
+        {
+            play.Do("click TrialUI/hallUI/next");
+            play.Do("click TipsManager(Clone)/confirm/confirm");
+        }
+
+        static JToken RunOf(Play play, string user) => play.Server.Accounts["steam:" + user].S["trial"];
+
+        [Fact]
+        public void ABattleCardLoadsTheBattleInTrialModeAndStaysToResume()
+        {
+            using var play = InHall("bea", Run.Replace("floor: 12", "floor: 9"));
+            string loaded = null;
+            Host.RegisterScene("CombatTemplate", () => loaded = "CombatTemplate");
+            play.Do("click TrialUI/hallUI/next");
+            play.Shows("cardItem(Clone) [click]\n        Name \"Boss battle: fight the boss of the floor.\"");
+            play.Do("click TrialUI/cardUI/content/cardItem(Clone)");
+            play.Do("wait 3");
+            Assert.Equal("CombatTemplate", loaded);
+            Assert.Equal(CombatMode.Trial, GameManager.Instance.CombatMode);
+            Assert.Equal(2, GameManager.Instance.CombatBackPos);
+            Assert.Equal(4, (int)RunOf(play, "bea")["card"]["select"]);
+            Assert.Equal(1, (int)RunOf(play, "bea")["status"]);
+        }
+
+        [Fact]
+        public void GambleBetsOnTheDiceThenPasses()
+        {
+            using var play = InHall("gus", Playing(5));
+            Resume(play);
+            play.Shows("times \"剩余次数：3 / 3\"");
+            play.Do("click TrialUI/gambleUI/wagerGroup/wager50");
+            play.Do("click TrialUI/gambleUI/sides/singleT");
+            play.Do("click TrialUI/gambleUI/bet");
+            play.Shows("深渊币不足！");
+            play.Do("click TrialUI/gambleUI/wagerGroup/wager20");
+            play.Do("click TrialUI/gambleUI/bet");
+            play.Shows("times \"剩余次数：2 / 3\"");
+            var gamble = play.Find("TrialUI/gambleUI").GetComponent<Trial.GambleUI>();
+            int face = gamble.dices.IndexOf(gamble.dice.texture) + 1;
+            Assert.Equal(face % 2 == 1 ? 55 : 15, (int)RunOf(play, "gus")["gold"]);
+            play.Do("click TrialUI/gambleUI/cancel");
+            play.Do("click TipsManager(Clone)/confirm/confirm");
+            play.Shows("towerShows[2] [hover]\n      floorT \"13\"");
+            Assert.Equal("Gamble", play.Find("TrialUI/hallUI/towerShows[2]").GetComponent<Trial.TowerShow>().cardRaw.texture.name);
+        }
+
+        [Fact]
+        public void FeteRevivesAFallenHero()
+        {
+            using var play = InHall("fay", Playing(6));
+            Resume(play);
+            play.Do("click TrialUI/feteUI/dieHeroes[1]");
+            play.Shows("tip \"花费<color=green>10</color>深渊币复活Archer？\"");
+            play.Do("click TrialUI/feteUI/sure");
+            play.Shows("hpT \"90/90\"\n      Name \"Archer\"");
+            play.Shows("gold \"25\"");
+        }
+
+        [Fact]
+        public void ShamanRaisesAStatueUpToLevelFive()
+        {
+            using var play = InHall("sam", Playing(7).Replace("war: 2", "war: 5"));
+            Resume(play);
+            play.Do("click TrialUI/statueUI/statues[0]");
+            play.Do("click TrialUI/statueUI/up");
+            play.Shows("该神像等级已满！无法升级！");
+            play.Do("click TrialUI/statueUI/statues[2]");
+            play.Do("click TrialUI/statueUI/up");
+            Assert.Equal(1, (int)RunOf(play, "sam")["statue"]["cure"]);
+            Assert.Equal(0.2f, play.Find("TrialUI/statueUI/statues[2]").GetComponent<Trial.StatueItem>().level.fillAmount, 3);
+            play.Do("click TrialUI/statueUI/cancel");
+            play.Do("click TipsManager(Clone)/confirm/confirm");
+            play.Shows("gold \"25\"");
+            Assert.Equal(13, (int)RunOf(play, "sam")["floor"]);
+        }
+
+        [Fact]
+        public void MilitarySwapsTheEquipmentForCoins()
+        {
+            using var play = InHall("max", Playing(9));
+            Resume(play);
+            play.Do("click TrialUI/militaryUI/contents[1]/equipItem(Clone)");
+            play.Do("click TrialUI/militaryUI/sure");
+            play.Shows("花费<color=green>10</color>深渊币更换你的装备？");
+            play.Do("click TipsManager(Clone)/confirm/confirm");
+            Assert.Equal(4101, play.Find("TrialUI/hallUI/equipShows[1]").GetComponent<Trial.EquipShow>().VEquip.id);
+            Assert.Equal(1101, (int)RunOf(play, "max")["equip"]["weaponId"]);
+            play.Shows("gold \"25\"");
+        }
+
+        [Fact]
+        public void DivineLiftsTheMonsterPassives()
+        {
+            using var play = InHall("dia", Playing(8).Replace("current: []", "current: [3]"));
+            Resume(play);
+            play.Shows("tip \"花费<color=green>10</color>深渊币接受神的祝福，解除魔物的被动技能？\"");
+            play.Do("click TrialUI/divineUI/sure");
+            Assert.Empty(RunOf(play, "dia")["skill"]["current"]);
+            play.Shows("gold \"25\"");
+        }
     }
 }
