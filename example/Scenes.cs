@@ -50,8 +50,8 @@ namespace Example
         // ranks and the player's own row (a field of its own), and the wagers as the first three toggles of their group.
         static void TrialMain()
         {
-            Host.HideAtLoad("feteUI", "divineUI", "rankUI", "rewardUI", "moneyGo", "heroShow", "rankMe");
-            // Prefab assets of the pickers, kept under an inactive holder; their choose marks start off.
+            Host.HideAtLoad("feteUI", "divineUI", "rankUI", "moneyGo", "heroShow", "rankMe");
+            // Prefab assets of the lists, kept under an inactive holder; their choose marks start off.
             var prefabs = new GameObject("Prefabs");
             prefabs.SetActive(false);
             Add<Trial.TrialController>(null);
@@ -73,6 +73,8 @@ namespace Example
             (summonEquip.grids, summonEquip.equipItem) = (Many<Trial.EquipGrid>(summonEquip.gameObject, "grids", 5), equipItem);
             var military = Hidden(Add<Trial.MilitaryUI>(ui.gameObject, "militaryUI"));
             (military.grids, military.equipItem) = (Many<Trial.EquipGrid>(military.gameObject, "grids", 5), equipItem);
+            var reward = Hidden(Add<Trial.RewardUI>(ui.gameObject, "rewardUI"));
+            (reward.awardItem, reward.awardBox, reward.awardGold) = (Add<AwardItem>(prefabs, "awardItem"), Add<AwardBox>(prefabs, "awardBox"), Add<Transform>(prefabs, "awardGold"));
             var statue = Hidden(Add<Trial.StatueUI>(ui.gameObject, "statueUI"));
             statue.statues = Many<Trial.StatueItem>(statue.gameObject, "statues", 6);
             var gamble = Hidden(Add<Trial.GambleUI>(ui.gameObject, "gambleUI"));

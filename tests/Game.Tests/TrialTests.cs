@@ -56,6 +56,7 @@ namespace Game.Tests
         {
             Pointer.Click(play.Find(path).transform.GetChild(i).gameObject);
             Example.Program.Settle();
+            play.Do("screen");
         }
 
         [Fact]
@@ -186,6 +187,46 @@ namespace Game.Tests
             play.Do("click TrialUI/divineUI/sure");
             Assert.Empty(RunOf(play, "dia")["skill"]["current"]);
             play.Shows("gold \"25\"");
+        }
+
+        [Fact]
+        public void FinishingTheRunShowsTheScoresAndPaysTheRewards()
+        {
+            using var play = InHall("fin", Run);
+            play.Do("click TrialUI/hallUI/end");
+            play.Do("click TipsManager(Clone)/confirm/confirm");
+            play.Shows("rewardUI\n    goldScore \"Abyss coin score: 35\"\n    bossScore \"Boss battle bonus: 100\"\n    statueScore \"Max-level statue bonus: 0\"\n    totalScore \"Total score: 135\"");
+            play.Shows("awardGold(Clone) \"135\"\n      awardBox(Clone) [hover]\n        numT \"2\"\n      awardBox(Clone) [hover]\n        numT \"1\"");
+            play.Do("click TrialUI/rewardUI/sure");
+            play.Hides("rewardUI");
+            play.Shows("start [button]");
+            play.Shows("rankeMe\n      rank \"1\"\n      Name \"fin\"\n      score \"135\"");
+            Assert.Equal(1135, (int)play.Server.Accounts["steam:fin"].S["info"]["gold"]);
+        }
+
+        [Fact]
+        public void TheLeaderboardShowsRewardsAndLineups()
+        {
+            using var play = InHall("rik", null, p =>
+            {
+                p.Account("zed@example.com", "secret1", "zed");
+                p.Account("nil@example.com", "secret1", "nil");
+                p.Server.Accounts["zed@example.com"].S["trialBest"] = JObject.Parse("{ point: 500, hero: [1, 2] }");
+                p.Server.Accounts["steam:rik"].S["trialBest"] = JObject.Parse("{ point: 80, hero: [3] }");
+                p.Server.Accounts["nil@example.com"].S["trialBest"] = JObject.Parse("{ point: 20, hero: [] }");
+            });
+            play.Do("click TrialUI/hallUI/rankOpen");
+            play.Shows("rankItem(Clone) [click]\n        rank \"1\"\n        Name \"zed\"\n        score \"500\"\n        ticket \"5\"\n        hero \"3\"");
+            play.Shows("rankMe [click]\n      rank \"2\"\n      Name \"rik\"\n      score \"80\"\n      ticket \"4\"");
+            Assert.Equal("1", play.Find("TrialUI/rankUI/content/rankItem(Clone)").GetComponent<Trial.RankItem>().medal.texture.name);
+            ClickChild(play, "TrialUI/rankUI/content", 0);
+            play.Shows("RankHeroItem[0]\n          Name \"Knight\"\n        RankHeroItem[1]\n          Name \"Archer\"\n      close [button]");
+            play.Do("click TrialUI/rankUI/heroShow/close");
+            ClickChild(play, "TrialUI/rankUI/content", 4);
+            play.Shows("此玩家阵容为空！");
+            play.Hides("heroShow");
+            play.Do("click TrialUI/rankUI/close");
+            play.Shows("hallUI");
         }
     }
 }
