@@ -84,7 +84,7 @@ namespace Game.Tests
         }
 
         // The run above with the given card being played (price 10, no use yet).
-        static string Playing(int card) => Run.Replace("status: 0", "status: 1").Replace("card: { select: 0 }", $"card: {{ select: {card}, gold: 10, times: 0 }}");
+        static string Playing(int card) => Run.Replace("{ status: 0,", "{ status: 1,").Replace("card: { select: 0 }", $"card: {{ select: {card}, gold: 10, times: 0 }}");
 
         // From the hall: "next" finds the unfinished card and the player goes on with it.
         static void Resume(Play play)
@@ -227,6 +227,24 @@ namespace Game.Tests
             play.Hides("heroShow");
             play.Do("click TrialUI/rankUI/close");
             play.Shows("hallUI");
+        }
+
+        [Fact]
+        public void AfterTheSummonTheMilitaryCardAloneTakesTheEquipmentClicks()
+        {
+            using var play = InHall("mia", Playing(9).Replace("hero: [ { id: 1, hp: 60, maxHp: 120, status: 0 }, { id: 2, hp: 0, maxHp: 90, status: 1 } ]", "hero: []"));
+            play.Do("click TrialUI/hallUI/summon");
+            play.Do("click TrialUI/summonUI/team/heroSelects[0]");
+            ClickChild(play, "TrialUI/summonUI/summonHero/content", 0);
+            play.Do("click TrialUI/summonUI/summonHero/sure");
+            play.Do("click TrialUI/summonUI/openEquip");
+            play.Do("click TrialUI/summonUI/summonEquip/sure");
+            play.Do("click TrialUI/summonUI/sureSummon");
+            play.Do("click TipsManager(Clone)/confirm/confirm");
+            Resume(play);
+            play.Do("click TrialUI/militaryUI/contents[1]/equipItem(Clone)");
+            Assert.NotNull(play.Find("TrialUI/militaryUI/grids[1]").GetComponent<Trial.EquipGrid>()._equipItem);
+            Assert.Null(play.Find("TrialUI/summonUI/summonEquip/grids[1]").GetComponent<Trial.EquipGrid>()._equipItem);
         }
     }
 }

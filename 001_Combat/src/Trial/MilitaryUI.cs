@@ -56,9 +56,11 @@ namespace Trial
             CreateEquip();
 
             // Clicks come through the event queue: IsShow true tries to place the tile in a grid,
-            // false takes it out.
+            // false takes it out; only while this screen is open (SummonEquip hears the same clicks).
             Singleton<EventManager>.Instance.AddListener<TrialEquipClick>((TrialEquipClick trailEquip) =>
             {
+                if (!gameObject.activeSelf)
+                    return;
                 if (trailEquip.IsShow)
                 {
                     AddEquip(trailEquip.Equip);

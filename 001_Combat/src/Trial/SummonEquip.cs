@@ -43,9 +43,12 @@ namespace Trial
             sure.onClick.AddListener(Sure);
             close.onClick.AddListener(Close);
             // Show means an item asks for a slot and hide means it leaves one; the handler is
-            // registered once in Awake and outlives each open of the panel.
+            // registered once in Awake and outlives each open of the panel, so it answers only while
+            // the panel is open (MilitaryUI hears the same clicks).
             Singleton<EventManager>.Instance.AddListener<TrialEquipClick>(trailEquip =>
             {
+                if (!gameObject.activeSelf)
+                    return;
                 if (trailEquip.IsShow)
                 {
                     AddEquip(trailEquip.Equip);
