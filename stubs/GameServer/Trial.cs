@@ -68,7 +68,7 @@ namespace GameServer
                 {
                     select = card, times = 0, gold = 10 * grade, collage = random.Next(4),
                     monsterIds = Enumerable.Range(0, card == Elite ? 4 : 3).Select(_ => monsters.Count == 0 ? 0 : monsters[random.Next(monsters.Count)]),
-                    eld = "boss" + (grade - 1) % 3 + ".eld"
+                    eld = "boss"
                 });
                 t["status"] = 1;
                 foreach (var h in t["hero"].Where(h => (int)h["hp"] > 0))
