@@ -29,7 +29,6 @@ namespace GameServer
                 Give(p, heroTicket, 1);
                 return new { id = heroTicket, num = 1 };
             });
-            Route("/hero/query", (p, b) => p.S["heroes"]);
             Route("/hero/hire", (p, b) =>
             {
                 int id = (int)b["id"];

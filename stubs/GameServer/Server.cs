@@ -88,6 +88,7 @@ namespace GameServer
             Shop();
             Items();
             Battle();
+            Trial();
         }
 
         public JToken Table(string name) { return tables[name]; }

@@ -1,4 +1,4 @@
-// Endpoints of the village hub: item counts, the player's heroes and the mission log.
+// Endpoints of the village hub: the mission log.
 using System.Linq;
 using Newtonsoft.Json.Linq;
 
@@ -8,7 +8,6 @@ namespace GameServer
     {
         void Village()
         {
-            Route("/hero/query", (p, b) => p.S["heroes"]);
             // The player's chapters (id, isRead, status) joined with their rows of the chapter table.
             Route("/plot/queryChapter", (p, b) => p.S["chapters"].Select(c =>
             {

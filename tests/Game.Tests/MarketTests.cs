@@ -18,6 +18,7 @@ namespace Game.Tests
         {
             var play = Play.InVillage(user);
             state = play.Server.Accounts["steam:" + user].S;
+            state["equips"] = new JArray(); // no equipment yet
             play.Do("click HallUI/market");
             return play;
         }
