@@ -95,9 +95,11 @@ namespace Game.Tests
             play.Do("click points/3");
             play.Shows("note \"The boss can't be challenged yet.\"");
             Assert.Equal(1, GameManager.Instance.PointId);
-            // The open point picks its checkpoint map (the maps and the battle scene come with the battle issue).
+            // The open point loads its checkpoint map and the battle.
             play.Do("click points/0");
             Assert.Equal(101, GameManager.Instance.PointId);
+            Assert.True(Host.RunUntil(() => UnityEngine.Object.FindObjectOfType<Combat.CombatController>()?.Initialized == true, 30));
+            Assert.Equal(CombatMode.Normal, GameManager.Instance.CombatMode);
         }
     }
 }
