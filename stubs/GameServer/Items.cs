@@ -22,8 +22,6 @@ namespace GameServer
         // The player's items: {id, itemId, num, pos, status} (status: 1 bag, 2 store, 3 special, 4 senior store).
         JArray Held(Player p) => (JArray)p.S["items"];
 
-        JToken ItemRow(int itemId) => Table("items").First(i => (int)i["id"] == itemId);
-
         // Slots of a place: the bag's capacity, 64 a depot page.
         int Slots(Player p, int status)
         {
@@ -60,7 +58,7 @@ namespace GameServer
         // The bag stack one more of an item goes on: one of it with room, else a new one in the first free slot; null when full.
         JToken Room(Player p, int itemId)
         {
-            var stack = InBag(p, itemId).FirstOrDefault(i => (int)i["num"] < (int)ItemRow(itemId)["layNum"]);
+            var stack = InBag(p, itemId).FirstOrDefault(i => (int)i["num"] < (int)Row("items", itemId)["layNum"]);
             int pos = Enumerable.Range(0, Slots(p, 1)).FirstOrDefault(n => At(p, 1, n) == null, -1);
             return stack ?? (pos < 0 ? null : NewItem(p, itemId, 1, pos));
         }
@@ -90,7 +88,7 @@ namespace GameServer
                 var there = At(p, status, pos);
                 if (there == item) return null;
                 if (there != null && (int)there["itemId"] != (int)item["itemId"]) return new Reply(Codes.item_exist);
-                if (there != null && (int)there["num"] + num > (int)ItemRow((int)item["itemId"])["layNum"]) return new Reply(Codes.num_overflow);
+                if (there != null && (int)there["num"] + num > (int)Row("items", (int)item["itemId"])["layNum"]) return new Reply(Codes.num_overflow);
                 if (there == null && num == (int)item["num"])
                 {
                     item["pos"] = pos;
@@ -111,7 +109,7 @@ namespace GameServer
                 {
                     foreach (var k in kept.Where(k => (int)k["itemId"] == (int)i["itemId"]))
                     {
-                        int move = Math.Min((int)i["num"], (int)ItemRow((int)k["itemId"])["layNum"] - (int)k["num"]);
+                        int move = Math.Min((int)i["num"], (int)Row("items", (int)k["itemId"])["layNum"] - (int)k["num"]);
                         k["num"] = (int)k["num"] + move;
                         i["num"] = (int)i["num"] - move;
                     }
@@ -135,7 +133,7 @@ namespace GameServer
                 info["capacity"] = (int)info["capacity"] + SlotsPerLevel;
                 return null;
             });
-            Route("/item/queryRecipe", (p, b) => p.S["recipes"].Select(id => new { itemId = (int)id, name = (string)ItemRow((int)id)["name"] }));
+            Route("/item/queryRecipe", (p, b) => p.S["recipes"].Select(id => new { itemId = (int)id, name = (string)Row("items", (int)id)["name"] }));
             Route("/item/getRecipe", (p, b) => Table("recipes").First(r => (int)r["itemId"] == (int)b["id"])["items"]
                 .Select(n => new { id = (int)n["id"], num = (int)n["num"], have = BagSum(p, (int)n["id"]) }));
             Route("/item/compose", (p, b) =>
@@ -162,13 +160,13 @@ namespace GameServer
                 return null;
             });
             Route("/auction/getLock", (p, b) => AuctionLock);
-            Route("/auction/getInfo", (p, b) => new { guideGold = (int)ItemRow((int)b["id"])["price"], chargeRatio = ChargeRatio, depositRatio = DepositRatio });
+            Route("/auction/getInfo", (p, b) => new { guideGold = (int)Row("items", (int)b["id"])["price"], chargeRatio = ChargeRatio, depositRatio = DepositRatio });
             Route("/auction/query", (p, b) =>
             {
                 // 0 (or "") leaves a filter out.
                 int category = (int)b["category"], minNum = (int)b["minNum"], maxNum = (int)b["maxNum"], minVal = (int)b["minVal"], maxVal = (int)b["maxVal"];
-                var found = auctions.Where(a => (category == 0 || (int)ItemRow((int)a["itemId"])["category"] == category)
-                    && ((string)ItemRow((int)a["itemId"])["name"]).Contains((string)b["name"] ?? "", StringComparison.OrdinalIgnoreCase)
+                var found = auctions.Where(a => (category == 0 || (int)Row("items", (int)a["itemId"])["category"] == category)
+                    && ((string)Row("items", (int)a["itemId"])["name"]).Contains((string)b["name"] ?? "", StringComparison.OrdinalIgnoreCase)
                     && (int)a["num"] >= minNum && (maxNum == 0 || (int)a["num"] <= maxNum) && (int)a["val"] >= minVal && (maxVal == 0 || (int)a["val"] <= maxVal)).ToList();
                 return new { data = found.Skip(((int)b["page"] - 1) * AuctionPage).Take(AuctionPage), totalPage = (found.Count + AuctionPage - 1) / AuctionPage };
             });

@@ -93,6 +93,9 @@ namespace GameServer
 
         public JToken Table(string name) { return tables[name]; }
 
+        /// <summary>The row of a table with that id, or null.</summary>
+        JToken Row(string table, int id) { return Table(table).FirstOrDefault(r => (int)r["id"] == id); }
+
         /// <summary>Adds an endpoint; open ones need no token.</summary>
         public void Route(string path, Func<Player, JObject, object> handler, bool isOpen = false)
         {

@@ -93,8 +93,6 @@ namespace GameServer
             });
         }
 
-        JToken Row(string table, int id) { return Table(table).FirstOrDefault(r => (int)r["id"] == id); }
-
         JToken Mail(Player p, int id) { return p.S["mails"].FirstOrDefault(m => (int)m["id"] == id); }
 
         // Takes a price in a currency (1 gold, 2 diamond, 3 hero coin, 4 rat coin); the coins are items.

@@ -25,7 +25,7 @@ namespace GameServer
             {
                 int id = (int)b["id"], nextId = (int?)b["nextId"] ?? 0;
                 if (Plots(p)[id.ToString()] == null) return new Reply(Codes.id_not_exist);
-                var plot = Plot(id);
+                var plot = Row("plots", id);
                 var content = plot["content"];
                 var task = content["task"];
                 if (task != null)
@@ -51,11 +51,9 @@ namespace GameServer
 
         JObject Plots(Player p) { return (JObject)p.S["plots"]; }
 
-        JToken Plot(int id) { return Table("plots").First(r => (int)r["id"] == id); }
-
         JToken PlotOf(Player p, int id)
         {
-            var plot = Plot(id).DeepClone();
+            var plot = Row("plots", id).DeepClone();
             plot["status"] = Plots(p)[id.ToString()];
             return plot;
         }
