@@ -51,16 +51,17 @@ namespace Example
                 case "drag":
                     var target = Find(arg);
                     if (target == null) return "no object at " + arg;
-                    if (words[0] == "click" && !Pointer.Click(target)) return "nothing takes a click at " + arg;
-                    if (words[0] == "hover") Pointer.Enter(target);
+                    // A second path for click and hover (a third for drag) lies under the first, which covers it.
+                    var paths = words[0] == "type" || words.Length < 3 ? new string[0] : words[2].Split(' ');
+                    var under = paths.Select(Find).ToArray();
+                    if (under.Contains(null)) return "no object at " + words[2];
+                    if (words[0] == "click" && !Pointer.Click(target, under.FirstOrDefault())) return "nothing takes a click at " + arg;
+                    if (words[0] == "hover") Pointer.Enter(target, under.FirstOrDefault());
                     if (words[0] == "leave") Pointer.Exit(target);
                     if (words[0] == "type" && !Pointer.Type(target, words.Length > 2 ? words[2] : "")) return "no input at " + arg;
-                    if (words[0] == "drag")
-                    {
-                        var to = Find(words.Length > 2 ? words[2] : null);
-                        if (to == null) return "no object at " + (words.Length > 2 ? words[2] : "");
-                        Pointer.Drag(target, to);
-                    }
+                    if (words[0] == "drag" && under.Length == 0) return "no object at ";
+                    if (words[0] == "drag" && under.Length == 1) Pointer.Drag(target, under[0]);
+                    if (words[0] == "drag" && under.Length > 1) Pointer.Drag(under[0], under[1], target);
                     break;
                 case "wait":
                     Host.Run(float.Parse(arg ?? "1", System.Globalization.CultureInfo.InvariantCulture));
@@ -103,14 +104,19 @@ namespace Example
         }
 
         // An object by its names from a root, as transform.Find does (without making blank objects); active ones first.
+        // "name#n" picks the n-th (from 0) active object of that name, where several share it.
         public static GameObject Find(string path)
         {
             if (string.IsNullOrEmpty(path)) return null;
             var names = path.Split('/');
             var found = Host.Roots().Where(r => r.name == names[0]);
             foreach (var name in names.Skip(1))
+            {
+                var nth = name.Split('#');
                 found = found.SelectMany(g => Enumerable.Range(0, g.transform.childCount).Select(i => g.transform.GetChild(i).gameObject))
-                    .Where(g => g.name == name);
+                    .Where(g => g.name == nth[0]);
+                if (nth.Length > 1) found = found.Where(g => g.activeInHierarchy).Skip(int.Parse(nth[1])).Take(1);
+            }
             return found.OrderBy(g => g.activeInHierarchy ? 0 : 1).FirstOrDefault();
         }
     }

@@ -70,16 +70,25 @@ namespace Example
             fight.allObject = new GameObject("AllObject");
             fight.allObject.transform.SetParent(fight.transform, false);
             var collages = Add<Combat.CollageController>(Add<Transform>(fight.allObject, "Bottom").gameObject, "CollagePanel");
+            foreach (var (row, slots) in new[] { ("CollageBottom", Combat.CollageController.MAX_SLOT), ("DiscardBottom", 2) })
+            {
+                var frames = Add<Transform>(collages.gameObject, row).gameObject; // the slot frames under the hand and the store
+                for (int i = 0; i < slots; i++)
+                    Add<UnityEngine.UI.Image>(frames, i.ToString());
+            }
             collages.collagePanel = Add<Transform>(collages.gameObject, "Collages");
             collages.discardBoard = Add<DiscardBoard>(collages.gameObject, "Discards");
             collages.collagePT = Add<Combat.CollageItem>(prefabs, "Collage").transform;
             collages.collagePT.gameObject.AddComponent<Canvas>();
             collages.lockPT = Add<Transform>(prefabs, "Lock");
             Add<Combat.OverTurn>(collages.transform.parent.gameObject, "Over");
-            Add<FightEnergy>(fight.allObject, "Energy");
-            Add<FightTech>(fight.allObject, "Tech");
+            var energy = Add<FightEnergy>(fight.allObject, "Energy");
+            energy.skill = energy.gameObject.AddComponent<UnityEngine.UI.Button>(); // a gauge is its own skill button
+            var tech = Add<FightTech>(fight.allObject, "Tech");
+            tech.skill = tech.gameObject.AddComponent<UnityEngine.UI.Button>();
             var background = Add<Combat.BackgroundUI>(canvas, "BackgroundUI");
             background.heroPT = Idle(Add<Combat.Hero>(prefabs, "Hero"));
+            background.heroPT.moveRange = 5; // the tutorials walk heroes five cells
             background.monsterPT = Idle(Add<Combat.Monster>(prefabs, "Monster"));
             background.bossPT = Idle(Add<Combat.Boss>(prefabs, "Boss"));
             background.organPT = Idle(Add<Combat.Organ>(prefabs, "Organ"));
@@ -93,6 +102,8 @@ namespace Example
             story.content = Add<UnityEngine.UI.Text>(story.all.gameObject, "content");
             story.next = Add<UnityEngine.UI.Button>(story.all.gameObject, "next");
             story.skip = Add<UnityEngine.UI.Button>(story.all.gameObject, "skip");
+            cc.tutorialCanvas = new[] { Tutorial<Guide1Controller>(prefabs, 60), Tutorial<Guide2Controller>(prefabs, 61),
+                Tutorial<Guide3Controller>(prefabs, 62), Tutorial<Guide4Controller>(prefabs, 63) };
             var reward = Add<Combat.ResultUI>(canvas).resultReward = Add<Combat.ResultReward>(canvas.transform.Find("ResultUI").gameObject, "resultReward");
             reward.item = Add<AwardItem>(prefabs, "AwardItem");
             reward.box = Add<AwardBox>(prefabs, "AwardBox");
@@ -105,6 +116,16 @@ namespace Example
             unit.skeletonAnimation.AnimationName = "idle";
             unit.skeletonAnimation.loop = true;
             return unit;
+        }
+
+        // A tutorial prefab, named after its checkpoint: a screen-sized canvas holding the guide T (its panel, pointer,
+        // flag and dialog are blank content).
+        static Transform Tutorial<T>(GameObject prefabs, int pointId) where T : Component
+        {
+            var canvas = Add<Canvas>(prefabs, pointId.ToString());
+            ((RectTransform)canvas.transform).sizeDelta = new Vector2(Screen.width, Screen.height);
+            canvas.gameObject.AddComponent<T>();
+            return canvas.transform;
         }
 
         // A new object holding T, named after T unless a name is given.

@@ -2,6 +2,7 @@
 // the format Serializer reads) to 001_Combat/StreamingAssets. Run: dotnet run --project stubs/MapWriter
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Runtime.Serialization.Formatters.Binary;
 using MapEditor;
 
@@ -44,6 +45,11 @@ static class Program
             "......");
         lair.boss = new Boss { id = 1, x = 4, y = 1 };
         Write("Checkpoint/3.eld", lair);
+        // 60-63: the tutorials' open fields (the guides place the units); lost only by the round limit, as a
+        // teacher may fall on purpose.
+        int[][] fields = { new[] { 6, 6 }, new[] { 10, 6 }, new[] { 6, 4 }, new[] { 9, 4 } };
+        for (int i = 0; i < fields.Length; i++)
+            Write("Checkpoint/" + (60 + i) + ".eld", New(60 + i, new Condition { loseRound = 20 }, Enumerable.Repeat(new string('.', fields[i][0]), fields[i][1]).ToArray()));
     }
 
     // Rows top first: '.' plain, '~' water, '^' hill, '#' no terrain, 'x' no entry, 'o' black hole, 't' no turn, 'p' no pass,

@@ -37,12 +37,15 @@ namespace UnityEngine.EventSystems
     {
         public static EventSystem current { get; } = new EventSystem();
 
+        internal static GameObject dragged; // carried under the pointer while a drag is released
+
         // What is under the pointer, front to back: the object the event hit first (when something covers the
-        // pointer's object), then the object the host says is under the pointer and its ancestors (their rects
-        // hold it).
+        // pointer's object), the object being dragged, then the object the host says is under the pointer and its
+        // ancestors (their rects hold it).
         public void RaycastAll(PointerEventData eventData, List<RaycastResult> raycastResults)
         {
             var hits = Chain(Host.PointerOver);
+            if (dragged != null && dragged.activeInHierarchy && !hits.Contains(dragged)) hits.Insert(0, dragged);
             var top = eventData.pointerCurrentRaycast.gameObject;
             if (top != null && top.activeInHierarchy && !hits.Contains(top)) hits.Insert(0, top);
             raycastResults.Clear();

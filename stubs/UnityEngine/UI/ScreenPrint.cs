@@ -102,15 +102,18 @@ namespace UnityEngine.UI
             return true;
         }
 
-        // Press on from, move onto to, release there (pointer-up goes to the pressed object, no click).
-        public static void Drag(GameObject from, GameObject to)
+        // Press on from, move onto to carrying from (raycasts hit it first), release there (pointer-up goes to the
+        // pressed object, no click). With a cover, the press and release hit the cover over from and to.
+        public static void Drag(GameObject from, GameObject to, GameObject cover = null)
         {
-            Enter(from);
-            var data = Data(from, PointerEventData.InputButton.Left);
-            var press = Press(from, data);
-            Enter(to);
-            data.pointerCurrentRaycast = new RaycastResult { gameObject = to };
+            Enter(cover ?? from, cover != null ? from : null);
+            var data = Data(cover ?? from, PointerEventData.InputButton.Left);
+            var press = Press(cover ?? from, data);
+            Enter(cover ?? to, cover != null ? to : null);
+            data.pointerCurrentRaycast = new RaycastResult { gameObject = cover ?? to };
+            EventSystem.dragged = from;
             ExecuteEvents.Execute(press, data, ExecuteEvents.pointerUpHandler);
+            EventSystem.dragged = null;
         }
 
         static GameObject Press(GameObject target, PointerEventData data) =>

@@ -1,0 +1,74 @@
+using System.Linq;
+using Combat;
+using Xunit;
+
+namespace Game.Tests
+{
+    // Issue 15: the four tutorial checkpoints (60-63), each played from the start button to its last line through the
+    // guide's overlay, as a new player follows the pointer.
+    public class TutorialTests
+    {
+        static Item Cell(int x, int y) => MapController.Instance.GetItem(x, y);
+
+        static string Tile(string s) => "BGCanvas/FightPanel/AllObject/Bottom/CollagePanel/" + (char.IsDigit(s[0]) ? "Collages/Collage(Clone)#" + s : s);
+
+        // Plays guide steps: "n" the dialog's next button, "w" waits for a spot shown or the enemy turn, "x,y" a cell
+        // and other names a HUD object under AllObject, clicked through the overlay; "a>b" drags a hand tile (by index)
+        // or a CollagePanel object onto another.
+        static void Guide(Play play, string steps)
+        {
+            foreach (var step in steps.Split(' '))
+            {
+                var drag = step.Split('>');
+                play.Do(step == "n" ? "click OverlayCanvas/guideUI/Dialog/Next" : step == "w" ? "wait 3"
+                    : drag.Length > 1 ? $"drag OverlayCanvas/guideUI {Tile(drag[0])} {Tile(drag[1])}"
+                    : "click OverlayCanvas/guideUI " + (step.Contains(',') ? "Grid/" + step : "BGCanvas/FightPanel/AllObject/" + step));
+            }
+        }
+
+        // The last line won the battle and the server counted the checkpoint.
+        static void Won(Play play, int checkpoint)
+        {
+            Assert.True(UnityEngine.Object.FindObjectOfType<ResultUI>().Result.isWin);
+            Assert.Contains(checkpoint, play.Server.Accounts["steam:vic"].S["checkpoints"].ToObject<int[]>());
+        }
+
+        [Fact]
+        public void Tutorial1MovesAttacksAndEndsTurns()
+        {
+            using var play = Play.InBattle(60);
+            play.Do("click BGCanvas/FightPanel/start");
+            play.Shows("Name \"Captain\"");
+            play.Shows("Content \"Welcome, commander! Let me show you how a battle works.\"");
+            var teacher = (Hero)Cell(3, 3).Body;
+            Guide(play, "n n w n 3,3 n w n w n 5,2 n");
+            play.Do("click OverlayCanvas/guideUI Grid/4,4"); // not the cell the pointer shows: nothing happens
+            Guide(play, "3,3 5,3 n 5,3");
+            Assert.Same(teacher, Cell(5, 3).Body);
+            Guide(play, "n w n n Bottom/Over n 5,3 2,3 2,3 Bottom/Over w 2,3 2,5 2,5 Bottom/Over w n 2,5 5,5 n 5,3 Bottom/Over w n 5,5");
+            Assert.Equal("Slime", Cell(5, 3).Body.cname);
+            Guide(play, "5,3 n");
+            Assert.Null(Cell(5, 3).Body);
+            Assert.Same(teacher, Cell(5, 5).Body);
+            play.Shows("Content \"That's the basics. Good luck, commander!\"");
+            Guide(play, "n");
+            Won(play, 60);
+        }
+
+        [Fact]
+        public void Tutorial2TeachesTheTokensWithADragInTheRow()
+        {
+            using var play = Play.InBattle(61);
+            play.Do("click BGCanvas/FightPanel/start");
+            Guide(play, "n n n n w n 0,0 0,3 1,3 n n");
+            Guide(play, "3>2"); // the wrong place: the step comes again
+            play.Shows("Content \"Let's try that again with different tokens.\"");
+            Guide(play, "n 3>0");
+            Assert.Equal(Collage.Sword, CollageController.Instance.collagePanel.GetChild(0).GetComponent<CollageItem>().collage);
+            Guide(play, "n 0,0 0,3 1,3 n n w n n 0,3 3,3 4,3 n n 0,3 3,3 4,3 n n w n 3,3 7,3 7,3 n n n n n w n w 7,3 2,3 2,3");
+            Assert.Equal("Mentor", Cell(2, 3).Body.cname);
+            Guide(play, "n");
+            Won(play, 61);
+        }
+    }
+}
