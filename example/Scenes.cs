@@ -53,6 +53,8 @@ namespace Example
             prefabs.SetActive(false);
             var cc = Add<Combat.CombatController>(null, "CombatTemplate");
             cc.gameObject.AddComponent<Combat.CheatController>();
+            cc.tutorialCanvas = new[] { Tutorial<Guide1Controller>(prefabs, 60), Tutorial<Guide2Controller>(prefabs, 61),
+                Tutorial<Guide3Controller>(prefabs, 62), Tutorial<Guide4Controller>(prefabs, 63) };
             var prepare = Add<Combat.Normal.PrepareUI>(Add<Transform>(prefabs, "normalCanvas").gameObject, "PrepareUI");
             cc.normalCanvas = prepare.transform.parent;
             prepare.heroPrefab = Add<Combat.Normal.PreHero>(prefabs, "PreHero");
@@ -102,11 +104,10 @@ namespace Example
             story.content = Add<UnityEngine.UI.Text>(story.all.gameObject, "content");
             story.next = Add<UnityEngine.UI.Button>(story.all.gameObject, "next");
             story.skip = Add<UnityEngine.UI.Button>(story.all.gameObject, "skip");
-            cc.tutorialCanvas = new[] { Tutorial<Guide1Controller>(prefabs, 60), Tutorial<Guide2Controller>(prefabs, 61),
-                Tutorial<Guide3Controller>(prefabs, 62), Tutorial<Guide4Controller>(prefabs, 63) };
-            var reward = Add<Combat.ResultUI>(canvas).resultReward = Add<Combat.ResultReward>(canvas.transform.Find("ResultUI").gameObject, "resultReward");
-            reward.item = Add<AwardItem>(prefabs, "AwardItem");
-            reward.box = Add<AwardBox>(prefabs, "AwardBox");
+            var result = Add<Combat.ResultUI>(canvas);
+            result.resultReward = Add<Combat.ResultReward>(result.gameObject, "resultReward");
+            result.resultReward.item = Add<AwardItem>(prefabs, "AwardItem");
+            result.resultReward.box = Add<AwardBox>(prefabs, "AwardBox");
         }
 
         // A unit prefab whose skeleton starts in its looping idle animation.
