@@ -70,5 +70,23 @@ namespace Game.Tests
             Guide(play, "n");
             Won(play, 61);
         }
+    
+        [Fact]
+        public void Tutorial4StoresATokenAndTakesItBackThenFightsTheOgre()
+        {
+            using var play = Play.InBattle(63);
+            play.Do("click BGCanvas/FightPanel/start");
+            Guide(play, "n n n 0,0 0,3 1,3 n 0>Collages"); // dropped back in the row: the step comes again
+            play.Shows("Content \"You can keep a token for later. Drag the sword into the storage slot.\"");
+            Guide(play, "n 0>Discards");
+            Assert.Equal(Collage.Sword, CollageController.Instance.discardBoard.GetComponentInChildren<CollageItem>().collage);
+            Guide(play, "n n Discards/Collage(Clone)>Collages");
+            Assert.Equal(5, CollageController.Instance.Count);
+            Assert.Contains(Collage.Sword, CollageController.Instance.collagePanel.GetComponentsInChildren<CollageItem>().Select(c => c.collage));
+            Guide(play, "n 0,3 5,3 6,3 n n n w n n Bottom/Over w n n n n n 5,3 7,3 8,3");
+            Assert.Equal(new[] { "Mentor", "Ogre", "Squire" }, new[] { Cell(7, 3), Cell(8, 3), Cell(8, 0) }.Select(c => c.Body.cname));
+            Guide(play, "n n n n n n Tech 8,1 6,1 n n n Tech 7,0 8,3 n 8,0 8,2 8,3 Bottom/Over w 8,2 8,3 n n n");
+            Won(play, 63);
+        }
     }
 }
