@@ -342,10 +342,10 @@ namespace Example
             Add<PlotDialog>(plot.all, "plotDialog");
             var last = Add<PlotLast>(plot.all, "plotLast");
             last.selectT = Add<Transform>(last.gameObject, "selectT");
-            last.selects = Many<Button>(last.selectT, "selects");
+            last.selects = Many<Button>(last.selectT.gameObject, "selects", 5);
             last.taskT = Add<Transform>(last.gameObject, "taskT");
             last.showItemT = Add<Transform>(last.taskT.gameObject, "showItemT");
-            last.needItems = Many<NeedItem>(last.showItemT, "needItems");
+            last.needItems = Many<NeedItem>(last.showItemT.gameObject, "needItems", 5);
             last.showPointT = Add<Transform>(last.taskT.gameObject, "showPointT");
             last.neenPoint = Add<Text>(last.showPointT.gameObject, "neenPoint");
             last.no = Add<Button>(last.taskT.gameObject, "no");
@@ -358,12 +358,8 @@ namespace Example
             special.content = Add<Text>(special.all, "content");
             special.next = Add<Button>(special.all, "next");
             special.selectT = Add<Transform>(special.all, "selectT");
-            special.selects = Many<Button>(special.selectT, "selects");
+            special.selects = Many<Button>(special.selectT.gameObject, "selects", 5);
         }
-
-        // Five objects holding T under parent (the guide offers up to five replies), named as array elements.
-        static T[] Many<T>(Transform parent, string name) where T : Component =>
-            Enumerable.Range(0, 5).Select(i => Add<T>(parent.gameObject, $"{name}[{i}]")).ToArray();
 
         // The battle: controllers, the grid ("Grid/<column>,<row>"), the HUD at the paths the tutorials look up, the
         // prepare screen (normalCanvas) and the prefabs the battle clones.
@@ -374,6 +370,8 @@ namespace Example
             prefabs.SetActive(false);
             var cc = Add<Combat.CombatController>(null, "CombatTemplate");
             cc.gameObject.AddComponent<Combat.CheatController>();
+            cc.tutorialCanvas = new[] { Tutorial<Guide1Controller>(prefabs, 60), Tutorial<Guide2Controller>(prefabs, 61),
+                Tutorial<Guide3Controller>(prefabs, 62), Tutorial<Guide4Controller>(prefabs, 63) };
             var prepare = Add<Combat.Normal.PrepareUI>(Add<Transform>(prefabs, "normalCanvas").gameObject, "PrepareUI");
             cc.normalCanvas = prepare.transform.parent;
             prepare.heroPrefab = Add<Combat.Normal.PreHero>(prefabs, "PreHero");
@@ -391,16 +389,25 @@ namespace Example
             fight.allObject = new GameObject("AllObject");
             fight.allObject.transform.SetParent(fight.transform, false);
             var collages = Add<Combat.CollageController>(Add<Transform>(fight.allObject, "Bottom").gameObject, "CollagePanel");
+            foreach (var (row, slots) in new[] { ("CollageBottom", Combat.CollageController.MAX_SLOT), ("DiscardBottom", 2) })
+            {
+                var frames = Add<Transform>(collages.gameObject, row).gameObject; // the slot frames under the hand and the store
+                for (int i = 0; i < slots; i++)
+                    Add<UnityEngine.UI.Image>(frames, i.ToString());
+            }
             collages.collagePanel = Add<Transform>(collages.gameObject, "Collages");
             collages.discardBoard = Add<DiscardBoard>(collages.gameObject, "Discards");
             collages.collagePT = Add<Combat.CollageItem>(prefabs, "Collage").transform;
             collages.collagePT.gameObject.AddComponent<Canvas>();
             collages.lockPT = Add<Transform>(prefabs, "Lock");
             Add<Combat.OverTurn>(collages.transform.parent.gameObject, "Over");
-            Add<FightEnergy>(fight.allObject, "Energy");
-            Add<FightTech>(fight.allObject, "Tech");
+            var energy = Add<FightEnergy>(fight.allObject, "Energy");
+            energy.skill = energy.gameObject.AddComponent<UnityEngine.UI.Button>(); // a gauge is its own skill button
+            var tech = Add<FightTech>(fight.allObject, "Tech");
+            tech.skill = tech.gameObject.AddComponent<UnityEngine.UI.Button>();
             var background = Add<Combat.BackgroundUI>(canvas, "BackgroundUI");
             background.heroPT = Idle(Add<Combat.Hero>(prefabs, "Hero"));
+            background.heroPT.moveRange = 5; // the tutorials walk heroes five cells
             background.monsterPT = Idle(Add<Combat.Monster>(prefabs, "Monster"));
             background.bossPT = Idle(Add<Combat.Boss>(prefabs, "Boss"));
             background.organPT = Idle(Add<Combat.Organ>(prefabs, "Organ"));
@@ -492,6 +499,16 @@ namespace Example
         // n new objects holding T under parent, named as the blank-scene rule names array elements.
         static T[] Many<T>(GameObject parent, string field, int n) where T : Component =>
             Enumerable.Range(0, n).Select(i => Add<T>(parent, $"{field}[{i}]")).ToArray();
+
+        // A tutorial prefab, named after its checkpoint: a screen-sized canvas holding the guide T (its panel, pointer,
+        // flag and dialog are blank content).
+        static Transform Tutorial<T>(GameObject prefabs, int pointId) where T : Component
+        {
+            var canvas = Add<Canvas>(prefabs, pointId.ToString());
+            ((RectTransform)canvas.transform).sizeDelta = new Vector2(Screen.width, Screen.height);
+            canvas.gameObject.AddComponent<T>();
+            return canvas.transform;
+        }
 
         // A new object holding T, named after T unless a name is given.
         static T Add<T>(GameObject parent, string name = null) where T : Component

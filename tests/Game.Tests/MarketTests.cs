@@ -14,9 +14,9 @@ namespace Game.Tests
             Weapon = P + "weaponUI/", Rat = P + "ratUI/";
 
         // A player in the village with the market open, and the server's state of that player.
-        static Play InMarket(string user, out JObject state)
+        static Play InMarket(string user, out JObject state, Action<Play> beforeBoot = null)
         {
-            var play = Play.InVillage(user);
+            var play = Play.InVillage(user, beforeBoot);
             state = play.Server.Accounts["steam:" + user].S;
             state["equips"] = new JArray(); // no equipment yet
             play.Do("click HallUI/market");
@@ -69,7 +69,8 @@ namespace Game.Tests
         [Fact]
         public void TavernListsSearchesShowsAndHiresHeroes()
         {
-            using var play = InMarket("hir", out var state);
+            // The tavern knows the four heroes of the table's first rows.
+            using var play = InMarket("hir", out var state, p => ((JArray)p.Server.Table("heroes")).Where(h => (int)h["id"] > 4).ToList().ForEach(h => h.Remove()));
             play.Do("click " + P + "wine");
             play.Do(Dialog + "employ");
             play.Do(Dialog + "sure");
