@@ -385,6 +385,12 @@ namespace Example
                 slot.Lock = Add<UnityEngine.UI.Image>(slot.gameObject, "Lock");
                 slot.Lock.enabled = false;
             }
+            // The trial prepare screen (trialCanvas): a slot for each hero the battle takes, the five equipment slots.
+            var trial = Add<Combat.Trial.PrepareUI>(Add<Transform>(prefabs, "trialCanvas").gameObject, "PrepareUI");
+            cc.trialCanvas = trial.transform.parent;
+            trial.heroPrefab = Add<Combat.Trial.PreHero>(prefabs, "PreHero");
+            trial.heroSelects = Enumerable.Range(0, Combat.CombatController.MAX_HERO).Select(i => Add<Combat.Trial.HeroSelect>(trial.gameObject, $"heroSelects[{i}]")).ToArray();
+            trial.equipSelects = Many<EquipSelect>(trial.gameObject, "equipSelects", 5);
             Add<Combat.MapController>(null, "Grid").itemPT = Add<Combat.Item>(prefabs, "itemPT");
             var canvas = new GameObject("BGCanvas");
             var fight = Add<FightUI>(canvas, "FightPanel");

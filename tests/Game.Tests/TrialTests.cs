@@ -112,6 +112,42 @@ namespace Game.Tests
             Assert.Equal(1, (int)RunOf(play, "bea")["status"]);
         }
 
+        // Joined, with the knight and the archer summoned, on the tenth floor: the archer falls, the knight beats the boss.
+        [Fact]
+        public void ARunFromJoiningThroughAWonBossBattleReportsTheSurvivors()
+        {
+            using var play = InHall("tom");
+            play.Do("click TrialUI/hallUI/start");
+            play.Do("click TipsManager(Clone)/confirm/confirm");
+            play.Do("click TrialUI/hallUI/summon");
+            play.Do("click TrialUI/summonUI/team/heroSelects[0]");
+            ClickChild(play, "TrialUI/summonUI/summonHero/content", 1);
+            ClickChild(play, "TrialUI/summonUI/summonHero/content", 0);
+            play.Do("click TrialUI/summonUI/summonHero/sure");
+            play.Do("click TrialUI/summonUI/sureSummon");
+            play.Do("click TipsManager(Clone)/confirm/confirm");
+            RunOf(play, "tom")["floor"] = 9; // the tenth floor draws the boss card
+            GameManager.Instance.LoadCheckpoint(1); // a checkpoint left before: its map and story stay loaded
+            play.Do("click TrialUI/hallUI/next");
+            play.Do("click TrialUI/cardUI/content/cardItem(Clone)");
+            play.Do("wait 3");
+            ClickChild(play, "OverlayCanvas/PrepareUI/content", 0);
+            ClickChild(play, "OverlayCanvas/PrepareUI/content", 1);
+            play.Do("click OverlayCanvas/PrepareUI/start");
+            play.Do("click BGCanvas/FightPanel/start");
+            play.Shows("Loss conditions：</color></size>\\n   All your heroes fall");
+            var heroes = Combat.CombatController.Instance.Heroes;
+            heroes.Single(h => h.cname == "Archer").Damaged(new Damage(0, 0, 1000));
+            heroes.Single(h => h.cname == "Knight").Attack(Combat.CombatController.Instance.boss, new Damage(0, 0, 100000));
+            play.Do("wait 1");
+            play.Do("click BGCanvas/ResultUI/next");
+            play.Shows("trial \"30\"");
+            play.Do("click BGCanvas/ResultUI/resultReward/back");
+            play.Do("wait 3");
+            play.Shows("gold \"30\"\n    heroShows[0]\n      hpT \"0/200\"\n      Name \"Archer\"\n    heroShows[1]\n      hpT \"300/300\"\n      Name \"Knight\"");
+            play.Shows("towerShows[0] [hover]\n      floorT \"11\"");
+        }
+
         [Fact]
         public void GambleBetsOnTheDiceThenPasses()
         {

@@ -1081,7 +1081,7 @@ namespace Combat
       #endregion
 
       //初始化胜利失败条件
-      MapInfo.condition = new MapEditor.Condition
+      MapEditor.Condition condition = new MapEditor.Condition
       {
         killedHero = 0
       };
@@ -1112,15 +1112,17 @@ namespace Combat
         for (int i = 0; i < monsters.Count; i++)
           monsters[i].monsterID = i<monsterIds.Length?monsterIds[i]:0;
 
-        MapInfo.condition.killEnermy = 0;
+        condition.killEnermy = 0;
       }
       else
       {//boss
         string fileName = cardContent.eld;
         MapInfo = MapUtil.Read("Trial/Boss/", fileName);
 
-        MapInfo.condition.killBoss = true;
+        condition.killBoss = true;
       }
+      MapInfo.condition = condition;
+      events = MapInfo.events;
       RandomChartlet(MapInfo);
 
       //初始化技能
