@@ -48,7 +48,7 @@ namespace Example
         // prepare screen (normalCanvas) and the prefabs the battle clones.
         static void CombatTemplate()
         {
-            Host.HideAtLoad("all", "ResultUI", "startGo", "resultReward", "setting", "bossGuide", "operateGo", "equipTr");
+            Host.HideAtLoad("all", "ResultUI", "startGo", "resultReward", "setting", "bossGuide", "operateGo", "equipTr", "bossSkillInfo");
             var prefabs = new GameObject("Prefabs");
             prefabs.SetActive(false);
             var cc = Add<Combat.CombatController>(null, "CombatTemplate");

@@ -44,6 +44,21 @@ static class Program
             "......");
         lair.boss = new Boss { id = 1, x = 4, y = 1 };
         Write("Checkpoint/3.eld", lair);
+        // 50-56: the skill bosses 2-8 (2x2 at column 3, row 1, organs on its left column), two deploy cells.
+        for (int b = 2; b <= 8; b++)
+        {
+            var den = New(48 + b, new Condition { killBoss = true }, ".......", "D......", "D......", ".......");
+            den.boss = new Boss { id = b, x = 3, y = 1 };
+            Write("Checkpoint/" + (48 + b) + ".eld", den);
+        }
+        // 57: the yard, a training dummy (monster 199) at 4,1; 58: the menagerie, the passive monsters 201-237 from column 3 on.
+        var yard = New(57, new Condition { killEnermy = 0 }, ".......", "D......", "D......", ".......");
+        yard.items[1][4] = new Item { isEnemy = true, monsterID = 199, attr = TerrainAttr.Plain };
+        Write("Checkpoint/57.eld", yard);
+        var zoo = New(58, new Condition { killEnermy = 0 }, "..........", "D.........", "D.........", "..........", "..........", "..........", "..........", "..........", "..........", "..........");
+        for (int k = 0; k < 37; k++)
+            zoo.items[k / 7][3 + k % 7] = new Item { isEnemy = true, monsterID = 201 + k, attr = TerrainAttr.Plain };
+        Write("Checkpoint/58.eld", zoo);
     }
 
     // Rows top first: '.' plain, '~' water, '^' hill, '#' no terrain, 'x' no entry, 'o' black hole, 't' no turn, 'p' no pass,

@@ -1,8 +1,10 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using Example;
+using Newtonsoft.Json.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -65,9 +67,11 @@ namespace Game.Tests
         }
 
         // A named player entering a checkpoint battle from the village, as the story does (the result leads back there).
-        public static Play InBattle(int checkpoint, string user = "vic")
+        // The player's roster can be given as hero ids.
+        public static Play InBattle(int checkpoint, string user = "vic", params int[] heroes)
         {
             var play = InVillage(user);
+            if (heroes.Length > 0) play.Server.Accounts["steam:" + user].S["heroes"] = JArray.FromObject(heroes.Select((h, i) => new { id = i + 1, heroId = h, status = 0 }));
             GameManager.Instance.LoadCheckpoint(checkpoint);
             GameManager.Instance.CombatMode = (CombatMode)GameManager.Instance.GetCheckpoint(checkpoint).type;
             GameManager.Instance.CombatBackPos = 1;

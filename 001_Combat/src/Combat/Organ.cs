@@ -171,6 +171,7 @@ namespace Combat
 		/// </summary>
 		public override void SuddenDie()
 		{
+			isDestroyed = true;
 			Boss.RemoveOrgan(this);
 			Item.Body = Boss;
 			if (passiveSkill != null)

@@ -60,6 +60,8 @@ namespace Combat.HeroSkill
                 // Set after DoActive so that subclasses see the pre-activation state.
                 isActive = true;
             }
+            else
+                isActive = false;
         }
         public virtual IEnumerator Release(Item item)
         {

@@ -511,7 +511,7 @@ namespace Combat.HeroSkill
             };
             _target.OnMove += (collages) => {          
                 foreach (var item in collages)
-                    _layer += item == (Collage)4 ? 1 : 0;
+                    _layer += item == Collage.Left ? 1 : 0;
             };
             _target.canMoveAtk = false;
         }
@@ -812,7 +812,7 @@ namespace Combat.HeroSkill
             var routeNum = MapController.Instance.Route.Count;
             var collages = CollageController.Instance.GetCollages(routeNum);
             int i = 0, j = 0;
-            while (j < collages.Count)
+            while (j + i < collages.Count)
             {
                 if (collages[j + i] == condition[i])
                 {

@@ -1,0 +1,61 @@
+using System.Linq;
+using Combat;
+using Xunit;
+
+namespace Game.Tests
+{
+    // Issue 14: hero, monster and boss skills and summons, each job run through the host against the server stand-in
+    // (checkpoint 57 is the yard: heroes deploy at 0,1 and 0,2, a training dummy of 400 health stands at 4,1).
+    public class SkillTests
+    {
+        static Item Cell(int x, int y) => MapController.Instance.GetItem(x, y);
+
+        // Deploys the first hero of the roster at 0,1 and starts the fight.
+        static Hero Start(Play play)
+        {
+            play.StartFight();
+            play.Do("click BGCanvas/FightEvent/all/next");
+            return CombatController.Instance.Heroes[0];
+        }
+
+        [Fact]
+        public void ARouteOverTheSkillsCollagesArmsItAndTheTargetTakesTheSkill()
+        {
+            using var play = Play.InBattle(57, "vic", 3); // the rogue: Ambush needs a sword, his own piece is one
+            var rogue = Start(play);
+            var dummy = Cell(4, 1).Body;
+            play.Do("click Grid/0,1");
+            play.Do("click Grid/1,1");
+            Assert.NotEqual(Collage.Sword, CollageController.Instance.GetCollages(1)[0]);
+            Assert.False(rogue.skill.isActive);
+            play.Do("click Grid/3,1"); // three pieces, the sword among them
+            Assert.True(rogue.skill.isActive);
+            Assert.Contains(Cell(4, 1), MapController.Instance.EdgeItems);
+            play.Do("click Grid/1,1");
+            Assert.False(rogue.skill.isActive); // a route without the sword disarms it again
+            play.Do("click Grid/3,1");
+            play.Do("click Grid/4,1");
+            Assert.Equal(285, dummy.hp); // 2 x 50 attack and the sword's 15%, where a plain attack takes 50 + 50 / 2
+            Assert.True(dummy.HasBuff<AssassinMark>());
+            Assert.False(rogue.skill.isActive);
+        }
+
+        [Fact]
+        public void TheEnergyButtonArmsTheSkillOnItsTargetsAndThePassiveActsEachTurn()
+        {
+            using var play = Play.InBattle(57, "vic", 21); // the alchemist: a scroll piece pays for Alchemy
+            var alchemist = Start(play);
+            play.Do("click Grid/0,1");
+            play.Do("click Grid/3,1");
+            play.Do("click BGCanvas/FightPanel/AllObject/Energy/skill");
+            Assert.Equal(new[] { Cell(3, 1) }, MapController.Instance.ShowItems); // no ally in reach: only herself
+            play.Do("click Grid/3,1");
+            Assert.Same(alchemist, Cell(3, 1).Body);
+            Assert.True(alchemist.HasBuff<AttackUp>() && alchemist.HasBuff<MagicPowerUp>() && alchemist.HasBuff<ArmorUp>() && alchemist.HasBuff<ResistanceUp>());
+            Assert.Equal(2, alchemist.Buffs.OfType<Prevent>().Single().turn); // her passive at the turn's start
+            play.Do("click BGCanvas/FightPanel/AllObject/Bottom/Over");
+            Assert.Equal(2, CombatController.Instance.Round);
+            Assert.Equal(2, alchemist.Buffs.OfType<Prevent>().Single().turn); // renewed
+        }
+    }
+}
