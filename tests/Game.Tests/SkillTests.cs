@@ -57,5 +57,24 @@ namespace Game.Tests
             Assert.Equal(2, CombatController.Instance.Round);
             Assert.Equal(2, alchemist.Buffs.OfType<Prevent>().Single().turn); // renewed
         }
+
+        [Fact]
+        public void TheTinkersBatteryStandsOnHisSideAndShootsAfterHisTurn()
+        {
+            using var play = Play.InBattle(57, "vic", 23);
+            var tinker = Start(play);
+            play.Do("click Grid/0,1");
+            play.Do("click Grid/3,1");
+            play.Do("click BGCanvas/FightPanel/AllObject/Energy/skill");
+            Assert.Equal(new[] { Cell(3, 0), Cell(2, 1), Cell(3, 2) }, MapController.Instance.ShowItems); // the free cells beside 3,1
+            play.Do("click Grid/3,2");
+            var battery = (Monster)Cell(3, 2).Body;
+            Assert.Equal(135, battery.id);
+            Assert.Same(battery, CombatController.Instance.Armies.Single(a => a is Monster));
+            Assert.Equal(25, battery.hp); // half the tinker's shield
+            play.Do("click BGCanvas/FightPanel/AllObject/Bottom/Over");
+            Assert.Equal(275, Cell(4, 1).Body.hp); // 1.1 x 50 power + 0.2 x 50 attack + 60, magic
+            Assert.Equal(15, battery.hp); // 40% of its health spent
+        }
     }
 }
