@@ -51,13 +51,13 @@ static class Program
             den.boss = new Boss { id = b, x = 3, y = 1 };
             Write("Checkpoint/" + (48 + b) + ".eld", den);
         }
-        // 57: the yard, a training dummy (monster 199) at 4,1; 58: the menagerie, the passive monsters 201-237 from column 3 on.
+        // 57: the yard, a training dummy (monster 199) at 4,1; 58: the menagerie, the passive monsters 201-237 from 3,5 on.
         var yard = New(57, new Condition { killEnermy = 0 }, ".......", "D......", "D......", ".......");
         yard.items[1][4] = new Item { isEnemy = true, monsterID = 199, attr = TerrainAttr.Plain };
         Write("Checkpoint/57.eld", yard);
-        var zoo = New(58, new Condition { killEnermy = 0 }, "..........", "D.........", "D.........", "..........", "..........", "..........", "..........", "..........", "..........", "..........");
+        var zoo = New(58, new Condition { killEnermy = 0 }, "D.........", "D.........", "..........", "..........", "..........", "..........");
         for (int k = 0; k < 37; k++)
-            zoo.items[k / 7][3 + k % 7] = new Item { isEnemy = true, monsterID = 201 + k, attr = TerrainAttr.Plain };
+            zoo.items[5 - k / 7][3 + k % 7] = new Item { isEnemy = true, monsterID = 201 + k, attr = TerrainAttr.Plain };
         Write("Checkpoint/58.eld", zoo);
     }
 

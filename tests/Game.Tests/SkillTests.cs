@@ -76,5 +76,46 @@ namespace Game.Tests
             Assert.Equal(275, Cell(4, 1).Body.hp); // 1.1 x 50 power + 0.2 x 50 attack + 60, magic
             Assert.Equal(15, battery.hp); // 40% of its health spent
         }
+
+        [Fact]
+        public void AMonstersPassivesFromItsDataActWhenItIsHitAndWhenItDies()
+        {
+            using var play = Play.InBattle(58); // the menagerie: the Hang beast stands at 3,5
+            var knight = Start(play);
+            var beast = (Monster)Cell(3, 5).Body;
+            Assert.Equal(new[] { "Hang", "Death chaos" }, beast.GetSkillDatas().Select(d => d.name));
+            play.Do("click Grid/0,4");
+            play.Do("click Grid/2,5");
+            play.Do("click Grid/3,5");
+            Assert.True(beast.isDestroyed);
+            Assert.True(knight.HasBuff<Imprison>()); // hung on the beast
+            Assert.Equal(270, knight.hp); // its 30 attack as chaos when it died beside him
+        }
+
+        [Fact]
+        public void TheBossChannelsItsStormWhichAKnockbackBreaksOnceAndTheCountdownResolves()
+        {
+            using var play = Play.InBattle(52, "vic", 11); // the sand golem (4,1 to 5,2), its fist at 3,1; the charger
+            var charger = Start(play);
+            var panel = UnityEngine.Object.FindObjectOfType<FightUI>().bossSkillInfo;
+            play.Do("click Grid/0,1");
+            play.Do("click Grid/2,1");
+            play.Do("click Grid/3,1");
+            play.Do("click BGCanvas/FightPanel/AllObject/Bottom/Over");
+            play.Shows("skillNameT \"Sand storm\"");
+            play.Shows("turnT \"2\"");
+            play.Do("click Grid/2,1");
+            play.Do("click Grid/4,0");
+            Assert.True(charger.skill.isActive);
+            play.Do("click Grid/4,1"); // Rush: the golem can't be pushed, a control on its channel
+            Assert.True(panel.up1.gameObject.activeSelf);
+            play.Do("click BGCanvas/FightPanel/AllObject/Bottom/Over");
+            play.Shows("turnT \"1\"");
+            int hp = charger.hp;
+            play.Do("click BGCanvas/FightPanel/AllObject/Bottom/Over");
+            Assert.True(charger.hp < hp);
+            play.Shows("turnT \"2\""); // the storm broke, and the golem channels the next one
+            Assert.False(panel.up1.gameObject.activeSelf);
+        }
     }
 }
