@@ -93,7 +93,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void TheBossChannelsItsStormWhichAKnockbackBreaksOnceAndTheCountdownResolves()
+        public void TheBossLosesItsOrganAndChannelsItsStormWhichAKnockbackBreaksOnceAndTheCountdownResolves()
         {
             using var play = Play.InBattle(52, "vic", 11); // the sand golem (4,1 to 5,2), its fist at 3,1; the charger
             var charger = Start(play);
@@ -101,6 +101,10 @@ namespace Game.Tests
             play.Do("click Grid/0,1");
             play.Do("click Grid/2,1");
             play.Do("click Grid/3,1");
+            var golem = CombatController.Instance.boss;
+            Assert.Empty(golem.Organs); // the fist fell, its cell is the golem's, and its thorns are gone
+            Assert.Same(golem, Cell(3, 1).Body);
+            Assert.Equal(0, golem.reflectPhysic);
             play.Do("click BGCanvas/FightPanel/AllObject/Bottom/Over");
             play.Shows("skillNameT \"Sand storm\"");
             play.Shows("turnT \"2\"");

@@ -702,6 +702,11 @@ namespace Combat.BossSkill
 		{
 			_target.reflectMagic += 0.25f;
 		}
+
+		public override void UnDo()
+		{
+			_target.reflectMagic -= 0.25f;
+		}
 	}
 
 	/// <summary>
@@ -872,6 +877,11 @@ namespace Combat.BossSkill
 		protected override void Do()
 		{
 			_target.reflectPhysic += 0.25f;
+		}
+
+		public override void UnDo()
+		{
+			_target.reflectPhysic -= 0.25f;
 		}
 	}
 

@@ -812,7 +812,7 @@ namespace Combat.HeroSkill
             var routeNum = MapController.Instance.Route.Count;
             var collages = CollageController.Instance.GetCollages(routeNum);
             int i = 0, j = 0;
-            while (j + i < collages.Count)
+            while (j < collages.Count)
             {
                 if (collages[j + i] == condition[i])
                 {
