@@ -71,7 +71,7 @@ namespace GameServer
             });
             Route("/mail/query", (p, b) =>
             {
-                foreach (var m in p.S["mails"].Where(m => m["createdAt"].Type == JTokenType.Null)) m["createdAt"] = DateTime.UtcNow;
+                foreach (var m in p.S["mails"].Where(m => m["createdAt"].Type == JTokenType.Null)) m["createdAt"] = DateTime.UtcNow.AddMinutes(-1); // sent a minute ago
                 return p.S["mails"];
             });
             Route("/mail/setRead", (p, b) =>

@@ -69,8 +69,8 @@ namespace Game.Tests
         [Fact]
         public void TavernListsSearchesShowsAndHiresHeroes()
         {
-            // The tavern knows the four heroes of the table's first rows.
-            using var play = InMarket("hir", out var state, p => ((JArray)p.Server.Table("heroes")).Where(h => (int)h["id"] > 4).ToList().ForEach(h => h.Remove()));
+            // The tavern knows four heroes.
+            using var play = InMarket("hir", out var state, p => ((JArray)p.Server.Table("heroes")).Where(h => !new[] { 1, 2, 41, 42 }.Contains((int)h["id"])).ToList().ForEach(h => h.Remove()));
             play.Do("click " + P + "wine");
             play.Do(Dialog + "employ");
             play.Do(Dialog + "sure");

@@ -1,9 +1,10 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Net.Sockets;
-using Newtonsoft.Json.Linq;
 using Example;
+using Newtonsoft.Json.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -66,10 +67,12 @@ namespace Game.Tests
         }
 
         // A named player entering a checkpoint battle from the village, as the story does (the result leads back there).
-        public static Play InBattle(int checkpoint, string user = "vic")
+        // The player's roster can be given as hero ids.
+        public static Play InBattle(int checkpoint, string user = "vic", params int[] heroes)
         {
-            // Two heroes of the player's own, neither deployed by default.
-            var play = InVillage(user, p => p.Server.Table("player")["heroes"] = JArray.Parse("[{id:1,heroId:1,status:0},{id:2,heroId:2,status:0}]"));
+            // The player's own heroes (the knight and the archer unless given), none deployed by default.
+            var roster = heroes.Length > 0 ? heroes : new[] { 1, 2 };
+            var play = InVillage(user, p => p.Server.Table("player")["heroes"] = JArray.FromObject(roster.Select((h, i) => new { id = i + 1, heroId = h, status = 0 })));
             GameManager.Instance.LoadCheckpoint(checkpoint);
             GameManager.Instance.CombatMode = (CombatMode)GameManager.Instance.GetCheckpoint(checkpoint).type;
             GameManager.Instance.CombatBackPos = 1;

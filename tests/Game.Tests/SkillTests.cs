@@ -1,0 +1,125 @@
+using System.Linq;
+using Combat;
+using Xunit;
+
+namespace Game.Tests
+{
+    // Issue 14: hero, monster and boss skills and summons, each job run through the host against the server stand-in
+    // (checkpoint 57 is the yard: heroes deploy at 0,1 and 0,2, a training dummy of 400 health stands at 4,1).
+    public class SkillTests
+    {
+        static Item Cell(int x, int y) => MapController.Instance.GetItem(x, y);
+
+        // Deploys the first hero of the roster at 0,1 and starts the fight.
+        static Hero Start(Play play)
+        {
+            play.StartFight();
+            play.Do("click BGCanvas/FightEvent/all/next");
+            return CombatController.Instance.Heroes[0];
+        }
+
+        [Fact]
+        public void ARouteOverTheSkillsCollagesArmsItAndTheTargetTakesTheSkill()
+        {
+            using var play = Play.InBattle(57, "vic", 3); // the rogue: Ambush needs a sword, his own piece is one
+            var rogue = Start(play);
+            var dummy = Cell(4, 1).Body;
+            play.Do("click Grid/0,1");
+            play.Do("click Grid/1,1");
+            Assert.NotEqual(Collage.Sword, CollageController.Instance.GetCollages(1)[0]);
+            Assert.False(rogue.skill.isActive);
+            play.Do("click Grid/3,1"); // three pieces, the sword among them
+            Assert.True(rogue.skill.isActive);
+            Assert.Contains(Cell(4, 1), MapController.Instance.EdgeItems);
+            play.Do("click Grid/1,1");
+            Assert.False(rogue.skill.isActive); // a route without the sword disarms it again
+            play.Do("click Grid/3,1");
+            play.Do("click Grid/4,1");
+            Assert.Equal(285, dummy.hp); // 2 x 50 attack and the sword's 15%, where a plain attack takes 50 + 50 / 2
+            Assert.True(dummy.HasBuff<AssassinMark>());
+            Assert.False(rogue.skill.isActive);
+        }
+
+        [Fact]
+        public void TheEnergyButtonArmsTheSkillOnItsTargetsAndThePassiveActsEachTurn()
+        {
+            using var play = Play.InBattle(57, "vic", 21); // the alchemist: a scroll piece pays for Alchemy
+            var alchemist = Start(play);
+            play.Do("click Grid/0,1");
+            play.Do("click Grid/3,1");
+            play.Do("click BGCanvas/FightPanel/AllObject/Energy");
+            Assert.Equal(new[] { Cell(3, 1) }, MapController.Instance.ShowItems); // no ally in reach: only herself
+            play.Do("click Grid/3,1");
+            Assert.Same(alchemist, Cell(3, 1).Body);
+            Assert.True(alchemist.HasBuff<AttackUp>() && alchemist.HasBuff<MagicPowerUp>() && alchemist.HasBuff<ArmorUp>() && alchemist.HasBuff<ResistanceUp>());
+            Assert.Equal(2, alchemist.Buffs.OfType<Prevent>().Single().turn); // her passive at the turn's start
+            play.Do("click BGCanvas/FightPanel/AllObject/Bottom/Over");
+            Assert.Equal(2, CombatController.Instance.Round);
+            Assert.Equal(2, alchemist.Buffs.OfType<Prevent>().Single().turn); // renewed
+        }
+
+        [Fact]
+        public void TheTinkersBatteryStandsOnHisSideAndShootsAfterHisTurn()
+        {
+            using var play = Play.InBattle(57, "vic", 23);
+            var tinker = Start(play);
+            play.Do("click Grid/0,1");
+            play.Do("click Grid/3,1");
+            play.Do("click BGCanvas/FightPanel/AllObject/Energy");
+            Assert.Equal(new[] { Cell(3, 0), Cell(2, 1), Cell(3, 2) }, MapController.Instance.ShowItems); // the free cells beside 3,1
+            play.Do("click Grid/3,2");
+            var battery = (Monster)Cell(3, 2).Body;
+            Assert.Equal(135, battery.id);
+            Assert.Same(battery, CombatController.Instance.Armies.Single(a => a is Monster));
+            Assert.Equal(25, battery.hp); // half the tinker's shield
+            play.Do("click BGCanvas/FightPanel/AllObject/Bottom/Over");
+            Assert.Equal(275, Cell(4, 1).Body.hp); // 1.1 x 50 power + 0.2 x 50 attack + 60, magic
+            Assert.Equal(15, battery.hp); // 40% of its health spent
+        }
+
+        [Fact]
+        public void AMonstersPassivesFromItsDataActWhenItIsHitAndWhenItDies()
+        {
+            using var play = Play.InBattle(58); // the menagerie: the Hang beast stands at 3,5
+            var knight = Start(play);
+            var beast = (Monster)Cell(3, 5).Body;
+            Assert.Equal(new[] { "Hang", "Death chaos" }, beast.GetSkillDatas().Select(d => d.name));
+            play.Do("click Grid/0,4");
+            play.Do("click Grid/2,5");
+            play.Do("click Grid/3,5");
+            Assert.True(beast.isDestroyed);
+            Assert.True(knight.HasBuff<Imprison>()); // hung on the beast
+            Assert.Equal(270, knight.hp); // its 30 attack as chaos when it died beside him
+        }
+
+        [Fact]
+        public void TheBossLosesItsOrganAndChannelsItsStormWhichAKnockbackBreaksOnceAndTheCountdownResolves()
+        {
+            using var play = Play.InBattle(52, "vic", 11); // the sand golem (4,1 to 5,2), its fist at 3,1; the charger
+            var charger = Start(play);
+            var panel = UnityEngine.Object.FindObjectOfType<FightUI>().bossSkillInfo;
+            play.Do("click Grid/0,1");
+            play.Do("click Grid/2,1");
+            play.Do("click Grid/3,1");
+            var golem = CombatController.Instance.boss;
+            Assert.Empty(golem.Organs); // the fist fell, its cell is the golem's, and its thorns are gone
+            Assert.Same(golem, Cell(3, 1).Body);
+            Assert.Equal(0, golem.reflectPhysic);
+            play.Do("click BGCanvas/FightPanel/AllObject/Bottom/Over");
+            play.Shows("skillNameT \"Sand storm\"");
+            play.Shows("turnT \"2\"");
+            play.Do("click Grid/2,1");
+            play.Do("click Grid/4,0");
+            Assert.True(charger.skill.isActive);
+            play.Do("click Grid/4,1"); // Rush: the golem can't be pushed, a control on its channel
+            Assert.True(panel.up1.gameObject.activeSelf);
+            play.Do("click BGCanvas/FightPanel/AllObject/Bottom/Over");
+            play.Shows("turnT \"1\"");
+            int hp = charger.hp;
+            play.Do("click BGCanvas/FightPanel/AllObject/Bottom/Over");
+            Assert.True(charger.hp < hp);
+            play.Shows("turnT \"2\""); // the storm broke, and the golem channels the next one
+            Assert.False(panel.up1.gameObject.activeSelf);
+        }
+    }
+}
