@@ -45,6 +45,7 @@ namespace Example
                     else Host.PressKey(Enum.Parse<KeyCode>(arg)); // a key by its name: key Tab
                     break;
                 case "click":
+                case "rclick":
                 case "hover":
                 case "leave":
                 case "type":
@@ -52,6 +53,7 @@ namespace Example
                     var target = Find(arg);
                     if (target == null) return "no object at " + arg;
                     if (words[0] == "click" && !Pointer.Click(target)) return "nothing takes a click at " + arg;
+                    if (words[0] == "rclick") Pointer.Click(target, null, UnityEngine.EventSystems.PointerEventData.InputButton.Right);
                     if (words[0] == "hover") Pointer.Enter(target);
                     if (words[0] == "leave") Pointer.Exit(target);
                     if (words[0] == "type" && !Pointer.Type(target, words.Length > 2 ? words[2] : "")) return "no input at " + arg;
@@ -103,14 +105,19 @@ namespace Example
         }
 
         // An object by its names from a root, as transform.Find does (without making blank objects); active ones first.
+        // "name#n" picks the n-th (from 0) active object of that name, where several share it.
         public static GameObject Find(string path)
         {
             if (string.IsNullOrEmpty(path)) return null;
             var names = path.Split('/');
             var found = Host.Roots().Where(r => r.name == names[0]);
             foreach (var name in names.Skip(1))
+            {
+                var nth = name.Split('#');
                 found = found.SelectMany(g => Enumerable.Range(0, g.transform.childCount).Select(i => g.transform.GetChild(i).gameObject))
-                    .Where(g => g.name == name);
+                    .Where(g => g.name == nth[0]);
+                if (nth.Length > 1) found = found.Where(g => g.activeInHierarchy).Skip(int.Parse(nth[1])).Take(1);
+            }
             return found.OrderBy(g => g.activeInHierarchy ? 0 : 1).FirstOrDefault();
         }
     }

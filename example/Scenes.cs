@@ -48,7 +48,7 @@ namespace Example
         // prepare screen (normalCanvas) and the prefabs the battle clones.
         static void CombatTemplate()
         {
-            Host.HideAtLoad("all", "ResultUI", "startGo", "resultReward", "setting", "bossGuide", "operateGo", "equipTr");
+            Host.HideAtLoad("all", "ResultUI", "startGo", "resultReward", "setting", "bossGuide", "operateGo", "heroDetails");
             var prefabs = new GameObject("Prefabs");
             prefabs.SetActive(false);
             var cc = Add<Combat.CombatController>(null, "CombatTemplate");
@@ -63,6 +63,40 @@ namespace Example
                 slot.icon.enabled = false; // an empty slot
                 slot.Lock = Add<UnityEngine.UI.Image>(slot.gameObject, "Lock");
                 slot.Lock.enabled = false;
+            }
+            // The enemy preview and the loadout editor (hidden at load), with the prefabs they clone.
+            var look = prepare.enemyInfo = Add<Combat.EnemyLook>(prepare.gameObject, "enemyInfo");
+            look.icon = Add<Combat.EnemyLookIcon>(prefabs, "EnemyLookIcon");
+            look.firstSkill = Add<UnityEngine.UI.RawImage>(look.gameObject, "firstSkill").gameObject.AddComponent<Combat.EnemyLookSkill>();
+            look.secondSkill = Add<UnityEngine.UI.RawImage>(look.gameObject, "secondSkill").gameObject.AddComponent<Combat.EnemyLookSkill>();
+            var editor = prepare.equipTr = Add<Combat.Normal.PrepareEquip>(prepare.gameObject, "equipTr");
+            editor.equip = Add<Combat.Normal.PreEquip>(prefabs, "PreEquip");
+            editor.pageItem = prepare.pageItem = Add<Combat.Normal.EquipPageItem>(prefabs, "EquipPageItem");
+            editor.types = new UnityEngine.UI.Toggle[4];
+            editor.views = new GameObject[4];
+            editor.contents = new Transform[4];
+            var tabs = editor.gameObject.AddComponent<UnityEngine.UI.ToggleGroup>();
+            for (int i = 0; i < 4; i++) // weapons, armour, drugs, decorations: a tab and its list, the first open
+            {
+                editor.types[i] = Add<UnityEngine.UI.Toggle>(editor.gameObject, $"types[{i}]");
+                editor.types[i].group = tabs;
+                editor.types[i].isOn = i == 0;
+                editor.views[i] = Add<Transform>(editor.gameObject, $"views[{i}]").gameObject;
+                editor.views[i].SetActive(i == 0);
+                editor.contents[i] = Add<Transform>(editor.views[i], $"contents[{i}]");
+            }
+            editor.equipSelects = Enumerable.Range(0, 5).Select(i => Add<Combat.Normal.EquipSelect>(editor.gameObject, $"equipSelects[{i}]")).ToArray();
+            look.gameObject.SetActive(false);
+            editor.gameObject.SetActive(false);
+            // The two chests, one of them staked.
+            var chests = Add<UnityEngine.UI.ToggleGroup>(prepare.gameObject, "boxGo");
+            prepare.boxGo = chests.gameObject;
+            prepare.box = Add<UnityEngine.UI.Toggle>(prepare.boxGo, "box");
+            prepare.highBox = Add<UnityEngine.UI.Toggle>(prepare.boxGo, "highBox");
+            foreach (var chest in new[] { prepare.box, prepare.highBox })
+            {
+                chest.group = chests;
+                Add<UnityEngine.UI.Text>(chest.gameObject, "num");
             }
             Add<Combat.MapController>(null, "Grid").itemPT = Add<Combat.Item>(prefabs, "itemPT");
             var canvas = new GameObject("BGCanvas");
@@ -93,6 +127,8 @@ namespace Example
             story.content = Add<UnityEngine.UI.Text>(story.all.gameObject, "content");
             story.next = Add<UnityEngine.UI.Button>(story.all.gameObject, "next");
             story.skip = Add<UnityEngine.UI.Button>(story.all.gameObject, "skip");
+            Tip<MouseTipsCommon>(canvas);
+            Add<HeroAttr>(canvas);
             var reward = Add<Combat.ResultUI>(canvas).resultReward = Add<Combat.ResultReward>(canvas.transform.Find("ResultUI").gameObject, "resultReward");
             reward.item = Add<AwardItem>(prefabs, "AwardItem");
             reward.box = Add<AwardBox>(prefabs, "AwardBox");
@@ -105,6 +141,15 @@ namespace Example
             unit.skeletonAnimation.AnimationName = "idle";
             unit.skeletonAnimation.loop = true;
             return unit;
+        }
+
+        // A tooltip box: an "Info" box with its Text and a "Terms" panel side by side.
+        static T Tip<T>(GameObject parent) where T : Component
+        {
+            var tip = Add<UnityEngine.UI.HorizontalLayoutGroup>(parent, typeof(T).Name);
+            Add<UnityEngine.UI.Text>(Add<Transform>(tip.gameObject, "Info").gameObject, "Text");
+            Add<TermContent>(tip.gameObject, "Terms");
+            return tip.gameObject.AddComponent<T>();
         }
 
         // A new object holding T, named after T unless a name is given.

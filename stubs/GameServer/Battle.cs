@@ -23,6 +23,8 @@ namespace GameServer
             {
                 int id = (int?)b["id"] ?? 0;
                 if (!Table("checkpoints").Any(c => (int)c["id"] == id)) return new Reply(Codes.id_not_exist);
+                var unpaid = PayChest(p, (int?)b["type"] ?? 0);
+                if (unpaid != null) return unpaid;
                 p.S["combat"] = new JObject { ["id"] = id, ["key"] = Guid.NewGuid().ToString() };
                 return p.S["combat"]["key"];
             });

@@ -79,6 +79,7 @@ namespace GameServer
             Route("/basic/getTime", (p, b) => DateTime.UtcNow, true);
             Account();
             Battle();
+            BattlePanels();
         }
 
         public JToken Table(string name) { return tables[name]; }

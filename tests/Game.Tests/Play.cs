@@ -77,11 +77,10 @@ namespace Game.Tests
             return play;
         }
 
-        // Places the first hero of the roster on a deploy cell, stakes the normal chest and starts the fight.
+        // Places the first hero of the roster on a deploy cell and starts the fight (staking the chest chosen at load).
         public void StartFight()
         {
             Do("click OverlayCanvas/PrepareUI/content/PreHero(Clone)");
-            Do("click OverlayCanvas/PrepareUI/box");
             Do("click OverlayCanvas/PrepareUI/start");
             Do("click BGCanvas/FightPanel/start");
         }

@@ -1,0 +1,58 @@
+// The endpoints of the battle's prepare screen: the player's equipment and loadout pages, and the supply chests a
+// checkpoint's reward chest asks for (data/chests.json: type 1 normal, 2 high), paid when the fight starts.
+using System.Linq;
+using Newtonsoft.Json.Linq;
+
+namespace GameServer
+{
+    public partial class Server
+    {
+        static readonly string[] PageSlots = { "weaponId", "armorId", "drugId", "decorationId1", "decorationId2" };
+
+        void BattlePanels()
+        {
+            Route("/equipment/query", (p, b) => p.S["equips"]);
+            Route("/equipment/setDefaultPage", (p, b) =>
+            {
+                var page = p.S["equipPages"].FirstOrDefault(g => (int)g["id"] == (int?)b["id"]);
+                if (page == null) return new Reply(Codes.id_not_exist);
+                foreach (var g in p.S["equipPages"]) g["status"] = g == page ? 1 : 0;
+                return null;
+            });
+            Route("/equipment/updatePage", (p, b) =>
+            {
+                var page = p.S["equipPages"].FirstOrDefault(g => (int)g["id"] == (int?)b["id"]);
+                var ids = b["uEquipIds"].Select(id => (int)id).ToArray();
+                JToken Owned(int id) => p.S["equips"].FirstOrDefault(e => (int)e["id"] == id);
+                if (page == null || ids.Length != PageSlots.Length || ids.Any(id => id != 0 && Owned(id) == null)) return new Reply(Codes.id_not_exist);
+                for (int i = 0; i < ids.Length; i++) page[PageSlots[i]] = ids[i] == 0 ? 0 : (int)Owned(ids[i])["equipId"];
+                page["name"] = b["name"];
+                return null;
+            });
+            Route("/checkpoint/queryById", (p, b) =>
+            {
+                if (!Table("checkpoints").Any(c => (int)c["id"] == (int?)b["id"])) return new Reply(Codes.id_not_exist);
+                return Table("chests").Select(c => new { id = c["itemId"], num = c["num"], have = Have(p, (int)c["itemId"]) });
+            });
+        }
+
+        int Have(Player p, int itemId) => p.S["items"].Where(i => (int)i["itemId"] == itemId).Sum(i => (int)i["num"]);
+
+        /// <summary>Takes the supplies of the chest type staked on a fight (0: none, as in plot fights).</summary>
+        Reply PayChest(Player p, int type)
+        {
+            var chest = Table("chests").FirstOrDefault(c => (int)c["type"] == type);
+            if (chest == null) return type == 0 ? null : new Reply(Codes.param_error);
+            int itemId = (int)chest["itemId"], left = (int)chest["num"];
+            if (Have(p, itemId) < left) return new Reply(Codes.lack_of_num);
+            foreach (var stack in p.S["items"].Where(i => (int)i["itemId"] == itemId).ToList())
+            {
+                int take = System.Math.Min(left, (int)stack["num"]);
+                stack["num"] = (int)stack["num"] - take;
+                left -= take;
+                if ((int)stack["num"] == 0) stack.Remove();
+            }
+            return null;
+        }
+    }
+}
