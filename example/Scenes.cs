@@ -127,7 +127,17 @@ namespace Example
             story.content = Add<UnityEngine.UI.Text>(story.all.gameObject, "content");
             story.next = Add<UnityEngine.UI.Button>(story.all.gameObject, "next");
             story.skip = Add<UnityEngine.UI.Button>(story.all.gameObject, "skip");
+            var buff = Add<BuffInfo>(prefabs, "BuffInfo").transform;
+            UnitPanel<Combat.MyInfo>(fight.allObject, buff);
+            UnitPanel<Combat.EnemyInfo>(fight.allObject, buff);
+            Host.HideAtLoad(Enumerable.Range(0, 10).Select(i => $"skillShows[{i}]").ToArray()); // the boss's, shown per skill
             Tip<MouseTipsCommon>(canvas);
+            Tip<SkillShowCommon>(canvas);
+            var heroTip = Tip<SkillShowHero>(canvas).transform.Find("Info").gameObject;
+            Add<UnityEngine.UI.Text>(Add<Transform>(heroTip, "Energy").gameObject, "Text");
+            var collageRow = Add<Transform>(heroTip, "Collages").gameObject;
+            for (int i = 0; i < 3; i++)
+                Add<UnityEngine.UI.RawImage>(Add<UnityEngine.UI.Image>(collageRow, "Collage").gameObject, "icon");
             Add<HeroAttr>(canvas);
             var reward = Add<Combat.ResultUI>(canvas).resultReward = Add<Combat.ResultReward>(canvas.transform.Find("ResultUI").gameObject, "resultReward");
             reward.item = Add<AwardItem>(prefabs, "AwardItem");
@@ -141,6 +151,19 @@ namespace Example
             unit.skeletonAnimation.AnimationName = "idle";
             unit.skeletonAnimation.loop = true;
             return unit;
+        }
+
+        // A unit panel (hidden by itself once awake) with its skill slots, under "Skills" as the tutorials look
+        // them up, and its buff row.
+        static T UnitPanel<T>(GameObject parent, Transform buff) where T : Combat.OrganismInfo
+        {
+            var panel = Add<T>(parent);
+            var skills = Add<Transform>(panel.gameObject, "Skills").gameObject;
+            panel.active = Add<Combat.SkillShow>(skills, "0");
+            panel.passive = Add<Combat.SkillShow>(skills, "1");
+            panel.buffT = Host.Real(Add<Transform>(panel.gameObject, "Buffs"));
+            panel.buff = buff;
+            return panel;
         }
 
         // A tooltip box: an "Info" box with its Text and a "Terms" panel side by side.

@@ -8,6 +8,16 @@ namespace Game.Tests
     public class BattlePanelsTests
     {
         const string Prepare = "OverlayCanvas/PrepareUI/";
+        const string Hud = "BGCanvas/FightPanel/AllObject/";
+
+        // The knight deployed at 0,1 and the fight started (checkpoint 1).
+        static Play Fighting()
+        {
+            var play = Play.InBattle(1);
+            play.StartFight();
+            play.Do("click BGCanvas/FightEvent/all/next");
+            return play;
+        }
 
         [Fact]
         public void PrepareScreenSwitchesAndEditsTheLoadoutAndStakesAChest()
@@ -57,6 +67,61 @@ namespace Game.Tests
             play.Shows("heroName \"Archer\"");
             play.Do("click " + Prepare + "heroDetails/close");
             Assert.True(play.Find(Prepare + "mainTr").activeSelf);
+        }
+
+        // A button's note, read at once: it stays 2 s, and a battle command settles for longer (the gauges glow for ever).
+        static string Note(Play play, string button, string note)
+        {
+            UnityEngine.UI.Pointer.Click(play.Find(Hud + button));
+            UnityEngine.Host.Run(0.5f);
+            return play.Find("BGCanvas/FightPanel/" + note).GetComponent<UnityEngine.UI.Text>().text;
+        }
+
+        [Fact]
+        public void EnergyAndTechButtonsSayWhatIsMissingAndFullTechReformsAChartlet()
+        {
+            using var play = Fighting();
+            play.Do("click Grid/0,1");
+            Assert.Equal("能量不足！", Note(play, "Energy/skill", "energyError")); // the knight's charge needs 30
+            play.Do("click Grid/0,1");
+            Assert.Equal("科技值不足！", Note(play, "Tech/skill", "techError"));
+            play.Do("click " + Hud + "Bottom/Over"); // 25 tech for each of the three pieces left
+            play.Do("wait 10");
+            Assert.Equal("75/100", play.Find(Hud + "Tech/num").GetComponent<UnityEngine.UI.Text>().text);
+            play.Do("click " + Hud + "Bottom/Over");
+            play.Do("wait 10");
+            play.Do("click " + Hud + "Tech/skill");
+            Assert.Equal(OpMode.Reform, CombatController.Instance.Mode);
+            play.Do("click Grid/3,1");
+            play.Do("click Grid/3,1");
+            Assert.Null(MapController.Instance.GetItem(3, 1).Trigger);
+            Assert.Equal("0/100", play.Find(Hud + "Tech/num").GetComponent<UnityEngine.UI.Text>().text);
+        }
+
+        [Fact]
+        public void ClickingAUnitOpensTheAllyOrTheEnemyPanel()
+        {
+            using var play = Fighting();
+            play.Do("click Grid/0,1");
+            play.Shows("MyInfo\n        Skills\n          0 [hover]\n          1 [hover]\n        Name \"Knight\"\n        hp \"300/300\"");
+            play.Hides("EnemyInfo");
+            play.Do("click Grid/7,1");
+            play.Shows("Name \"Bandit archer\"\n        hp \"80/80\"");
+        }
+
+        [Fact]
+        public void SkillAndBuffTooltipsShowTheirTexts()
+        {
+            using var play = Fighting();
+            play.Do("click Grid/0,1");
+            play.Do("hover " + Hud + "MyInfo/Skills/0");
+            play.Shows("Charge</color></size>\\nStrikes for <color=#EB3629FF>120</color> damage.\"\n      Energy\n        Text \"30\"");
+            play.Do("hover " + Hud + "MyInfo/Skills/1");
+            play.Shows("Rally</color></size>\\nHeals the allies beside him.");
+            play.Do("click Grid/3,1");
+            play.Do("click Grid/4,1"); // the chartlet where he stops gives him AttackUp
+            play.Do("hover " + Hud + "MyInfo/Buffs/BuffInfo(Clone)");
+            play.Shows("AttackUp</color>:</size>\\nAttackUp");
         }
     }
 }

@@ -98,6 +98,8 @@ namespace Combat
             CombatController cc = CombatController.Instance;
             MapController mc = MapController.Instance;
             Hero hero = Body as Hero;
+            if (Body != null) // the unit panels show it
+                EventManager.Instance.QueueEvent(new OrganismClick { Organism = Body });
             if (cc.Mode == OpMode.Absorb && cc.CanAction && hero != null && hero.CanAction)
             {
                 cc.Current = hero;

@@ -75,6 +75,14 @@ namespace UnityEngine
         // Blank objects with these names start inactive (panels that the code opens with SetActive(true)).
         public static void HideAtLoad(params string[] names) => hidden.UnionWith(names);
 
+        // A builder's object that stands for scene content holding only what the game puts in it (a row the code
+        // fills): component lookups on it add no blanks.
+        public static T Real<T>(T c) where T : Component
+        {
+            c.gameObject.blank = false;
+            return c;
+        }
+
         public static void PressKey(KeyCode key) => Input.Press(key);
         public static void PressAnyKey() => Input.Press(null);
 
