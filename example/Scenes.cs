@@ -103,6 +103,8 @@ namespace Example
             var fight = Add<FightUI>(canvas, "FightPanel");
             fight.allObject = new GameObject("AllObject");
             fight.allObject.transform.SetParent(fight.transform, false);
+            fight.operate = Add<Transform>(fight.gameObject, "operate");
+            fight.operate.localScale = new Vector3(0.4f, 0.4f, 1f); // folded
             var collages = Add<Combat.CollageController>(Add<Transform>(fight.allObject, "Bottom").gameObject, "CollagePanel");
             collages.collagePanel = Add<Transform>(collages.gameObject, "Collages");
             collages.discardBoard = Add<DiscardBoard>(collages.gameObject, "Discards");
@@ -120,7 +122,10 @@ namespace Example
             background.platePT = Add<RectTransform>(prefabs, "Plate");
             background.triggerPT = Add<Transform>(prefabs, "Trigger");
             background.effectPT = Add<Combat.Effect>(prefabs, "Effect").transform;
-            Add<AnimationScript>(canvas).damagePT = Add<Combat.DamagePanel>(prefabs, "Damage").transform;
+            var cutIn = Add<AnimationScript>(canvas);
+            cutIn.damagePT = Add<Combat.DamagePanel>(prefabs, "Damage").transform;
+            cutIn.affectAnimations = Enumerable.Range(0, 10).Select(i => Add<Spine.Unity.SkeletonAnimation>(cutIn.gameObject, $"affectAnimations[{i}]")).ToList();
+            cutIn.victimAnimation = cutIn.affectAnimations[0]; // a target's counter-attack plays on the target
             Add<Combat.RoundUI>(canvas);
             var story = Add<FightEvent>(canvas);
             story.all = Add<Transform>(story.gameObject, "all");

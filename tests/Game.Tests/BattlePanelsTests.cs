@@ -1,3 +1,4 @@
+using System.Linq;
 using Combat;
 using Xunit;
 
@@ -122,6 +123,48 @@ namespace Game.Tests
             play.Do("click Grid/4,1"); // the chartlet where he stops gives him AttackUp
             play.Do("hover " + Hud + "MyInfo/Buffs/BuffInfo(Clone)");
             play.Shows("AttackUp</color>:</size>\\nAttackUp");
+        }
+
+        [Fact]
+        public void TheChargeCritsInTheCutInWithItsDamageNumberAndAShake()
+        {
+            using var play = Fighting();
+            play.Do("click Grid/0,1");
+            play.Do("click Grid/3,1"); // two scrolls on the route: the 30 energy of the charge
+            play.Do("click " + Hud + "Energy/skill");
+            var cutIn = UnityEngine.Object.FindObjectOfType<AnimationScript>();
+            UnityEngine.UI.Pointer.Click(play.Find("Grid/4,1"));
+            DamagePanel damage = null;
+            UnityEngine.Host.RunUntil(() => (damage = UnityEngine.Object.FindObjectsOfType<DamagePanel>().FirstOrDefault(d => d.transform.parent == cutIn.transform)) != null, 5);
+            Assert.Same(CombatController.Instance.Heroes[0].skeletonAnimation.SkeletonDataAsset, cutIn.attackerAnimation.skeletonDataAsset);
+            Assert.Equal("-207", damage.damageT[0].text); // physical only
+            Assert.False(damage.damageT[1].gameObject.activeSelf);
+            Assert.Equal(1.8f, damage.transform.localScale.x, 3);
+            UnityEngine.Host.Frame();
+            Assert.NotEqual(UnityEngine.Vector3.zero, cutIn.transform.localPosition);
+        }
+
+        [Fact]
+        public void MenuOpensTheOperatePanelTheSettingsAndTheBossGuide()
+        {
+            using var play = Play.InBattle(3);
+            play.StartFight();
+            play.Shows("text1 \"A boss takes up several tiles"); // the first boss fight opens the guide
+            play.Do("click BGCanvas/FightPanel/bossGuide/close");
+            play.Hides("text1");
+            play.Do("click BGCanvas/FightPanel/openGuide");
+            play.Shows("text1");
+            var operate = play.Find("BGCanvas/FightPanel/operateGo");
+            play.Do("click BGCanvas/FightPanel/open");
+            Assert.True(operate.activeSelf);
+            play.Do("key Escape");
+            Assert.False(operate.activeSelf);
+            play.Do("click BGCanvas/FightPanel/open");
+            Assert.True(operate.activeSelf);
+            play.Do("click BGCanvas/FightPanel/set");
+            play.Do("click BGCanvas/FightPanel/setting/grid");
+            Assert.False(MapController.Instance.GetItem(0, 0).GetComponent<UnityEngine.UI.Image>().enabled);
+            Assert.False(GameManager.Instance.ReadData<SetData>("SetGame").isShowGrid);
         }
     }
 }

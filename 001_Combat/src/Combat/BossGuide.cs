@@ -15,8 +15,9 @@ namespace Combat
         // Start is called before the first frame update
         private void Start()
         {
-            // Start runs once per component, so reopening the panel never adds a second listener.
+            // Start runs once per component, so reopening the panel never adds a second listener nor sets the texts again.
             close.onClick.AddListener(Close);
+            SetGuide();
         }
 
         public void SetGuide()
