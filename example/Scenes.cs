@@ -144,9 +144,10 @@ namespace Example
             for (int i = 0; i < 3; i++)
                 Add<UnityEngine.UI.RawImage>(Add<UnityEngine.UI.Image>(collageRow, "Collage").gameObject, "icon");
             Add<HeroAttr>(canvas);
-            var reward = Add<Combat.ResultUI>(canvas).resultReward = Add<Combat.ResultReward>(canvas.transform.Find("ResultUI").gameObject, "resultReward");
-            reward.item = Add<AwardItem>(prefabs, "AwardItem");
-            reward.box = Add<AwardBox>(prefabs, "AwardBox");
+            var result = Add<Combat.ResultUI>(canvas);
+            result.resultReward = Add<Combat.ResultReward>(result.gameObject, "resultReward");
+            result.resultReward.item = Add<AwardItem>(prefabs, "AwardItem");
+            result.resultReward.box = Add<AwardBox>(prefabs, "AwardBox");
         }
 
         // A unit prefab whose skeleton starts in its looping idle animation.
