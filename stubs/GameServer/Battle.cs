@@ -33,7 +33,7 @@ namespace GameServer
                 var combat = p.S["combat"];
                 if (combat == null || (int)combat["id"] != (int?)b["id"] || (string)combat["key"] != (string)b["key"]) return new Reply(Codes.param_error);
                 p.S.Remove("combat");
-                int gold = (int)Table("checkpoints").First(c => (int)c["id"] == (int)b["id"])["gold"];
+                int gold = (int?)Table("checkpoints").First(c => (int)c["id"] == (int)b["id"])["gold"] ?? 0;
                 p.S["info"]["gold"] = (int)p.S["info"]["gold"] + gold;
                 var cleared = (JArray)p.S["checkpoints"];
                 if (!cleared.Any(c => (int)c == (int)b["id"])) cleared.Add((int)b["id"]);

@@ -1,5 +1,6 @@
 // The endpoints of the battle's prepare screen: the player's equipment and loadout pages, and the supply chests a
-// checkpoint's reward chest asks for (data/chests.json: type 1 normal, 2 high), paid when the fight starts.
+// checkpoint's reward chest asks for (data/chests.json: type 1 normal, 2 high; item id and number), paid when the
+// fight starts.
 using System.Linq;
 using Newtonsoft.Json.Linq;
 
@@ -11,7 +12,6 @@ namespace GameServer
 
         void BattlePanels()
         {
-            Route("/equipment/query", (p, b) => p.S["equips"]);
             Route("/equipment/setDefaultPage", (p, b) =>
             {
                 var page = p.S["equipPages"].FirstOrDefault(g => (int)g["id"] == (int?)b["id"]);
@@ -29,30 +29,15 @@ namespace GameServer
                 page["name"] = b["name"];
                 return null;
             });
-            Route("/checkpoint/queryById", (p, b) =>
-            {
-                if (!Table("checkpoints").Any(c => (int)c["id"] == (int?)b["id"])) return new Reply(Codes.id_not_exist);
-                return Table("chests").Select(c => new { id = c["itemId"], num = c["num"], have = Have(p, (int)c["itemId"]) });
-            });
+            Route("/checkpoint/queryById", (p, b) => Row("checkpoints", (int?)b["id"] ?? 0) == null ? new Reply(Codes.id_not_exist) : Needs(p, Table("chests")));
         }
-
-        int Have(Player p, int itemId) => p.S["items"].Where(i => (int)i["itemId"] == itemId).Sum(i => (int)i["num"]);
 
         /// <summary>Takes the supplies of the chest type staked on a fight (0: none, as in plot fights).</summary>
         Reply PayChest(Player p, int type)
         {
             var chest = Table("chests").FirstOrDefault(c => (int)c["type"] == type);
             if (chest == null) return type == 0 ? null : new Reply(Codes.param_error);
-            int itemId = (int)chest["itemId"], left = (int)chest["num"];
-            if (Have(p, itemId) < left) return new Reply(Codes.lack_of_num);
-            foreach (var stack in p.S["items"].Where(i => (int)i["itemId"] == itemId).ToList())
-            {
-                int take = System.Math.Min(left, (int)stack["num"]);
-                stack["num"] = (int)stack["num"] - take;
-                left -= take;
-                if ((int)stack["num"] == 0) stack.Remove();
-            }
-            return null;
+            return Pay(p, 0, new JArray(chest));
         }
     }
 }

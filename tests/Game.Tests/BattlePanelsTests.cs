@@ -38,7 +38,7 @@ namespace Game.Tests
             Assert.Equal(2101, (int)player["equipPages"][1]["weaponId"]);
             play.StartFight();
             Assert.Equal(60 + 8, CombatController.Instance.Heroes[0].atk);
-            Assert.Equal(1, (int)player["items"][0]["num"]); // the normal chest took one bread
+            Assert.Equal(1, (int)player["items"].Single(i => (int)i["itemId"] == 301)["num"]); // the normal chest took one bread
         }
 
         [Fact]

@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
+using Newtonsoft.Json.Linq;
 using Example;
 using UnityEngine;
 using Xunit;
@@ -67,7 +68,8 @@ namespace Game.Tests
         // A named player entering a checkpoint battle from the village, as the story does (the result leads back there).
         public static Play InBattle(int checkpoint, string user = "vic")
         {
-            var play = InVillage(user);
+            // Two heroes of the player's own, neither deployed by default.
+            var play = InVillage(user, p => p.Server.Table("player")["heroes"] = JArray.Parse("[{id:1,heroId:1,status:0},{id:2,heroId:2,status:0}]"));
             GameManager.Instance.LoadCheckpoint(checkpoint);
             GameManager.Instance.CombatMode = (CombatMode)GameManager.Instance.GetCheckpoint(checkpoint).type;
             GameManager.Instance.CombatBackPos = 1;
