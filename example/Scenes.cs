@@ -365,7 +365,7 @@ namespace Example
         // prepare screen (normalCanvas) and the prefabs the battle clones.
         static void CombatTemplate()
         {
-            Host.HideAtLoad("all", "ResultUI", "startGo", "resultReward", "setting", "bossGuide", "operateGo", "equipTr", "bossSkillInfo");
+            Host.HideAtLoad("all", "ResultUI", "startGo", "resultReward", "setting", "bossGuide", "operateGo", "heroDetails", "bossSkillInfo");
             var prefabs = new GameObject("Prefabs");
             prefabs.SetActive(false);
             var cc = Add<Combat.CombatController>(null, "CombatTemplate");
@@ -389,11 +389,47 @@ namespace Example
             trial.heroPrefab = Add<Combat.Trial.PreHero>(prefabs, "PreHero");
             trial.heroSelects = Enumerable.Range(0, Combat.CombatController.MAX_HERO).Select(i => Add<Combat.Trial.HeroSelect>(trial.gameObject, $"heroSelects[{i}]")).ToArray();
             trial.equipSelects = Many<EquipSelect>(trial.gameObject, "equipSelects", 5);
+            // The enemy preview and the loadout editor (hidden at load), with the prefabs they clone.
+            var look = prepare.enemyInfo = Add<Combat.EnemyLook>(prepare.gameObject, "enemyInfo");
+            look.icon = Add<Combat.EnemyLookIcon>(prefabs, "EnemyLookIcon");
+            look.firstSkill = Add<UnityEngine.UI.RawImage>(look.gameObject, "firstSkill").gameObject.AddComponent<Combat.EnemyLookSkill>();
+            look.secondSkill = Add<UnityEngine.UI.RawImage>(look.gameObject, "secondSkill").gameObject.AddComponent<Combat.EnemyLookSkill>();
+            var editor = prepare.equipTr = Add<Combat.Normal.PrepareEquip>(prepare.gameObject, "equipTr");
+            editor.equip = Add<Combat.Normal.PreEquip>(prefabs, "PreEquip");
+            editor.pageItem = prepare.pageItem = Add<Combat.Normal.EquipPageItem>(prefabs, "EquipPageItem");
+            editor.types = new UnityEngine.UI.Toggle[4];
+            editor.views = new GameObject[4];
+            editor.contents = new Transform[4];
+            var tabs = editor.gameObject.AddComponent<UnityEngine.UI.ToggleGroup>();
+            for (int i = 0; i < 4; i++) // weapons, armour, drugs, decorations: a tab and its list, the first open
+            {
+                editor.types[i] = Add<UnityEngine.UI.Toggle>(editor.gameObject, $"types[{i}]");
+                editor.types[i].group = tabs;
+                editor.types[i].isOn = i == 0;
+                editor.views[i] = Add<Transform>(editor.gameObject, $"views[{i}]").gameObject;
+                editor.views[i].SetActive(i == 0);
+                editor.contents[i] = Add<Transform>(editor.views[i], $"contents[{i}]");
+            }
+            editor.equipSelects = Enumerable.Range(0, 5).Select(i => Add<Combat.Normal.EquipSelect>(editor.gameObject, $"equipSelects[{i}]")).ToArray();
+            look.gameObject.SetActive(false);
+            editor.gameObject.SetActive(false);
+            // The two chests, one of them staked.
+            var chests = Add<UnityEngine.UI.ToggleGroup>(prepare.gameObject, "boxGo");
+            prepare.boxGo = chests.gameObject;
+            prepare.box = Add<UnityEngine.UI.Toggle>(prepare.boxGo, "box");
+            prepare.highBox = Add<UnityEngine.UI.Toggle>(prepare.boxGo, "highBox");
+            foreach (var chest in new[] { prepare.box, prepare.highBox })
+            {
+                chest.group = chests;
+                Add<UnityEngine.UI.Text>(chest.gameObject, "num");
+            }
             Add<Combat.MapController>(null, "Grid").itemPT = Add<Combat.Item>(prefabs, "itemPT");
             var canvas = new GameObject("BGCanvas");
             var fight = Add<FightUI>(canvas, "FightPanel");
             fight.allObject = new GameObject("AllObject");
             fight.allObject.transform.SetParent(fight.transform, false);
+            fight.operate = Add<Transform>(fight.gameObject, "operate");
+            fight.operate.localScale = new Vector3(0.4f, 0.4f, 1f); // folded
             var collages = Add<Combat.CollageController>(Add<Transform>(fight.allObject, "Bottom").gameObject, "CollagePanel");
             foreach (var (row, slots) in new[] { ("CollageBottom", Combat.CollageController.MAX_SLOT), ("DiscardBottom", 2) })
             {
@@ -420,13 +456,28 @@ namespace Example
             background.platePT = Add<RectTransform>(prefabs, "Plate");
             background.triggerPT = Add<Transform>(prefabs, "Trigger");
             background.effectPT = Add<Combat.Effect>(prefabs, "Effect").transform;
-            Add<AnimationScript>(canvas).damagePT = Add<Combat.DamagePanel>(prefabs, "Damage").transform;
+            var cutIn = Add<AnimationScript>(canvas);
+            cutIn.damagePT = Add<Combat.DamagePanel>(prefabs, "Damage").transform;
+            cutIn.affectAnimations = Enumerable.Range(0, 10).Select(i => Add<Spine.Unity.SkeletonAnimation>(cutIn.gameObject, $"affectAnimations[{i}]")).ToList();
+            cutIn.victimAnimation = cutIn.affectAnimations[0]; // a target's counter-attack plays on the target
             Add<Combat.RoundUI>(canvas);
             var story = Add<FightEvent>(canvas);
             story.all = Add<Transform>(story.gameObject, "all");
             story.content = Add<UnityEngine.UI.Text>(story.all.gameObject, "content");
             story.next = Add<UnityEngine.UI.Button>(story.all.gameObject, "next");
             story.skip = Add<UnityEngine.UI.Button>(story.all.gameObject, "skip");
+            var buff = Add<BuffInfo>(prefabs, "BuffInfo").transform;
+            UnitPanel<Combat.MyInfo>(fight.allObject, buff);
+            UnitPanel<Combat.EnemyInfo>(fight.allObject, buff);
+            Host.HideAtLoad(Enumerable.Range(0, 10).Select(i => $"skillShows[{i}]").ToArray()); // the boss's, shown per skill
+            Tip<MouseTipsCommon>(canvas);
+            Tip<SkillShowCommon>(canvas);
+            var heroTip = Tip<SkillShowHero>(canvas).transform.Find("Info").gameObject;
+            Add<UnityEngine.UI.Text>(Add<Transform>(heroTip, "Energy").gameObject, "Text");
+            var collageRow = Add<Transform>(heroTip, "Collages").gameObject;
+            for (int i = 0; i < 3; i++)
+                Add<UnityEngine.UI.RawImage>(Add<UnityEngine.UI.Image>(collageRow, "Collage").gameObject, "icon");
+            Add<HeroAttr>(canvas);
             var result = Add<Combat.ResultUI>(canvas);
             result.resultReward = Add<Combat.ResultReward>(result.gameObject, "resultReward");
             result.resultReward.item = Add<AwardItem>(prefabs, "AwardItem");
@@ -440,6 +491,28 @@ namespace Example
             unit.skeletonAnimation.AnimationName = "idle";
             unit.skeletonAnimation.loop = true;
             return unit;
+        }
+
+        // A unit panel (hidden by itself once awake) with its skill slots, under "Skills" as the tutorials look
+        // them up, and its buff row.
+        static T UnitPanel<T>(GameObject parent, Transform buff) where T : Combat.OrganismInfo
+        {
+            var panel = Add<T>(parent);
+            var skills = Add<Transform>(panel.gameObject, "Skills").gameObject;
+            panel.active = Add<Combat.SkillShow>(skills, "0");
+            panel.passive = Add<Combat.SkillShow>(skills, "1");
+            panel.buffT = Host.Real(Add<Transform>(panel.gameObject, "Buffs"));
+            panel.buff = buff;
+            return panel;
+        }
+
+        // A tooltip box: an "Info" box with its Text and a "Terms" panel side by side.
+        static T Tip<T>(GameObject parent) where T : Component
+        {
+            var tip = Add<UnityEngine.UI.HorizontalLayoutGroup>(parent, typeof(T).Name);
+            Add<UnityEngine.UI.Text>(Add<Transform>(tip.gameObject, "Info").gameObject, "Text");
+            Add<TermContent>(tip.gameObject, "Terms");
+            return tip.gameObject.AddComponent<T>();
         }
 
         // The trial scene. Arrays whose length or sibling order the code relies on are laid out here: six statues

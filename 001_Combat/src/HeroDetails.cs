@@ -41,10 +41,16 @@ public class HeroDetails : MonoBehaviour
         View.VHero hero = heroes[i];
         Singleton<BundleManager>.Instance.LoadImage(BundleConfig.SPRITE_HERO + hero.id, SpriteType.card.ToString(), icon);
         heroName.text = hero.name;
-        attr.text = string.Join("\n", new[] { "HP", "SHIELD", "ATTACK", "MAGIC", "ARMOR", "RESISTANCE" }.Zip(
+        attr.text = Attributes(hero);
+        skill.text = hero.skill == null ? string.Empty : hero.skill.name + "\n" + hero.skill.desc;
+    }
+
+    // One line per attribute: "HP 300", ...
+    public static string Attributes(View.VHero hero)
+    {
+        return string.Join("\n", new[] { "HP", "SHIELD", "ATTACK", "MAGIC", "ARMOR", "RESISTANCE" }.Zip(
             new[] { hero.hp, hero.shield, hero.attack, hero.magicPower, hero.armor, hero.resistance },
             (key, value) => Localizer.GetText("GLOBAL_ATTR_" + key) + " " + value));
-        skill.text = hero.skill == null ? string.Empty : hero.skill.name + "\n" + hero.skill.desc;
     }
 
     public void Close()

@@ -89,6 +89,7 @@ namespace GameServer
             Items();
             Battle();
             Trial();
+            BattlePanels();
         }
 
         public JToken Table(string name) { return tables[name]; }
