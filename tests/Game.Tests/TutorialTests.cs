@@ -72,6 +72,26 @@ namespace Game.Tests
         }
     
         [Fact]
+        public void Tutorial3PointsAtSkillsAndCastsThem()
+        {
+            using var play = Play.InBattle(62);
+            play.Do("click BGCanvas/FightPanel/start");
+            Guide(play, "n n 0,0");
+            const string skillIcon = "hover OverlayCanvas/Enter BGCanvas/FightPanel/AllObject/MyInfo/Skills/1";
+            play.Do(skillIcon);
+            play.Shows("Content \"This is my skill. Point at the icon to read what it does.\"");
+            Guide(play, "n n n n 0,3 n Energy n 1,3"); // the energy skill from the flag
+            Assert.Null(Cell(1, 3).Body);
+            Guide(play, "n n n n n n n n 2,3");
+            play.Do(skillIcon);
+            Guide(play, "n n 4,3 5,3 n 1>0 n 2,3 4,3 5,3"); // sword and shield on the way: the squire's skill
+            Assert.Null(Cell(5, 3).Body);
+            Assert.Equal("Squire", Cell(4, 3).Body.cname);
+            Guide(play, "n n n");
+            Won(play, 62);
+        }
+
+        [Fact]
         public void Tutorial4StoresATokenAndTakesItBackThenFightsTheOgre()
         {
             using var play = Play.InBattle(63);
