@@ -106,10 +106,10 @@ namespace UnityEngine.UI
         // pressed object, no click). With a cover, the press and release hit the cover over from and to.
         public static void Drag(GameObject from, GameObject to, GameObject cover = null)
         {
-            Enter(cover ?? from, cover != null ? from : null);
+            Enter(cover ?? from, from);
             var data = Data(cover ?? from, PointerEventData.InputButton.Left);
             var press = Press(cover ?? from, data);
-            Enter(cover ?? to, cover != null ? to : null);
+            Enter(cover ?? to, to);
             data.pointerCurrentRaycast = new RaycastResult { gameObject = cover ?? to };
             EventSystem.dragged = from;
             ExecuteEvents.Execute(press, data, ExecuteEvents.pointerUpHandler);
