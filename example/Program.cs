@@ -3,6 +3,7 @@
 using System;
 using System.Linq;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.UI;
 
 namespace Example
@@ -45,23 +46,27 @@ namespace Example
                     else Host.PressKey(Enum.Parse<KeyCode>(arg)); // a key by its name: key Tab
                     break;
                 case "click":
+                case "rclick":
                 case "hover":
                 case "leave":
                 case "type":
                 case "drag":
                     var target = Find(arg);
                     if (target == null) return "no object at " + arg;
-                    // A second path for click and hover (a third for drag) lies under the first, which covers it.
+                    // click <path> <under>: what is under the pointer when target covers it (a carried item, a tutorial's
+                    // overlay); hover the same; drag <cover> <from> <to> through a cover.
                     var paths = words[0] == "type" || words.Length < 3 ? new string[0] : words[2].Split(' ');
-                    var under = paths.Select(Find).ToArray();
-                    if (under.Contains(null)) return "no object at " + words[2];
-                    if (words[0] == "click" && !Pointer.Click(target, under.FirstOrDefault())) return "nothing takes a click at " + arg;
-                    if (words[0] == "hover") Pointer.Enter(target, under.FirstOrDefault());
+                    var unders = paths.Select(Find).ToArray();
+                    if (unders.Contains(null)) return "no object at " + words[2];
+                    var under = unders.FirstOrDefault();
+                    if (words[0].EndsWith("click") && !Pointer.Click(target, under, words[0] == "click" ? PointerEventData.InputButton.Left
+                        : PointerEventData.InputButton.Right)) return "nothing takes a click at " + arg;
+                    if (words[0] == "hover") Pointer.Enter(target, under);
                     if (words[0] == "leave") Pointer.Exit(target);
                     if (words[0] == "type" && !Pointer.Type(target, words.Length > 2 ? words[2] : "")) return "no input at " + arg;
-                    if (words[0] == "drag" && under.Length == 0) return "no object at ";
-                    if (words[0] == "drag" && under.Length == 1) Pointer.Drag(target, under[0]);
-                    if (words[0] == "drag" && under.Length > 1) Pointer.Drag(under[0], under[1], target);
+                    if (words[0] == "drag" && unders.Length == 0) return "no object at ";
+                    if (words[0] == "drag" && unders.Length == 1) Pointer.Drag(target, unders[0]);
+                    if (words[0] == "drag" && unders.Length > 1) Pointer.Drag(unders[0], unders[1], target);
                     break;
                 case "wait":
                     Host.Run(float.Parse(arg ?? "1", System.Globalization.CultureInfo.InvariantCulture));
@@ -72,7 +77,7 @@ namespace Example
                     Host.QuitRequested = true;
                     return "bye";
                 default:
-                    return "commands: key [name], click <path>, hover <path>, leave <path>, drag <from> <to>, type <path> <text>, wait <seconds>, screen, quit";
+                    return "commands: key [name], click <path> [<under>], rclick <path>, hover <path> [<under>], leave <path>, drag [<cover>] <from> <to>, type <path> <text>, wait <seconds>, screen, quit";
             }
             Settle();
             return Screen();

@@ -31,6 +31,15 @@ public class EventManager : Singleton<EventManager>
         return true;
     }
 
+    /// <summary>
+    /// Queues e and hands the queue out at once, for a caller that needs the handlers done before it goes on.
+    /// </summary>
+    public void TriggerEvent(GameEvent e)
+    {
+        QueueEvent(e);
+        Update();
+    }
+
     private void Update()
     {
         // Events queued by handlers during this pass wait for the next frame.

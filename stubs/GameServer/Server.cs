@@ -33,7 +33,10 @@ namespace GameServer
     {
         public const int success = 1, param_error = 10001, token_error = 10002, id_not_exist = 20001, lack_of_gold = 20003,
             full_of_bag = 20004, lack_of_num = 20006, top_of_level = 20007, lack_of_diamond = 20009, username_exist = 20101,
-            nickname_exist = 20102, login_fail = 20103, sign_duplicate = 20104;
+            nickname_exist = 20102, login_fail = 20103, sign_duplicate = 20104, facility_work = 20301, collect_fail = 20302,
+            lack_of_rat = 20303, feed_item_error = 20304, last_not_compose = 20406, lack_of_level = 20407;
+        public const int item_exist = 20201, recipe_erro = 20202, num_overflow = 20203, auction_not_self = 20501, auction_closed = 20502,
+            lack_of_auction = 20503;
     }
 
     public class Player
@@ -78,10 +81,21 @@ namespace GameServer
             }
             Route("/basic/getTime", (p, b) => DateTime.UtcNow, true);
             Account();
+            WorldMap();
+            Village();
+            Market();
+            Story();
+            Shop();
+            Items();
             Battle();
+            Trial();
+            BattlePanels();
         }
 
         public JToken Table(string name) { return tables[name]; }
+
+        /// <summary>The row of a table with that id, or null.</summary>
+        JToken Row(string table, int id) { return Table(table).FirstOrDefault(r => (int)r["id"] == id); }
 
         /// <summary>Adds an endpoint; open ones need no token.</summary>
         public void Route(string path, Func<Player, JObject, object> handler, bool isOpen = false)
@@ -225,7 +239,6 @@ namespace GameServer
                 p.S["feature"][(int)b["type"] == 1 ? "mail" : "chapter"] = false;
                 return null;
             });
-            Route("/plot/query", (p, b) => p.S["plots"]);
             Route("/checkpoint/query", (p, b) => p.S["checkpoints"]);
         }
     }

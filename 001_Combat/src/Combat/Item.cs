@@ -98,6 +98,8 @@ namespace Combat
             CombatController cc = CombatController.Instance;
             MapController mc = MapController.Instance;
             Hero hero = Body as Hero;
+            if (Body != null) // the unit panels show it within the click (tutorial 3 looks up the ally panel's skill icon next)
+                EventManager.Instance.TriggerEvent(new OrganismClick { Organism = Body });
             if (cc.Mode == OpMode.Absorb && cc.CanAction && hero != null && hero.CanAction)
             {
                 cc.Current = hero;
