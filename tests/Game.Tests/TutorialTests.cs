@@ -80,6 +80,7 @@ namespace Game.Tests
             const string skillIcon = "hover OverlayCanvas/Enter BGCanvas/FightPanel/AllObject/MyInfo/Skills/1";
             play.Do(skillIcon);
             play.Shows("Content \"This is my skill. Point at the icon to read what it does.\"");
+            play.Shows("Rally"); // the icon's tip
             Guide(play, "n n n n 0,3 n Energy n 1,3"); // the energy skill from the flag
             Assert.Null(Cell(1, 3).Body);
             Guide(play, "n n n n n n n n 2,3");
