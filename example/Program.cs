@@ -53,18 +53,20 @@ namespace Example
                 case "drag":
                     var target = Find(arg);
                     if (target == null) return "no object at " + arg;
-                    // A second path for click and hover (a third for drag) lies under the first, which covers it.
+                    // click <path> <under>: what is under the pointer when target covers it (a carried item, a tutorial's
+                    // overlay); hover the same; drag <cover> <from> <to> through a cover.
                     var paths = words[0] == "type" || words.Length < 3 ? new string[0] : words[2].Split(' ');
-                    var under = paths.Select(Find).ToArray();
-                    if (under.Contains(null)) return "no object at " + words[2];
-                    if (words[0].EndsWith("click") && !Pointer.Click(target, under.FirstOrDefault(), words[0] == "click" ? PointerEventData.InputButton.Left
+                    var unders = paths.Select(Find).ToArray();
+                    if (unders.Contains(null)) return "no object at " + words[2];
+                    var under = unders.FirstOrDefault();
+                    if (words[0].EndsWith("click") && !Pointer.Click(target, under, words[0] == "click" ? PointerEventData.InputButton.Left
                         : PointerEventData.InputButton.Right)) return "nothing takes a click at " + arg;
-                    if (words[0] == "hover") Pointer.Enter(target, under.FirstOrDefault());
+                    if (words[0] == "hover") Pointer.Enter(target, under);
                     if (words[0] == "leave") Pointer.Exit(target);
                     if (words[0] == "type" && !Pointer.Type(target, words.Length > 2 ? words[2] : "")) return "no input at " + arg;
-                    if (words[0] == "drag" && under.Length == 0) return "no object at ";
-                    if (words[0] == "drag" && under.Length == 1) Pointer.Drag(target, under[0]);
-                    if (words[0] == "drag" && under.Length > 1) Pointer.Drag(under[0], under[1], target);
+                    if (words[0] == "drag" && unders.Length == 0) return "no object at ";
+                    if (words[0] == "drag" && unders.Length == 1) Pointer.Drag(target, unders[0]);
+                    if (words[0] == "drag" && unders.Length > 1) Pointer.Drag(unders[0], unders[1], target);
                     break;
                 case "wait":
                     Host.Run(float.Parse(arg ?? "1", System.Globalization.CultureInfo.InvariantCulture));
