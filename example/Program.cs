@@ -83,8 +83,8 @@ namespace Example
             return Screen();
         }
 
-        // Frames for replies and short animations: 0.5 s, then on until nothing on the screen (texts, states, colours)
-        // has changed for 0.3 s, at most 30 s (a note stays 2 s, so it is still seen).
+        // Frames for replies and short animations: 0.5 s, then on until nothing on the screen (texts, states, colours
+        // but those that loop for ever) has changed for 0.3 s, at most 30 s (a note stays 2 s, so it is still seen).
         public static void Settle()
         {
             Host.Run(0.5f);
@@ -100,7 +100,7 @@ namespace Example
         }
 
         static string Look() => ScreenPrint.Print() + string.Join(",", UnityEngine.Object.FindObjectsOfType<Graphic>()
-            .Where(g => g.enabled && g.gameObject.activeInHierarchy).Select(g => $"{g.color.r} {g.color.g} {g.color.b} {g.color.a}"));
+            .Where(g => g.enabled && g.gameObject.activeInHierarchy && !Host.Looping(g)).Select(g => $"{g.color.r} {g.color.g} {g.color.b} {g.color.a}"));
 
         public static string Screen()
         {

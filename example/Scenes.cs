@@ -72,6 +72,10 @@ namespace Example
             Shop(Add<ShopUI>(ui.gameObject, "shopUI"), prefabs);
             Mail(Add<MailUI>(ui.gameObject, "mailUI"), award, prefabs);
             Box(Add<BoxUI>(ui.gameObject, "boxUI"));
+            // The notice's page toggles (the first on) stay hidden until a page is loaded for them.
+            ui.noticeUI = Add<NoticeUI>(ui.gameObject, "noticeUI");
+            ui.noticeUI.pages = Add<Transform>(ui.noticeUI.gameObject, "pages");
+            foreach (var page in Tabs(ui.noticeUI.pages, Enumerable.Range(0, 20).Select(i => $"Toggle[{i}]").ToArray())) page.gameObject.SetActive(false);
             Items(ui.gameObject, prefabs);
             Market();
             Story();
@@ -390,10 +394,8 @@ namespace Example
             trial.heroSelects = Enumerable.Range(0, Combat.CombatController.MAX_HERO).Select(i => Add<Combat.Trial.HeroSelect>(trial.gameObject, $"heroSelects[{i}]")).ToArray();
             trial.equipSelects = Many<EquipSelect>(trial.gameObject, "equipSelects", 5);
             // The enemy preview and the loadout editor (hidden at load), with the prefabs they clone.
-            var look = prepare.enemyInfo = Add<Combat.EnemyLook>(prepare.gameObject, "enemyInfo");
-            look.icon = Add<Combat.EnemyLookIcon>(prefabs, "EnemyLookIcon");
-            look.firstSkill = Add<UnityEngine.UI.RawImage>(look.gameObject, "firstSkill").gameObject.AddComponent<Combat.EnemyLookSkill>();
-            look.secondSkill = Add<UnityEngine.UI.RawImage>(look.gameObject, "secondSkill").gameObject.AddComponent<Combat.EnemyLookSkill>();
+            trial.enemyLook = EnemyLook(trial, prefabs, "enemyLook");
+            prepare.enemyInfo = EnemyLook(prepare, prefabs, "enemyInfo");
             var editor = prepare.equipTr = Add<Combat.Normal.PrepareEquip>(prepare.gameObject, "equipTr");
             editor.equip = Add<Combat.Normal.PreEquip>(prefabs, "PreEquip");
             editor.pageItem = prepare.pageItem = Add<Combat.Normal.EquipPageItem>(prefabs, "EquipPageItem");
@@ -411,7 +413,6 @@ namespace Example
                 editor.contents[i] = Add<Transform>(editor.views[i], $"contents[{i}]");
             }
             editor.equipSelects = Enumerable.Range(0, 5).Select(i => Add<Combat.Normal.EquipSelect>(editor.gameObject, $"equipSelects[{i}]")).ToArray();
-            look.gameObject.SetActive(false);
             editor.gameObject.SetActive(false);
             // The two chests, one of them staked.
             var chests = Add<UnityEngine.UI.ToggleGroup>(prepare.gameObject, "boxGo");
@@ -484,6 +485,17 @@ namespace Example
             result.resultReward.box = Add<AwardBox>(prefabs, "AwardBox");
         }
 
+        // The enemy preview of a prepare screen (hidden at load): the icon it clones, the two passive skills.
+        static Combat.EnemyLook EnemyLook(Component prepare, GameObject prefabs, string name)
+        {
+            var look = Add<Combat.EnemyLook>(prepare.gameObject, name);
+            look.icon = Add<Combat.EnemyLookIcon>(prefabs, "EnemyLookIcon");
+            look.firstSkill = Add<UnityEngine.UI.RawImage>(look.gameObject, "firstSkill").gameObject.AddComponent<Combat.EnemyLookSkill>();
+            look.secondSkill = Add<UnityEngine.UI.RawImage>(look.gameObject, "secondSkill").gameObject.AddComponent<Combat.EnemyLookSkill>();
+            look.gameObject.SetActive(false);
+            return look;
+        }
+
         // A unit prefab whose skeleton starts in its looping idle animation.
         static T Idle<T>(T unit) where T : Combat.Organism
         {
@@ -526,6 +538,8 @@ namespace Example
             prefabs.SetActive(false);
             Add<Trial.TrialController>(null);
             var ui = Add<Trial.TrialUI>(null);
+            Tips();
+            Add<HeroAttr>(null);
             var hall = Add<Trial.HallUI>(ui.gameObject, "hallUI");
             Hidden(Add<Trial.CardUI>(ui.gameObject, "cardUI")).cardItem = Add<Trial.CardItem>(prefabs, "cardItem");
             hall.statueShows = Many<Trial.StatueShow>(Add<Transform>(hall.gameObject, "statues").gameObject, "statueShows", 6);

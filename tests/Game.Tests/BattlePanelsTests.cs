@@ -70,22 +70,16 @@ namespace Game.Tests
             Assert.True(play.Find(Prepare + "mainTr").activeSelf);
         }
 
-        // A button's note, read at once: it stays 2 s, and a battle command settles for longer (the gauges glow for ever).
-        static string Note(Play play, string button, string note)
-        {
-            UnityEngine.UI.Pointer.Click(play.Find(Hud + button));
-            UnityEngine.Host.Run(0.5f);
-            return play.Find("BGCanvas/FightPanel/" + note).GetComponent<UnityEngine.UI.Text>().text;
-        }
-
         [Fact]
         public void EnergyAndTechButtonsSayWhatIsMissingAndFullTechReformsAChartlet()
         {
             using var play = Fighting();
             play.Do("click Grid/0,1");
-            Assert.Equal("能量不足！", Note(play, "Energy", "energyError")); // the knight's charge needs 30
+            play.Do("click " + Hud + "Energy");
+            play.Shows("energyError \"能量不足！\""); // the knight's charge needs 30
             play.Do("click Grid/0,1");
-            Assert.Equal("科技值不足！", Note(play, "Tech", "techError"));
+            play.Do("click " + Hud + "Tech");
+            play.Shows("techError \"科技值不足！\"");
             play.Do("click " + Hud + "Bottom/Over"); // 25 tech for each of the three pieces left
             play.Do("wait 10");
             Assert.Equal("75/100", play.Find(Hud + "Tech/num").GetComponent<UnityEngine.UI.Text>().text);

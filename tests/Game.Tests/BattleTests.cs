@@ -146,13 +146,17 @@ namespace Game.Tests
             using var play = Play.InBattle(2);
             play.StartFight();
             play.Do("click BGCanvas/FightEvent/all/next");
+            play.Do("wait 3"); // the round's start
             play.Do("click Grid/0,1");
             play.Do("click Grid/3,1");
             play.Do("click Grid/3,1");
+            play.Do("wait 3"); // the move
             play.Do("click BGCanvas/FightPanel/AllObject/Bottom/Over");
+            play.Do("wait 10"); // the enemy turn
             play.Do("click Grid/3,1");
             play.Do("click Grid/4,1");
             play.Do("click Grid/4,1"); // the gate: the knight escapes, and no hero is left
+            play.Do("wait 10"); // the result
             Assert.True(UnityEngine.Object.FindObjectOfType<ResultUI>().Result.isWin);
             play.Do("click BGCanvas/ResultUI/next");
             play.Shows("common \"150\"");
@@ -168,8 +172,10 @@ namespace Game.Tests
             using var play = Play.InBattle(2);
             play.StartFight();
             play.Do("click BGCanvas/FightEvent/all/next");
+            play.Do("wait 3"); // the round's start
             play.Do("click BGCanvas/FightPanel/AllObject/Bottom/Over");
             play.Do("click BGCanvas/FightPanel/AllObject/Bottom/Over");
+            play.Do("wait 10"); // the result
             Assert.False(UnityEngine.Object.FindObjectOfType<ResultUI>().Result.isWin);
             play.Do("click BGCanvas/ResultUI/next");
             play.Shows("gold \"1000\"");

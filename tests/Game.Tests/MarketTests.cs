@@ -186,6 +186,9 @@ namespace Game.Tests
             play.Do("click " + Rat + "content/start");
             play.Shows("ratNum \"3/5\"");
             Assert.Equal(960, (int)state["info"]["gold"]);
+            play.Do("click " + Rat + "types/mine"); // the gold row, hidden while the farm gathers, shows the mine's cost
+            play.Shows("gold \"0\"\n");
+            play.Do("click " + Rat + "types/farm");
             play.Do("hover HallUI/collect");
             play.Shows("farmT \"00:59:5");
             play.Shows("oreT \"Idle\"");

@@ -8,6 +8,9 @@ using Newtonsoft.Json.Linq;
 using UnityEngine;
 using Xunit;
 
+// The engine stand-in is one global world: tests run one at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
 namespace Game.Tests
 {
     // One game as a player starts it: the server stand-in in process on a free port, a fresh engine and

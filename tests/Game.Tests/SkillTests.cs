@@ -15,6 +15,7 @@ namespace Game.Tests
         {
             play.StartFight();
             play.Do("click BGCanvas/FightEvent/all/next");
+            play.Do("wait 3"); // the round's start
             return CombatController.Instance.Heroes[0];
         }
 
@@ -50,10 +51,12 @@ namespace Game.Tests
             play.Do("click BGCanvas/FightPanel/AllObject/Energy");
             Assert.Equal(new[] { Cell(3, 1) }, MapController.Instance.ShowItems); // no ally in reach: only herself
             play.Do("click Grid/3,1");
+            play.Do("wait 5");
             Assert.Same(alchemist, Cell(3, 1).Body);
             Assert.True(alchemist.HasBuff<AttackUp>() && alchemist.HasBuff<MagicPowerUp>() && alchemist.HasBuff<ArmorUp>() && alchemist.HasBuff<ResistanceUp>());
             Assert.Equal(2, alchemist.Buffs.OfType<Prevent>().Single().turn); // her passive at the turn's start
             play.Do("click BGCanvas/FightPanel/AllObject/Bottom/Over");
+            play.Do("wait 5");
             Assert.Equal(2, CombatController.Instance.Round);
             Assert.Equal(2, alchemist.Buffs.OfType<Prevent>().Single().turn); // renewed
         }
@@ -65,14 +68,17 @@ namespace Game.Tests
             var tinker = Start(play);
             play.Do("click Grid/0,1");
             play.Do("click Grid/3,1");
+            play.Do("wait 5");
             play.Do("click BGCanvas/FightPanel/AllObject/Energy");
             Assert.Equal(new[] { Cell(3, 0), Cell(2, 1), Cell(3, 2) }, MapController.Instance.ShowItems); // the free cells beside 3,1
             play.Do("click Grid/3,2");
+            play.Do("wait 5");
             var battery = (Monster)Cell(3, 2).Body;
             Assert.Equal(135, battery.id);
             Assert.Same(battery, CombatController.Instance.Armies.Single(a => a is Monster));
             Assert.Equal(25, battery.hp); // half the tinker's shield
             play.Do("click BGCanvas/FightPanel/AllObject/Bottom/Over");
+            play.Do("wait 5");
             Assert.Equal(275, Cell(4, 1).Body.hp); // 1.1 x 50 power + 0.2 x 50 attack + 60, magic
             Assert.Equal(15, battery.hp); // 40% of its health spent
         }
@@ -101,22 +107,27 @@ namespace Game.Tests
             play.Do("click Grid/0,1");
             play.Do("click Grid/2,1");
             play.Do("click Grid/3,1");
+            play.Do("wait 5");
             var golem = CombatController.Instance.boss;
             Assert.Empty(golem.Organs); // the fist fell, its cell is the golem's, and its thorns are gone
             Assert.Same(golem, Cell(3, 1).Body);
             Assert.Equal(0, golem.reflectPhysic);
             play.Do("click BGCanvas/FightPanel/AllObject/Bottom/Over");
+            play.Do("wait 5");
             play.Shows("skillNameT \"Sand storm\"");
             play.Shows("turnT \"2\"");
             play.Do("click Grid/2,1");
             play.Do("click Grid/4,0");
             Assert.True(charger.skill.isActive);
             play.Do("click Grid/4,1"); // Rush: the golem can't be pushed, a control on its channel
+            play.Do("wait 5");
             Assert.True(panel.up1.gameObject.activeSelf);
             play.Do("click BGCanvas/FightPanel/AllObject/Bottom/Over");
+            play.Do("wait 5");
             play.Shows("turnT \"1\"");
             int hp = charger.hp;
             play.Do("click BGCanvas/FightPanel/AllObject/Bottom/Over");
+            play.Do("wait 5");
             Assert.True(charger.hp < hp);
             play.Shows("turnT \"2\""); // the storm broke, and the golem channels the next one
             Assert.False(panel.up1.gameObject.activeSelf);

@@ -46,6 +46,10 @@ namespace Game.Tests
             play.Shows("rankShows[0]\n      rank \"1\"\n      Name \"zed\"\n      score \"500\"");
             play.Shows("rankShows[2]\n      rank \"**\"");
             play.Shows("rankeMe\n      rank \"2\"\n      Name \"hana\"\n      score \"80\"");
+            play.Do("hover TrialUI/hallUI/towerShows[0]");
+            play.Shows("MouseTipsName \"Gamble: bet on the dice.\"");
+            play.Do("hover TrialUI/hallUI/equipShows[0]");
+            play.Shows("MouseTipsCommon\n  Info\n    text \"<size=25><color=#FFB32BFF>Wooden Sword</color>");
             play.Do("click TrialUI/hallUI/back");
             play.Do("wait 3");
             Assert.NotNull(Object.FindObjectOfType<HallUI>());
@@ -68,6 +72,8 @@ namespace Game.Tests
             play.Shows("end [button]\n    next [button]");
             play.Do("click TrialUI/hallUI/summon");
             play.Do("click TrialUI/summonUI/team/heroSelects[0]");
+            play.Do("hover TrialUI/summonUI/summonHero/content/heroItem(Clone)");
+            play.Shows("HeroAttr\n  info \"Knight\\nHP 300");
             ClickChild(play, "TrialUI/summonUI/summonHero/content", 2);
             ClickChild(play, "TrialUI/summonUI/summonHero/content", 0);
             play.Do("click TrialUI/summonUI/summonHero/sure");
@@ -95,23 +101,6 @@ namespace Game.Tests
 
         static JToken RunOf(Play play, string user) => play.Server.Accounts["steam:" + user].S["trial"];
 
-        [Fact]
-        public void ABattleCardLoadsTheBattleInTrialModeAndStaysToResume()
-        {
-            using var play = InHall("bea", Run.Replace("floor: 12", "floor: 9"));
-            string loaded = null;
-            Host.RegisterScene("CombatTemplate", () => loaded = "CombatTemplate");
-            play.Do("click TrialUI/hallUI/next");
-            play.Shows("cardItem(Clone) [click]\n        Name \"Boss battle: fight the boss of the floor.\"");
-            play.Do("click TrialUI/cardUI/content/cardItem(Clone)");
-            play.Do("wait 3");
-            Assert.Equal("CombatTemplate", loaded);
-            Assert.Equal(CombatMode.Trial, GameManager.Instance.CombatMode);
-            Assert.Equal(2, GameManager.Instance.CombatBackPos);
-            Assert.Equal(4, (int)RunOf(play, "bea")["card"]["select"]);
-            Assert.Equal(1, (int)RunOf(play, "bea")["status"]);
-        }
-
         // Joined, with the knight and the archer summoned, on the tenth floor: the archer falls, the knight beats the boss.
         [Fact]
         public void ARunFromJoiningThroughAWonBossBattleReportsTheSurvivors()
@@ -129,8 +118,14 @@ namespace Game.Tests
             RunOf(play, "tom")["floor"] = 9; // the tenth floor draws the boss card
             GameManager.Instance.LoadCheckpoint(1); // a checkpoint left before: its map and story stay loaded
             play.Do("click TrialUI/hallUI/next");
+            play.Shows("cardItem(Clone) [click]\n        Name \"Boss battle: fight the boss of the floor.\"");
             play.Do("click TrialUI/cardUI/content/cardItem(Clone)");
             play.Do("wait 3");
+            Assert.Equal(4, (int)RunOf(play, "tom")["card"]["select"]);
+            Assert.Equal(1, (int)RunOf(play, "tom")["status"]); // the card stays to resume until the battle ends
+            Assert.Equal(CombatMode.Trial, GameManager.Instance.CombatMode);
+            play.Do("click OverlayCanvas/PrepareUI/openEnemy");
+            play.Shows("enemyLook\n      close [button]"); // the preview opens (a boss floor has no other enemies)
             ClickChild(play, "OverlayCanvas/PrepareUI/content", 0);
             ClickChild(play, "OverlayCanvas/PrepareUI/content", 1);
             play.Do("click OverlayCanvas/PrepareUI/start");

@@ -23,6 +23,7 @@ namespace Game.Tests
                 play.Do(step == "n" ? "click OverlayCanvas/guideUI/Dialog/Next" : step == "w" ? "wait 3"
                     : drag.Length > 1 ? $"drag OverlayCanvas/guideUI {Tile(drag[0])} {Tile(drag[1])}"
                     : "click OverlayCanvas/guideUI " + (step.Contains(',') ? "Grid/" + step : "BGCanvas/FightPanel/AllObject/" + step));
+                play.Do("wait 10"); // the guide's next line after its pause, a move, an attack, the enemy turn
             }
         }
 
@@ -38,6 +39,7 @@ namespace Game.Tests
         {
             using var play = Play.InBattle(60);
             play.Do("click BGCanvas/FightPanel/start");
+            play.Do("wait 2");
             play.Shows("Name \"Captain\"");
             play.Shows("Content \"Welcome, commander! Let me show you how a battle works.\"");
             var teacher = (Hero)Cell(3, 3).Body;
@@ -60,6 +62,7 @@ namespace Game.Tests
         {
             using var play = Play.InBattle(61);
             play.Do("click BGCanvas/FightPanel/start");
+            play.Do("wait 2");
             Guide(play, "n n n n w n 0,0 0,3 1,3 n n");
             Guide(play, "3>2"); // the wrong place: the step comes again
             play.Shows("Content \"Let's try that again with different tokens.\"");
@@ -76,6 +79,7 @@ namespace Game.Tests
         {
             using var play = Play.InBattle(62);
             play.Do("click BGCanvas/FightPanel/start");
+            play.Do("wait 2");
             Guide(play, "n n 0,0");
             const string skillIcon = "hover OverlayCanvas/Enter BGCanvas/FightPanel/AllObject/MyInfo/Skills/1";
             play.Do(skillIcon);
@@ -97,6 +101,7 @@ namespace Game.Tests
         {
             using var play = Play.InBattle(63);
             play.Do("click BGCanvas/FightPanel/start");
+            play.Do("wait 2");
             Guide(play, "n n n 0,0 0,3 1,3 n 0>Collages"); // dropped back in the row: the step comes again
             play.Shows("Content \"You can keep a token for later. Drag the sword into the storage slot.\"");
             Guide(play, "n 0>Discards");

@@ -62,7 +62,7 @@ namespace Game.Tests
         public void TheNoticeOpensOnEntryAndFromItsButton()
         {
             using var play = Play.InVillage();
-            play.Shows("noticeUI\n    pages\n      Toggle[0] [toggle off] \"1\"");
+            play.Shows("noticeUI\n    pages\n      Toggle[0] [toggle on] \"1\"\n    close [button]");
             Assert.True(Active(play, "VillageUI/mask"));
             play.Do("click VillageUI/noticeUI/close");
             Assert.False(Active(play, "VillageUI/noticeUI") || Active(play, "VillageUI/mask"));

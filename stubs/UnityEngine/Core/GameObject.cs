@@ -54,7 +54,8 @@ namespace UnityEngine
 
         public T GetComponentInChildren<T>(bool includeInactive)
         {
-            var c = Below(includeInactive).SelectMany(g => g.components).FirstOrDefault(typeof(T).IsInstanceOfType);
+            // A blank object's lookup finds what an earlier one added, under a hidden object too.
+            var c = Below(includeInactive).Concat(blank ? Below(true) : new GameObject[0]).SelectMany(g => g.components).FirstOrDefault(typeof(T).IsInstanceOfType);
             return (T)(object)(c ?? (blank ? Blank.AddBelow(this, typeof(T)) : null));
         }
 

@@ -7,7 +7,7 @@ namespace DG.Tweening
     internal class TweenRunner : MonoBehaviour
     {
         static TweenRunner instance;
-        static readonly List<Tweener> tweens = new List<Tweener>();
+        internal static readonly List<Tweener> tweens = new List<Tweener>();
 
         internal static void Add(Tweener tween)
         {
