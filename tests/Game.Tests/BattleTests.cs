@@ -45,7 +45,7 @@ namespace Game.Tests
             play.Shows("content \"Bandits hold the road. Clear them out!\"");
             play.Do("click BGCanvas/FightEvent/all/next");
             Assert.Equal(1, CombatController.Instance.Round);
-            Assert.Equal(OpMode.Absorb, CombatController.Instance.Mode);
+            Assert.Equal(OpMode.Normal, CombatController.Instance.Mode);
             Assert.Empty(MapController.Instance.ShowItems);
             Assert.Equal(3, CollageController.Instance.Count); // two dealt and the knight's
         }

@@ -87,7 +87,7 @@ namespace Combat
 
         public void OnPointerDown(PointerEventData eventData)
         {
-            if (CombatController.Instance.Mode != OpMode.Absorb || eventData.button != PointerEventData.InputButton.Left)
+            if (CombatController.Instance.Mode != OpMode.Normal || eventData.button != PointerEventData.InputButton.Left)
                 return;
 
             this.isDraging = true;

@@ -836,7 +836,6 @@ namespace Combat
 
 			//所有死亡表现完后才轮到玩家
       IsYours = true;
-      ExitMode();
     }
 
     public void EndYourTurn () {
@@ -849,7 +848,6 @@ namespace Combat
       }
 
       IsYours = false;
-      ExitMode();
       if (!isEnd)
       {
         StartCoroutine(EndHeroAction());
@@ -1532,7 +1530,7 @@ namespace Combat
     public void EnterReform ()
     {
       // Reform can only be entered from the Normal mode during the player's turn.
-      if (Mode != OpMode.Absorb || !IsYours)
+      if (Mode != OpMode.Normal || !IsYours)
       {
         return;
       }
@@ -1567,8 +1565,7 @@ namespace Combat
       }
       MapController.Instance.CancelMove();
       MapController.Instance.CancelShowItems();
-      // In the player's turn the collage row may be rearranged (Absorb).
-      Mode = IsYours ? OpMode.Absorb : OpMode.Normal;
+      Mode = OpMode.Normal;
     }
     #endregion
 

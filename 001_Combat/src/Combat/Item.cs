@@ -100,7 +100,7 @@ namespace Combat
             Hero hero = Body as Hero;
             if (Body != null) // the unit panels show it within the click (tutorial 3 looks up the ally panel's skill icon next)
                 EventManager.Instance.TriggerEvent(new OrganismClick { Organism = Body });
-            if (cc.Mode == OpMode.Absorb && cc.CanAction && hero != null && hero.CanAction)
+            if (cc.Mode == OpMode.Normal && cc.CanAction && hero != null && hero.CanAction)
             {
                 cc.Current = hero;
                 cc.Mode = OpMode.Move;

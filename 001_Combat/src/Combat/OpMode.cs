@@ -9,7 +9,6 @@ namespace Combat
 
         Deploy = 1,
         Move = 2,
-        Reform = 3,
-        Absorb = 4
+        Reform = 3
     }
 }

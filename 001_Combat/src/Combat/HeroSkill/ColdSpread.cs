@@ -511,7 +511,7 @@ namespace Combat.HeroSkill
             };
             _target.OnMove += (collages) => {          
                 foreach (var item in collages)
-                    _layer += item == Collage.Left ? 1 : 0;
+                    _layer += item == (Collage)4 ? 1 : 0;
             };
             _target.canMoveAtk = false;
         }
