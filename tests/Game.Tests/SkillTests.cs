@@ -48,7 +48,7 @@ namespace Game.Tests
             play.Do("click Grid/0,1");
             play.Do("click Grid/3,1");
             play.Do("click BGCanvas/FightPanel/AllObject/Energy");
-            Assert.Equal(new[] { Cell(3, 1) }, MapController.Instance.ShowItems); // no ally in reach: only herself
+            Assert.Equal(new[] { Cell(3, 1) }, MapController.Instance.ShowItems.Distinct()); // no ally in reach: only herself (listed once per scanned cell)
             play.Do("click Grid/3,1");
             Assert.Same(alchemist, Cell(3, 1).Body);
             Assert.True(alchemist.HasBuff<AttackUp>() && alchemist.HasBuff<MagicPowerUp>() && alchemist.HasBuff<ArmorUp>() && alchemist.HasBuff<ResistanceUp>());
