@@ -151,6 +151,7 @@ namespace Game.Tests
             using var play = Play.InBattle(3);
             play.StartFight();
             play.Shows("text1 \"A boss takes up several tiles"); // the first boss fight opens the guide
+            play.Shows("text5 \"A part that falls"); // each text its own line
             play.Do("click BGCanvas/FightPanel/bossGuide/close");
             play.Hides("text1");
             play.Do("click BGCanvas/FightPanel/openGuide");

@@ -15,7 +15,7 @@ namespace Combat
         // Start is called before the first frame update
         private void Start()
         {
-            // Start runs once per component, so reopening the panel never adds a second listener nor sets the texts again.
+            // Start runs once per component, so reopening the panel never adds a second listener.
             close.onClick.AddListener(Close);
             SetGuide();
         }
@@ -25,9 +25,9 @@ namespace Combat
             // Only this field skips ParseLine; the other four get their line markers converted.
             text1.text = Localizer.GetText("GUIDE_BOSS_1");
             text2.text = Localizer.GetText("GUIDE_BOSS_2").ParseLine();
-            text3.text = Localizer.GetText("GUIDE_BOSS_1").ParseLine();
-            text4.text = Localizer.GetText("GUIDE_BOSS_1").ParseLine();
-            text5.text = Localizer.GetText("GUIDE_BOSS_1").ParseLine();
+            text3.text = Localizer.GetText("GUIDE_BOSS_3").ParseLine();
+            text4.text = Localizer.GetText("GUIDE_BOSS_4").ParseLine();
+            text5.text = Localizer.GetText("GUIDE_BOSS_5").ParseLine();
         }
         
         public void Close()
