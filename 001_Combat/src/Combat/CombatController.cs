@@ -1024,7 +1024,6 @@ namespace Combat
             skill.name = passiveSkill.name;
             skill.desc = passiveSkill.desc;
             skill.OwnTo(monster);
-            monster.OnDie += skill.UnDo; // undone when the monster dies, as its own passives are
           }
         });
       }
