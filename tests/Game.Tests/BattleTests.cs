@@ -62,6 +62,9 @@ namespace Game.Tests
             Assert.DoesNotContain(Cell(2, 2), MapController.Instance.MoveItems); // water: the knight walks on plain only
             Assert.Equal(new[] { Cell(0, 0), Cell(1, 1), Cell(0, 2) }, MapController.Instance.EdgeItems);
             play.Do("click Grid/3,1");
+            play.Do("click Grid/2,1");
+            play.Do("click Grid/3,1");
+            Assert.Equal(15, CombatController.Instance.Energy); // the one scroll of the route chosen last, none from those before
             Assert.Equal(new[] { Cell(1, 1), Cell(2, 1), Cell(3, 1) }, MapController.Instance.Route);
             Assert.NotNull(Cell(2, 1).collageRI.texture);
             Assert.True(Cell(4, 1).IsAttackable);

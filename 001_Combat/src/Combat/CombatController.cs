@@ -1512,6 +1512,7 @@ namespace Combat
       int scrolls = collages.Where(co => co == Collage.Scroll).Count();
       // Each scroll on the route adds scrollEnergy of temporary energy. This is cleared by
       // ExitMode unless it is confirmed.
+      tempEnergy = 0; // only the route chosen last counts
       AddTempEnergy(scrolls * scrollEnergy);
 
       //如果是集锦英雄，那么直接使用技能,否则开启能量释放
