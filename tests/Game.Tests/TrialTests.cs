@@ -146,6 +146,9 @@ namespace Game.Tests
             play.Do("wait 3");
             play.Shows("gold \"30\"\n    heroShows[0]\n      hpT \"0/200\"\n      Name \"Archer\"\n    heroShows[1]\n      hpT \"300/300\"\n      Name \"Knight\"");
             play.Shows("towerShows[0] [hover]\n      floorT \"11\"");
+            play.Do("click TrialUI/hallUI/next"); // the trial scene loaded again: a pick is sent once
+            play.Do("click TrialUI/cardUI/content/cardItem(Clone)");
+            play.Hides("Invalid request.");
         }
 
         [Fact]

@@ -15,7 +15,13 @@ namespace Trial
 
         void Awake()
         {
-            Singleton<EventManager>.Instance.AddListener<CardItemClick>(click => Singleton<TrialUI>.Instance.UseCard(click.Card), true);
+            Singleton<EventManager>.Instance.AddListener<CardItemClick>(UseCard, true);
+        }
+
+        // A method of this object, so the listener goes with it when the scene is left.
+        void UseCard(CardItemClick click)
+        {
+            Singleton<TrialUI>.Instance.UseCard(click.Card);
         }
 
         public void SetCard(List<View.Card> cards)
