@@ -71,6 +71,7 @@ public class FeedRat : MonoBehaviour
             // closing.
             ratUI.PostRatUnion(false, View.FacilityType.farm);
             Singleton<EventManager>.Instance.QueueEvent(new MouseTipsEvent(1, false, string.Empty, null));
+            Singleton<EventManager>.Instance.QueueEvent(new ReGetTimeEvent()); // the hall's gathering timer too
             Close();
         });
     }

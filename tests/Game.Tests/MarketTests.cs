@@ -193,6 +193,8 @@ namespace Game.Tests
             play.Do("click " + Rat + "farmRat");
             play.Do("click " + Rat + "feedRat/content/foodItem(Clone)");
             play.Shows("timeLeave \"00:29:5");
+            play.Do("hover HallUI/collect");
+            play.Shows("farmT \"00:29:5");
             Assert.Equal(1, Have(state, 301));
             state["rats"]["farm"]["end"] = DateTime.UtcNow.AddSeconds(-1);
             play.Do("click " + Rat + "content/over");
