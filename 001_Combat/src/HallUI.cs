@@ -83,6 +83,8 @@ public class HallUI : MonoBehaviour
         set.onClick.AddListener(VillageUI.Instance.OpenOptions);//设置
         exit.onClick.AddListener(VillageUI.Instance.ExitGame);//退出
         userInfo.onClick.AddListener(VillageUI.Instance.OpenUser);//个人信息看板
+        foreach (Button b in new[] { arena, team, signIn, change, events, union, level })
+            b.onClick.AddListener(VillageUI.Instance.OpenTip);//施工中
         tipToggle.onValueChanged.AddListener(isOpen => {
             tips.DOScale(isOpen ? 1 : 0, 0.2f);
             if (!isOpen)

@@ -52,6 +52,8 @@ namespace Game.Tests
                 play.Do($"click VillageUI/{panel}/{close}");
                 Assert.False(Active(play, "VillageUI/" + panel) || Active(play, "VillageUI/mask"), button);
             }
+            play.Do("click HallUI/arena");
+            play.Shows("施工中，近期开放。"); // a hall part not built yet says so
             play.Do("click HallUI/exit");
             play.Shows("text \"Quit the game?\"");
             play.Do("click TipsManager(Clone)/confirm/confirm");
