@@ -45,7 +45,7 @@ namespace Game.Tests
             play.Shows("content \"Bandits hold the road. Clear them out!\"");
             play.Do("click BGCanvas/FightEvent/all/next");
             Assert.Equal(1, CombatController.Instance.Round);
-            Assert.Equal(OpMode.Absorb, CombatController.Instance.Mode);
+            Assert.Equal(OpMode.Normal, CombatController.Instance.Mode);
             Assert.Empty(MapController.Instance.ShowItems);
             Assert.Equal(3, CollageController.Instance.Count); // two dealt and the knight's
         }
@@ -62,6 +62,9 @@ namespace Game.Tests
             Assert.DoesNotContain(Cell(2, 2), MapController.Instance.MoveItems); // water: the knight walks on plain only
             Assert.Equal(new[] { Cell(0, 0), Cell(1, 1), Cell(0, 2) }, MapController.Instance.EdgeItems);
             play.Do("click Grid/3,1");
+            play.Do("click Grid/2,1");
+            play.Do("click Grid/3,1");
+            Assert.Equal(15, CombatController.Instance.Energy); // the one scroll of the route chosen last, none from those before
             Assert.Equal(new[] { Cell(1, 1), Cell(2, 1), Cell(3, 1) }, MapController.Instance.Route);
             Assert.NotNull(Cell(2, 1).collageRI.texture);
             Assert.True(Cell(4, 1).IsAttackable);
