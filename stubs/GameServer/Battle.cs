@@ -12,13 +12,8 @@ namespace GameServer
         {
             Route("/hero/query", (p, b) => p.S["heroes"]);
             Route("/equipment/queryPage", (p, b) => p.S["equipPages"]);
-            Route("/hero/show", (p, b) =>
-            {
-                var hero = p.S["heroes"].FirstOrDefault(h => (int)h["heroId"] == (int?)b["id"]);
-                if (hero == null) return new Reply(Codes.id_not_exist);
-                hero["status"] = (bool)b["show"] ? 1 : 0;
-                return null;
-            });
+            // Deploying a hero on the prepare screen keeps nothing: its status is whether the tavern hires it out.
+            Route("/hero/show", (p, b) => p.S["heroes"].Any(h => (int)h["heroId"] == (int?)b["id"]) ? null : new Reply(Codes.id_not_exist));
             Route("/checkpoint/startCombat", (p, b) =>
             {
                 int id = (int?)b["id"] ?? 0;
@@ -33,11 +28,18 @@ namespace GameServer
                 var combat = p.S["combat"];
                 if (combat == null || (int)combat["id"] != (int?)b["id"] || (string)combat["key"] != (string)b["key"]) return new Reply(Codes.param_error);
                 p.S.Remove("combat");
-                int gold = (int?)Table("checkpoints").First(c => (int)c["id"] == (int)b["id"])["gold"] ?? 0;
+                var checkpoint = Row("checkpoints", (int)b["id"]);
+                int gold = (int?)checkpoint["gold"] ?? 0;
                 p.S["info"]["gold"] = (int)p.S["info"]["gold"] + gold;
+                // The boxes opened and the drops of the foes beaten (data/drops.json: type 1 monster, 2 organ, 3 boss).
+                Boxes(p, b["box"]);
+                var items = new JArray((b["drops"] ?? new JArray()).Select(d => Table("drops").FirstOrDefault(r => (int)r["type"] == (int)d["type"] && (int)r["id"] == (int)d["id"]))
+                    .Where(r => r != null).GroupBy(r => (int)r["itemId"]).Select(g => new JObject { ["id"] = g.Key, ["num"] = g.Sum(r => (int)r["num"]) }));
+                Give(p, items, 1);
+                if ((int)checkpoint["type"] == 4) p.S["bossDay"] = DateTime.UtcNow.AddHours(8).ToString("yyyy-MM-dd");
                 var cleared = (JArray)p.S["checkpoints"];
                 if (!cleared.Any(c => (int)c == (int)b["id"])) cleared.Add((int)b["id"]);
-                return new { gold, items = new JArray(), box = b["box"] };
+                return new { gold, items, box = b["box"] };
             });
         }
     }

@@ -38,15 +38,15 @@ namespace GameServer
             return item;
         }
 
-        // The bag's stacks of an item.
-        IEnumerable<JToken> InBag(Player p, int itemId) => Held(p).Where(i => (int)i["status"] == 1 && (int)i["itemId"] == itemId).ToList();
+        // The stacks of an item the player can use: in the bag and among the special items (the depot's stay there).
+        IEnumerable<JToken> Usable(Player p, int itemId) => Held(p).Where(i => (int)i["itemId"] == itemId && ((int)i["status"] == 1 || (int)i["status"] == 3)).ToList();
 
-        int BagSum(Player p, int itemId) => InBag(p, itemId).Sum(i => (int)i["num"]);
+        int Have(Player p, int itemId) => Usable(p, itemId).Sum(i => (int)i["num"]);
 
-        // Takes num of an item out of the bag's stacks.
+        // Takes num of an item out of the usable stacks.
         void Take(Player p, int itemId, int num)
         {
-            foreach (var i in InBag(p, itemId))
+            foreach (var i in Usable(p, itemId))
             {
                 int take = Math.Min(num, (int)i["num"]);
                 i["num"] = (int)i["num"] - take;
@@ -55,12 +55,36 @@ namespace GameServer
             }
         }
 
-        // The bag stack one more of an item goes on: one of it with room, else a new one in the first free slot; null when full.
-        JToken Room(Player p, int itemId)
+        // Puts items ({id, num}) into the bag, all or none: onto stacks of the same item up to its stack size, then into
+        // free slots below the capacity. Special items (category 7) keep one stack of their own, without a slot limit.
+        bool Put(Player p, JArray items)
         {
-            var stack = InBag(p, itemId).FirstOrDefault(i => (int)i["num"] < (int)Row("items", itemId)["layNum"]);
-            int pos = Enumerable.Range(0, Slots(p, 1)).FirstOrDefault(n => At(p, 1, n) == null, -1);
-            return stack ?? (pos < 0 ? null : NewItem(p, itemId, 1, pos));
+            var kept = Held(p).DeepClone();
+            foreach (var i in items)
+            {
+                int itemId = (int)i["id"], num = (int)i["num"];
+                bool special = (int)Row("items", itemId)["category"] == 7;
+                int status = special ? 3 : 1, lay = special ? int.MaxValue : (int)Row("items", itemId)["layNum"];
+                foreach (var s in Usable(p, itemId).Where(s => (int)s["status"] == status))
+                {
+                    int add = Math.Min(num, lay - (int)s["num"]);
+                    s["num"] = (int)s["num"] + add;
+                    num -= add;
+                }
+                for (int pos = 0; num > 0 && pos < Slots(p, status); pos++)
+                {
+                    if (At(p, status, pos) != null) continue;
+                    int add = Math.Min(num, lay);
+                    NewItem(p, itemId, status, pos)["num"] = add;
+                    num -= add;
+                }
+                if (num > 0)
+                {
+                    p.S["items"] = kept;
+                    return false;
+                }
+            }
+            return true;
         }
 
         // A mail of the auction house to a player (the goods or the gold are attached).
@@ -135,16 +159,14 @@ namespace GameServer
             });
             Route("/item/queryRecipe", (p, b) => p.S["recipes"].Select(id => new { itemId = (int)id, name = (string)Row("items", (int)id)["name"] }));
             Route("/item/getRecipe", (p, b) => Table("recipes").First(r => (int)r["itemId"] == (int)b["id"])["items"]
-                .Select(n => new { id = (int)n["id"], num = (int)n["num"], have = BagSum(p, (int)n["id"]) }));
+                .Select(n => new { id = (int)n["id"], num = (int)n["num"], have = Have(p, (int)n["id"]) }));
             Route("/item/compose", (p, b) =>
             {
                 // One of a known recipe's item, from the bag's materials into the bag.
                 var recipe = Table("recipes").First(r => (int)r["itemId"] == (int)b["id"] && p.S["recipes"].Any(id => (int)id == (int)b["id"]));
-                if (recipe["items"].Any(n => BagSum(p, (int)n["id"]) < (int)n["num"])) return new Reply(Codes.lack_of_num);
-                var room = Room(p, (int)recipe["itemId"]);
-                if (room == null) return new Reply(Codes.full_of_bag);
+                if (recipe["items"].Any(n => Have(p, (int)n["id"]) < (int)n["num"])) return new Reply(Codes.lack_of_num);
+                if (!Put(p, Cost((int)recipe["itemId"], 1))) return new Reply(Codes.full_of_bag);
                 foreach (var n in recipe["items"]) Take(p, (int)n["id"], (int)n["num"]);
-                room["num"] = (int)room["num"] + 1;
                 return null;
             });
             Route("/item/recipe", (p, b) =>
@@ -154,7 +176,7 @@ namespace GameServer
                 var recipe = Table("recipes").FirstOrDefault(r => r["items"].Count() == given.Count && r["items"].All(n => given.GetValueOrDefault((int)n["id"]) == (int)n["num"])
                     && !p.S["recipes"].Any(id => (int)id == (int)r["itemId"]));
                 if (recipe == null) return new Reply(Codes.recipe_erro);
-                if (given.Any(g => BagSum(p, g.Key) < g.Value)) return new Reply(Codes.lack_of_num);
+                if (given.Any(g => Have(p, g.Key) < g.Value)) return new Reply(Codes.lack_of_num);
                 foreach (var g in given) Take(p, g.Key, g.Value);
                 ((JArray)p.S["recipes"]).Add((int)recipe["itemId"]);
                 return null;

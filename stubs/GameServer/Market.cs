@@ -26,7 +26,7 @@ namespace GameServer
                 var refused = Pay(p, signGold, null);
                 if (refused != null) return refused;
                 p.S["signDay"] = today;
-                Give(p, heroTicket, 1);
+                Put(p, Cost(heroTicket, 1));
                 return new { id = heroTicket, num = 1 };
             });
             Route("/hero/hire", (p, b) =>
@@ -38,7 +38,6 @@ namespace GameServer
                 if (refused == null) hero["status"] = 2;
                 return refused;
             });
-            Route("/item/query", (p, b) => new JArray(p.S["items"].Where(i => (int)i["status"] == (int)b["status"])));
             Route("/equipment/query", (p, b) => p.S["equips"]);
             Route("/equipment/queryCompose", (p, b) =>
             {
@@ -95,12 +94,12 @@ namespace GameServer
                 // Stopped early, the rats bring nothing back.
                 bool done = (DateTime)site["end"] <= DateTime.UtcNow;
                 int id = (int)Table("items").First(i => (int)i["category"] == siteCategory[Array.IndexOf(sites, name)])["id"];
-                int num = (int)site["num"] * (int)site["hours"] * Level(p, name);
+                var items = Cost(id, (int)site["num"] * (int)site["hours"] * Level(p, name));
                 site["num"] = 0;
                 site["end"] = null;
                 if (!done) return null;
-                Give(p, id, num);
-                return new[] { new { id, num } };
+                Give(p, items, Array.IndexOf(sites, name) + 2);
+                return items;
             });
             Route("/facility/feed", (p, b) =>
             {
@@ -147,8 +146,6 @@ namespace GameServer
             return union;
         }
 
-        int Have(Player p, int itemId) => p.S["items"].Where(i => (int)i["itemId"] == itemId).Sum(i => (int)i["num"]);
-
         static JArray Cost(int itemId, int num) => new JArray(new JObject { ["id"] = itemId, ["num"] = num });
 
         // Rows {id, num} of a cost with the number the player has.
@@ -161,29 +158,8 @@ namespace GameServer
             if ((int)p.S["info"]["gold"] < gold) return new Reply(Codes.lack_of_gold);
             if (needs.Any(i => Have(p, (int)i["id"]) < (int)i["num"])) return new Reply(Codes.lack_of_num);
             p.S["info"]["gold"] = (int)p.S["info"]["gold"] - gold;
-            foreach (var i in needs) Give(p, (int)i["id"], -(int)i["num"]);
+            foreach (var i in needs) Take(p, (int)i["id"], (int)i["num"]);
             return null;
-        }
-
-        // Adds items to the player's first stack of them (a negative num takes them from the stacks); a new stack
-        // goes to the first free bag slot, or among the special items for the currency-like ones (category 7).
-        void Give(Player p, int itemId, int num)
-        {
-            var items = (JArray)p.S["items"];
-            foreach (var stack in items.Where(i => (int)i["itemId"] == itemId).ToList())
-            {
-                num += (int)stack["num"];
-                if (num > 0)
-                {
-                    stack["num"] = num;
-                    return;
-                }
-                stack.Remove();
-            }
-            if (num <= 0) return;
-            int status = (int)Row("items", itemId)["category"] == 7 ? 3 : 1;
-            int pos = Enumerable.Range(0, 1000).First(n => !items.Any(i => (int)i["status"] == status && (int)i["pos"] == n));
-            items.Add(new JObject { ["id"] = items.Select(i => (int)i["id"]).DefaultIfEmpty().Max() + 1, ["itemId"] = itemId, ["num"] = num, ["pos"] = pos, ["status"] = status });
         }
     }
 }

@@ -233,12 +233,9 @@ namespace GameServer
                 return null;
             });
             Route("/user/queryInfo", (p, b) => p.S["info"]);
-            Route("/user/queryFeature", (p, b) => p.S["feature"]);
-            Route("/user/viewFeature", (p, b) =>
-            {
-                p.S["feature"][(int)b["type"] == 1 ? "mail" : "chapter"] = false;
-                return null;
-            });
+            // The hall's dots: mail while a mail is unread, missions while a chapter is unread.
+            Route("/user/queryFeature", (p, b) => new { mail = p.S["mails"].Any(m => !(bool)m["isRead"]), chapter = p.S["chapters"].Any(c => !(bool)c["isRead"]) });
+            Route("/user/viewFeature", (p, b) => null);
             Route("/checkpoint/query", (p, b) => p.S["checkpoints"]);
         }
     }

@@ -22,9 +22,10 @@ namespace GameServer
                 var row = Row("mall", (int)b["id"]);
                 int num = (int)b["num"];
                 if (row == null || (int)row["tag"] > 5 || num <= 0) return new Reply(Codes.id_not_exist);
+                // The buy panel shows a shortage of diamonds as one of coins.
                 var lack = Pay(p, (int)row["currency"], (int)row["price"] * num);
-                if (lack != null) return lack;
-                Give(p, new JArray(new JObject { ["id"] = row["itemId"], ["num"] = num }));
+                if (lack != null) return new Reply(lack.code == Codes.lack_of_gold ? lack.code : Codes.lack_of_num);
+                Give(p, Cost((int)row["itemId"], num), 5);
                 return null;
             });
             Route("/mall/buyGift", (p, b) =>
@@ -39,8 +40,8 @@ namespace GameServer
                 var lack = Pay(p, 2, (int)row["price"]);
                 if (lack != null) return lack;
                 p.S["gifts"][id] = bought + 1;
-                foreach (var k in boxKeys.Take(3)) p.S["info"][k] = (int)p.S["info"][k] + (int)row["content"][k];
-                Give(p, (JArray)row["content"]["items"]);
+                Boxes(p, row["content"]);
+                Give(p, (JArray)row["content"]["items"], 5);
                 return null;
             });
             // Steam asks the player to pay; its answer comes back through /steam/finalizeTxn.
@@ -48,9 +49,11 @@ namespace GameServer
             {
                 var row = Row("mall", (int)b["id"]);
                 if (row == null || (int)row["tag"] != 6) return new Reply(Codes.id_not_exist);
-                ((JArray)p.S["orders"]).Add(new JObject { ["orderId"] = random.Next(1, int.MaxValue).ToString(), ["id"] = row["id"] });
+                ((JArray)p.S["orders"]).Add(new JObject { ["orderId"] = random.Next(1, int.MaxValue).ToString(), ["id"] = row["id"], ["steamId"] = b["steamId"] });
                 return null;
             });
+            // Steam's side: the open orders of a Steam user, which the Steam stand-in in the game asks its user about.
+            Route("/steam/pendingTxn", (p, b) => Accounts.Values.SelectMany(a => a.S["orders"]).Where(o => (string)o["steamId"] == (string)b["steamId"]).Select(o => o["orderId"]).ToList(), true);
             Route("/steam/finalizeTxn", (p, b) =>
             {
                 var order = p.S["orders"].FirstOrDefault(o => (string)o["orderId"] == (string)b["orderId"]);
@@ -95,6 +98,12 @@ namespace GameServer
 
         JToken Mail(Player p, int id) { return p.S["mails"].FirstOrDefault(m => (int)m["id"] == id); }
 
+        // Adds the boxes of a reward ({normalBox, middleBox, seniorBox, vipBox}, each optional) to the player's.
+        void Boxes(Player p, JToken box)
+        {
+            foreach (var k in boxKeys) p.S["info"][k] = (int)p.S["info"][k] + ((int?)box?[k] ?? 0);
+        }
+
         // Takes a price in a currency (1 gold, 2 diamond, 3 hero coin, 4 rat coin); the coins are items.
         Reply Pay(Player p, int currency, int price)
         {
@@ -105,65 +114,21 @@ namespace GameServer
                 p.S["info"][key] = (int)p.S["info"][key] - price;
                 return null;
             }
-            var stacks = p.S["items"].Where(i => (int)i["itemId"] == (currency == 3 ? 99999 : 99991)).ToList();
-            if (stacks.Sum(i => (int)i["num"]) < price) return new Reply(Codes.lack_of_num);
-            foreach (var s in stacks)
-            {
-                int take = Math.Min(price, (int)s["num"]);
-                s["num"] = (int)s["num"] - take;
-                price -= take;
-                if ((int)s["num"] == 0) s.Remove();
-            }
-            return null;
+            return Pay(p, 0, Cost(currency == 3 ? heroTicket : ratCoin, price));
         }
 
-        // Bought goods go to the bag, or by mail when it is full (access 5: the shop).
-        void Give(Player p, JArray items)
+        // Goods go to the bag, or by mail when it is full; access tells where from (1 a stage, 2-4 the farm, mine,
+        // fishing, 5 the shop, 6 the lab, 7 a mission).
+        void Give(Player p, JArray items, int access)
         {
             if (Put(p, items)) return;
             var mails = (JArray)p.S["mails"];
             mails.Add(new JObject
             {
                 ["id"] = mails.Select(m => (int)m["id"]).DefaultIfEmpty(0).Max() + 1, ["type"] = 4, ["isRead"] = false, ["gold"] = 0,
-                ["createdAt"] = DateTime.UtcNow, ["content"] = new JObject { ["access"] = 5 },
+                ["createdAt"] = DateTime.UtcNow, ["content"] = new JObject { ["access"] = access },
                 ["mailItems"] = new JArray(items.Select(i => new JObject { ["itemId"] = i["id"], ["num"] = i["num"] })),
             });
-        }
-
-        // Puts items ({id, num}) into the bag, all or none: onto stacks of the same item up to its stack size, then into
-        // free slots below the capacity. Special items (category 7) keep one stack of their own, without a slot limit.
-        bool Put(Player p, JArray items)
-        {
-            var kept = p.S["items"].DeepClone();
-            var have = (JArray)p.S["items"];
-            foreach (var i in items)
-            {
-                int itemId = (int)i["id"], num = (int)i["num"];
-                bool special = (int)Row("items", itemId)["category"] == 7;
-                int status = special ? 3 : 1, lay = special ? int.MaxValue : (int)Row("items", itemId)["layNum"];
-                foreach (var s in have.Where(s => (int)s["itemId"] == itemId && (int)s["status"] == status))
-                {
-                    int add = Math.Min(num, lay - (int)s["num"]);
-                    s["num"] = (int)s["num"] + add;
-                    num -= add;
-                }
-                for (int pos = 0; num > 0 && (special || pos < (int)p.S["info"]["capacity"]); pos++)
-                {
-                    if (have.Any(s => (int)s["status"] == status && (int)s["pos"] == pos)) continue;
-                    int add = Math.Min(num, lay);
-                    have.Add(new JObject
-                    {
-                        ["id"] = have.Select(s => (int)s["id"]).DefaultIfEmpty(0).Max() + 1, ["itemId"] = itemId, ["num"] = add, ["pos"] = pos, ["status"] = status,
-                    });
-                    num -= add;
-                }
-                if (num > 0)
-                {
-                    p.S["items"] = kept;
-                    return false;
-                }
-            }
-            return true;
         }
     }
 }

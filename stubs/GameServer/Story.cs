@@ -34,7 +34,7 @@ namespace GameServer
                     if (items.Any(i => Have(p, (int)i["id"]) < (int)i["num"])) return new Reply(Codes.lack_of_num);
                     int cp = (int?)task["checkpoint"] ?? 0;
                     if (cp > 0 && !p.S["checkpoints"].Any(c => (int)c == cp)) return new Reply(cp_not_succeed);
-                    foreach (var i in items) Give(p, (int)i["id"], -(int)i["num"]);
+                    foreach (var i in items) Take(p, (int)i["id"], (int)i["num"]);
                 }
                 if (nextId > 0 && !content["next"].Any(n => (int)n["id"] == nextId)) return new Reply(Codes.id_not_exist);
                 Plots(p).Remove(id.ToString());
@@ -64,10 +64,14 @@ namespace GameServer
             var info = p.S["info"];
             info["gold"] = (int)info["gold"] + ((int?)reward["gold"] ?? 0);
             foreach (var f in new[] { "oran", "zanty", "elf", "parliament" }) info[f] = (int)info[f] + ((int?)reward["prestige"]?[f] ?? 0);
-            foreach (var i in reward["items"] ?? new JArray()) Give(p, (int)i["id"], (int)i["num"]);
+            if (reward["items"] != null) Give(p, (JArray)reward["items"], 7);
+            // A hero given is owned (status 2), in its own row when the player has one (a hero for hire).
             var heroes = (JArray)p.S["heroes"];
             foreach (var h in reward["heroes"] ?? new JArray())
-                heroes.Add(new JObject { ["id"] = heroes.Count + 1, ["heroId"] = h, ["status"] = 2 });
+            {
+                if (!heroes.Any(x => (int)x["heroId"] == (int)h)) heroes.Add(new JObject { ["id"] = heroes.Count + 1, ["heroId"] = h });
+                heroes.First(x => (int)x["heroId"] == (int)h)["status"] = 2;
+            }
         }
     }
 }

@@ -169,8 +169,9 @@ namespace GameServer
                 // Scores: the coins, 100 a boss beaten (every tenth floor), 100 a statue at level 5; triumph adds 4% a level.
                 int gold = (int)t["gold"], step = (int)t["floor"] / 10 * 100, statue = statues.Count(s => (int)t["statue"][s] == 5) * 100;
                 int total = (gold + step + statue) * (100 + 4 * (int)t["statue"]["triumph"]) / 100;
-                var reward = new { gold = total, items = new object[0], box = new { normalBox = (int)t["floor"] / 5, middleBox = (int)t["floor"] / 10, seniorBox = (int)t["floor"] / 20, vipBox = 0 } };
+                var reward = JObject.FromObject(new { gold = total, items = new object[0], box = new { normalBox = (int)t["floor"] / 5, middleBox = (int)t["floor"] / 10, seniorBox = (int)t["floor"] / 20, vipBox = 0 } });
                 p.S["info"]["gold"] = (int)p.S["info"]["gold"] + total;
+                Boxes(p, reward["box"]);
                 if (!(p.S["trialBest"] is JObject) || (int)p.S["trialBest"]["point"] < total)
                     p.S["trialBest"] = JObject.FromObject(new { point = total, hero = t["hero"].Select(h => (int)h["id"]) });
                 p.S["trial"] = null;

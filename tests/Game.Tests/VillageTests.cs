@@ -26,17 +26,21 @@ namespace Game.Tests
             play.Shows("openTop [toggle on]\n  tipToggle [toggle on]");
             Assert.False(GameManager.Instance.ReadData<UIFirstData>("CityFirst").isFirst);
 
-            // New chapter news reaches the dot within 10 s; the clock is rewritten each minute.
+            // The unread chapter and mails light their dots within 10 s; the clock is rewritten each minute.
             var clock = play.Find("HallUI/timeShow").GetComponent<Text>();
             clock.text = "";
-            play.Server.Accounts["steam:vic"].S["feature"]["chapter"] = true;
             play.Do("wait 61");
             var dot = play.Find("HallUI/missionPoint").GetComponent<Image>();
-            Assert.True(dot.enabled);
+            Assert.True(dot.enabled && play.Find("HallUI/mailPoint").GetComponent<Image>().enabled);
             Assert.StartsWith("Server time (GMT+8): " + GameManager.Instance.ServerTime.ToString("yyyy-MM-dd"), clock.text);
             play.Do("click HallUI/mission");
             Assert.False(dot.enabled);
-            Assert.False((bool)play.Server.Accounts["steam:vic"].S["feature"]["chapter"]);
+            // Once the chapter is read, the mission dot stays dark; the mails still light theirs.
+            play.Do("click VillageUI/missionUI/chapters/ChapterItem(Clone)");
+            play.Do("click VillageUI/missionUI/close");
+            play.Do("wait 11");
+            Assert.False(dot.enabled);
+            Assert.True(play.Find("HallUI/mailPoint").GetComponent<Image>().enabled);
         }
 
         [Fact]
