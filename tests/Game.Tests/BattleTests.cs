@@ -38,6 +38,7 @@ namespace Game.Tests
             using var play = Play.InBattle(1);
             play.Do("click OverlayCanvas/PrepareUI/content/PreHero(Clone)");
             Assert.Equal("Knight", ((Hero)Cell(0, 1).Body).cname);
+            Assert.Equal(0, (int)play.Server.Accounts["steam:vic"].S["heroes"][0]["status"]); // deployed, not for hire
             play.Do("click OverlayCanvas/PrepareUI/content/PreHero(Clone)");
             Assert.Null(Cell(0, 1).Body);
             Assert.Empty(CombatController.Instance.Heroes);
@@ -152,14 +153,32 @@ namespace Game.Tests
             play.Do("click BGCanvas/FightPanel/AllObject/Bottom/Over");
             play.Do("click Grid/3,1");
             play.Do("click Grid/4,1");
+            CombatController.Instance.AddDrop(1, 1); // a bandit beaten on the way
             play.Do("click Grid/4,1"); // the gate: the knight escapes, and no hero is left
             Assert.True(UnityEngine.Object.FindObjectOfType<ResultUI>().Result.isWin);
             play.Do("click BGCanvas/ResultUI/next");
             play.Shows("common \"150\"");
-            play.Shows("AwardBox(Clone)"); // the box the knight opened on the way
+            play.Shows("AwardBox(Clone) [hover]\n          numT \"1\""); // the box the knight opened on the way
+            play.Shows("AwardItem(Clone)"); // the bandit's iron ore
             play.Do("click BGCanvas/ResultUI/resultReward/back");
             play.Shows("gold \"1150\"");
-            Assert.Contains(2, play.Server.Accounts["steam:vic"].S["checkpoints"].ToObject<int[]>());
+            var state = play.Server.Accounts["steam:vic"].S;
+            Assert.Contains(2, state["checkpoints"].ToObject<int[]>());
+            Assert.Equal(2, (int)state["info"]["normalBox"]);
+            Assert.Equal(3, state["items"].Where(i => (int)i["itemId"] == 3002).Sum(i => (int)i["num"]));
+        }
+
+        [Fact]
+        public void BeatingABossClosesTheBossForTheDay()
+        {
+            using var play = Play.InBattle(3);
+            play.StartFight();
+            play.Do("click BGCanvas/FightPanel/bossGuide/close");
+            CombatController.Instance.Heroes[0].Attack(CombatController.Instance.boss, new Damage(0, 0, 100000));
+            play.Do("wait 1");
+            play.Do("click BGCanvas/ResultUI/next");
+            play.Shows("common \"300\"");
+            Assert.Equal(System.DateTime.UtcNow.AddHours(8).ToString("yyyy-MM-dd"), (string)play.Server.Accounts["steam:vic"].S["bossDay"]);
         }
 
         [Fact]

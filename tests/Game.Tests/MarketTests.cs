@@ -113,6 +113,7 @@ namespace Game.Tests
         public void WorkshopCraftsWithTheMaterialsAndGoldItNeeds()
         {
             using var play = InMarket("smi", out var state);
+            ((JArray)state["items"]).Add(JObject.Parse("{ id: 90, itemId: 101, num: 2, pos: 0, status: 2 }")); // in the depot, out of reach
             play.Do("click " + P + "weapon");
             Assert.True(play.Find(Weapon + "tipToggle").GetComponent<Toggle>().isOn); // first visit
             var sword = play.Find(Weapon + "wood/woodItem").GetComponent<MarketEquipItem>();
@@ -130,7 +131,7 @@ namespace Game.Tests
             play.Do("click " + Weapon + "compound/compose");
             Assert.True(sword.IsLight);
             Assert.Equal(950, (int)state["info"]["gold"]);
-            Assert.Equal(0, Have(state, 101));
+            Assert.Equal(2, Have(state, 101));
             play.Do("click " + Weapon + "close");
             play.Do("click " + P + "weapon");
             Assert.False(play.Find(Weapon + "tipToggle").GetComponent<Toggle>().isOn);
@@ -195,11 +196,14 @@ namespace Game.Tests
             play.Shows("timeLeave \"00:29:5");
             Assert.Equal(1, Have(state, 301));
             state["rats"]["farm"]["end"] = DateTime.UtcNow.AddSeconds(-1);
+            state["info"]["capacity"] = 5; // a full bag: the wheat comes by mail from the farm
             play.Do("click " + Rat + "content/over");
             play.Do("click TipsManager(Clone)/confirm/confirm");
             play.Do("click " + Rat + "pickCard/content/cardItem(Clone)");
             play.Shows("numT \"2\"");
-            Assert.Equal(2, Have(state, 101));
+            Assert.Equal(0, Have(state, 101));
+            var mail = state["mails"].Last();
+            Assert.Equal((2, 101, 2), ((int)mail["content"]["access"], (int)mail["mailItems"][0]["itemId"], (int)mail["mailItems"][0]["num"]));
             play.Do("click " + Rat + "buyRat");
             play.Shows("text \"Buy a rat for 5 rat coins?\\nYou have 10 rat coins.\"");
             play.Do("click TipsManager(Clone)/confirm/confirm");

@@ -57,6 +57,13 @@ namespace Game.Tests
             play.Do("click " + Shop + "content/ShopGoodsItem(Clone)/buy");
             play.Do("click " + Shop + "batchBuy/sure");
             play.Shows("note \"You don't have enough.\"");
+            // 11 crystal shards cost 22 of the player's 20 diamonds.
+            play.Do("click " + Shop + "batchBuy/cancel");
+            play.Do("click " + Shop + "types[3]");
+            play.Do("click " + Shop + "content/ShopGoodsItem(Clone)/buy");
+            play.Do("type " + Shop + "batchBuy/numInput 11");
+            play.Do("click " + Shop + "batchBuy/sure");
+            play.Shows("note \"You don't have enough.\"");
             Assert.Equal(1000, (int)State(play, "sam")["info"]["gold"]);
             Assert.Empty(State(play, "sam")["items"]);
         }
@@ -95,10 +102,10 @@ namespace Game.Tests
             play.Do("wait 0.5");
             play.Shows("note \"Purchase complete.\"");
             Assert.Equal(6, (int)State(play, "sam")["info"]["auction"]);
-            // Unpaid: Steam's cancel leaves the account as it was.
+            // Unpaid: with no one to approve it, Steam answers not authorized and the account stays as it was.
             play.Do("click " + Shop + "content/ShopServiceItem(Clone)/buy");
-            SteamTest.Authorize(ulong.Parse((string)orders.Single()["orderId"]), false);
-            play.Do("wait 0.5");
+            Assert.Single(orders);
+            play.Do("wait 2");
             play.Shows("note \"Purchase cancelled.\"");
             Assert.Equal(6, (int)State(play, "sam")["info"]["auction"]);
             Assert.Empty(orders);

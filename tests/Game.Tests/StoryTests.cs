@@ -85,7 +85,7 @@ namespace Game.Tests
             var state = State(play, "ora");
             Assert.Equal(4, Ore(play, "ora"));
             Assert.Equal(20, (int)state["info"]["oran"]);
-            Assert.Equal(41, (int)state["heroes"].Last()["heroId"]);
+            Assert.Equal(2, (int)state["heroes"].Single(h => (int)h["heroId"] == 41)["status"]); // the Priest for hire is owned
         }
 
         [Fact]

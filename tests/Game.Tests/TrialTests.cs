@@ -238,6 +238,8 @@ namespace Game.Tests
             play.Shows("start [button]");
             play.Shows("rankeMe\n      rank \"1\"\n      Name \"fin\"\n      score \"135\"");
             Assert.Equal(1135, (int)play.Server.Accounts["steam:fin"].S["info"]["gold"]);
+            Assert.Equal(3, (int)play.Server.Accounts["steam:fin"].S["info"]["normalBox"]); // the player's one and two won
+            Assert.Equal(1, (int)play.Server.Accounts["steam:fin"].S["info"]["middleBox"]);
         }
 
         [Fact]

@@ -54,14 +54,14 @@ namespace Steamworks
     }
 
     // Steam's overlay for the micro-transactions the game's server starts for the Steam user (the server stand-in lists
-    // them at /steam/pendingTxn). Nobody here pays: an order still open at the next look, Overlay seconds later, is
-    // answered not authorized. A hidden object kept across scenes (re-created if destroyed) looks each frame it is due.
+    // them at /steam/pendingTxn). Nobody here pays: an order still open Overlay seconds after Steam first saw it is
+    // answered not authorized. A hidden object kept across scenes (re-created if destroyed) looks every Look seconds.
     internal class MicroTxnRunner : UnityEngine.MonoBehaviour
     {
-        const float Overlay = 2f;
+        const float Overlay = 2f, Look = 0.5f;
         static MicroTxnRunner instance;
         static readonly HttpClient client = new HttpClient();
-        HashSet<string> asked = new HashSet<string>();
+        Dictionary<string, float> seen = new Dictionary<string, float>();
         float next;
 
         internal static void Watch()
@@ -76,20 +76,21 @@ namespace Steamworks
 
         void Update()
         {
-            if (UnityEngine.Time.time < next)
+            float now = UnityEngine.Time.time;
+            if (now < next)
             {
                 return;
             }
-            next = UnityEngine.Time.time + Overlay;
+            next = now + Look;
             var body = new JObject { ["steamId"] = SteamUser.GetSteamID().ToString() }.ToString();
             var reply = client.PostAsync(Environment.GetEnvironmentVariable("GAME_SERVER_URL") + "/steam/pendingTxn",
                 new StringContent(body, Encoding.UTF8, "application/json")).Result.Content.ReadAsStringAsync().Result;
-            var open = JObject.Parse(reply)["content"].Select(o => (string)o).ToList();
-            foreach (var order in open.Where(asked.Contains))
+            seen = JObject.Parse(reply)["content"].Select(o => (string)o).ToDictionary(o => o, o => seen.TryGetValue(o, out var at) ? at : now);
+            foreach (var order in seen.Where(o => now - o.Value >= Overlay).Select(o => o.Key).ToList())
             {
+                seen.Remove(order);
                 Callback<MicroTxnAuthorizationResponse_t>.Fire(new MicroTxnAuthorizationResponse_t { m_ulOrderID = ulong.Parse(order) });
             }
-            asked = new HashSet<string>(open);
         }
     }
 }
