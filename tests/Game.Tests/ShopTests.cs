@@ -51,19 +51,16 @@ namespace Game.Tests
             play.Do("click " + Shop + "batchBuy/delete");
             play.Do("click " + Shop + "batchBuy/sure");
             play.Shows("note \"Enter an amount.\"");
-            // Zanty fish costs rat coins, which this player has none of.
-            play.Do("click " + Shop + "batchBuy/cancel");
-            play.Do("click " + Shop + "types[1]");
-            play.Do("click " + Shop + "content/ShopGoodsItem(Clone)/buy");
-            play.Do("click " + Shop + "batchBuy/sure");
-            play.Shows("note \"You don't have enough.\"");
-            // 11 crystal shards cost 22 of the player's 20 diamonds.
-            play.Do("click " + Shop + "batchBuy/cancel");
-            play.Do("click " + Shop + "types[3]");
-            play.Do("click " + Shop + "content/ShopGoodsItem(Clone)/buy");
-            play.Do("type " + Shop + "batchBuy/numInput 11");
-            play.Do("click " + Shop + "batchBuy/sure");
-            play.Shows("note \"You don't have enough.\"");
+            // Zanty fish costs rat coins, which this player has none of; 11 crystal shards cost 22 of the player's 20 diamonds.
+            foreach (var (tab, num) in new[] { ("types[1]", 1), ("types[3]", 11) })
+            {
+                play.Do("click " + Shop + "batchBuy/cancel");
+                play.Do("click " + Shop + tab);
+                play.Do("click " + Shop + "content/ShopGoodsItem(Clone)/buy");
+                play.Do("type " + Shop + "batchBuy/numInput " + num);
+                play.Do("click " + Shop + "batchBuy/sure");
+                play.Shows("note \"You don't have enough.\"");
+            }
             Assert.Equal(1000, (int)State(play, "sam")["info"]["gold"]);
             Assert.Empty(State(play, "sam")["items"]);
         }
