@@ -33,7 +33,7 @@ namespace GameServer
                 p.S["info"]["gold"] = (int)p.S["info"]["gold"] + gold;
                 // The boxes opened and the drops of the foes beaten (data/drops.json: type 1 monster, 2 organ, 3 boss).
                 Boxes(p, b["box"]);
-                var items = new JArray((b["drops"] ?? new JArray()).Select(d => Table("drops").FirstOrDefault(r => (int)r["type"] == (int)d["type"] && (int)r["id"] == (int)d["id"]))
+                var items = new JArray((b["drops"] as JArray ?? new JArray()).Select(d => Table("drops").FirstOrDefault(r => (int)r["type"] == (int)d["type"] && (int)r["id"] == (int)d["id"]))
                     .Where(r => r != null).GroupBy(r => (int)r["itemId"]).Select(g => new JObject { ["id"] = g.Key, ["num"] = g.Sum(r => (int)r["num"]) }));
                 Give(p, items, 1);
                 if ((int)checkpoint["type"] == 4) p.S["bossDay"] = DateTime.UtcNow.AddHours(8).ToString("yyyy-MM-dd");

@@ -101,7 +101,7 @@ namespace GameServer
         // Adds the boxes of a reward ({normalBox, middleBox, seniorBox, vipBox}, each optional) to the player's.
         void Boxes(Player p, JToken box)
         {
-            foreach (var k in boxKeys) p.S["info"][k] = (int)p.S["info"][k] + ((int?)box?[k] ?? 0);
+            foreach (var k in boxKeys) p.S["info"][k] = (int)p.S["info"][k] + ((int?)(box as JObject)?[k] ?? 0);
         }
 
         // Takes a price in a currency (1 gold, 2 diamond, 3 hero coin, 4 rat coin); the coins are items.
