@@ -51,12 +51,16 @@ namespace Game.Tests
             play.Do("click " + Shop + "batchBuy/delete");
             play.Do("click " + Shop + "batchBuy/sure");
             play.Shows("note \"Enter an amount.\"");
-            // Zanty fish costs rat coins, which this player has none of.
-            play.Do("click " + Shop + "batchBuy/cancel");
-            play.Do("click " + Shop + "types[1]");
-            play.Do("click " + Shop + "content/ShopGoodsItem(Clone)/buy");
-            play.Do("click " + Shop + "batchBuy/sure");
-            play.Shows("note \"You don't have enough.\"");
+            // Zanty fish costs rat coins, which this player has none of; 11 crystal shards cost 22 of the player's 20 diamonds.
+            foreach (var (tab, num) in new[] { ("types[1]", 1), ("types[3]", 11) })
+            {
+                play.Do("click " + Shop + "batchBuy/cancel");
+                play.Do("click " + Shop + tab);
+                play.Do("click " + Shop + "content/ShopGoodsItem(Clone)/buy");
+                play.Do("type " + Shop + "batchBuy/numInput " + num);
+                play.Do("click " + Shop + "batchBuy/sure");
+                play.Shows("note \"You don't have enough.\"");
+            }
             Assert.Equal(1000, (int)State(play, "sam")["info"]["gold"]);
             Assert.Empty(State(play, "sam")["items"]);
         }
@@ -95,10 +99,10 @@ namespace Game.Tests
             play.Do("wait 0.5");
             play.Shows("note \"Purchase complete.\"");
             Assert.Equal(6, (int)State(play, "sam")["info"]["auction"]);
-            // Unpaid: Steam's cancel leaves the account as it was.
+            // Unpaid: with no one to approve it, Steam answers not authorized and the account stays as it was.
             play.Do("click " + Shop + "content/ShopServiceItem(Clone)/buy");
-            SteamTest.Authorize(ulong.Parse((string)orders.Single()["orderId"]), false);
-            play.Do("wait 0.5");
+            Assert.Single(orders);
+            play.Do("wait 2");
             play.Shows("note \"Purchase cancelled.\"");
             Assert.Equal(6, (int)State(play, "sam")["info"]["auction"]);
             Assert.Empty(orders);
