@@ -28,7 +28,7 @@ namespace Game.Tests
             var plate = UnityEngine.Object.FindObjectOfType<BackgroundUI>().plateT.GetChild(0) as UnityEngine.RectTransform;
             Assert.Equal(new UnityEngine.Vector2(244, 122), plate.sizeDelta); // a 320x160 image covers two cells
             Assert.Equal(7, GameManager.Instance.GetPointMusic());
-            play.Shows("Win conditions：</color></size>\\n   Defeat all enemies");
+            play.Shows("Win conditions：</color></size>\\n   Defeat all enemies\\n <size=25><color=#EA2136FF>Loss conditions：</color></size>\\n   Any of your heroes falls");
             play.Shows("start [button]");
         }
 
