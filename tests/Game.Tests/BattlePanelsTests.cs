@@ -122,7 +122,7 @@ namespace Game.Tests
             play.Do("click Grid/3,1");
             play.Do("click Grid/4,1"); // the chartlet where he stops gives him AttackUp
             play.Do("hover " + Hud + "MyInfo/Buffs/BuffInfo(Clone)");
-            play.Shows("AttackUp</color>:</size>\\nAttackUp");
+            play.Shows("Attack Up</color>:</size>\\nAttack +15% for each layer.");
         }
 
         [Fact]
