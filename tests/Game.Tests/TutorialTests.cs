@@ -62,10 +62,12 @@ namespace Game.Tests
             play.Do("click BGCanvas/FightPanel/start");
             Guide(play, "n n n n w n 0,0 0,3 1,3 n n");
             Guide(play, "3>2"); // the wrong place: the step comes again
-            play.Shows("Content \"Let's try that again with different tokens.\"");
+            play.Shows("Content \"Let's try again with new tokens. Drag the sword token to the marked place at the front of the row.\"");
             Guide(play, "n 3>0");
             Assert.Equal(Collage.Sword, CollageController.Instance.collagePanel.GetChild(0).GetComponent<CollageItem>().collage);
-            Guide(play, "n 0,0 0,3 1,3 n n w n n 0,3 3,3 4,3 n n 0,3 3,3 4,3 n n w n 3,3 7,3 7,3 n n n n n w n w 7,3 2,3 2,3");
+            Guide(play, "n 0,0 0,3 1,3 n n w n n 0,3 3,3 4,3 n n 0,3 3,3 4,3 n n w n 3,3 7,3 7,3");
+            Assert.Equal(54, Cell(7, 3).Body.hp); // four hearts from 6/60, the potion's 20% each
+            Guide(play, "n n n n n w n w 7,3 2,3 2,3");
             Assert.Equal("Mentor", Cell(2, 3).Body.cname);
             Guide(play, "n");
             Won(play, 61);
@@ -79,7 +81,7 @@ namespace Game.Tests
             Guide(play, "n n 0,0");
             const string skillIcon = "hover OverlayCanvas/Enter BGCanvas/FightPanel/AllObject/MyInfo/Skills/1";
             play.Do(skillIcon);
-            play.Shows("Content \"This is my skill. Point at the icon to read what it does.\"");
+            play.Shows("Content \"This is my skill. Its tip tells you what it does.\"");
             play.Shows("Rally"); // the icon's tip
             Guide(play, "n n n n 0,3 n Energy n 1,3"); // the energy skill from the flag
             Assert.Null(Cell(1, 3).Body);
@@ -106,7 +108,10 @@ namespace Game.Tests
             Assert.Contains(Collage.Sword, CollageController.Instance.collagePanel.GetComponentsInChildren<CollageItem>().Select(c => c.collage));
             Guide(play, "n 0,3 5,3 6,3 n n n w n n Bottom/Over w n n n n n 5,3 7,3 8,3");
             Assert.Equal(new[] { "Mentor", "Ogre", "Squire" }, new[] { Cell(7, 3), Cell(8, 3), Cell(8, 0) }.Select(c => c.Body.cname));
-            Guide(play, "n n n n n n Tech 8,1 6,1 n n n Tech 7,0 8,3 n 8,0 8,2 8,3 Bottom/Over w 8,2 8,3 n n n");
+            Guide(play, "n n n n n n Tech 8,1 6,1 n n n Tech 7,0 8,3 n 8,0 8,2 8,3 Bottom/Over w 8,2 8,3");
+            Assert.Equal("Squire", Cell(8, 2).Body.cname); // the ogre can't hit the squire beside it, he strikes last
+            Assert.Null(Cell(8, 3).Body);
+            Guide(play, "n n n");
             Won(play, 63);
         }
     }
