@@ -180,8 +180,7 @@ namespace Example
             var common = Add<MouseTipsCommon>(null);
             common.gameObject.AddComponent<HorizontalLayoutGroup>();
             Add<Text>(Add<Transform>(common.gameObject, "Info").gameObject, "text");
-            var terms = Add<TermContent>(common.gameObject, "Terms").gameObject;
-            for (int i = 0; i < 3; i++) Add<Text>(Add<TermItem>(terms, $"term[{i}]").gameObject, "text");
+            Terms(common.gameObject);
             var name = Add<Text>(null, "MouseTipsName");
             name.gameObject.AddComponent<MouseTipsName>();
             Add<Text>(name.gameObject, "Text");
@@ -523,8 +522,15 @@ namespace Example
         {
             var tip = Add<UnityEngine.UI.HorizontalLayoutGroup>(parent, typeof(T).Name);
             Add<UnityEngine.UI.Text>(Add<Transform>(tip.gameObject, "Info").gameObject, "Text");
-            Add<TermContent>(tip.gameObject, "Terms");
+            Terms(tip.gameObject);
             return tip.gameObject.AddComponent<T>();
+        }
+
+        // A tooltip's "Terms" panel with the rows it fills.
+        static void Terms(GameObject tip)
+        {
+            var terms = Add<TermContent>(tip, "Terms").gameObject;
+            for (int i = 0; i < 3; i++) Add<Text>(Add<TermItem>(terms, $"term[{i}]").gameObject, "text");
         }
 
         // The trial scene. Arrays whose length or sibling order the code relies on are laid out here: six statues

@@ -222,7 +222,7 @@ namespace Game.Tests
             using var play = Play.InVillage("tia");
             EventManager.Instance.QueueEvent(new MouseTipsEvent(1, true, "Blade", new List<int> { 901, 902 }));
             play.Do("wait 0.1");
-            play.Shows("term[0]\n      text \"<size=20><color=#FF6529FF>Bleed</color></size>：<color=#2BA7FFFF>Loses HP at the start of each turn.</color>\"\n    term[1]\n      text \"<size=20><color=#FF6529FF>Burn");
+            play.Shows("term[0]\n      text \"<size=20><color=#FF6529FF>Bleed</color></size>：<color=#2BA7FFFF>Loses HP at the end of each turn.</color>\"\n    term[1]\n      text \"<size=20><color=#FF6529FF>Burn");
             EventManager.Instance.QueueEvent(new MouseTipsEvent(1, true, "Axe", new List<int> { 901, 999 }));
             play.Do("wait 0.1");
             play.Shows("Bleed");
