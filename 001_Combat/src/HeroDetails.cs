@@ -42,7 +42,9 @@ public class HeroDetails : MonoBehaviour
         Singleton<BundleManager>.Instance.LoadImage(BundleConfig.SPRITE_HERO + hero.id, SpriteType.card.ToString(), icon);
         heroName.text = hero.name;
         attr.text = Attributes(hero);
-        skill.text = hero.skill == null ? string.Empty : hero.skill.name + "\n" + hero.skill.desc;
+        string desc = string.Empty;
+        hero.skill?.desc.ExtractTerm(out desc); // the term marks are shown as their words
+        skill.text = hero.skill == null ? string.Empty : hero.skill.name + "\n" + desc;
     }
 
     // One line per attribute: "HP 300", ...

@@ -93,7 +93,7 @@ namespace UnityEngine
         }
 
         // Whether a tween that loops for ever drives o (a glow never settles).
-        public static bool Looping(Object o) => DG.Tweening.TweenRunner.tweens.Exists(t => t.active && t.loops < 0 && t.target == o);
+        public static bool Looping(Object o) => DG.Tweening.TweenRunner.tweens.Exists(t => t.active && t.loops < 0 && ReferenceEquals(t.target, o));
 
         // Root objects of all loaded scenes, DontDestroyOnLoad ones included, in creation order.
         public static GameObject[] Roots() => objects.Where(g => g.transform.parent == null).ToArray();
