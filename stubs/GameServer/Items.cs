@@ -102,7 +102,7 @@ namespace GameServer
         void Items()
         {
             Route("/item/query", (p, b) => new JArray(Held(p).Where(i => (int)i["status"] == (int)b["status"])));
-            Route("/item/sum", (p, b) => Held(p).Where(i => (int)i["itemId"] == (int)b["id"]).Sum(i => (int)i["num"]));
+            Route("/item/sum", (p, b) => Have(p, (int)b["id"]));
             Route("/item/move", (p, b) =>
             {
                 var item = Held(p).FirstOrDefault(i => (int)i["id"] == (int)b["id"]);

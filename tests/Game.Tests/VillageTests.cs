@@ -85,7 +85,7 @@ namespace Game.Tests
                 foreach (var (key, value) in new[] { ("oran", 1999), ("zanty", 2000), ("parliament", 5000), ("elf", 10000), ("goldMedal", 4) })
                     s["info"][key] = value;
                 s["info"]["vipDatetime"] = DateTime.UtcNow.AddDays(30).AddHours(1);
-                s["items"] = JArray.Parse("[{\"id\":1,\"itemId\":99990,\"num\":3},{\"id\":2,\"itemId\":99990,\"num\":2},{\"id\":3,\"itemId\":99991,\"num\":7}]");
+                s["items"] = JArray.Parse("[{\"id\":1,\"itemId\":99990,\"num\":3,\"status\":3},{\"id\":2,\"itemId\":99990,\"num\":2,\"status\":3},{\"id\":3,\"itemId\":99991,\"num\":7,\"status\":3}]");
             });
             play.Do("click HallUI/userInfo");
             play.Shows("nickName \"vic\"");
