@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
+using Game.FormulaExt;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -43,7 +44,7 @@ public class HeroDetails : MonoBehaviour
         heroName.text = hero.name;
         attr.text = Attributes(hero);
         string desc = string.Empty;
-        hero.skill?.desc.ExtractTerm(out desc); // the term marks are shown as their words
+        hero.skill?.desc.ReplaceFormula(hero.GetContext()).ExtractTerm(out desc); // the values from the hero's stats, the term marks as their words
         skill.text = hero.skill == null ? string.Empty : hero.skill.name + "\n" + desc;
     }
 

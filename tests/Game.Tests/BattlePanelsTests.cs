@@ -63,6 +63,7 @@ namespace Game.Tests
             play.Do("rclick " + Prepare + "content/PreHero(Clone)");
             play.Hides("info \"Knight");
             play.Shows("heroName \"Knight\"");
+            play.Shows("skill \"Charge\\nStrikes for <color=#EB3629FF>120</color> damage.\""); // ATK*2 with attack 60
             Assert.False(play.Find(Prepare + "mainTr").activeSelf);
             play.Do("click " + Prepare + "heroDetails/next");
             play.Shows("heroName \"Archer\"");
