@@ -150,6 +150,13 @@ public class AhBuy : MonoBehaviour
                          return;
                      }
                      allPage = page.totalPage;
+                     // A page gone with its last listing is fetched again as the new last page.
+                     if (currentPage > allPage)
+                     {
+                         currentPage = allPage;
+                         PostPage();
+                         return;
+                     }
                      SetPage();
                      for (int i = 0; i < page.data.Count; i++)
                      {

@@ -55,6 +55,9 @@ public class AudioManager : MonoBehaviour
     private Queue<AudioSource> freeSounds=new Queue<AudioSource>();
 
     private const float FADE_SEC=0.2f;
+    // The running music change, and the volume it returns to.
+    private Coroutine playing;
+    private float playVolumn;
 
 
     private void Awake()
@@ -113,6 +116,7 @@ public class AudioManager : MonoBehaviour
         if (freeSounds.Count == 0) { 
             AudioSource source= gameObject.AddComponent<AudioSource>();
             soundSources.Add(source);
+            freeSounds.Enqueue(source);
         }
 
         return freeSounds.Dequeue();
@@ -123,7 +127,10 @@ public class AudioManager : MonoBehaviour
 
     public void PlayMusic(AudioClip clip) {
 
-        StartCoroutine(_Play(clip));
+        // A change still fading is stopped; the new one returns to the volume from before it.
+        if (playing != null) StopCoroutine(playing);
+        else playVolumn = musicSource.volume;
+        playing = StartCoroutine(_Play(clip));
 
     }
 
@@ -136,7 +143,7 @@ public class AudioManager : MonoBehaviour
 
         
 
-        float v=musicSource.volume;
+        float v=playVolumn;
         yield return ToVolumn(0);
 
 
@@ -144,6 +151,7 @@ public class AudioManager : MonoBehaviour
         musicSource.Play();
 
         yield return ToVolumn(v);
+        playing = null;
     }
 
     private IEnumerator ToVolumn(float targetVolumn) {

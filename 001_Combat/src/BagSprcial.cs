@@ -18,13 +18,14 @@ public class BagSprcial : MonoBehaviour
 
     public void GetMission ()
     {
-        // Cleared before the request, so the list stays empty until the response arrives, and a
-        // second call before then can show the items twice.
+        // Cleared before the request, so the list stays empty until the response arrives, and
+        // again in it, so a second call before then does not show the items twice.
         DeleteSpecials ();
         HttpManager.Post<List<View.VUserItem>> (GameConfig.ItemQuery,
             new View.VItemQuery (View.ItemStatus.Special),
             (items) =>
             {
+                DeleteSpecials ();
                 for (int i = 0; i < items.Count; i++)
                 {
                     var item = items[i];

@@ -44,11 +44,12 @@ public class ChapterItem : MonoBehaviour, IPointerClickHandler, IPointerEnterHan
     public void OnPointerClick(PointerEventData eventData)
     {
         if(eventData.button == PointerEventData.InputButton.Left) {
-            // The read request only fires while isRead is false; its callback sets status to 1 and
-            // does not touch isRead.
+            // The read request only fires while isRead is false; its callback sets isRead, and
+            // status to 1 unless the chapter is finished.
             if(!VChapter.isRead) {
                 HttpManager.Post(GameConfig.ReadChapter, new View.VId(VChapter.id), () => {
-                    VChapter.status = 1;
+                    VChapter.isRead = true;
+                    if (VChapter.status != 2) VChapter.status = 1;
                     point.enabled = false;
                 });
             }

@@ -117,6 +117,8 @@ public class MailUI : BaseUI
     public void ReceiveAll()
     {
         check.Close();
+        // Off until the run ends, so a second press does not claim the same rows again.
+        receiveAll.interactable = false;
         // The array is taken before any deletion, so removing rows during the loop does not change
         // it.
         MailItem[] items = parent.GetComponentsInChildren<MailItem>();
@@ -157,9 +159,10 @@ public class MailUI : BaseUI
             });
             // The next request is sent only after this one's callback has run.
             yield return new WaitUntil(() => isGet);
-            if (isBreak) yield break;
+            if (isBreak) break;
             yield return new WaitForSeconds(0.5f);
         }
+        receiveAll.interactable = true;
     }
 
     public void Delete()
@@ -178,6 +181,8 @@ public class MailUI : BaseUI
         CurrentMail = null;
         check.Close();
         tipToggle.isOn = false;
+        // Closing stops a claiming run, so its button is on again at the next open.
+        receiveAll.interactable = true;
 
         Singleton<Life.VillageController>.Instance.GetUserInfo(0);
         Singleton<VillageUI>.Instance.OpenMask(false);

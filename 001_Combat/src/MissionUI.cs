@@ -28,6 +28,8 @@ public class MissionUI : BaseUI
 
     public ChapterItem CurrentChapter { get; private set; }
     List<StoryItem> storyItems = new List<StoryItem>();
+    // Counts list requests, so only the latest one fills the list, and only while open.
+    int chapterPosts;
 
     void Awake()
     {
@@ -63,7 +65,9 @@ public class MissionUI : BaseUI
     /// 获取Plot列表
     /// </summary>
     public void PostChapter() {
+        int post = ++chapterPosts;
         HttpManager.Post<List<View.UserChapter>>(GameConfig.QueryChapter, (List < View.UserChapter > chapterList) => {
+            if (post != chapterPosts || !gameObject.activeSelf) return;
             int count = chapterList.Count;
             for (int i = 0; i < count; i++) {
                 View.UserChapter userChapter = chapterList[i];

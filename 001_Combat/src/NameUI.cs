@@ -46,7 +46,7 @@ public class NameUI : BaseUI {
             switch (resp.code) { 
                 case Code.success:
 
-                    GameManager.Instance.User.nickName = nameInput.text;
+                    GameManager.Instance.User.nickName = setNick.nickName;
 
                     Singleton<UIProgress>.Instance.LoadScene("Village");
 

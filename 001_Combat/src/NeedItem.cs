@@ -19,6 +19,10 @@ public class NeedItem : AwardItem, IPointerEnterHandler, IPointerExitHandler
             icon.texture = texture;
         });
         HttpManager.Post<int>(GameConfig.ItemSum, new View.VId(itemID), (have) =>{
+            if(this == null)
+            {
+                return;
+            }
             numT.text = string.Format("{0}/{1}", have, num);
             // Red when owned is below needed, e.g. 3/5; white at 5/5 or more.
             numT.color = have >= num ? Color.white : Color.red;

@@ -108,7 +108,9 @@ public class OpenBox : MonoBehaviour
         {
             ReSet();
         }
-        boxShow.Initialize(true);
+        // Overwriting makes a new animation state, so a kept box gets its sound handler again.
+        if (CurrentBox == null) boxShow.Initialize(true);
+        else InitAnimation();
         boxUI.SetBox();
     }
 

@@ -21,7 +21,7 @@ public class ShopServiceItem : ShopItem
 
         // The price is in cents: 499 displays as "$ 4.99".
         float p = (float)mallService.price / 100;
-        moneyNum.text = "$ " + p;
+        moneyNum.text = "$ " + p.ToString("0.00", System.Globalization.CultureInfo.InvariantCulture);
 
         // The result is thrown away here. The text is rebuilt on hover.
         SetEnter();

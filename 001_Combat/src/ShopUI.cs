@@ -26,6 +26,9 @@ public class ShopUI : BaseUI
     /// </summary>
     protected Callback<MicroTxnAuthorizationResponse_t> m_MicroTxnAuthorizationResponse;
 
+    // Counts tab changes, so a list that arrives after a later change adds no tiles.
+    private int typeChanges;
+
     private void Awake()
     {
         close.onClick.AddListener(Close);
@@ -119,8 +122,8 @@ public class ShopUI : BaseUI
         }
 
         Tag typeTag = (Tag)type;
-        // Clears the old tiles before the request, although a response to an earlier request can
-        // still add tiles afterwards.
+        // Clears the old tiles before the request; a response to an earlier request is dropped.
+        typeChanges++;
         Delete();
         if(typeTag == Tag.Providence)
         {
@@ -144,7 +147,9 @@ public class ShopUI : BaseUI
     {
         Dictionary<string, object> p = new Dictionary<string, object> { { "tag", type } };
 
+        int change = typeChanges;
         HttpManager.Post<List<MallItem>>(GameConfig.MallQuery, p, delegate (List<MallItem> results) {
+            if (change != typeChanges) return;
             for (int i = 0; i < results.Count; i++)
             {
                 Transform itemObj = Life.VillageController.Pool.Spawn(shopItem[0], content);
@@ -158,7 +163,9 @@ public class ShopUI : BaseUI
     {
         Dictionary<string, object> p = new Dictionary<string, object> { { "tag", Tag.Providence } };
 
+        int change = typeChanges;
         HttpManager.Post<List<MallService>>(GameConfig.MallQuery, p, delegate (List<MallService> results) {
+            if (change != typeChanges) return;
             for (int i = 0; i < results.Count; i++)
             {
                 Transform itemObj = Life.VillageController.Pool.Spawn(shopItem[1], content);
@@ -172,7 +179,9 @@ public class ShopUI : BaseUI
     {
         Dictionary<string, object> p = new Dictionary<string, object> { { "tag", Tag.Mystery } };
 
+        int change = typeChanges;
         HttpManager.Post<List<MallGift>>(GameConfig.MallQuery, p, delegate (List<MallGift> results) {
+            if (change != typeChanges) return;
             for (int i = 0; i < results.Count; i++)
             {
                 Transform itemObj = Life.VillageController.Pool.Spawn(shopItem[2], content);

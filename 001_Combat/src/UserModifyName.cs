@@ -64,9 +64,8 @@ public class UserModifyName : MonoBehaviour
             switch (resp.code)
             {
                 case Code.success:
-                    // Reads the field again at response time, so edits made while the request is
-                    // in flight would be stored instead of the posted name.
-                    GameManager.Instance.User.nickName = nameInput.text;
+                    // The posted name, not the field, which may have been edited while in flight.
+                    GameManager.Instance.User.nickName = set.nickName;
                     Singleton<VillageController>.Instance.GetUserInfo();
                     Cancel();
                     break;

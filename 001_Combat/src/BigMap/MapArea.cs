@@ -36,6 +36,7 @@ namespace BigMap {
                         // Only the other region needs Recover here; this one was hovered and is
                         // handled by its own exit.
                         MapController.Instance.CurrentArea.Recover ();
+                        MapController.Instance.CurrentArea.EnableChild (false);
                     }
 
                     MapController.Instance.UnSelectArea ();
