@@ -130,6 +130,10 @@ namespace Game.Tests
             play.Do("drag BGCanvas/FightPanel/AllObject/Bottom/CollagePanel/Discards/Collage(Clone) BGCanvas/FightPanel/AllObject/Bottom/CollagePanel/Collages");
             Assert.Equal(3, CollageController.Instance.Count);
             Assert.Equal(3, CollageController.Instance.lockPanel.childCount); // three of four hero places are empty
+            play.Do("drag BGCanvas/FightPanel/AllObject/Bottom/CollagePanel/Collages/Collage(Clone) BGCanvas/FightPanel/AllObject/Bottom/CollagePanel/Discards");
+            Assert.True(CollageController.Instance.MoveOutDiscard());
+            play.Do("drag BGCanvas/FightPanel/AllObject/Bottom/CollagePanel/Collages/Collage(Clone) BGCanvas/FightPanel/AllObject/Bottom/CollagePanel/Discards");
+            Assert.Equal(2, CollageController.Instance.Count); // the piece moved out freed its store slot
         }
 
         [Fact]

@@ -132,5 +132,34 @@ namespace Game.Tests
             play.Shows("turnT \"2\""); // the storm broke, and the golem channels the next one
             Assert.False(panel.up1.gameObject.activeSelf);
         }
+
+        [Fact]
+        public void AnOrganFallingAtTheBosssTurnEndLeavesTheNextOrgansTurnEnd()
+        {
+            using var play = Play.InBattle(50); // the construct eagle with its eagle and beak
+            Start(play);
+            var organs = CombatController.Instance.boss.Organs.ToArray();
+            organs[0].hp = 1;
+            organs[0].AddBuff<Poison>();
+            organs[1].AddBuff<AttackUp>();
+            int turn = organs[1].Buffs[0].turn;
+            play.Do("click BGCanvas/FightPanel/AllObject/Bottom/Over");
+            play.Do("wait 5");
+            Assert.True(organs[0].isDestroyed); // the poison at its turn's end
+            Assert.Equal(turn - 1, organs[1].Buffs[0].turn);
+        }
+
+        [Fact]
+        public void TheColdHuntWithNoFreeCellBesideTheBossLeavesTheHeroWhereHeIsAndTheTurnGoesOn()
+        {
+            using var play = Play.InBattle(53); // the kraken, whose first skill pulls the farthest hero beside it
+            var knight = Start(play);
+            foreach (var cell in MapController.Instance.GetAllItems().Where(c => CombatController.Instance.boss.Distance(c.position) == 1))
+                cell.attribute = MapEditor.TerrainAttr.Water; // the knight walks on plain only
+            play.Do("click BGCanvas/FightPanel/AllObject/Bottom/Over");
+            play.Do("wait 10"); // the enemy turn
+            Assert.Same(knight, Cell(0, 1).Body);
+            Assert.Equal(2, CombatController.Instance.Round);
+        }
     }
 }

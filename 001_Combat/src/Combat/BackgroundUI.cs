@@ -114,7 +114,7 @@ namespace Combat
 
         public Transform InstantiateTrigger()
         {
-            var trigger = Object.Instantiate<Transform>(triggerPT);
+            var trigger = Object.Instantiate<Transform>(triggerPT, objectT);
             return trigger;
         }
 

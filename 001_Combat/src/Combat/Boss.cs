@@ -167,7 +167,7 @@ namespace Combat
                 organs[i].EndTurn();
                 // The count is sampled before each call so the index can be adjusted when EndTurn
                 // changes the organ list.
-                i -= count < organs.Count ? 1 : 0;
+                i -= count > organs.Count ? 1 : 0;
             }
 
             base.EndTurn();

@@ -329,11 +329,12 @@ namespace Combat
                 {
                     var t = discardBoard.transform.GetChild(i);
                     // Only children whose name starts with "Collage" count as pieces, which skips
-                    // the lock markers LockStore puts on the board. Unlike Handle, this does not
-                    // change disCardNum.
+                    // the lock markers LockStore puts on the board. As in Handle, the piece lowers
+                    // disCardNum.
                     if (t.name.StartsWith("Collage"))
                     {
                         t.SetParent(collagePanel);
+                        disCardNum--;
                         return true;
                     }
                 }

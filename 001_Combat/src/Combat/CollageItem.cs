@@ -91,6 +91,7 @@ namespace Combat
                 return;
 
             this.isDraging = true;
+            this.oldParent = null;
             var list = new List<RaycastResult>();
             EventSystem.current.RaycastAll(eventData, list);
             foreach (var item in list)
@@ -133,7 +134,7 @@ namespace Combat
                     // starting handler cancels.
                     if (item.gameObject != this.gameObject)
                     {
-                        if (item.gameObject != oldParent.gameObject)
+                        if (item.gameObject.transform != oldParent)
                         {
                             temp.Handle(this.transform);
                         }

@@ -1001,7 +1001,7 @@ namespace Combat.BossSkill
 			var target = _target.FarthestArmy();
 			if (target == null) yield break;
 			// Collects tiles at distance 1 from the boss that the target may occupy. The target is
-			// moved onto a random one and always takes a crit.
+			// moved onto a random one, if there is one, and always takes a crit.
 			var items = new List<Item>();
 			foreach (var i in MapController.Instance.GetAllItems())
 			{
@@ -1011,7 +1011,7 @@ namespace Combat.BossSkill
 				}
 			}
 			int index = UnityEngine.Random.Range(0, items.Count);
-			target.Blink(items[index], false);
+			if (items.Count > 0) target.Blink(items[index], false);
 			var data = NewData(target.Item);
 			data.victim.damage.isCrit = true;
 			yield return CombatController.Instance.DoAttack(data);
