@@ -59,13 +59,13 @@ namespace Combat
                 bloodWidth *= ShdScale;
                 shieldRT.SetAsFirstSibling();
             }
-            // With hp and shd both zero, totals is zero and both widths become NaN.
+            // With hp and shd both zero, totals is zero and both widths are 0.
             float totals = hp + shd;
             // Example: hp 60, shd 40, full width 103 times HpScale; health takes 60% of that and
             // shield 40%.
-            float hpWidth = hp / totals * bloodWidth;
+            float hpWidth = totals > 0 ? hp / totals * bloodWidth : 0;
             bloodRT.sizeDelta = new UnityEngine.Vector2(hpWidth, 0);
-            float shdWidth = shd / totals * bloodWidth;
+            float shdWidth = totals > 0 ? shd / totals * bloodWidth : 0;
             shieldRT.sizeDelta = new UnityEngine.Vector2(shdWidth, 0f);
         }
 

@@ -27,9 +27,9 @@ namespace Combat
             _effect = CombatController.Instance.CreateEffect(_target.transform.position);
             BundleManager.Instance.Load(BundleConfig.ANIMATION_BUFF + id, bundle =>
             {
-                // The bundle may finish loading after the target has died. In that case the effect
-                // is not re-parented.
-                if (_target.isDestroyed)
+                // The bundle may finish loading after the target has died or the buff was undone. In
+                // that case the effect is not re-parented.
+                if (_target.isDestroyed || _effect == null)
                     return;
                 var data = bundle.LoadAsset<Spine.Unity.SkeletonDataAsset>(sname + "_SkeletonData");
                 _effect.SetDataAsset(data, true);
@@ -47,6 +47,7 @@ namespace Combat
             this._UnDo();
             _effect.transform.SetParent(oldParent);
             _effect.Despawn();
+            _effect = null;
         }
 
         protected abstract void _Do();

@@ -83,14 +83,15 @@ namespace Combat
         {
             if (isShow)
             {
+                transform.DOKill();
                 gameObject.SetActive(true);
             }
 
-            transform.DOLocalMoveY(value, 0.2f).SetEase(Ease.Linear);
+            Tweener tween = transform.DOLocalMoveY(value, 0.2f).SetEase(Ease.Linear);
 
             if (!isShow)
             {
-                gameObject.SetActive(false);
+                tween.OnComplete(() => gameObject.SetActive(false));
             }
         }
     }

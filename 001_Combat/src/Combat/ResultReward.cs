@@ -41,7 +41,6 @@ namespace Combat
             }
             if (reward.box != null)
             {
-                // vipBox counts toward showing the panel, but SetBox draws no entry for it.
                 if (reward.box.normalBox > 0 || reward.box.middleBox > 0 || reward.box.seniorBox > 0 || reward.box.vipBox > 0)
                 {
                     SetBox(reward.box);
@@ -78,7 +77,7 @@ namespace Combat
             if (boxInfo.normalBox > 0)
             {
                 AwardBox awardBox = Instantiate(box, content);
-                // The first argument is the chest tier: 1 normal, 2 middle, 3 senior.
+                // The first argument is the chest tier: 1 normal, 2 middle, 3 senior, 4 VIP.
                 awardBox.SetData(1, boxInfo.normalBox);
             }
             if (boxInfo.middleBox > 0)
@@ -90,6 +89,11 @@ namespace Combat
             {
                 AwardBox awardBox = Instantiate(box, content);
                 awardBox.SetData(3, boxInfo.seniorBox);
+            }
+            if (boxInfo.vipBox > 0)
+            {
+                AwardBox awardBox = Instantiate(box, content);
+                awardBox.SetData(4, boxInfo.vipBox);
             }
         }
         /// <summary>
