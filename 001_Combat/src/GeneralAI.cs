@@ -158,10 +158,11 @@ public class GeneralAI
                     continue;
                 }
 
-                path = Singleton<MapController>.Instance.FindPath(monster, item.position);
+                oldPath = Singleton<MapController>.Instance.FindPath(monster, item.position);
 
-                if (path != null)
+                if (oldPath != null)
                 {
+                    path = oldPath;
                     minDis = dis;
                 }
             }

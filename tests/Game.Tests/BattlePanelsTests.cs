@@ -41,6 +41,25 @@ namespace Game.Tests
             Assert.Equal(1, (int)player["items"].Single(i => (int)i["itemId"] == 301)["num"]); // the normal chest took one bread
         }
 
+        // A second copper ring crafted: page 1 wears the two, one in each decoration slot.
+        [Fact]
+        public void TwoCopiesOfARingTakeOneSlotEach()
+        {
+            using var play = Play.InBattle(1);
+            var player = play.Server.Accounts["steam:vic"].S;
+            ((Newtonsoft.Json.Linq.JArray)player["equips"]).Add(Newtonsoft.Json.Linq.JObject.Parse("{ id: 7, equipId: 5119 }"));
+            player["equipPages"][0]["decorationId1"] = 5119;
+            player["equipPages"][0]["decorationId2"] = 5119;
+            UnityEngine.Object.FindObjectOfType<Combat.Normal.PrepareUI>().InitEquip();
+            play.Do("wait 1");
+            play.Do("click " + Prepare + "edit");
+            play.Do("click " + Prepare + "equipTr/types[3]");
+            play.Do("click " + Prepare + "equipTr/views[3]/contents[3]/PreEquip(Clone)"); // the first ring off
+            play.Do("click " + Prepare + "equipTr/save");
+            Assert.Equal(0, (int)player["equipPages"][0]["decorationId1"]);
+            Assert.Equal(5119, (int)player["equipPages"][0]["decorationId2"]);
+        }
+
         [Fact]
         public void EnemyPreviewShowsTheHoveredEnemyAndItsPassiveSkill()
         {

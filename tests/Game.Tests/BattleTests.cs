@@ -269,9 +269,27 @@ namespace Game.Tests
             bandit.AddBuff<Sleep>();
             knight.Attack(bandit, knight.NormalDamage);
             Assert.Equal(1000 - 65 - 97, bandit.hp); // a sleeper takes a critical hit (x1.5)
+            bandit.hp = 20;
+            bandit.maxShd = 100;
+            bandit.AddSHD(100);
+            Assert.False(knight.CanKill(bandit)); // the shield takes the whole blow
             knight.Attack(bandit, new Damage(0, 0, 2000));
             Assert.Null(Cell(4, 1).Body);
             Assert.DoesNotContain(bandit, CombatController.Instance.EMonsters);
+        }
+
+        // A unit sharing 30% of each blow with each of four neighbours keeps none of it, and is not healed.
+        [Fact]
+        public void SharedDamageLeavesTheVictimNothingButNeverHeals()
+        {
+            using var play = Play.InBattle(58); // the menagerie: beasts packed from 3,5 on
+            play.StartFight();
+            var knight = CombatController.Instance.Heroes[0];
+            var beast = (Monster)Cell(5, 3).Body;
+            beast.shareDamage = 0.3f;
+            beast.hp = 30;
+            knight.Attack(beast, new Damage(0, 0, 40) { position = beast.Position });
+            Assert.Equal(30, beast.hp);
         }
 
         // Fights the checkpoint with the knight, deals the blow and closes the story dialogs: the outcome.

@@ -62,6 +62,18 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void TheChampionAloneHealsAtEachTurnsStartAndCountsHisHealing()
+        {
+            using var play = Play.InBattle(57, "vic", 27); // Duel's passive: 40% of his 250 health a turn while alone
+            var champion = Start(play);
+            Assert.True(champion.HasBuff<AttackUp>());
+            Assert.Equal(100, champion.ValidTreat);
+            play.Do("click BGCanvas/FightPanel/AllObject/Bottom/Over");
+            play.Do("wait 5");
+            Assert.Equal(200, champion.ValidTreat);
+        }
+
+        [Fact]
         public void TheTinkersBatteryStandsOnHisSideAndShootsAfterHisTurn()
         {
             using var play = Play.InBattle(57, "vic", 23);

@@ -212,6 +212,20 @@ namespace Game.Tests
             play.Shows("gold \"25\"");
         }
 
+        // A second copper ring crafted, the run wearing the two: taking the first off leaves the second in its grid.
+        [Fact]
+        public void MilitaryKeepsEachOfTwoSameRingsInItsOwnGrid()
+        {
+            using var play = InHall("rin", Playing(9).Replace("decorationId1: 0, decorationId2: 0", "decorationId1: 5119, decorationId2: 5119"),
+                p => ((JArray)p.Server.Accounts["steam:rin"].S["equips"]).Add(JObject.Parse("{ id: 7, equipId: 5119 }")));
+            Resume(play);
+            play.Do("click TrialUI/militaryUI/contents[3]/equipItem(Clone)");
+            play.Do("click TrialUI/militaryUI/sure");
+            play.Do("click TipsManager(Clone)/confirm/confirm");
+            Assert.Equal(0, (int)RunOf(play, "rin")["equip"]["decorationId1"]);
+            Assert.Equal(5119, (int)RunOf(play, "rin")["equip"]["decorationId2"]);
+        }
+
         [Fact]
         public void DivineLiftsTheMonsterPassives()
         {

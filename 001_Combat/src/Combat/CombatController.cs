@@ -393,7 +393,7 @@ namespace Combat
       CollageController.Instance.cantStore |= attribute.cantStore; // 是否可以储存
       shieldToSword |= attribute.shiledToSword; //护盾转剑
       randToHeart |= attribute.randToHeart;
-      reduceTech |= attribute.reduceTech;
+      reduceTech += attribute.reduceTech;
 
       // Each equipment piece that has attributes adds its own handler. Several pieces therefore
       // stack their effects on every skill release.
@@ -1394,8 +1394,7 @@ namespace Combat
     public int ReformTech {
       get
       {
-        // reduceTech is set with |= in Apply, so bits are combined across equipment rather than
-        // added. The cost can therefore drop below the base of 100 by a bitwise union.
+        // reduceTech adds up the discounts of every equipment piece in Apply.
         return reformTech - reduceTech;
       }
     }

@@ -129,8 +129,8 @@ namespace Combat
 
         public void Treat(Organism organism, float value)
         {
-            // Sets ValidTreat to a fixed 10 instead of adding the heal amount.
-            ValidTreat = 10;
+            // Adds up the heal amount.
+            ValidTreat += (int)value;
             organism.AddHP(value);
         }
         #endregion
@@ -209,6 +209,7 @@ namespace Combat
             _item.Body = null;
             StartCoroutine(_Destroy(false));
             CombatController.Instance.RemoveHero(this, false, false);
+            CombatController.Instance.Attack -= KillChase;
         }
 
         public override void SuddenDie()
@@ -216,6 +217,7 @@ namespace Combat
             base.SuddenDie();
             // Passive hooks are removed at death so they stop acting on combat events.
             skill.UnPassive();
+            CombatController.Instance.Attack -= KillChase;
         }
 
         #region 激活属性 

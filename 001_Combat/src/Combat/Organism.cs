@@ -808,7 +808,7 @@ namespace Combat
             {
                 // Each target in range takes victim.shareDamage of the damage, and the main hit is
                 // reduced by the same fraction per target. Example: 0.2 with 3 targets leaves the
-                // victim 1 - 0.6 = 0.4. With 5 or more targets the scale becomes zero or negative.
+                // victim 1 - 0.6 = 0.4. It never drops below zero.
                 if (victim.shareDamage > 0 && !damage.isBack)
                 {
                     var targets = Singleton<MapController>.Instance.GetRangeTargets(damage.position, HostileStatus);
@@ -821,7 +821,7 @@ namespace Combat
                         originScale -= victim.shareDamage;
                         spurtDamage += shareDamage.Final();
                     }
-                    damage.SetScale(originScale);
+                    damage.SetScale(Mathf.Max(originScale, 0));
 
                 }
                 // Splash is computed after share scaling, so it copies the already-reduced main
@@ -960,10 +960,10 @@ namespace Combat
             damage.SetScale((fightShd && target.shd > 0) ? 2 : 1);
             damage.ToChaos(physicToChaos, magicToChaos);
             // This is the predicted remaining shield, which shadows the field. The final damage
-            // minus this value only estimates HP loss when the target's current shd is zero. The
+            // minus the shield it uses up estimates HP loss, as in Damaged. The
             // prediction skips damageMore, the physic and magic multipliers, and crit state.
             float shd = target.Suffer(damage);
-            return damage.Final() - shd > target.hp;
+            return damage.Final() - (target.shd - shd) > target.hp;
         }
 
         bool CanCritHit(Organism victim, Damage damage)

@@ -156,17 +156,18 @@ namespace Trial
         }
 
         /// <summary>
-        /// Matches on the equipment definition id, not the owned-item id, so every owned copy of
-        /// the same equipment is moved into the grid; the last one wins.
+        /// Matches on the equipment definition id, not the owned-item id, so the first owned copy
+        /// of the same equipment not yet in a grid is moved into it.
         /// </summary>
         public void ShowEquip(int id, int index)
         {
             for (int i = 0; i < allEquips.Count; i++)
             {
                 EquipItem equip = allEquips[i];
-                if (equip.VEquip.id == id)
+                if (equip.VEquip.id == id && !equip.IsChoose)
                 {
                     equip.EquipShow(grids[index]);
+                    return;
                 }
             }
         }

@@ -152,7 +152,7 @@ namespace Combat.Normal {
             List<PreEquip> equips = allEquips[type];
             for (int i = 0; i < equips.Count; i++) {
                 PreEquip equip = equips[i];
-                if (equip.VEquip.id == id) {
+                if (equip.VEquip.id == id && !equip.IsChoose) {
                     equip.EquipShow(equipSelects[index]);
                     return;
                 }
