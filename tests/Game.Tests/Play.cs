@@ -71,11 +71,18 @@ namespace Game.Tests
 
         // A named player entering a checkpoint battle from the village, as the story does (the result leads back there).
         // The player's roster can be given as hero ids.
-        public static Play InBattle(int checkpoint, string user = "vic", params int[] heroes)
+        public static Play InBattle(int checkpoint, string user = "vic", params int[] heroes) => InBattle(checkpoint, null, user, heroes);
+
+        // The same, with the server's tables changed before the game loads them.
+        public static Play InBattle(int checkpoint, Action<Play> tables, string user = "vic", params int[] heroes)
         {
             // The player's own heroes (the knight and the archer unless given), none deployed by default.
             var roster = heroes.Length > 0 ? heroes : new[] { 1, 2 };
-            var play = InVillage(user, p => p.Server.Table("player")["heroes"] = JArray.FromObject(roster.Select((h, i) => new { id = i + 1, heroId = h, status = 0 })));
+            var play = InVillage(user, p =>
+            {
+                p.Server.Table("player")["heroes"] = JArray.FromObject(roster.Select((h, i) => new { id = i + 1, heroId = h, status = 0 }));
+                tables?.Invoke(p);
+            });
             GameManager.Instance.LoadCheckpoint(checkpoint);
             GameManager.Instance.CombatMode = (CombatMode)GameManager.Instance.GetCheckpoint(checkpoint).type;
             GameManager.Instance.CombatBackPos = 1;

@@ -1,5 +1,6 @@
 using System.Linq;
 using Combat;
+using Newtonsoft.Json.Linq;
 using Xunit;
 
 namespace Game.Tests
@@ -9,6 +10,9 @@ namespace Game.Tests
     public class SkillTests
     {
         static Item Cell(int x, int y) => MapController.Instance.GetItem(x, y);
+
+        // Merges the fields into the row of that id of a server table (before the game loads it).
+        static void Set(Play play, string table, int id, string fields) => ((JObject)play.Server.Table(table).First(r => (int)r["id"] == id)).Merge(JObject.Parse(fields));
 
         // Deploys the first hero of the roster at 0,1 and starts the fight.
         static Hero Start(Play play)
@@ -49,7 +53,7 @@ namespace Game.Tests
             play.Do("click Grid/0,1");
             play.Do("click Grid/3,1");
             play.Do("click BGCanvas/FightPanel/AllObject/Energy");
-            Assert.Equal(new[] { Cell(3, 1) }, MapController.Instance.ShowItems.Distinct()); // no ally in reach: only herself (listed once per scanned cell)
+            Assert.Equal(new[] { Cell(3, 1) }, MapController.Instance.ShowItems); // no ally in reach: only herself
             play.Do("click Grid/3,1");
             play.Do("wait 5");
             Assert.Same(alchemist, Cell(3, 1).Body);
@@ -59,6 +63,23 @@ namespace Game.Tests
             play.Do("wait 5");
             Assert.Equal(2, CombatController.Instance.Round);
             Assert.Equal(2, alchemist.Buffs.OfType<Prevent>().Single().turn); // renewed
+        }
+
+        [Fact]
+        public void DragonRestTakesTheBurnsOfTheBossAndOfItsOrgans()
+        {
+            using var play = Play.InBattle(52, "vic", 5); // the drake; the sand golem and its fist at 3,1
+            var drake = Start(play);
+            var golem = CombatController.Instance.boss;
+            golem.AddBuff<Burn>();
+            golem.Organs[0].AddBuff<Burn>();
+            play.Do("click Grid/0,1");
+            play.Do("click Grid/2,2");
+            Assert.True(drake.skill.isActive);
+            play.Do("click Grid/4,2");
+            play.Do("wait 5");
+            Assert.False(golem.Organs[0].HasBuff<Burn>());
+            Assert.Equal(2, drake.Buffs.OfType<Burn>().Single().layer);
         }
 
         [Fact]
@@ -96,6 +117,62 @@ namespace Game.Tests
             Assert.True(beast.isDestroyed);
             Assert.True(knight.HasBuff<Imprison>()); // hung on the beast
             Assert.Equal(270, knight.hp); // its 30 attack as chaos when it died beside him
+        }
+
+        [Fact]
+        public void AMonstersTurnEndPassivesRaiseItsAttackAndHurtItsNeighboursWithMagic()
+        {
+            using var play = Play.InBattle(57, p => Set(p, "monsters", 199, "{magicPower:20,firstPassiveId:60,secondPassiveId:45}")); // the dummy with Overflow and Mars
+            var knight = Start(play);
+            var dummy = Cell(4, 1).Body;
+            play.Do("click Grid/0,1");
+            play.Do("click Grid/3,1");
+            play.Do("click Grid/3,1"); // beside it, no attack
+            play.Do("click BGCanvas/FightPanel/AllObject/Bottom/Over");
+            play.Do("wait 5");
+            Assert.Equal(282, knight.hp); // its 20 power as magic, against 10 resistance
+            Assert.True(dummy.HasBuff<AttackUp>() && dummy.HasBuff<MagicPowerUp>());
+        }
+
+        [Fact]
+        public void AnElectricShockAddsItsValueOnTheUnshieldedAndTheShieldComesAtTheTurnEnd()
+        {
+            using var play = Play.InBattle(57, p =>
+            {
+                Set(p, "monsters", 199, "{shield:100,attack:30,attackRange:1,firstPassiveId:21,secondPassiveId:34}"); // the dummy with Electric shock and Shield up
+                Set(p, "monsterPassiveSkills", 21, "{val:100}");
+            });
+            var knight = Start(play);
+            var dummy = Cell(4, 1).Body;
+            play.Do("click Grid/0,1");
+            play.Do("click Grid/3,1");
+            play.Do("click Grid/4,1");
+            play.Do("wait 5");
+            Assert.Equal(270, knight.hp); // its counter: 2 x 30 attack, 60% of it against 20 armour
+            play.Do("click BGCanvas/FightPanel/AllObject/Bottom/Over");
+            play.Do("wait 5");
+            Assert.Equal(287, dummy.hp); // no shield yet when the knight struck back (39) in its turn
+            Assert.Equal(100, dummy.shd);
+        }
+
+        [Fact]
+        public void ADevourerHealsOnlyFromItsOwnKills()
+        {
+            using var play = Play.InBattle(57, p => Set(p, "monsters", 199, "{firstPassiveId:73,secondPassiveId:70}")); // the dummy calls a bandit on odd rounds and devours
+            Start(play);
+            var dummy = Cell(4, 1).Body;
+            play.Do("click Grid/0,1");
+            play.Do("click Grid/3,1");
+            play.Do("click Grid/4,1");
+            play.Do("wait 5");
+            play.Do("click BGCanvas/FightPanel/AllObject/Bottom/Over");
+            play.Do("wait 5");
+            var bandit = Cell(4, 0).Body; // called at its turn end
+            play.Do("click Grid/3,1");
+            play.Do("click Grid/3,0");
+            play.Do("click Grid/4,0");
+            Assert.True(bandit.isDestroyed);
+            Assert.Equal(326, dummy.hp); // its ally fell beside it, to the knight: still what his first hit left
         }
 
         [Fact]

@@ -28,8 +28,7 @@ namespace Combat.HeroSkill
         }
 
         /// <summary>
-        /// Yields only allies other than this hero within range 3, but the clicked item is yielded
-        /// once per scanned cell.
+        /// Yields only allies other than this hero within range 3, then the clicked item once.
         /// </summary>
         protected override IEnumerator<Item> GetItems(Item item)       // 摔
         {
@@ -40,8 +39,8 @@ namespace Combat.HeroSkill
                 {
                     yield return i;
                 }
-                yield return item;
             }
+            yield return item;
         }
 
         protected override IEnumerator _DoRelease2(Item item)

@@ -81,7 +81,7 @@ namespace Combat.HeroSkill
                 {
                    foreach (var organ in (organism as Boss ).Organs)
                    {
-                       if (organism.RemoveBuff<Burn>())
+                       if (organ.RemoveBuff<Burn>())
                        {
                            fireNum += 1;
                        }

@@ -8,6 +8,7 @@ namespace Combat.HeroSkill
 {
     public class Duel : EnergySkill
     {
+        bool dieHooked;
         public override void DoPassive()
         {
             // The handler runs at the start of every one of this hero's turns.
@@ -22,8 +23,10 @@ namespace Combat.HeroSkill
                 float heal = _target.maxHp * 0.4f;
                 _target.Treat(_target, heal);
             }
-            // This subscribes a new OnDie handler on every turn start, so handlers accumulate
-            // across turns.
+            // The OnDie handler is subscribed once, at the first turn start.
+            if (dieHooked)
+                return;
+            dieHooked = true;
             Singleton<CombatController>.Instance.OnDie += (_ou) =>
             {
                 if (_target == null)

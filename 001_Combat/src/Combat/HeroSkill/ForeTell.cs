@@ -57,14 +57,14 @@ namespace Combat.HeroSkill
             // Adds a new end-of-turn handler that is never removed, so repeated hits stack.
             org.OnEndTurn += () =>
             {
+                float value = damageValue;
                 if (org is Boss || org is Organ)
                 {
-                    // Only Boss and Organ victims set the rate to 10%; otherwise damageValue stays
-                    // at its field value.
-                    damageValue = 0.1f;
+                    // Only Boss and Organ victims lose 10%; others lose damageValue.
+                    value = 0.1f;
                 }
                 // HP loss is cast to int, e.g. 10% of 555 gives 55.
-                org.AddHP(-(int)(org.maxHp * damageValue));
+                org.AddHP(-(int)(org.maxHp * value));
             };
 
         }

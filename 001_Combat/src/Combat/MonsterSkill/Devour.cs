@@ -9,19 +9,18 @@ namespace Combat.MonsterSkill
         public Devour() : base() { }
         protected override void Do()
         {
-            CombatController.Instance.OnDie += (Organism or) =>
+            _target.AfterHurt += (Organism or, Damage damage) =>
             {
-                // This global hook is never removed, so a destroyed monster must ignore later
-                // deaths.
+                // This hook is never removed, so a destroyed monster must ignore later hits.
                 if (_target.isDestroyed)
                 {
                     return;
                 }
 
-                if (or is Character)
+                if (or is Character && or.isDestroyed)
                 {
                     _Vector pos = (or as Character).Position;
-                    // Only deaths in a directly adjacent cell heal; val percent of max HP, e.g. 20
+                    // Only kills in a directly adjacent cell heal; val percent of max HP, e.g. 20
                     // on 1000 heals 200.
                     if (pos.Distance(_target.Position) == 1)
                     {

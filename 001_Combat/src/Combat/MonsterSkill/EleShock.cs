@@ -11,10 +11,10 @@ namespace Combat.MonsterSkill
         {
             _target.OnFight += (o, d) =>
             {
-                // Targets with no shield take 1.5x, whatever val is.
+                // Targets with no shield take val percent more, e.g. 50 gives 1.5x.
                 if (o.shd <= 0)
                 {
-                    d.SetScale(1.5f);
+                    d.SetScale(1 + val / 100f);
                 }
             };
         }

@@ -9,9 +9,9 @@ namespace Combat.MonsterSkill
         public EndSHD() : base() { }
         protected override void Do()
         {
-            _target.OnStartTurn += () =>
+            _target.OnEndTurn += () =>
             {
-                // Runs at turn start and adds shield equal to 100% of its percent base.
+                // Runs at turn end and adds shield equal to 100% of its percent base.
                 _target.AddPercentSHD(1);
             };
         }

@@ -14,10 +14,11 @@ namespace Combat.MonsterSkill
                 // Half of each reported value turns into shield, e.g. 200 gives 100.
                 _target.AddSHD(val * 0.5f);
             };
-            _target.AfterDamaged += (val) =>
+            _target.OnEndTurn += () =>
             {
-                // One Focus stack after every damage taken.
-                _target.AddBuff<Focus>(1, null);
+                // Attack and magic power rise once at every turn end.
+                _target.AddBuff<AttackUp>(1, null);
+                _target.AddBuff<MagicPowerUp>(1, null);
             };
         }
     }

@@ -14,8 +14,8 @@ namespace Combat.MonsterSkill
                 var list = _target.GetNeibors(ItemStatus.Army, false);
                 foreach (var e in list)
                 {
-                    // Uses POW but chaos damage type, on army-side neighbours.
-                    Damage damage = Damage.newInstance(_target.POW, DamageType.Chaos);
+                    // POW as magic damage, on army-side neighbours.
+                    Damage damage = Damage.newInstance(_target.POW, DamageType.Magic);
                     e.Damaged(damage);
                 }
             };
