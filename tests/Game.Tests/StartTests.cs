@@ -87,7 +87,7 @@ namespace Game.Tests
             play.Do("click AccountPanel/loginR");
             play.Shows("NameUI");
             Assert.Equal("ann@example.com", PlayerPrefs.GetString("ID"));
-            Assert.Equal("secret1", PlayerPrefs.GetString("PassWord"));
+            Assert.Equal("", PlayerPrefs.GetString("PassWord")); // the password is not kept
             play.Do("wait 60");
             play.Shows("get [button]");
         }
@@ -130,7 +130,7 @@ namespace Game.Tests
             play.Do("click AccountPanel/loginL");
             play.Shows("Name \"Cat\"");
             Assert.Equal("cat@example.com", PlayerPrefs.GetString("ID"));
-            Assert.Equal("secret1", PlayerPrefs.GetString("PassWord"));
+            Assert.Equal("", PlayerPrefs.GetString("PassWord")); // the password is not kept
         }
 
         [Fact]
