@@ -83,6 +83,7 @@ public class ArmorUI : BaseUI
         }
         HttpManager.Post<List<VUserEquip>>(GameConfig.EquipQuery, (equips) =>
         {
+            unLock.Clear();
             for (int i = 0; i < equips.Count; i++)
             {
                 int equipId = equips[i].equipId;
@@ -104,7 +105,7 @@ public class ArmorUI : BaseUI
 
         // Fills the "Child" slots of Item from relations and recurses into each filled slot.
         // Without a relations entry, every slot is hidden. Otherwise slot i shows the i-th related
-        // id, and the first slot past the list is hidden and ends the loop.
+        // id, and the slots past the list are hidden.
         Transform child = Item.transform.Find("Child");
         int childCount = child.childCount;
         for (int i = 0; i < childCount; i++)
@@ -129,7 +130,6 @@ public class ArmorUI : BaseUI
                 else
                 {
                     item.gameObject.SetActive(false);
-                    break;
                 }
             }
         }

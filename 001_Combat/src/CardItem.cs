@@ -21,6 +21,10 @@ public class CardItem : AwardItem, IPointerClickHandler, IPointerEnterHandler, I
 
     public Transform back;
     public Transform front;
+    /// <summary>
+    /// Set from the first click until the card is reset, so a click during the flip starts no second one.
+    /// </summary>
+    private bool turning;
 
     public override void SetData(int itemID, int num)
     {
@@ -35,6 +39,7 @@ public class CardItem : AwardItem, IPointerClickHandler, IPointerEnterHandler, I
     /// <param name="isOpen"></param>
     public void OpenCard(bool isOpen)
     {
+        turning = isOpen;
         if (isOpen)
         {
             // The back turns to 90 degrees, edge on, before the front turns from 90 to 0, so the
@@ -43,8 +48,7 @@ public class CardItem : AwardItem, IPointerClickHandler, IPointerEnterHandler, I
             {
                 front.DORotate(Vector3.zero, 0.2f).OnComplete(() =>
                 {
-                    // The icon is shown only after both tweens finish; until then IsOpen is false,
-                    // so another click starts a second flip.
+                    // The icon is shown only after both tweens finish; until then IsOpen is false.
                     icon.enabled = isOpen; numT.enabled = isOpen;
                     EventManager.Instance.QueueEvent(new TurnCard(this));
                 });
@@ -62,7 +66,7 @@ public class CardItem : AwardItem, IPointerClickHandler, IPointerEnterHandler, I
     {
         if (eventData.button == PointerEventData.InputButton.Left)
         {
-            if (!IsOpen)
+            if (!IsOpen && !turning)
             {
                 OpenCard(true);
             }

@@ -48,15 +48,15 @@ public class CollectTimer : LanguageEnterTips
         idle = Localizer.GetText("PANEL_RAT_IDLE");
         finish = Localizer.GetText("PANEL_RAT_FINISH");
 
-        // Start does not wait for the reply. farm, ore and fish stay null until it arrives, so
-        // Update throws if the panel is hovered before then.
+        // Start does not wait for the reply. farm, ore and fish stay null until it arrives, and
+        // Update shows nothing until then.
         GetTime();
         Singleton<EventManager>.Instance.AddListener<ReGetTimeEvent>((ReGetTimeEvent eve) => { GetTime(); });
     }
 
     void Update()
     {
-        if (isShow)
+        if (isShow && farm != null)
         {
             if (farm.status == 2)
             {

@@ -71,6 +71,7 @@ public class DecorationUI : BaseUI
 
         HttpManager.Post(GameConfig.EquipQuery, (List<VUserEquip> equips) =>
         {
+            unLock.Clear();
             for (int i = 0; i < equips.Count; i++)
             {
                 int equipId = equips[i].equipId;

@@ -84,6 +84,7 @@ public class DrugUI : BaseUI
         }
         HttpManager.Post<List<VUserEquip>>(GameConfig.EquipQuery, equips =>
        {
+           unLock.Clear();
            for (int i = 0; i < equips.Count; i++)
            {
                int equipID = equips[i].equipId;
@@ -117,7 +118,7 @@ public class DrugUI : BaseUI
             if (i >= relations[Item.Equip.id].Count)
             {
                 trans.gameObject.SetActive(false);
-                break;
+                continue;
             }
 
             MarketEquipItem marketEquip = trans.GetComponent<MarketEquipItem>();

@@ -95,6 +95,7 @@ public class WeaponUI : BaseUI
         }
         HttpManager.Post<List<VUserEquip>>(GameConfig.EquipQuery, (List<VUserEquip> equips) =>
         {
+            unLock.Clear();
             for (int i = 0; i < equips.Count; i++)
             {
                 int equipId = equips[i].equipId;
@@ -130,7 +131,7 @@ public class WeaponUI : BaseUI
                 if (i >= relations[Item.Equip.id].Count)
                 {
                     childChild.gameObject.SetActive(false);
-                    break;
+                    continue;
                 }
 
                 MarketEquipItem childItem = childChild.GetComponent<MarketEquipItem>();

@@ -38,13 +38,30 @@ namespace Game.Tests
         [Fact]
         public void MarketButtonsOpenTheirPanels()
         {
-            using var play = InMarket("hub", out _);
+            using var play = InMarket("hub", out var state, p => GameManager.EquipRelations.Clear()); // static: this boot's only
+            state["equips"] = JArray.Parse("[{ id: 1, equipId: 3101 }, { id: 2, equipId: 5101 }]");
+            // Gear with one follow-up and three slots for them: both empty slots are hidden.
+            foreach (var slots in new[] { P + "drugUI/drugItem/Child", Weapon + "wood/woodItem/Child" })
+                new GameObject("slot2").transform.SetParent(play.Find(slots).transform);
             play.Hides("wineUI");
             foreach (var name in new[] { "wine", "weapon", "armor", "decoration", "drug", "rat" })
             {
                 play.Do("click " + P + (name == "rat" ? "ratUnion" : name));
                 Assert.True(play.Find(P + name + "UI").activeInHierarchy);
             }
+            Assert.False(play.Find(P + "drugUI/drugItem/Child/slot2").activeSelf);
+            Assert.False(play.Find(Weapon + "wood/woodItem/Child/slot2").activeSelf);
+            // Gear the player no longer has is no longer lit when its workshop opens again.
+            var drug = play.Find(P + "drugUI/drugItem").GetComponent<MarketEquipItem>();
+            Func<MarketEquipItem> ring = () => play.Find(P + "decorationUI/content").GetComponentsInChildren<MarketEquipItem>().First(i => i.Equip.id == 5101);
+            Assert.True(drug.IsLight && ring().IsLight);
+            state["equips"] = new JArray();
+            foreach (var name in new[] { "drug", "decoration" })
+            {
+                play.Do("click " + P + name + "UI/close");
+                play.Do("click " + P + name);
+            }
+            Assert.False(drug.IsLight || ring().IsLight);
         }
 
         [Fact]
@@ -204,8 +221,12 @@ namespace Game.Tests
             state["info"]["capacity"] = 5; // a full bag: the wheat comes by mail from the farm
             play.Do("click " + Rat + "content/over");
             play.Do("click TipsManager(Clone)/confirm/confirm");
+            int turned = 0;
+            EventManager.Instance.AddListener<TurnCard>(e => turned++);
+            Pointer.Click(play.Find(Rat + "pickCard/content/cardItem(Clone)")); // clicked twice during the flip
             play.Do("click " + Rat + "pickCard/content/cardItem(Clone)");
             play.Shows("numT \"2\"");
+            Assert.Equal(1, turned);
             Assert.Equal(0, Have(state, 101));
             var mail = state["mails"].Last();
             Assert.Equal((2, 101, 2), ((int)mail["content"]["access"], (int)mail["mailItems"][0]["itemId"], (int)mail["mailItems"][0]["num"]));
@@ -213,6 +234,19 @@ namespace Game.Tests
             play.Shows("text \"Buy a rat for 5 rat coins?\\nYou have 10 rat coins.\"");
             play.Do("click TipsManager(Clone)/confirm/confirm");
             play.Shows("ratNum \"6/6\"");
+        }
+
+        [Fact]
+        public void GuildPanelWaitsForTheRatsReply()
+        {
+            // The rat union's query fails, so its reply never comes: the hovered panel shows no times.
+            using var play = Play.InVillage("gil", p => p.Server.Route("/facility/queryRatUnion", (s, b) => new GameServer.Reply((int)Code.system_error)));
+            var log = new System.IO.StringWriter();
+            var console = Console.Error;
+            Console.SetError(log);
+            play.Do("hover HallUI/collect");
+            Console.SetError(console);
+            Assert.DoesNotContain("NullReferenceException", log.ToString());
         }
     }
 }
