@@ -130,14 +130,18 @@ public class CheckMail : MonoBehaviour
     /// </summary>
     public void Receive()
     {
-        VMail vMail = CurrentMail.Mail;
+        // The reply acts on the mail it was sent for, even if another one is open by then; once
+        // that mail is removed (by the reply to an earlier click), a later reply is ignored.
+        MailItem mail = CurrentMail;
+        VMail vMail = mail.Mail;
         HttpManager.PostWithResp(GameConfig.UMailExtract, new VId(vMail.id), (Response resp) =>
         {
+            if (mail == null) return;
             switch (resp.code)
             {
                 case Code.success:
                     {
-                        mailUI.DeleteMail(CurrentMail);
+                        mailUI.DeleteMail(mail);
                         Close();
                     }
                     break;
@@ -148,7 +152,7 @@ public class CheckMail : MonoBehaviour
                     break;
                 case Code.id_not_exist:
                     {
-                        mailUI.DeleteMail(CurrentMail);
+                        mailUI.DeleteMail(mail);
                         string text = string.Format(Localizer.GetText("GLOBAL_CODE_" + resp.code.ToString().ToUpper()), Localizer.GetText("GLOBAL_CODEFORMAT_MAIL"));
                         Singleton<TipsManager>.Instance.ShowNote(text);
                     }

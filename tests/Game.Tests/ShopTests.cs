@@ -137,8 +137,13 @@ namespace Game.Tests
             play.Shows("AwardItem(Clone) [hover]\n          numT \"5\"\n        awardGold(Clone) \"500\"");
             Assert.True((bool)state["mails"][0]["isRead"]);
             Assert.False(play.Find(Mail + "parent/mail(Clone)").GetComponent<MailItem>().point.enabled);
-            play.Do("click " + Mail + "check/receive");
+            // Claimed with two clicks and another mail opened before the replies: the claimed one leaves the list.
+            UnityEngine.UI.Pointer.Click(play.Find(Mail + "check/receive"));
+            UnityEngine.UI.Pointer.Click(play.Find(Mail + "check/receive"));
+            play.Do("click " + Mail + "parent/mail(Clone)#1");
             play.Hides("Welcome");
+            Assert.Equal(2, play.Find(Mail + "parent").GetComponentsInChildren<MailItem>().Length);
+            Assert.Equal(5, play.Find(Mail + "parent").transform.childCount); // with a line between and around them
             play.Do("click " + Mail + "receiveAll");
             play.Do("wait 1");
             play.Hides("mail(Clone)");
