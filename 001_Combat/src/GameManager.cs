@@ -278,10 +278,12 @@ public class GameManager : MonoBehaviour
         if (www.isNetworkError || www.isHttpError)
         {
             Debug.LogError("Download GameData failed:" + www.responseCode);
+            www.Dispose();
             yield break;
         }
         using (TextReader tr = new StringReader(www.downloadHandler.text))
         {
+            www.Dispose();
             string line = null;
             while ((line = tr.ReadLine()) != null)
             {

@@ -212,8 +212,8 @@ public class HallUI : MonoBehaviour
             btn.GetComponentInChildren<Text>(true).text = city.name;
             // The Spine animation on a sub-town button acts as its "story waiting" marker.
             btn.GetComponentInChildren<Spine.Unity.SkeletonGraphic>(true).enabled = ids.Contains(city.id);
-            // AddListener stacks on every VPlotEvent, so repeated events make one click call
-            // LoadScene several times.
+            // The listener of an earlier VPlotEvent goes first, so one click loads the scene once.
+            btn.onClick.RemoveAllListeners();
             btn.onClick.AddListener(() => LoadScene(city.id));
         }
     }
@@ -266,6 +266,7 @@ public class HallUI : MonoBehaviour
                 btn.gameObject.SetActive(true);
                 btn.GetComponentInChildren<Text>().text = city.name;
                 btn.GetComponentInChildren<Spine.Unity.SkeletonGraphic>().enabled = ids.Contains(city.id);
+                btn.onClick.RemoveAllListeners();
                 btn.onClick.AddListener(() => LoadScene(city.id));
             }
         });
