@@ -573,7 +573,7 @@ public class Guide1Controller : Singleton<Guide1Controller>
         }
         sign.gameObject.SetActive(true);
         sign.position = pos + new Vector3(0, 50f, 0) / scale;
-        signTw = sign.DOBlendableMoveBy(new Vector3(0, 50f), 0.4f).SetEase(Ease.InOutQuad).SetLoops(-1, LoopType.Yoyo);
+        signTw = sign.DOBlendableMoveBy(new Vector3(0, 50f) / scale, 0.4f).SetEase(Ease.InOutQuad).SetLoops(-1, LoopType.Yoyo);
     }
 
     /// <summary>

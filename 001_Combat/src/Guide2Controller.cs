@@ -296,10 +296,10 @@ public class Guide2Controller : Singleton<Guide2Controller>
             // 0. The copy is destroyed in endAction.
             SetSignAni(trans.GetChild(3).position);
             var tr = Instantiate(sign, sign.transform.parent);
-            // This offset is 50 units with no division by scale, unlike SetSignAni.
-            tr.position = trans.GetChild(0).position + new Vector3(0, 50, 0);
+            // As in SetSignAni, the 50-unit offset is divided by scale.
+            tr.position = trans.GetChild(0).position + new Vector3(0, 50, 0) / scale;
             tr.gameObject.SetActive(true);
-            tr.DOBlendableMoveBy(new Vector3(0, 50, 0), 0.4f).SetEase(Ease.InOutQuad).SetLoops(-1, LoopType.Yoyo);
+            tr.DOBlendableMoveBy(new Vector3(0, 50, 0) / scale, 0.4f).SetEase(Ease.InOutQuad).SetLoops(-1, LoopType.Yoyo);
             endAction = () =>
             {
                 dragObj = null;
@@ -680,7 +680,7 @@ public class Guide2Controller : Singleton<Guide2Controller>
         // with scale 100 the sign sits 0.5 world units above the target.
         sign.position = pos + new Vector3(0, 50, 0) / scale;
         // The yoyo loop is infinite and only stops when SetSignAni is called again.
-        signTw = sign.DOBlendableMoveBy(new Vector3(0, 50, 0), 0.4f).SetEase(Ease.InOutQuad).SetLoops(-1, LoopType.Yoyo);
+        signTw = sign.DOBlendableMoveBy(new Vector3(0, 50, 0) / scale, 0.4f).SetEase(Ease.InOutQuad).SetLoops(-1, LoopType.Yoyo);
     }
 
     /// <summary>

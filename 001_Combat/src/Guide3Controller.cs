@@ -167,7 +167,7 @@ public class Guide3Controller : Singleton<Guide3Controller>
             canvas.sortingLayerName = "Lesson";
             SetShader(30f, 30f, enter.transform.position);
             sign.localEulerAngles = new Vector3(0,0,180);
-            SetSignAni(enter.transform.position- new Vector3(0,100,0));
+            SetSignAni(enter.transform.position- new Vector3(0,100,0)/scale);
             enter.SetShow(true);
         });
         actions.Add(() => {
@@ -269,7 +269,7 @@ public class Guide3Controller : Singleton<Guide3Controller>
             canvas.sortingLayerName = "Lesson";
             SetShader(30f, 30f, enter.transform.position);
             sign.localEulerAngles = new Vector3(0, 0, 180);
-            SetSignAni(enter.transform.position - new Vector3(0, 100, 0));
+            SetSignAni(enter.transform.position - new Vector3(0, 100, 0) / scale);
             enter.SetShow(true);
         });
         actions.Add(() => {
@@ -329,9 +329,9 @@ public class Guide3Controller : Singleton<Guide3Controller>
             // A second bouncing pointer marks the drop point; endAction destroys it, so it must
             // not outlive this step.
             Transform tr = Instantiate(sign, sign.transform.parent);
-            tr.position = click.GetChild(0).position + new Vector3(0, 50, 0);
+            tr.position = click.GetChild(0).position + new Vector3(0, 50, 0) / scale;
             tr.gameObject.SetActive(true);
-            tr.DOBlendableMoveBy(new Vector3(0, 50, 0), 0.4f).SetEase(Ease.Linear).SetLoops(-1, LoopType.Yoyo);
+            tr.DOBlendableMoveBy(new Vector3(0, 50, 0) / scale, 0.4f).SetEase(Ease.Linear).SetLoops(-1, LoopType.Yoyo);
             endAction = () =>
             {
                 dragObj = null;
@@ -418,7 +418,7 @@ public class Guide3Controller : Singleton<Guide3Controller>
         sign.gameObject.SetActive(true);
         // The offset is given in canvas units, so it is divided by scale to land in world space.
         sign.position = pos + new Vector3(0,50,0)/scale;
-        signTw=sign.DOBlendableMoveBy(new Vector3(0,50,0), 0.4f ).SetEase(Ease.Linear).SetLoops(-1,LoopType.Yoyo);
+        signTw=sign.DOBlendableMoveBy(new Vector3(0,50,0)/scale, 0.4f ).SetEase(Ease.Linear).SetLoops(-1,LoopType.Yoyo);
     }
 
     public void SetShader(float width,float height,Vector4 pos)

@@ -211,15 +211,15 @@ public class Guide4Controller : Singleton<Guide4Controller>
             Transform tf = GameObject.Find("BGCanvas/FightPanel/AllObject/Bottom/CollagePanel/CollageBottom").transform;
             // The hand row is highlighted as an 800x80 strip, offset right by 100 so it covers the
             // cards as well as the row's origin.
-            SetShader(800, 80, tf.position + new Vector3(100, 0, 0));
+            SetShader(800, 80, tf.position + new Vector3(100, 0, 0) / scale);
             SetSignDoTween(tf.GetChild(0).position);
             Transform d = GameObject.Find("BGCanvas/FightPanel/AllObject/Bottom/CollagePanel/DiscardBottom").transform;
             // A second pointer over the discard slot shows where to drop; it is separate from
             // sign, so endAction has to destroy it.
             Transform s = Instantiate(sign, sign.parent);
-            s.position = d.GetChild(1).position + new Vector3(0, 50, 0);
+            s.position = d.GetChild(1).position + new Vector3(0, 50, 0) / scale;
             s.gameObject.SetActive(true);
-            s.DOBlendableMoveBy(new Vector3(0, 50, 0), 0.4f).SetEase(Ease.InOutSine).SetLoops(-1, LoopType.Yoyo);
+            s.DOBlendableMoveBy(new Vector3(0, 50, 0) / scale, 0.4f).SetEase(Ease.InOutSine).SetLoops(-1, LoopType.Yoyo);
             endAction = delegate ()
             {
                 dragObj = null;
@@ -262,15 +262,15 @@ public class Guide4Controller : Singleton<Guide4Controller>
         actions.Add(delegate ()
         {
             Transform tf = GameObject.Find("BGCanvas/FightPanel/AllObject/Bottom/CollagePanel/CollageBottom").transform;
-            SetShader(800, 80, tf.position + new Vector3(100, 0, 0));
+            SetShader(800, 80, tf.position + new Vector3(100, 0, 0) / scale);
             // Child 4 is the fifth card slot in the hand, where the returned Sword will go; this
             // matches the five-card check in Guide4Panel.
             SetSignDoTween(tf.GetChild(4).position);
             Transform d = GameObject.Find("BGCanvas/FightPanel/AllObject/Bottom/CollagePanel/DiscardBottom").transform;
             Transform s = Instantiate(sign, sign.parent);
-            s.position = d.GetChild(1).position + new Vector3(0, 50, 0);
+            s.position = d.GetChild(1).position + new Vector3(0, 50, 0) / scale;
             s.gameObject.SetActive(true);
-            s.DOBlendableMoveBy(new Vector3(0, 50, 0), 0.4f).SetEase(Ease.InOutSine).SetLoops(-1, LoopType.Yoyo);
+            s.DOBlendableMoveBy(new Vector3(0, 50, 0) / scale, 0.4f).SetEase(Ease.InOutSine).SetLoops(-1, LoopType.Yoyo);
             endAction = delegate ()
             {
                 dragObj = null;
@@ -625,7 +625,7 @@ public class Guide4Controller : Singleton<Guide4Controller>
         // The pointer starts 50 canvas pixels above the target, converted to world units by
         // dividing by scale; the tween then bobs it up and down.
         sign.position = pos + new Vector3(0, 50, 0) / scale;
-        signTw = sign.DOBlendableMoveBy(new Vector3(0, 50, 0), 0.4f).SetEase(Ease.InOutSine).SetLoops(-1, LoopType.Yoyo);
+        signTw = sign.DOBlendableMoveBy(new Vector3(0, 50, 0) / scale, 0.4f).SetEase(Ease.InOutSine).SetLoops(-1, LoopType.Yoyo);
     }
     public void SetShader(float width, float height, Vector4 pos)
     {
