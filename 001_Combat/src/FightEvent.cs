@@ -152,9 +152,11 @@ public class FightEvent : MonoBehaviour
         // Lays the text out off-screen with the same settings as the Text component to find where
         // the last character falls.
         textGen.Populate(text, content.GetGenerationSettings(extents));
-        int lastIndex = content.text.Length - 1;
-        // Each character has four vertices; index +2 is taken as the corner the indicator sits
-        // beside, then offset 30 right and 3 down.
+        int lastIndex = textGen.verts.Count / 4 - 1;
+        // Each drawn character has four vertices; index +2 is taken as the corner the indicator
+        // sits beside, then offset 30 right and 3 down. An empty line draws none and leaves it hidden.
+        if (lastIndex < 0)
+            return;
         int vertsStart = lastIndex * 4;
         Vector3 lastPos = textGen.verts[vertsStart + 2].position;
         Vector3 pos = new Vector3(lastPos.x + 30, lastPos.y - 3, 0);
@@ -172,6 +174,7 @@ public class FightEvent : MonoBehaviour
         }
         else
         {
+            Light.DOKill();
             Light.DOFade(0, 0);
             Light.enabled = false;
         }

@@ -165,9 +165,11 @@ public class PlotDialog : MonoBehaviour
         // what is drawn.
         textGenerator.Populate(str, content.GetGenerationSettings(extents));
 
-        // Each character produces 4 vertices; for 10 characters the last glyph starts at vertex 36
-        // and end + 2 is its third corner.
-        int charCount = content.text.Length - 1;
+        // Each drawn character produces 4 vertices; for 10 characters the last glyph starts at vertex
+        // 36 and end + 2 is its third corner. An empty line draws none and leaves the light hidden.
+        int charCount = textGenerator.verts.Count / 4 - 1;
+        if (charCount < 0)
+            return;
         int end = charCount * 4;                             //找到第n个项点位置
 
         Vector3 lastVec = textGenerator.verts[end + 2].position;    //获得若干项点中最后一个的位置，相对UGUI父物体（UGUI界面中心）的位置
@@ -188,6 +190,7 @@ public class PlotDialog : MonoBehaviour
         }
         else
         {
+            Light.DOKill();
             // A zero-length fade makes the light fully transparent at once before it is hidden.
             ShortcutExtensions46.DOFade(Light, 0, 0);
             Light.enabled = false;

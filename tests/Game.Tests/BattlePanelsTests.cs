@@ -116,6 +116,7 @@ namespace Game.Tests
             play.Shows("Rally</color></size>\\nHeals the allies beside him.");
             play.Do("click Grid/3,1");
             play.Do("click Grid/4,1"); // the chartlet where he stops gives him AttackUp
+            play.Do("wait 3");
             play.Do("hover " + Hud + "MyInfo/Buffs/BuffInfo(Clone)");
             play.Shows("Attack Up</color>:</size>\\nAttack +15% for each layer.");
         }

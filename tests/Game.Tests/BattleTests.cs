@@ -70,6 +70,7 @@ namespace Game.Tests
             Assert.NotNull(Cell(2, 1).collageRI.texture);
             Assert.True(Cell(4, 1).IsAttackable);
             play.Do("click Grid/4,1");
+            play.Do("wait 3"); // the attack
             Assert.Same(knight, Cell(3, 1).Body);
             Assert.Equal(0, CollageController.Instance.Count);
             Assert.Single(CombatController.Instance.EMonsters);
@@ -88,6 +89,7 @@ namespace Game.Tests
             play.Do("click Grid/0,1");
             play.Do("click Grid/3,1");
             play.Do("click Grid/4,1");
+            play.Do("wait 3"); // the attack
             play.Do("click BGCanvas/FightEvent/all/next");
             return CombatController.Instance.Heroes[0];
         }
@@ -99,6 +101,7 @@ namespace Game.Tests
             var knight = FirstBlood(play);
             Assert.True(play.Find("BGCanvas/FightPanel/AllObject/Bottom/Over/light").GetComponent<UnityEngine.UI.Image>().enabled);
             play.Do("click BGCanvas/FightPanel/AllObject/Bottom/Over");
+            play.Do("wait 10"); // the enemy turn
             var archer = CombatController.Instance.EMonsters[0];
             Assert.Same(archer, Cell(5, 1).Body); // two steps toward the knight, then a shot from range 2
             Assert.Equal(275, knight.hp); // 30 physical against armour 20

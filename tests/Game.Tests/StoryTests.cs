@@ -42,6 +42,17 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AWordlessLineShowsAndNextGoesOn()
+        {
+            using var play = Play.InVillage("pat");
+            play.Server.Table("plots")[0]["dialog"][0]["msg"] = ""; // the Elder's pause
+            play.Do("click HallUI/childCities[0]");
+            play.Shows("nameGo2 \"Elder\"\n      skip [button]"); // no words
+            play.Do(Next);
+            play.Shows("content \"The sea smells of <color=#FF0000>smoke</color>.\"");
+        }
+
+        [Fact]
         public void NpcWithoutAPlotChatters()
         {
             using var play = Play.InVillage("nat");
@@ -185,6 +196,23 @@ namespace Game.Tests
             play.Do(Next);
             play.Hides("PlotUI");
             Assert.DoesNotContain(play.Find("HallUI/npcContent").GetComponentsInChildren<NpcItem>(), i => i.Npc.id == 82);
+        }
+
+        // A battle's story over four lines: on each the light blinks with one loop, fully lit for its half-second hold.
+        [Fact]
+        public void BattleStoryLightBlinksOneLoopALine()
+        {
+            using var play = Play.InBattle(1);
+            var dialogs = Combat.CombatController.Instance.events.First(e => e.trigger.Equals(MapEditor.Trigger.ENTER)).dialogs;
+            dialogs.AddRange(new[] { "Stay close.", "Watch the trees.", "Go." }.Select(m => new MapEditor.Dialog { msg = m }));
+            play.StartFight();
+            var light = play.Find("BGCanvas/FightEvent/Light").GetComponent<Image>();
+            for (int line = 0; line < 4; line++)
+            {
+                var alphas = Enumerable.Range(0, 30).Select(_ => { play.Do("wait 0.05"); return light.color.a; }).ToList();
+                Assert.True(alphas.Count(a => a == 1f) >= 8);
+                play.Do("click BGCanvas/FightEvent/all/next");
+            }
         }
 
         // A player whose open plots (id: status) are these.
