@@ -187,6 +187,9 @@ public class PlotLast : MonoBehaviour
         {
             showItemT.gameObject.SetActive(false);
             showPointT.gameObject.SetActive(true);
+            // As in SetPointTask, set at once: Accept starts the stage battle even before the
+            // completion query returns.
+            isPoint = true;
 
             HttpManager.Post<List<int>>(GameConfig.CheckpointQuery, (List<int> results) =>
             {
@@ -204,9 +207,6 @@ public class PlotLast : MonoBehaviour
                 }
                 
                 neenPoint.text = temp;
-                // Here isPoint is only set once the server replies, so an Accept before that reply
-                // does not start the battle.
-                isPoint = true;
             });
         }
 

@@ -60,7 +60,7 @@ namespace MapEditor
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return ((int)type * 31 + first) * 31 + second;
         }
     }
 

@@ -50,7 +50,8 @@ namespace Trial
                 return;
             }
             // 如果中途退出试炼
-            if (Singleton<TrialController>.Instance.myTrial.status == View.TStatus.Undone)
+            if (Singleton<TrialController>.Instance.myTrial != null &&
+                Singleton<TrialController>.Instance.myTrial.status == View.TStatus.Undone)
             {
                 Singleton<TipsManager>.Instance.ShowConfirm("你上次有未完成的试炼被中断，是否继续？", null, () =>
                 {
