@@ -22,7 +22,7 @@ public class AccountPanel : MonoBehaviour
 
     public List<Text> texts=new List<Text>();
 
-    private Dictionary<string, Text> dics=new Dictionary<string, Text>();
+    private Dictionary<string, Text> errorTexts=new Dictionary<string, Text>();
 
 
     #region Login
@@ -96,12 +96,12 @@ public class AccountPanel : MonoBehaviour
         get.onClick.AddListener(Check);
 
 
-        dics.Add("Loginemail", texts[0]);
-        dics.Add("Loginpassword", texts[1]);
-        dics.Add("Registemail", texts[2]);
-        dics.Add("Registpassword", texts[3]);
-        dics.Add("RegistconfirmPassword", texts[4]);
-        dics.Add("Registcode", texts[5]);
+        errorTexts.Add("Loginemail", texts[0]);
+        errorTexts.Add("Loginpassword", texts[1]);
+        errorTexts.Add("Registemail", texts[2]);
+        errorTexts.Add("Registpassword", texts[3]);
+        errorTexts.Add("RegistconfirmPassword", texts[4]);
+        errorTexts.Add("Registcode", texts[5]);
 
 
 
@@ -184,8 +184,7 @@ public class AccountPanel : MonoBehaviour
 
                 case Code.login_fail:
 
-                    Text text = dics["Loginpassword"];
-                    StartCoroutine(ShowError("账号或密码错误！请重新输入！", text));
+                    StartCoroutine(ShowError("账号或密码错误！请重新输入！", errorTexts["Loginpassword"]));
 
                     break;
                 case Code.param_error:
@@ -196,10 +195,9 @@ public class AccountPanel : MonoBehaviour
 
                         string key = Login_Pre + error.key;
 
-                        if (dics.ContainsKey(key))
+                        if (errorTexts.ContainsKey(key))
                         {
-                            Text textParam = dics[key];
-                            StartCoroutine(ShowError(error.msg, textParam));
+                            StartCoroutine(ShowError(error.msg, errorTexts[key]));
                         }
                     }
 
@@ -228,10 +226,9 @@ public class AccountPanel : MonoBehaviour
 
                         string key = Regist_Pre + error.key;
 
-                        if (dics.ContainsKey(key))
+                        if (errorTexts.ContainsKey(key))
                         {
-                            Text textParam = dics[key];
-                            StartCoroutine(ShowError(error.msg, textParam));
+                            StartCoroutine(ShowError(error.msg, errorTexts[key]));
                         }
                     }
 
@@ -307,10 +304,9 @@ public class AccountPanel : MonoBehaviour
 
                         string key = Regist_Pre + error.key;
 
-                        if (dics.ContainsKey(key))
+                        if (errorTexts.ContainsKey(key))
                         {
-                            Text text = dics[key];
-                            StartCoroutine(ShowError(error.msg, text));
+                            StartCoroutine(ShowError(error.msg, errorTexts[key]));
                         }
                     }
 
@@ -339,13 +335,13 @@ public class AccountPanel : MonoBehaviour
         Text text=get.transform.Find("Text").GetComponent<Text>();
         text.enabled=false ;
         second.enabled = true;
-        int max = 60;
+        int secondsLeft = 60;
         
-        while (max > 0) { 
+        while (secondsLeft > 0) { 
             
-            second.text = max.ToString();
+            second.text = secondsLeft.ToString();
             yield return new WaitForSeconds(1.0f);
-            max--;
+            secondsLeft--;
 
         }
         get.interactable = true;

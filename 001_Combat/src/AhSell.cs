@@ -64,7 +64,7 @@ public class AhSell : MonoBehaviour
 
         Singleton<EventManager>.Instance.AddListener<AhSellEvent>(SellClick, true);
         Singleton<EventManager>.Instance.AddListener<CloseEvent>(this.CloseEvent, true);
-        Singleton<EventManager>.Instance.AddListener<AhSetEvent>((AhSetEvent Reset) => { ReSetSell(); }, true);
+        Singleton<EventManager>.Instance.AddListener<AhSetEvent>((AhSetEvent e) => { ReSetSell(); }, true);
     }
 
     public void Start()
@@ -107,8 +107,7 @@ public class AhSell : MonoBehaviour
                     // A reply holding more listings than GridNum would go past sellItems.
                     for (int i = 0; i < data.Count; i++)
                     {
-                        View.VAuction auction = data[i];
-                        sellItems[i].SetData(auction);
+                        sellItems[i].SetData(data[i]);
                     }
                     break;
 
@@ -193,8 +192,7 @@ public class AhSell : MonoBehaviour
         bool isFull = true;
         for (int i = 0; i < sellItems.Count; i++)
         {
-            SellItem item = sellItems[i];
-            if (item.IsHave == false)
+            if (sellItems[i].IsHave == false)
             {
                 isFull = false;
                 break;

@@ -66,17 +66,17 @@ public class AnimationScript : BaseUI
                 return;
             }
 
-            var sprite = bundle.LoadAsset<Texture2D>($"combat");
-            combatRenderer.sprite = Sprite.Create(sprite, new Rect(0, 0, sprite.width, sprite.height), new Vector2(.5f, .5f));
+            var combatTexture = bundle.LoadAsset<Texture2D>($"combat");
+            combatRenderer.sprite = Sprite.Create(combatTexture, new Rect(0, 0, combatTexture.width, combatTexture.height), new Vector2(.5f, .5f));
             
-            var sprite2 = bundle.LoadAsset<Texture2D>($"front");
+            var frontTexture = bundle.LoadAsset<Texture2D>($"front");
             // The front layer is optional and stays as it was when the bundle has none.
-            if(sprite2 == null)
+            if(frontTexture == null)
             {
                 return;
             }
             frontRenderer.gameObject.SetActive(true);
-            frontRenderer.sprite = Sprite.Create(sprite2, new Rect(0, 0, sprite2.width, sprite2.height), new Vector2(.5f, .5f));
+            frontRenderer.sprite = Sprite.Create(frontTexture, new Rect(0, 0, frontTexture.width, frontTexture.height), new Vector2(.5f, .5f));
         });
     }
 
@@ -89,15 +89,15 @@ public class AnimationScript : BaseUI
         //影响者
         for (int i = 0; i < affectAnimations.Count; i++)
         {
-            var th = affectAnimations[i];
+            var affectAnimation = affectAnimations[i];
             if (i < data.affecters.Count)
             {
-                th.gameObject.SetActive(true);
-                SetDataAsset(th, data.affecters[i]);
+                affectAnimation.gameObject.SetActive(true);
+                SetDataAsset(affectAnimation, data.affecters[i]);
             }
             else//剩下的不展示
             {
-                th.gameObject.SetActive(false);
+                affectAnimation.gameObject.SetActive(false);
             }
 
         }
@@ -179,8 +179,8 @@ public class AnimationScript : BaseUI
         animation.Initialize(true);
 
         // Wide units shift by width - 1 toward their facing. Width 2 moves the skeleton one unit.
-        var reverse = organism.width - 1;
-        animation.Skeleton.X += animation.initialFlipX ? -reverse : reverse;
+        var widthOffset = organism.width - 1;
+        animation.Skeleton.X += animation.initialFlipX ? -widthOffset : widthOffset;
 
         // Any finished clip other than idle queues a looping idle. Wild bosses get basaka_idle
         // instead. The early returns stop each idle loop from queueing another.

@@ -86,8 +86,7 @@ public class ArmorUI : BaseUI
             unLock.Clear();
             for (int i = 0; i < equips.Count; i++)
             {
-                int equipId = equips[i].equipId;
-                unLock.Add(equipId);
+                unLock.Add(equips[i].equipId);
             }
 
             armorItem[0].SetData(GameManager.Instance.GetEquipment(armorID[0]));

@@ -85,7 +85,7 @@ public class AudioManager : MonoBehaviour
     }
 
 
-    public void PlaySound(AudioClip clip, float bestVolumn = 1f) {
+    public void PlaySound(AudioClip clip, float volumeScale = 1f) {
 
         AudioSource source=null;
 
@@ -105,7 +105,7 @@ public class AudioManager : MonoBehaviour
 
 
         source.clip = clip;
-        source.volume = SoundVolumn * bestVolumn;
+        source.volume = SoundVolumn * volumeScale;
         source.Play();
 
 

@@ -46,8 +46,7 @@ public class BagCommon : MonoBehaviour
             var grid = bagGrids[i];
             if (grid.Item != null)
             {
-                var item = grid.Item;
-                item.Delete ();
+                grid.Item.Delete ();
             }
             grid.Delete ();
         }
@@ -65,8 +64,7 @@ public class BagCommon : MonoBehaviour
     public void AddItem (View.VUserItem data)
     {
         // pos indexes bagGrids directly; a pos outside the grid count throws.
-        int pos = data.pos;
-        BagGrid grid = bagGrids[pos];
+        BagGrid grid = bagGrids[data.pos];
 
         Transform itemTr = Life.VillageController.Pool.Spawn (bagItem, grid.transform);
         UserItem item = itemTr.GetComponent<UserItem> ();
@@ -90,8 +88,7 @@ public class BagCommon : MonoBehaviour
             DeleteItem ();
             for (int i = 0; i < items.Count; i++)
             {
-                var item = items[i];
-                AddItem (item);
+                AddItem (items[i]);
             }
         });
 
@@ -109,14 +106,14 @@ public class BagCommon : MonoBehaviour
             {
                 BagGrid bagGrid = bagGrids[i];
 
-                bool isExit = false;
+                bool isExist = false;
 
                 //遍历网络数据的格子和pos
                 for (int j = 0; j < items.Count; j++)
                 {
                     var webItem = items[j];
                     if (webItem.pos != bagGrid.Pos) continue;
-                    isExit = true;
+                    isExist = true;
 
                     if (bagGrid.Item != null)
                     {
@@ -124,8 +121,7 @@ public class BagCommon : MonoBehaviour
 
                         if (!IsSame (webItem, localItem))
                         {
-                            UserItem item = bagGrid.Item;
-                            item.Delete ();
+                            bagGrid.Item.Delete ();
                             AddItem (webItem);
                         }
                     }
@@ -136,10 +132,9 @@ public class BagCommon : MonoBehaviour
                     break;
                 }
 
-                if (!isExit && bagGrid.Item != null)
+                if (!isExist && bagGrid.Item != null)
                 {
-                    var item = bagGrid.Item;
-                    item.Delete ();
+                    bagGrid.Item.Delete ();
                 }
 
             }

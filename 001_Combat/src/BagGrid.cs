@@ -31,7 +31,7 @@ public class BagGrid : ItemGrid, IClick
                         }
                         else
                         {
-                            EventManager.Instance.QueueEvent (new CompareItem (1));
+                            EventManager.Instance.QueueEvent (new CompareItem ((int)OpType.Move));
                         }
                         break;
                     case Code.num_overflow:

@@ -67,12 +67,12 @@ public class BagUI : BaseUI
         //地下仓储类型，为0时不需要修改地下仓储等级
         if (infoEvent.Type == 0) return;
 
-        // bagLevels may hold at most four entries, or temp is indexed past its end; levels get
+        // bagLevels may hold at most four entries, or levels is indexed past its end; levels get
         // 1-based indices.
-        int[] temp = { info.bag1, info.bag2, info.bag3, info.bag4 };
+        int[] levels = { info.bag1, info.bag2, info.bag3, info.bag4 };
         for (int i = 0; i < bagLevels.Length; i++)
         {
-            bagLevels[i].SetLevel(temp[i], i + 1);
+            bagLevels[i].SetLevel(levels[i], i + 1);
         }
 
         // Grids are rebuilt from capacity, then items are fetched into them.

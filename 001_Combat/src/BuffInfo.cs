@@ -12,7 +12,7 @@ public class BuffInfo : MonoBehaviour,IPointerEnterHandler,IPointerExitHandler
     /// Buff对象
     /// </summary>
     /// 
-    public Combat.BaseBuff _buff
+    public Combat.BaseBuff Buff
     {
         get;
         private set;
@@ -31,16 +31,16 @@ public class BuffInfo : MonoBehaviour,IPointerEnterHandler,IPointerExitHandler
     {
         // The refresh is skipped when it is the same buff object with the same remaining turns.
         // That way the icon is not reloaded every frame.
-        if (_buff != null)
+        if (Buff != null)
         {
-            if (_buff == buff && turn == buff.turn)
+            if (Buff == buff && turn == buff.turn)
             {
                 //完全相同不更新
                 return;
             }
         }
 
-        _buff = buff;
+        Buff = buff;
         Singleton<BundleManager>.Instance.LoadImage(BundleConfig.SPRITE_BUFF, buff.id.ToString(), icon);
         turnText.text = buff.turn.ToString();
         turn = buff.turn;
@@ -50,13 +50,13 @@ public class BuffInfo : MonoBehaviour,IPointerEnterHandler,IPointerExitHandler
     {
 
         string showS;
-        if (_buff.layer > 1)
+        if (Buff.layer > 1)
         {
-            showS = string.Format("<size=25><color={0}>{1}</color>:</size>（{2}层）\n{3}", "#FFB32BFF", _buff.bname, _buff.layer, _buff.desc);
+            showS = string.Format("<size=25><color={0}>{1}</color>:</size>（{2}层）\n{3}", "#FFB32BFF", Buff.bname, Buff.layer, Buff.desc);
         }
         else
         {
-            showS = string.Format("<size=25><color={0}>{1}</color>:</size>\n{2}", "#FFB32BFF", _buff.bname, _buff.desc);
+            showS = string.Format("<size=25><color={0}>{1}</color>:</size>\n{2}", "#FFB32BFF", Buff.bname, Buff.desc);
 
         }
         // Buffs with more than one layer also show their layer count.

@@ -133,8 +133,7 @@ public class CheckMail : MonoBehaviour
         // The reply acts on the mail it was sent for, even if another one is open by then; once
         // that mail is removed (by the reply to an earlier click), a later reply is ignored.
         MailItem mail = CurrentMail;
-        VMail vMail = mail.Mail;
-        HttpManager.PostWithResp(GameConfig.UMailExtract, new VId(vMail.id), (Response resp) =>
+        HttpManager.PostWithResp(GameConfig.UMailExtract, new VId(mail.Mail.id), (Response resp) =>
         {
             if (mail == null) return;
             switch (resp.code)

@@ -31,9 +31,9 @@ public class CollectTimer : LanguageEnterTips
     /// </summary>
     Vector3 initScale = new Vector3(1, 0, 1);
 
-    TimeSpan leftTime1 = TimeSpan.Zero;
-    TimeSpan leftTime2 = TimeSpan.Zero;
-    TimeSpan leftTime3 = TimeSpan.Zero;
+    TimeSpan farmLeftTime = TimeSpan.Zero;
+    TimeSpan oreLeftTime = TimeSpan.Zero;
+    TimeSpan fishLeftTime = TimeSpan.Zero;
     /// <summary>
     /// Start replaces these keys with localized text.
     /// </summary>
@@ -60,7 +60,7 @@ public class CollectTimer : LanguageEnterTips
         {
             if (farm.status == 2)
             {
-                farmT.text = leftTime1 > TimeSpan.Zero ? leftTime1.ToString() : finish;
+                farmT.text = farmLeftTime > TimeSpan.Zero ? farmLeftTime.ToString() : finish;
             }
             else
             {
@@ -69,7 +69,7 @@ public class CollectTimer : LanguageEnterTips
 
             if (ore.status == 2)
             {
-                oreT.text = leftTime2 > TimeSpan.Zero ? leftTime2.ToString() : finish;
+                oreT.text = oreLeftTime > TimeSpan.Zero ? oreLeftTime.ToString() : finish;
             }
             else
             {
@@ -78,7 +78,7 @@ public class CollectTimer : LanguageEnterTips
 
             if (fish.status == 2)
             {
-                fishT.text = leftTime3 > TimeSpan.Zero ? leftTime3.ToString() : finish;
+                fishT.text = fishLeftTime > TimeSpan.Zero ? fishLeftTime.ToString() : finish;
             }
             else
             {
@@ -96,12 +96,12 @@ public class CollectTimer : LanguageEnterTips
             fish = union.fish;
             // Jobs not in status 2 get zero time, and negative server values are clamped to zero
             // below.
-            TimeSpan left1 = TimeSpan.FromSeconds(farm.status == 2 ? farm.leftTime : 0);
-            TimeSpan left2 = TimeSpan.FromSeconds(ore.status == 2 ? ore.leftTime : 0);
-            TimeSpan left3 = TimeSpan.FromSeconds(fish.status == 2 ? fish.leftTime : 0);
-            leftTime1 = left1 > TimeSpan.Zero ? left1 : TimeSpan.Zero;
-            leftTime2 = left2 > TimeSpan.Zero ? left2 : TimeSpan.Zero;
-            leftTime3 = left3 > TimeSpan.Zero ? left3 : TimeSpan.Zero;
+            TimeSpan farmLeft = TimeSpan.FromSeconds(farm.status == 2 ? farm.leftTime : 0);
+            TimeSpan oreLeft = TimeSpan.FromSeconds(ore.status == 2 ? ore.leftTime : 0);
+            TimeSpan fishLeft = TimeSpan.FromSeconds(fish.status == 2 ? fish.leftTime : 0);
+            farmLeftTime = farmLeft > TimeSpan.Zero ? farmLeft : TimeSpan.Zero;
+            oreLeftTime = oreLeft > TimeSpan.Zero ? oreLeft : TimeSpan.Zero;
+            fishLeftTime = fishLeft > TimeSpan.Zero ? fishLeft : TimeSpan.Zero;
 
             // Stops any earlier countdown so a repeat query does not subtract two seconds per
             // tick.
@@ -121,7 +121,7 @@ public class CollectTimer : LanguageEnterTips
         while (true)
         {
             // Checked before waiting, so when all three are already zero the clock hides at once.
-            if (leftTime1 <= TimeSpan.Zero && leftTime2 <= TimeSpan.Zero && leftTime3 <= TimeSpan.Zero)
+            if (farmLeftTime <= TimeSpan.Zero && oreLeftTime <= TimeSpan.Zero && fishLeftTime <= TimeSpan.Zero)
             {
                 IsCollect(false);
                 yield break;
@@ -130,17 +130,17 @@ public class CollectTimer : LanguageEnterTips
             yield return new WaitForSeconds(1);
 
             TimeSpan time = TimeSpan.FromSeconds(1);
-            if (leftTime1 > TimeSpan.Zero)
+            if (farmLeftTime > TimeSpan.Zero)
             {
-                leftTime1 -= time;
+                farmLeftTime -= time;
             }
-            if (leftTime2 > TimeSpan.Zero)
+            if (oreLeftTime > TimeSpan.Zero)
             {
-                leftTime2 -= time;
+                oreLeftTime -= time;
             }
-            if (leftTime3 > TimeSpan.Zero)
+            if (fishLeftTime > TimeSpan.Zero)
             {
-                leftTime3 -= time;
+                fishLeftTime -= time;
             }
         }
     }

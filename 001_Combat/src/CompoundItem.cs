@@ -29,8 +29,7 @@ public class CompoundItem : MonoBehaviour {
             // With exactly two materials, slots 1 and 2 are used, leaving slot 0 empty; otherwise
             // slots start at 0. The Child transform needs enough slots for this.
             int index = count == 2 ? i + 1 : i;
-            var am = childs.GetChild(index).GetComponent<MaterialItem>();
-            am.SetShow(items[i]);
+            childs.GetChild(index).GetComponent<MaterialItem>().SetShow(items[i]);
         }
 	}
 
@@ -38,22 +37,21 @@ public class CompoundItem : MonoBehaviour {
     /// Pass true to include inactive slots; the default returns only active ones.
     /// </summary>
     public MaterialItem[] GetMaterials(bool isAll = false) {
-        var ams = childs.GetComponentsInChildren<MaterialItem>(isAll);
-        return ams;
+        return childs.GetComponentsInChildren<MaterialItem>(isAll);
     }
 
     public void HideMaterials() {
         IsShow = false;
-        var ams = GetMaterials(true);
-        for (int i = 0; i < ams.Length; i++) {
-            ams[i].SetHide();
+        var materials = GetMaterials(true);
+        for (int i = 0; i < materials.Length; i++) {
+            materials[i].SetHide();
         }
     }
 
     public void CloseMaterials() {
-        var ams = GetMaterials(true);
-        for (int i = 0; i < ams.Length; i++) {
-            ams[i].Close();
+        var materials = GetMaterials(true);
+        for (int i = 0; i < materials.Length; i++) {
+            materials[i].Close();
         }
     }
 }

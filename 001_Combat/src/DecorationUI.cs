@@ -74,8 +74,7 @@ public class DecorationUI : BaseUI
             unLock.Clear();
             for (int i = 0; i < equips.Count; i++)
             {
-                int equipId = equips[i].equipId;
-                unLock.Add(equipId);
+                unLock.Add(equips[i].equipId);
             }
 
             // The old instances go first, so each refresh leaves one item per decoration.

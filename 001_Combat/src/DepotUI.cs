@@ -272,7 +272,7 @@ public class DepotUI : BaseUI
             {
                 var grid = allGrids[i];
 
-                var isEmpty = false;    // 服务器没有数据（格子为空）
+                var found = false;    // 服务器没有数据（格子为空）
 
                 // 由服务器，遍历本地是否相同
                 for (int j = 0; j < items.Count; j++)
@@ -282,7 +282,7 @@ public class DepotUI : BaseUI
 
                     // Set when the server has an item at this grid's position, which means the
                     // grid should stay filled.
-                    isEmpty = true;
+                    found = true;
 
                     if (grid.Item != null)
                     {
@@ -302,7 +302,7 @@ public class DepotUI : BaseUI
                 }
 
                 // 没有相关数据就删除
-                if (!isEmpty && grid.Item != null)
+                if (!found && grid.Item != null)
                 {
                     grid.Item.Delete();
                 }

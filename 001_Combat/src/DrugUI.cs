@@ -58,10 +58,10 @@ public class DrugUI : BaseUI
 
     void Start()
     {
-        var isFirst = GameManager.Instance.ReadData<UIFirstData>(key: "DrugFirst");
+        var firstData = GameManager.Instance.ReadData<UIFirstData>(key: "DrugFirst");
         // The tip opens only on the very first visit, and the saved false flag stops it from
         // showing again.
-        if (isFirst.isFirst)
+        if (firstData.isFirst)
         {
             tipToggle.isOn = true;
             Singleton<TipsManager>.Instance.AddUITip(tipToggle.transform);
@@ -87,8 +87,7 @@ public class DrugUI : BaseUI
            unLock.Clear();
            for (int i = 0; i < equips.Count; i++)
            {
-               int equipID = equips[i].equipId;
-               unLock.Add(equipID);
+               unLock.Add(equips[i].equipId);
            }
            // unLock must be filled before IsLight is set and SetChild runs, since both read it.
            drugItem.SetData(GameManager.Instance.GetEquipment(drugID));
@@ -204,28 +203,28 @@ public class DrugUI : BaseUI
     {
         if (!gameObject.activeSelf)
             return;
-        MarketEquipItem Item = compoundEvent.EquipItem;
+        MarketEquipItem equipItem = compoundEvent.EquipItem;
 
         // Clicking a new item selects it, clicking the same one again deselects it, and clicking
         // another switches to it. At most one item is chosen.
         if (CurrentChoose == null)
         {
-            CurrentChoose = Item;
-            Item.IsChoose = true;
-            compound.SetData(Item);
+            CurrentChoose = equipItem;
+            equipItem.IsChoose = true;
+            compound.SetData(equipItem);
         }
-        else if (CurrentChoose == Item)
+        else if (CurrentChoose == equipItem)
         {
-            Item.IsChoose = false;
+            equipItem.IsChoose = false;
             CurrentChoose = null;
             compound.ResetData();
         }
         else
         {
             CurrentChoose.IsChoose = false;
-            CurrentChoose = Item;
-            Item.IsChoose = true;
-            compound.SetData(Item);
+            CurrentChoose = equipItem;
+            equipItem.IsChoose = true;
+            compound.SetData(equipItem);
         }
     }
 

@@ -86,7 +86,7 @@ public class EmployUI : BaseUI
     }
     public void GetHeroTickets()
     {
-        HttpManager.Post(GameConfig.ItemSum, new VId(99999), (int have) =>
+        HttpManager.Post(GameConfig.ItemSum, new VId(Constants.heroID), (int have) =>
         {
             ticketNum.text = have.ToString();
         });
@@ -147,24 +147,24 @@ public class EmployUI : BaseUI
         unLocks = unLocks.OrderBy(h => h.ticket).ThenBy(h => h.id).ToList();
         for (int i = 0; i < unLocks.Count; i++)
         {
-            var emp = VillageController.Pool.Spawn(employ, content);
-            var ei = emp.GetComponent<EmployItem>();
+            var itemTr = VillageController.Pool.Spawn(employ, content);
+            var employItem = itemTr.GetComponent<EmployItem>();
 
-            ei.SetData(unLocks[i]);
-            allHeroes.Add(ei);
+            employItem.SetData(unLocks[i]);
+            allHeroes.Add(employItem);
             // allDatas mirrors allHeroes one to one, so the index of an item in allHeroes also
             // indexes its hero data for the detail view.
-            allDatas.Add(ei.VHero);
+            allDatas.Add(employItem.VHero);
         }
         locks = locks.OrderBy(h => h.ticket).ThenBy(h => h.id).ToList();
         for (int i = 0; i < locks.Count; i++)
         {
-            var emp = VillageController.Pool.Spawn(employ, content);
-            var ei = emp.GetComponent<EmployItem>();
+            var itemTr = VillageController.Pool.Spawn(employ, content);
+            var employItem = itemTr.GetComponent<EmployItem>();
 
-            ei.SetData(locks[i], true);
-            allHeroes.Add(ei);
-            allDatas.Add(ei.VHero);
+            employItem.SetData(locks[i], true);
+            allHeroes.Add(employItem);
+            allDatas.Add(employItem.VHero);
         }
         // The empty-state panel shows only when both filtered lists come out empty.
         Null.gameObject.SetActive(allHeroes.Count > 0 ? false : true);

@@ -27,10 +27,10 @@ public class FightEnergy : MonoBehaviour
     /// Paired layers are 119 apart; once one passes -119 it jumps 119 to the right of its partner,
     /// keeping the scroll seamless.
     /// </summary>
-    private float startX = 119f;
+    private float layerSpacing = 119f;
     private float endX = -119f;
-    private float speed1 = 35;
-    private float speed2 = 20;
+    private float frontSpeed = 35;
+    private float backSpeed = 20;
     private bool isMove;
 
     public Image top;
@@ -72,27 +72,27 @@ public class FightEnergy : MonoBehaviour
         if (IsMove)
         {
             // Front layers move faster than back ones (35 vs 20 units/s) to give parallax.
-            front1.Translate(Vector3.left * speed1 * Time.deltaTime);
-            front2.Translate(Vector3.left * speed1 * Time.deltaTime);
-            back1.Translate(Vector3.left * speed2 * Time.deltaTime);
-            back2.Translate(Vector3.left * speed2 * Time.deltaTime);
+            front1.Translate(Vector3.left * frontSpeed * Time.deltaTime);
+            front2.Translate(Vector3.left * frontSpeed * Time.deltaTime);
+            back1.Translate(Vector3.left * backSpeed * Time.deltaTime);
+            back2.Translate(Vector3.left * backSpeed * Time.deltaTime);
             if (front1.localPosition.x <= endX)
-                front1.localPosition = new Vector3(front2.localPosition.x + startX, front1.localPosition.y, 0);
+                front1.localPosition = new Vector3(front2.localPosition.x + layerSpacing, front1.localPosition.y, 0);
             if (front2.localPosition.x <= endX)
-                front2.localPosition = new Vector3(front1.localPosition.x + startX, front2.localPosition.y, 0);
+                front2.localPosition = new Vector3(front1.localPosition.x + layerSpacing, front2.localPosition.y, 0);
             if (back1.localPosition.x <= endX)
-                back1.localPosition = new Vector3(back2.localPosition.x + startX, back1.localPosition.y, 0);
+                back1.localPosition = new Vector3(back2.localPosition.x + layerSpacing, back1.localPosition.y, 0);
             if (back2.localPosition.x <= endX)
-                back2.localPosition = new Vector3(back1.localPosition.x + startX, back2.localPosition.y, 0);
+                back2.localPosition = new Vector3(back1.localPosition.x + layerSpacing, back2.localPosition.y, 0);
         }
     }
 
     public void Fill(int value)
     {
         fill.fillAmount = value / 100f;
-        num.text = string.Format("{0}/{1}", value, 100);
+        num.text = string.Format("{0}/{1}", value, Combat.CombatController.MAX_ENERGY);
         // Waves are hidden when the gauge is empty or full and their height isn't updated.
-        if (value <= 0 || value >= 100)
+        if (value <= 0 || value >= Combat.CombatController.MAX_ENERGY)
         {
             IsMove = false;
             return;

@@ -159,8 +159,7 @@ public class FightEvent : MonoBehaviour
             return;
         int vertsStart = lastIndex * 4;
         Vector3 lastPos = textGen.verts[vertsStart + 2].position;
-        Vector3 pos = new Vector3(lastPos.x + 30, lastPos.y - 3, 0);
-        Light.transform.localPosition = pos;
+        Light.transform.localPosition = new Vector3(lastPos.x + 30, lastPos.y - 3, 0);
 
         DoLight(true);
     }

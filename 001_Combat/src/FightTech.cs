@@ -22,10 +22,10 @@ public class FightTech : MonoBehaviour
 
     private float startY = -59f;
     private float allFill = 118f;
-    private float startX = 119f;
+    private float layerSpacing = 119f;
     private float endX = -119f;
-    private float speed1 = 35;
-    private float speed2 = 20;
+    private float frontSpeed = 35;
+    private float backSpeed = 20;
     private bool isMove;
 
     public Image top;
@@ -64,18 +64,18 @@ public class FightTech : MonoBehaviour
     {
         if (IsMove)
         {
-            front1.Translate(Vector3.left * speed1 * Time.deltaTime);
-            front2.Translate(Vector3.left * speed1 * Time.deltaTime);
-            back1.Translate(Vector3.left * speed2 * Time.deltaTime);
-            back2.Translate(Vector3.left * speed2 * Time.deltaTime);
+            front1.Translate(Vector3.left * frontSpeed * Time.deltaTime);
+            front2.Translate(Vector3.left * frontSpeed * Time.deltaTime);
+            back1.Translate(Vector3.left * backSpeed * Time.deltaTime);
+            back2.Translate(Vector3.left * backSpeed * Time.deltaTime);
             if (front1.localPosition.x <= endX)
-                front1.localPosition = new Vector3(front2.localPosition.x + startX, front1.localPosition.y, 0);
+                front1.localPosition = new Vector3(front2.localPosition.x + layerSpacing, front1.localPosition.y, 0);
             if (front2.localPosition.x <= endX)
-                front2.localPosition = new Vector3(front1.localPosition.x + startX, front2.localPosition.y, 0);
+                front2.localPosition = new Vector3(front1.localPosition.x + layerSpacing, front2.localPosition.y, 0);
             if (back1.localPosition.x <= endX)
-                back1.localPosition = new Vector3(back2.localPosition.x + startX, back1.localPosition.y, 0);
+                back1.localPosition = new Vector3(back2.localPosition.x + layerSpacing, back1.localPosition.y, 0);
             if (back2.localPosition.x <= endX)
-                back2.localPosition = new Vector3(back1.localPosition.x + startX, back2.localPosition.y, 0);
+                back2.localPosition = new Vector3(back1.localPosition.x + layerSpacing, back2.localPosition.y, 0);
         }
     }
 
@@ -83,7 +83,7 @@ public class FightTech : MonoBehaviour
     {
         fill.fillAmount = value;
         // Shown as a percentage, so 0.35 reads "35/100"; fractional values can show decimals.
-        num.text = string.Format("{0}/{1}", value * 100, 100);
+        num.text = string.Format("{0}/{1}", value * CombatController.MAX_TECH, CombatController.MAX_TECH);
         // Limits are 0 and 1 here, unlike the 0 to 100 energy gauge.
         if (value <= 0 || value >= 1)
         {
@@ -102,9 +102,8 @@ public class FightTech : MonoBehaviour
     public void TechClick()
     {
      
-        var canReform = CombatController.Instance.CanReform;
         // Not having enough tech blocks both entering and leaving reform.
-        if (!canReform)
+        if (!CombatController.Instance.CanReform)
         {
             fightUI.TechError("科技值不足！");
             return;

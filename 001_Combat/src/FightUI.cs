@@ -16,7 +16,7 @@ public class FightUI : BaseUI
     public Text energyError;
     public Text techError;
     public Button open;//打开操作面板
-    public Button @set;//打开菜单
+    public Button set;//打开菜单
     public Combat.GameSetting setting; //菜单
     public Button openGuide;//打开首领指南
     public Combat.BossGuide bossGuide;//首领指南
@@ -40,7 +40,7 @@ public class FightUI : BaseUI
         openCondition.onValueChanged.AddListener(OpenCondition);
         start.onClick.AddListener(StartCombat);
         back.onClick.AddListener(Back);
-        @set.onClick.AddListener(OpenSet);
+        set.onClick.AddListener(OpenSet);
         openGuide.onClick.AddListener(OpenGuide);
     }
 
