@@ -73,15 +73,14 @@ public class GameManager : MonoBehaviour
 
     public void SetResolution(Resolution r, bool fullscreen)
     {
-        var str = r.ToString();
-        var temp = str.Split('_');
-        if (temp.Length != 3)
+        var parts = r.ToString().Split('_');
+        if (parts.Length != 3)
         {
             Debug.LogError("分辨率命名格式不对");
             return;
         }
-        int width = int.Parse(temp[1].TrimEnd());
-        int height = int.Parse(temp[2].TrimStart());
+        int width = int.Parse(parts[1].TrimEnd());
+        int height = int.Parse(parts[2].TrimStart());
         Screen.SetResolution(width, height, fullscreen);
     }
 
@@ -173,22 +172,19 @@ public class GameManager : MonoBehaviour
 
         CityId = 10;//设置城镇ID为帕琪尼登山营
         StartTime();
-        string itemAPI = GameConfig.ItemGet;
-        HttpManager.Get<List<VItem>>(itemAPI, results =>
+        HttpManager.Get<List<VItem>>(GameConfig.ItemGet, results =>
         {
             items = results.ToDictionary(x => x.id);
         });
 
-        string equipAPI = GameConfig.EquipGet;
-        HttpManager.Get<List<VEquipment>>(equipAPI, results =>
+        HttpManager.Get<List<VEquipment>>(GameConfig.EquipGet, results =>
         {
             equips = results.ToDictionary(x => x.id);
         });
         /** 接受回来的数组
         "{"id":12078,"parentEquipId":5327,"equipId":5336},{"id":12079,"parentEquipId":5327,"equipId":5335}"
         **/
-        string erAPI = GameConfig.EquipRelationQuery;
-        HttpManager.Get<List<VEquipRelation>>(erAPI, (ers) =>
+        HttpManager.Get<List<VEquipRelation>>(GameConfig.EquipRelationQuery, (ers) =>
         {
             foreach (var x in ers)
             {
@@ -202,69 +198,59 @@ public class GameManager : MonoBehaviour
             }
         });
 
-        string monsterAPI = GameConfig.MonsterQuery;
-        HttpManager.Get<List<VMonster>>(monsterAPI, rs =>
+        HttpManager.Get<List<VMonster>>(GameConfig.MonsterQuery, rs =>
         {
             monsters = rs.ToDictionary(x => x.id);
         });
 
-        string termAPI = GameConfig.TermQuery;
-        HttpManager.Get<List<VTerm>>(termAPI, results =>
+        HttpManager.Get<List<VTerm>>(GameConfig.TermQuery, results =>
         {
             terms = results.ToDictionary(x => x.id);
         });
 
-        string heroAPI = GameConfig.HeroGet;
-        HttpManager.Get<List<VHero>>(heroAPI, results =>
+        HttpManager.Get<List<VHero>>(GameConfig.HeroGet, results =>
         {
             heroes = results.ToDictionary(x => x.id);
         });
 
-        string bossApi = GameConfig.BossQuery;
-        HttpManager.Get<List<VBoss>>(bossApi, results =>
+        HttpManager.Get<List<VBoss>>(GameConfig.BossQuery, results =>
         {
             bosses = results.ToDictionary(x => x.id);
         });
 
-        string buffAPI = GameConfig.BuffQuery;
-        HttpManager.Get<List<VBuff>>(buffAPI, rs =>
+        HttpManager.Get<List<VBuff>>(GameConfig.BuffQuery, rs =>
         {
             idBuffs = rs.ToDictionary(x => x.id);
             nameBuffs = rs.ToDictionary(x => x.scriptName);
         });
 
-        string cityAPI = GameConfig.CityQuery;
-        HttpManager.Get<List<City>>(cityAPI, results =>
+        HttpManager.Get<List<City>>(GameConfig.CityQuery, results =>
         {
             cities = results.ToDictionary(x => x.id);
             childCities = results.GroupBy(r => r.cityId)
                 .ToDictionary(x => x.Key, x => x.ToList());
         });
 
-        string checkpointAPI = GameConfig.CheckpointGet;
-        HttpManager.Get<List<Checkpoint>>(checkpointAPI, results =>
+        HttpManager.Get<List<Checkpoint>>(GameConfig.CheckpointGet, results =>
         {
             checkpoints = results.ToDictionary(x => x.id);
 
             //类型是2的是剧情引导关卡
-            tutorialPoints.AddRange(results.Where(p => p.type == 2));
+            tutorialPoints.AddRange(results.Where(p => p.type == (int)CombatMode.Tutorial));
         });
 
-        string npcAPI = GameConfig.NpcQuery;
-        HttpManager.Get<List<NPC>>(npcAPI, results =>
+        HttpManager.Get<List<NPC>>(GameConfig.NpcQuery, results =>
         {
             npcs = results.ToDictionary(x => x.id);
         });
 
 
-        string chartletAPI = GameConfig.ChartletQuery;
-        HttpManager.Get<List<VChartlet>>(chartletAPI, results =>
+        HttpManager.Get<List<VChartlet>>(GameConfig.ChartletQuery, results =>
         {
             chartlets = results.ToDictionary(x => x.id);
         });
 
-        string pskAPI = GameConfig.MonsterPassiveSkillQuery;
-        HttpManager.Get<List<MonsterPassiveSkill>>(pskAPI, results =>
+        HttpManager.Get<List<MonsterPassiveSkill>>(GameConfig.MonsterPassiveSkillQuery, results =>
         {
             passiveSkills = results.ToDictionary(x => x.id);
         });
@@ -337,8 +323,7 @@ public class GameManager : MonoBehaviour
 
     private Map _LoadMap(string absolutePath)
     {
-        var bys = File.ReadAllBytes(absolutePath);
-        CombatMap = Serializer.ToObject<Map>(bys);
+        CombatMap = Serializer.ToObject<Map>(File.ReadAllBytes(absolutePath));
         if (CombatMap == null)
         {
             Debug.LogError("加载地图失败");
@@ -433,8 +418,7 @@ public class GameManager : MonoBehaviour
             Debug.LogError("贴图数据为空");
         }
         List<int> keys = new List<int>(chartlets.Keys);
-        int index = UnityEngine.Random.Range(0, keys.Count);
-        return keys[index];
+        return keys[UnityEngine.Random.Range(0, keys.Count)];
     }
 
     public VTerm GetTerm(int id)

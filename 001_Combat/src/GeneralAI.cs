@@ -70,18 +70,18 @@ public class GeneralAI
         }
 
         var toTarget = GetTarget(monster, organs);//真正的攻击目标
-        var view = atkTargets[toTarget];
+        var targetItems = atkTargets[toTarget];
 
-        var item2 = GetBestItem(monster, view.Keys);
-        var moveRoutes2 = routes[item2];
-        var atkItem2 = view[item2][0];
+        var bestItem = GetBestItem(monster, targetItems.Keys);
+        var bestRoutes = routes[bestItem];
+        var bestAtkItem = targetItems[bestItem][0];
 
-        if (moveRoutes2 == null)
+        if (bestRoutes == null)
         {
-            return new AIReturn(atkItem2);
+            return new AIReturn(bestAtkItem);
         }
 
-        return new AIReturn(moveRoutes2[0].GetEnumerator(), atkItem2);
+        return new AIReturn(bestRoutes[0].GetEnumerator(), bestAtkItem);
     }
 
     /// <summary>
@@ -105,8 +105,8 @@ public class GeneralAI
 
         var ret = new AIReturn(items.GetEnumerator());
 
-        var tempItem = items.Count == 0 ? source.Item : items.Last();
-        var dis = tempItem.position.Distance(target.Position);
+        var endItem = items.Count == 0 ? source.Item : items.Last();
+        var dis = endItem.position.Distance(target.Position);
 
         // atkR is a bit mask of the distances the unit can hit, with bit d-1 standing for distance
         // d. Subtraction binds tighter than shift. With atkR = 3, distances 1 and 2 hit, while
@@ -123,7 +123,7 @@ public class GeneralAI
     public static IEnumerator<Item> NoAttackTarget(Character monster)
     {
         var path = new Stack<Item>();
-        var oldPath = new Stack<Item>();
+        var candidatePath = new Stack<Item>();
         //如果是近战，或没有近战队员
         var armyItems = Singleton<CombatController>.Instance.GetOrganismItems(monster.IsEnemy);
         // Melee units, and units with no melee ally, head for the opposing unit with the shortest
@@ -133,15 +133,15 @@ public class GeneralAI
             //向最近的runner移动
             foreach (var item in Singleton<CombatController>.Instance.GetOrganismItems(!monster.IsEnemy))
             {
-                oldPath = Singleton<MapController>.Instance.FindPath(monster, item.position);
-                if (oldPath == null)
+                candidatePath = Singleton<MapController>.Instance.FindPath(monster, item.position);
+                if (candidatePath == null)
                 {
                     continue;
                 }
 
-                if (path.Count == 0 || oldPath.Count < path.Count)
+                if (path.Count == 0 || candidatePath.Count < path.Count)
                 {
-                    path = oldPath;
+                    path = candidatePath;
                 }
             }
         }
@@ -158,11 +158,11 @@ public class GeneralAI
                     continue;
                 }
 
-                oldPath = Singleton<MapController>.Instance.FindPath(monster, item.position);
+                candidatePath = Singleton<MapController>.Instance.FindPath(monster, item.position);
 
-                if (oldPath != null)
+                if (candidatePath != null)
                 {
-                    path = oldPath;
+                    path = candidatePath;
                     minDis = dis;
                 }
             }
@@ -182,18 +182,18 @@ public class GeneralAI
     }
 
     /// <summary>
-    /// Here target is the acting unit, and the method picks which of its standing tiles scores
+    /// Here monster is the acting unit, and the method picks which of its standing tiles scores
     /// best.
     /// </summary>
-    private static Item GetBestItem(Character target, IEnumerable<Item> items)//能够返回所有能攻击到某个单位的格子，挑出最好的格子
+    private static Item GetBestItem(Character monster, IEnumerable<Item> items)//能够返回所有能攻击到某个单位的格子，挑出最好的格子
     {
         var scores = new Dictionary<Item, int>();
-        Item temp = null;
+        Item best = null;
 
         foreach (var item in items)
         {
-            temp = item;
-            var targets = Singleton<MapController>.Instance.GetAtkTargets(target, item.position);
+            best = item;
+            var targets = Singleton<MapController>.Instance.GetAtkTargets(monster, item.position);
             if (!scores.ContainsKey(item))
             {
                 scores.Add(item, 0);
@@ -209,30 +209,30 @@ public class GeneralAI
             }
 
             //如果是近战
-            if (target.IsMelee)
+            if (monster.IsMelee)
             {
                 //能击杀的敌方单位
-                scores[item] += targets.Where(t => target.CanKill(t)).Count() * 3;//3分
+                scores[item] += targets.Where(t => monster.CanKill(t)).Count() * 3;//3分
 
-                Organism en1 = null;
-                Organism en2 = null;
+                Organism lowestDefence = null;
+                Organism lowestOffence = null;
                 // The hero with the lowest ARM+RES gives +2 and the one with the lowest ATK+POW
                 // gives +1, if either is attackable from this tile.
                 foreach (var t in Singleton<CombatController>.Instance.Heroes)
                 {
-                    if (en1 == null || t.ARM + t.RES < en1.ARM + en1.RES)
+                    if (lowestDefence == null || t.ARM + t.RES < lowestDefence.ARM + lowestDefence.RES)
                     {
-                        en1 = t;
+                        lowestDefence = t;
                     }
 
-                    if (en2 == null || t.ATK + t.POW < en2.ATK + en2.POW)
+                    if (lowestOffence == null || t.ATK + t.POW < lowestOffence.ATK + lowestOffence.POW)
                     {
-                        en2 = t;
+                        lowestOffence = t;
                     }
                 }
 
-                scores[item] += targets.Contains(en1) ? 2 : 0;
-                scores[item] += targets.Contains(en2) ? 1 : 0;
+                scores[item] += targets.Contains(lowestDefence) ? 2 : 0;
+                scores[item] += targets.Contains(lowestOffence) ? 1 : 0;
             }
             else//如果是远程单位
             {
@@ -252,31 +252,31 @@ public class GeneralAI
             }
         }
 
-        // temp starts as the last item and only a strictly higher score replaces it. On a tie the
+        // best starts as the last item and only a strictly higher score replaces it. On a tie the
         // last item wins if it holds the top score; otherwise the first top-scoring item wins.
         foreach (Item key in items)
         {
-            if (scores[key] > scores[temp])
+            if (scores[key] > scores[best])
             {
-                temp = key;
+                best = key;
             }
         }
-        return temp;
+        return best;
     }
 
     public static Organism GetTarget(Character monster, IEnumerable<Organism> organs)
     {
         var scores = new Dictionary<Organism, int>();
 
-        Organism tar = null;
-        Organism en1 = null;
-        Organism en2 = null;
+        Organism best = null;
+        Organism lowestOffence = null;
+        Organism lowestDefence = null;
 
         foreach (var organ in organs)
         {
-            if (tar == null)
+            if (best == null)
             {
-                tar = organ;
+                best = organ;
             }
 
             if (!scores.ContainsKey(organ))
@@ -296,30 +296,30 @@ public class GeneralAI
             scores[organ] += organ.HasNeighbor(monster.IsEnemy) ? 3 : 0;//自己阵营的单位在它身边
             // Unlike GetBestItem, these two bonuses look only at the candidates, not at all
             // heroes.
-            if (en1 == null || organ.ATK + organ.POW < en1.ATK + en1.POW)
+            if (lowestOffence == null || organ.ATK + organ.POW < lowestOffence.ATK + lowestOffence.POW)
             {
-                en1 = organ;
+                lowestOffence = organ;
             }
 
-            if (en2 == null || organ.ARM + organ.RES < en2.ARM + en2.RES)
+            if (lowestDefence == null || organ.ARM + organ.RES < lowestDefence.ARM + lowestDefence.RES)
             {
-                en2 = organ;
+                lowestDefence = organ;
             }
         }
-        scores[en1] += 1;
-        scores[en2] += 2;
+        scores[lowestOffence] += 1;
+        scores[lowestDefence] += 2;
 
-        // Ties keep tar, which starts as the first candidate, unless a later entry is strictly
+        // Ties keep best, which starts as the first candidate, unless a later entry is strictly
         // higher.
         foreach (var score in scores)
         {
-            if(score.Value > scores[tar])
+            if(score.Value > scores[best])
             {
-                tar = score.Key;
+                best = score.Key;
             }
         }
 
-        return tar;
+        return best;
     }
 
 

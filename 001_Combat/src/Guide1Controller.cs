@@ -44,8 +44,7 @@ public class Guide1Controller : Singleton<Guide1Controller>
         AddActions();
         GetComponent<Canvas>().worldCamera = Camera.main;
 
-        RectTransform rectTransform = transform as RectTransform;
-        scale = rectTransform.sizeDelta.y / Camera.main.orthographicSize / 2;
+        scale = (transform as RectTransform).sizeDelta.y / Camera.main.orthographicSize / 2;
         initPos = Camera.main.transform.position;
     }
 
@@ -96,8 +95,7 @@ public class Guide1Controller : Singleton<Guide1Controller>
             guideUI.gameObject.SetActive(false);
             return;
         }
-        Action action = actions[CurrentAction];
-        action();
+        actions[CurrentAction]();
         CurrentAction++;
     }
 
@@ -110,8 +108,7 @@ public class Guide1Controller : Singleton<Guide1Controller>
         {
             return;
         }
-        GuideDialog dialog = dialogs[CurrentDialog];
-        guideUI.SetDialog(dialog);
+        guideUI.SetDialog(dialogs[CurrentDialog]);
         CurrentDialog++;
     }
 
@@ -293,8 +290,7 @@ public class Guide1Controller : Singleton<Guide1Controller>
             StartCoroutine(EndTurn1());
             endAction = () =>
             {
-                Item item = MapController.Instance.GetItem(2, 5);
-                SetFlag(true, item.transform.position);
+                SetFlag(true, MapController.Instance.GetItem(2, 5).transform.position);
             };
         });
 
@@ -452,24 +448,24 @@ public class Guide1Controller : Singleton<Guide1Controller>
     /// </summary>
     public void AddDialogs()
     {
-        string str = "GUIDE_1_";
-        dialogs.Add(new GuideDialog(36, Localizer.GetText(str + 1)));
-        dialogs.Add(new GuideDialog(36, Localizer.GetText(str + 2)));
-        dialogs.Add(new GuideDialog(36, Localizer.GetText(str + 3)));
-        dialogs.Add(new GuideDialog(36, Localizer.GetText(str + 4)));
-        dialogs.Add(new GuideDialog(36, Localizer.GetText(str + 5)));
-        dialogs.Add(new GuideDialog(36, Localizer.GetText(str + 6)));
-        dialogs.Add(new GuideDialog(36, Localizer.GetText(str + 7)));
-        dialogs.Add(new GuideDialog(36, Localizer.GetText(str + 8)));
-        dialogs.Add(new GuideDialog(36, Localizer.GetText(str + 9)));
-        dialogs.Add(new GuideDialog(36, Localizer.GetText(str + 10)));
-        dialogs.Add(new GuideDialog(36, Localizer.GetText(str + 11)));
-        dialogs.Add(new GuideDialog(36, Localizer.GetText(str + 12)));
-        dialogs.Add(new GuideDialog(36, Localizer.GetText(str + 13)));
-        dialogs.Add(new GuideDialog(36, Localizer.GetText(str + 14)));
-        dialogs.Add(new GuideDialog(36, Localizer.GetText(str + 15)));
-        dialogs.Add(new GuideDialog(36, Localizer.GetText(str + 16)));
-        dialogs.Add(new GuideDialog(36, Localizer.GetText(str + 17)));
+        string codePrefix = "GUIDE_1_";
+        dialogs.Add(new GuideDialog(36, Localizer.GetText(codePrefix + 1)));
+        dialogs.Add(new GuideDialog(36, Localizer.GetText(codePrefix + 2)));
+        dialogs.Add(new GuideDialog(36, Localizer.GetText(codePrefix + 3)));
+        dialogs.Add(new GuideDialog(36, Localizer.GetText(codePrefix + 4)));
+        dialogs.Add(new GuideDialog(36, Localizer.GetText(codePrefix + 5)));
+        dialogs.Add(new GuideDialog(36, Localizer.GetText(codePrefix + 6)));
+        dialogs.Add(new GuideDialog(36, Localizer.GetText(codePrefix + 7)));
+        dialogs.Add(new GuideDialog(36, Localizer.GetText(codePrefix + 8)));
+        dialogs.Add(new GuideDialog(36, Localizer.GetText(codePrefix + 9)));
+        dialogs.Add(new GuideDialog(36, Localizer.GetText(codePrefix + 10)));
+        dialogs.Add(new GuideDialog(36, Localizer.GetText(codePrefix + 11)));
+        dialogs.Add(new GuideDialog(36, Localizer.GetText(codePrefix + 12)));
+        dialogs.Add(new GuideDialog(36, Localizer.GetText(codePrefix + 13)));
+        dialogs.Add(new GuideDialog(36, Localizer.GetText(codePrefix + 14)));
+        dialogs.Add(new GuideDialog(36, Localizer.GetText(codePrefix + 15)));
+        dialogs.Add(new GuideDialog(36, Localizer.GetText(codePrefix + 16)));
+        dialogs.Add(new GuideDialog(36, Localizer.GetText(codePrefix + 17)));
     }
 
     /// <summary>
@@ -527,8 +523,7 @@ public class Guide1Controller : Singleton<Guide1Controller>
         yield return new WaitForSeconds(time);
         guideUI.gameObject.SetActive(true);
         NextDialog();
-        Item item = MapController.Instance.GetItem(5, 5);
-        SetFlag(true, item.transform.position);
+        SetFlag(true, MapController.Instance.GetItem(5, 5).transform.position);
         CombatController.Instance.CreateMonster(108, MapController.Instance.GetItem(5, 3), true);
     }
 

@@ -125,8 +125,7 @@ public class Guide2Controller : Singleton<Guide2Controller>
             return;
         }
 
-        var action = actions[CurrentAction];
-        action();
+        actions[CurrentAction]();
 
         // The counter is incremented after the call, so CurrentAction always points at the step to
         // run next.
@@ -153,8 +152,7 @@ public class Guide2Controller : Singleton<Guide2Controller>
         // This assumes the replayed step consumes exactly one dialog. Steps that call NextDialog
         // zero or two times make dialog and step drift apart.
         CurrentDialog--;
-        var action = actions[CurrentAction];
-        action();
+        actions[CurrentAction]();
         CurrentAction++;
     }
 
@@ -163,8 +161,7 @@ public class Guide2Controller : Singleton<Guide2Controller>
         // Extra calls past the end of the list are ignored, so the last line stays on screen.
         if(CurrentDialog>=dialogs.Count)
             return;
-        var dialog = dialogs[CurrentDialog];
-        guideUI.SetDialog(dialog);
+        guideUI.SetDialog(dialogs[CurrentDialog]);
         CurrentDialog++;
     }
 
@@ -289,21 +286,21 @@ public class Guide2Controller : Singleton<Guide2Controller>
             // dragObj marks the sword tile, which is the last tile added, as the one the player is
             // expected to drag.
             dragObj = sword.gameObject;
-            var trans = GameObject.Find("BGCanvas/FightPanel/AllObject/Bottom/CollagePanel/CollageBottom").transform;
+            var collageBottom = GameObject.Find("BGCanvas/FightPanel/AllObject/Bottom/CollagePanel/CollageBottom").transform;
             // This wide, short spotlight covers the tile bar.
-            SetShader(550, 70, trans.position);
+            SetShader(550, 70, collageBottom.position);
             // Two pointers are shown: the shared sign over child 3 and a temporary copy over child
             // 0. The copy is destroyed in endAction.
-            SetSignAni(trans.GetChild(3).position);
-            var tr = Instantiate(sign, sign.transform.parent);
+            SetSignAni(collageBottom.GetChild(3).position);
+            var dropSign = Instantiate(sign, sign.transform.parent);
             // As in SetSignAni, the 50-unit offset is divided by scale.
-            tr.position = trans.GetChild(0).position + new Vector3(0, 50, 0) / scale;
-            tr.gameObject.SetActive(true);
-            tr.DOBlendableMoveBy(new Vector3(0, 50, 0) / scale, 0.4f).SetEase(Ease.InOutQuad).SetLoops(-1, LoopType.Yoyo);
+            dropSign.position = collageBottom.GetChild(0).position + new Vector3(0, 50, 0) / scale;
+            dropSign.gameObject.SetActive(true);
+            dropSign.DOBlendableMoveBy(new Vector3(0, 50, 0) / scale, 0.4f).SetEase(Ease.InOutQuad).SetLoops(-1, LoopType.Yoyo);
             endAction = () =>
             {
                 dragObj = null;
-                Destroy(tr.gameObject);
+                Destroy(dropSign.gameObject);
             };
         });
         // 高亮右上角人偶和怪物，提示响应说话 下方

@@ -44,10 +44,9 @@ public class Guide3Controller : Singleton<Guide3Controller>
         AddActions();
         GetComponent<Canvas>().worldCamera = Camera.main;
 
-        RectTransform rt = this.transform as RectTransform;
         // Converts world units to canvas units. For example, a canvas 1080 high with orthographic
         // size 5 gives 1080 / 5 / 2 = 108.
-        scale = rt.sizeDelta.y / Camera.main.orthographicSize / 2;
+        scale = (transform as RectTransform).sizeDelta.y / Camera.main.orthographicSize / 2;
         // Baseline camera position that SetShader subtracts so highlight centres are measured from
         // where the camera stood at Awake.
         initPos = Camera.main.transform.position;
@@ -104,8 +103,7 @@ public class Guide3Controller : Singleton<Guide3Controller>
             guideUI.gameObject.SetActive(false);
             return;
         }
-        var action = actions[CurrentAction];
-        action();
+        actions[CurrentAction]();
 		CurrentAction++;
 
 	}
@@ -126,8 +124,7 @@ public class Guide3Controller : Singleton<Guide3Controller>
         // If this runs from the first step, the index becomes negative and the list lookup throws.
         CurrentAction -= 2;
         CurrentDialog--;
-        var action = actions[CurrentAction];
-        action();
+        actions[CurrentAction]();
         CurrentAction++;
     }
 
@@ -135,8 +132,7 @@ public class Guide3Controller : Singleton<Guide3Controller>
     {
         if (CurrentDialog >= dialogs.Count)
             return;
-        var dialog = dialogs[CurrentDialog];
-        guideUI.SetDialog(dialog);
+        guideUI.SetDialog(dialogs[CurrentDialog]);
         CurrentDialog++;
     }
 
@@ -314,8 +310,8 @@ public class Guide3Controller : Singleton<Guide3Controller>
                     Singleton<CollageController>.Instance.UnLock();
                     teacher.hp=teacher.maxHp = 50;teacher.maxShd = 40;teacher.atk = 100;teacher.pow = 0;teacher.arm = 0;teacher.res = 0;
                 }
-                var monster= Singleton<MapController>.Instance.GetItem(5, 3);
-                monster.Body.hp=monster.Body.maxHp;
+                var monsterItem= Singleton<MapController>.Instance.GetItem(5, 3);
+                monsterItem.Body.hp=monsterItem.Body.maxHp;
             };
         });
         actions.Add(() => {
@@ -323,19 +319,19 @@ public class Guide3Controller : Singleton<Guide3Controller>
             Singleton<CollageController>.Instance.AddCollage(Collage.Shield);
             // This Sword card is the only card PassDragEvent will forward a drag to.
             dragObj=Singleton<CollageController>.Instance.AddCollage(Collage.Sword).gameObject;
-            var click = GameObject.Find("BGCanvas/FightPanel/AllObject/Bottom/CollagePanel/CollageBottom").transform;
-            SetShader(550f,70f, click.position);
-            SetSignAni(click.GetChild(1).position);
+            var collageBottom = GameObject.Find("BGCanvas/FightPanel/AllObject/Bottom/CollagePanel/CollageBottom").transform;
+            SetShader(550f,70f, collageBottom.position);
+            SetSignAni(collageBottom.GetChild(1).position);
             // A second bouncing pointer marks the drop point; endAction destroys it, so it must
             // not outlive this step.
-            Transform tr = Instantiate(sign, sign.transform.parent);
-            tr.position = click.GetChild(0).position + new Vector3(0, 50, 0) / scale;
-            tr.gameObject.SetActive(true);
-            tr.DOBlendableMoveBy(new Vector3(0, 50, 0) / scale, 0.4f).SetEase(Ease.Linear).SetLoops(-1, LoopType.Yoyo);
+            Transform dropSign = Instantiate(sign, sign.transform.parent);
+            dropSign.position = collageBottom.GetChild(0).position + new Vector3(0, 50, 0) / scale;
+            dropSign.gameObject.SetActive(true);
+            dropSign.DOBlendableMoveBy(new Vector3(0, 50, 0) / scale, 0.4f).SetEase(Ease.Linear).SetLoops(-1, LoopType.Yoyo);
             endAction = () =>
             {
                 dragObj = null;
-                Destroy(tr.gameObject);
+                Destroy(dropSign.gameObject);
             };
         });
         actions.Add(() => {
@@ -376,30 +372,30 @@ public class Guide3Controller : Singleton<Guide3Controller>
 	public void AddDialogs()
 	{
 
-        var text = "GUIDE_3_";
-        dialogs.Add( new GuideDialog(35, Localizer.GetText(text+1)));
-        dialogs.Add( new GuideDialog(35, Localizer.GetText(text+2)));
-        dialogs.Add( new GuideDialog(35, Localizer.GetText(text+3)));
-        dialogs.Add( new GuideDialog(35, Localizer.GetText(text+4)));
-        dialogs.Add( new GuideDialog(35, Localizer.GetText(text+5)));
-        dialogs.Add( new GuideDialog(35, Localizer.GetText(text+6)));
-        dialogs.Add( new GuideDialog(35, Localizer.GetText(text+7)));
-        dialogs.Add( new GuideDialog(35, Localizer.GetText(text+8)));
-        dialogs.Add( new GuideDialog(35, Localizer.GetText(text+9)));
-        dialogs.Add( new GuideDialog(35, Localizer.GetText(text+10)));
-        dialogs.Add(new GuideDialog(14, Localizer.GetText(text + 11)));
-        dialogs.Add( new GuideDialog(35, Localizer.GetText(text+12)));
-        dialogs.Add(new GuideDialog(14, Localizer.GetText(text + 13)));
-        dialogs.Add(new GuideDialog(35, Localizer.GetText(text + 14)));
-        dialogs.Add(new GuideDialog(14, Localizer.GetText(text + 15)));
-        dialogs.Add( new GuideDialog(14, Localizer.GetText(text+16)));
-        dialogs.Add( new GuideDialog(14, Localizer.GetText(text+17)));
-        dialogs.Add(new GuideDialog(14, Localizer.GetText(text + 18)));
-        dialogs.Add(new GuideDialog(14, Localizer.GetText(text + 19).ParseLine()));
-        dialogs.Add(new GuideDialog(14, Localizer.GetText(text + 20)));
-        dialogs.Add( new GuideDialog(14, Localizer.GetText(text+21)));
-        dialogs.Add( new GuideDialog(14, Localizer.GetText(text+22)));
-        dialogs.Add(new GuideDialog(35, Localizer.GetText(text + 23)));
+        var codePrefix = "GUIDE_3_";
+        dialogs.Add( new GuideDialog(35, Localizer.GetText(codePrefix+1)));
+        dialogs.Add( new GuideDialog(35, Localizer.GetText(codePrefix+2)));
+        dialogs.Add( new GuideDialog(35, Localizer.GetText(codePrefix+3)));
+        dialogs.Add( new GuideDialog(35, Localizer.GetText(codePrefix+4)));
+        dialogs.Add( new GuideDialog(35, Localizer.GetText(codePrefix+5)));
+        dialogs.Add( new GuideDialog(35, Localizer.GetText(codePrefix+6)));
+        dialogs.Add( new GuideDialog(35, Localizer.GetText(codePrefix+7)));
+        dialogs.Add( new GuideDialog(35, Localizer.GetText(codePrefix+8)));
+        dialogs.Add( new GuideDialog(35, Localizer.GetText(codePrefix+9)));
+        dialogs.Add( new GuideDialog(35, Localizer.GetText(codePrefix+10)));
+        dialogs.Add(new GuideDialog(14, Localizer.GetText(codePrefix + 11)));
+        dialogs.Add( new GuideDialog(35, Localizer.GetText(codePrefix+12)));
+        dialogs.Add(new GuideDialog(14, Localizer.GetText(codePrefix + 13)));
+        dialogs.Add(new GuideDialog(35, Localizer.GetText(codePrefix + 14)));
+        dialogs.Add(new GuideDialog(14, Localizer.GetText(codePrefix + 15)));
+        dialogs.Add( new GuideDialog(14, Localizer.GetText(codePrefix+16)));
+        dialogs.Add( new GuideDialog(14, Localizer.GetText(codePrefix+17)));
+        dialogs.Add(new GuideDialog(14, Localizer.GetText(codePrefix + 18)));
+        dialogs.Add(new GuideDialog(14, Localizer.GetText(codePrefix + 19).ParseLine()));
+        dialogs.Add(new GuideDialog(14, Localizer.GetText(codePrefix + 20)));
+        dialogs.Add( new GuideDialog(14, Localizer.GetText(codePrefix+21)));
+        dialogs.Add( new GuideDialog(14, Localizer.GetText(codePrefix+22)));
+        dialogs.Add(new GuideDialog(35, Localizer.GetText(codePrefix + 23)));
     }
 
     public void SetFlag(bool isShow, Vector3 pos)

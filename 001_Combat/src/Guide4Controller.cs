@@ -50,10 +50,9 @@ public class Guide4Controller : Singleton<Guide4Controller>
         AddDialogs();
         AddActions();
         GetComponent<Canvas>().worldCamera = Camera.main;
-        RectTransform rect = transform as RectTransform;
         // Pixels per world unit: canvas height over the camera's full vertical extent (twice
         // orthographicSize). A 1080-high canvas with size 5 gives 108.
-        scale = rect.sizeDelta.y / Camera.main.orthographicSize / 2;
+        scale = (transform as RectTransform).sizeDelta.y / Camera.main.orthographicSize / 2;
         // World position of the camera at startup; SetShader measures spotlight centres from here,
         // so moving the camera later shifts the spotlight off target.
         initPos = Camera.main.transform.position;
@@ -117,8 +116,7 @@ public class Guide4Controller : Singleton<Guide4Controller>
             guideUI.gameObject.SetActive(false);
             return;
         }
-        Action action = actions[CurrentAction];
-        action();
+        actions[CurrentAction]();
         ++CurrentAction;
     }
     /// <summary>
@@ -140,8 +138,7 @@ public class Guide4Controller : Singleton<Guide4Controller>
         // start of actions.
         CurrentAction -= 2;
         CurrentDialog -= 1;
-        Action action = actions[CurrentAction];
-        action();
+        actions[CurrentAction]();
         ++CurrentAction;
     }
     public void NextDialog()
@@ -149,8 +146,7 @@ public class Guide4Controller : Singleton<Guide4Controller>
         // Once all lines have been used, further calls leave the current dialog unchanged.
         if (CurrentDialog >= dialogs.Count)
             return;
-        GuideDialog d = dialogs[CurrentDialog];
-        guideUI.SetDialog(d);
+        guideUI.SetDialog(dialogs[CurrentDialog]);
         ++CurrentDialog;
     }
     public void AddActions()
@@ -208,23 +204,23 @@ public class Guide4Controller : Singleton<Guide4Controller>
         });
         actions.Add(delegate ()
         {
-            Transform tf = GameObject.Find("BGCanvas/FightPanel/AllObject/Bottom/CollagePanel/CollageBottom").transform;
+            Transform collageBottom = GameObject.Find("BGCanvas/FightPanel/AllObject/Bottom/CollagePanel/CollageBottom").transform;
             // The hand row is highlighted as an 800x80 strip, offset right by 100 so it covers the
             // cards as well as the row's origin.
-            SetShader(800, 80, tf.position + new Vector3(100, 0, 0) / scale);
-            SetSignDoTween(tf.GetChild(0).position);
-            Transform d = GameObject.Find("BGCanvas/FightPanel/AllObject/Bottom/CollagePanel/DiscardBottom").transform;
+            SetShader(800, 80, collageBottom.position + new Vector3(100, 0, 0) / scale);
+            SetSignDoTween(collageBottom.GetChild(0).position);
+            Transform discardBottom = GameObject.Find("BGCanvas/FightPanel/AllObject/Bottom/CollagePanel/DiscardBottom").transform;
             // A second pointer over the discard slot shows where to drop; it is separate from
             // sign, so endAction has to destroy it.
-            Transform s = Instantiate(sign, sign.parent);
-            s.position = d.GetChild(1).position + new Vector3(0, 50, 0) / scale;
-            s.gameObject.SetActive(true);
-            s.DOBlendableMoveBy(new Vector3(0, 50, 0) / scale, 0.4f).SetEase(Ease.InOutSine).SetLoops(-1, LoopType.Yoyo);
+            Transform dropSign = Instantiate(sign, sign.parent);
+            dropSign.position = discardBottom.GetChild(1).position + new Vector3(0, 50, 0) / scale;
+            dropSign.gameObject.SetActive(true);
+            dropSign.DOBlendableMoveBy(new Vector3(0, 50, 0) / scale, 0.4f).SetEase(Ease.InOutSine).SetLoops(-1, LoopType.Yoyo);
             endAction = delegate ()
             {
                 dragObj = null;
                 dragSide = 0;
-                Destroy(s.gameObject);
+                Destroy(dropSign.gameObject);
             };
         });
         actions.Add(delegate ()
@@ -250,32 +246,32 @@ public class Guide4Controller : Singleton<Guide4Controller>
             // Only the last card dealt is draggable; it is moved into the discard pile, and
             // dragSide -1 means it must be dragged back into the hand.
             dragObj = CollageController.Instance.AddCollage(Collage.Sword).gameObject;
-            Transform d = GameObject.Find("BGCanvas/FightPanel/AllObject/Bottom/CollagePanel/Discards").transform;
+            Transform discards = GameObject.Find("BGCanvas/FightPanel/AllObject/Bottom/CollagePanel/Discards").transform;
             // Frees the slot in the discard pile before the Sword is placed there.
             // DestroyImmediate is used so the child count changes at once, not at the end of the
             // frame.
-            if (d.GetChild(1) != null)
-                DestroyImmediate(d.GetChild(1).gameObject);
-            dragObj.transform.SetParent(d);
+            if (discards.GetChild(1) != null)
+                DestroyImmediate(discards.GetChild(1).gameObject);
+            dragObj.transform.SetParent(discards);
             dragSide = -1;
         });
         actions.Add(delegate ()
         {
-            Transform tf = GameObject.Find("BGCanvas/FightPanel/AllObject/Bottom/CollagePanel/CollageBottom").transform;
-            SetShader(800, 80, tf.position + new Vector3(100, 0, 0) / scale);
+            Transform collageBottom = GameObject.Find("BGCanvas/FightPanel/AllObject/Bottom/CollagePanel/CollageBottom").transform;
+            SetShader(800, 80, collageBottom.position + new Vector3(100, 0, 0) / scale);
             // Child 4 is the fifth card slot in the hand, where the returned Sword will go; this
             // matches the five-card check in Guide4Panel.
-            SetSignDoTween(tf.GetChild(4).position);
-            Transform d = GameObject.Find("BGCanvas/FightPanel/AllObject/Bottom/CollagePanel/DiscardBottom").transform;
-            Transform s = Instantiate(sign, sign.parent);
-            s.position = d.GetChild(1).position + new Vector3(0, 50, 0) / scale;
-            s.gameObject.SetActive(true);
-            s.DOBlendableMoveBy(new Vector3(0, 50, 0) / scale, 0.4f).SetEase(Ease.InOutSine).SetLoops(-1, LoopType.Yoyo);
+            SetSignDoTween(collageBottom.GetChild(4).position);
+            Transform discardBottom = GameObject.Find("BGCanvas/FightPanel/AllObject/Bottom/CollagePanel/DiscardBottom").transform;
+            Transform dropSign = Instantiate(sign, sign.parent);
+            dropSign.position = discardBottom.GetChild(1).position + new Vector3(0, 50, 0) / scale;
+            dropSign.gameObject.SetActive(true);
+            dropSign.DOBlendableMoveBy(new Vector3(0, 50, 0) / scale, 0.4f).SetEase(Ease.InOutSine).SetLoops(-1, LoopType.Yoyo);
             endAction = delegate ()
             {
                 dragObj = null;
                 dragSide = 0;
-                Destroy(s.gameObject);
+                Destroy(dropSign.gameObject);
             };
         });
         actions.Add(delegate ()

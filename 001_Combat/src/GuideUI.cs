@@ -85,12 +85,11 @@ public class GuideUI : MonoBehaviour
         // (Length - 1) * 4; for 10 characters that is vertex 36, and vertex 38 is a corner of that
         // quad.
         int index = content.text.Length - 1;
-        int index2 = index * 4;
+        int vertexIndex = index * 4;
         // An empty text gives index -4 here, so the dialog needs at least one character.
-        Vector3 position = textGenerator.verts[index2 + 2].position;
+        Vector3 position = textGenerator.verts[vertexIndex + 2].position;
         // The button sits one button width to the right of the last character and 20 units below
         // it.
-        Vector3 localPosition = new Vector3(position.x + (nextStep.transform as RectTransform).sizeDelta.x, position.y - 20, 0);
-        nextStep.transform.localPosition = localPosition;
+        nextStep.transform.localPosition = new Vector3(position.x + (nextStep.transform as RectTransform).sizeDelta.x, position.y - 20, 0);
     }
 }

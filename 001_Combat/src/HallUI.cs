@@ -194,12 +194,12 @@ public class HallUI : MonoBehaviour
             }
             else if(p.type == 3 || p.type == 4)
             {
-                var n = GameManager.Instance.GetNPC(p.triggerId);
-                if (ids.Contains(n.cityId))
+                var npc = GameManager.Instance.GetNPC(p.triggerId);
+                if (ids.Contains(npc.cityId))
                 {
                     continue;
                 }
-                ids.Add(n.cityId);
+                ids.Add(npc.cityId);
             }
         }
 
@@ -249,12 +249,12 @@ public class HallUI : MonoBehaviour
                 }
                 else if(p.type == 3 || p.type == 4)
                 {
-                    var n = GameManager.Instance.GetNPC(p.triggerId);
-                    if (ids.Contains(n.cityId))
+                    var npc = GameManager.Instance.GetNPC(p.triggerId);
+                    if (ids.Contains(npc.cityId))
                     {
                         continue;
                     }
-                    ids.Add(n.cityId);
+                    ids.Add(npc.cityId);
                 }
             }
 
@@ -367,14 +367,12 @@ public class HallUI : MonoBehaviour
 
         //计算开启的npc
         //当地图数据未加载时可能会导致部分npc开启或关闭，需要重新进入城市刷新
-        var dic = plots.Where(p => p.type == 3 || p.type == 4).GroupBy(p => p.triggerId).ToDictionary(x => x.Key, x => x.ToList());
-        var npcs = GameManager.Instance.GetNPCs();
-        foreach (var npc in npcs)
+        var plotsByNpc = plots.Where(p => p.type == 3 || p.type == 4).GroupBy(p => p.triggerId).ToDictionary(x => x.Key, x => x.ToList());
+        foreach (var npc in GameManager.Instance.GetNPCs())
         {
-            if (dic.TryGetValue(npc.id, out var plot) || npc.type == 1)
+            if (plotsByNpc.TryGetValue(npc.id, out var plot) || npc.type == 1)
             {
-                var t = VillageController.Pool.Spawn(npcItem, npcContent);
-                var item = t.GetComponent<NpcItem>();
+                var item = VillageController.Pool.Spawn(npcItem, npcContent).GetComponent<NpcItem>();
                 // Only the first plot per NPC is attached. A null plot means plain dialog with no
                 // story dot.
                 item.SetNPC(npc, plot?[0]);

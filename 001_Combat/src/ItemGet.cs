@@ -32,7 +32,7 @@ public class ItemGet : MonoBehaviour
         for (int i = 0; i < vItem.access.types.Length; i++)
         {
             int type = vItem.access.types[i];
-            if (type == 1)
+            if (type == (int)Access.Checkpoint)
             {
                 for (int j = 0; j < vItem.access.cpIds.Length; j++)
                 {
@@ -46,7 +46,7 @@ public class ItemGet : MonoBehaviour
                     }
                 }
             }
-            else if (type == 2)
+            else if (type == (int)Access.Farm)
             {
                 AccessItem it = GetItem();
                 if (it != null)
@@ -55,7 +55,7 @@ public class ItemGet : MonoBehaviour
                     it.SetData("农场", true, itemOperate.LinkRat);
                 }
             }
-            else if (type == 3)
+            else if (type == (int)Access.Ore)
             {
                 AccessItem it = GetItem();
                 if (it != null)
@@ -63,7 +63,7 @@ public class ItemGet : MonoBehaviour
                     it.SetData("矿洞", true, itemOperate.LinkRat);
                 }
             }
-            else if (type == 4)
+            else if (type == (int)Access.Fish)
             {
                 AccessItem it = GetItem();
                 if (it != null)
@@ -71,7 +71,7 @@ public class ItemGet : MonoBehaviour
                     it.SetData("渔场", true, itemOperate.LinkRat);
                 }
             }
-            else if (type == 5)
+            else if (type == (int)Access.Shop)
             {
                 AccessItem it = GetItem();
                 if (it != null)
@@ -79,7 +79,7 @@ public class ItemGet : MonoBehaviour
                     it.SetData("商会", true, itemOperate.LinkShop);
                 }
             }
-            else if (type == 6)
+            else if (type == (int)Access.Research)
             {
                 AccessItem it = GetItem();
                 if (it != null)
@@ -87,7 +87,7 @@ public class ItemGet : MonoBehaviour
                     it.SetData("研究所", true, itemOperate.LinkLab);
                 }
             }
-            else if (type == 7)
+            else if (type == (int)Access.Task)
             {
                 AccessItem it = GetItem();
                 if (it != null)
@@ -119,8 +119,7 @@ public class ItemGet : MonoBehaviour
     {
         for (int i = 0; i < access.Length; i++)
         {
-            AccessItem ui = access[i];
-            ui.ClearLink();
+            access[i].ClearLink();
         }
     }
 }

@@ -29,20 +29,17 @@ public class ItemUse : MonoBehaviour
         // Rat, Food and Task each fill only the first row and stop.
         if (vItem.use == Use.Rat)
         {
-            UseItem ui = use[0];
-            ui.SetData("鼠粮", true, itemOperate.LinkRat);
+            use[0].SetData("鼠粮", true, itemOperate.LinkRat);
             return;
         }
         if (vItem.use == Use.Food)
         {
-            UseItem ui = use[0];
-            ui.SetData("物资箱专用", false);
+            use[0].SetData("物资箱专用", false);
             return;
         }
         if (vItem.use == Use.Task)
         {
-            UseItem ui = use[0];
-            ui.SetData("任务物品", false);
+            use[0].SetData("任务物品", false);
             return;
         }
         // Values above 32 are read as a bit set of UseMaterial flags.
@@ -53,11 +50,11 @@ public class ItemUse : MonoBehaviour
             List<UseMaterial> materiaList = new List<UseMaterial>();
             for (int i = 0; i < materials.Length; i++)
             {
-                UseMaterial ma = materials[i];
+                UseMaterial material = materials[i];
                 // Every flag set in value gets its own row, in enum order.
-                if ((value & (int)ma) > 0)
+                if ((value & (int)material) > 0)
                 {
-                    materiaList.Add(ma);
+                    materiaList.Add(material);
                 }
             }
             CreateMaterial(materiaList);
@@ -68,10 +65,10 @@ public class ItemUse : MonoBehaviour
     {
         for (int i = 0; i < materials.Count; i++)
         {
-            UseMaterial ma = materials[i];
+            UseMaterial material = materials[i];
             // Needs at least as many rows as matching flags, or the index is out of range.
             UseItem ui = use[i];
-            switch (ma)
+            switch (material)
             {
                 case UseMaterial.Weapon:
                     ui.SetData("武器素材", true, itemOperate.LinkWeapon);
@@ -96,8 +93,7 @@ public class ItemUse : MonoBehaviour
     {
         for (int i = 0; i < use.Length; i++)
         {
-            UseItem ui = use[i];
-            ui.ClearLink();
+            use[i].ClearLink();
         }
     }
 }

@@ -10,7 +10,6 @@ public class LanguageLabelTips : MonoBehaviour
     void Start()
     {
         // The label is set only once in Start, so a later language change does not update it.
-        var txt = GetComponent<Text>();
-        txt.text = Localizer.GetText(key);
+        GetComponent<Text>().text = Localizer.GetText(key);
     }
 }

@@ -35,14 +35,13 @@ public class LinkButton : MonoBehaviour {
         float textWidth = text.preferredWidth;
 
 
-        for (int i = (int)Mathf.Round(textWidth / width), f = 1; f < i; f++)
+        for (int count = (int)Mathf.Round(textWidth / width), i = 1; i < count; i++)
         {
             newText.text += "_";
         }
 
 
-        Button btn= text.gameObject.AddComponent<Button>();
-        btn.onClick.AddListener(Click);
+        text.gameObject.AddComponent<Button>().onClick.AddListener(Click);
 
 
 

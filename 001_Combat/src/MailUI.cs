@@ -149,8 +149,8 @@ public class MailUI : BaseUI
                         break;
                     case Code.id_not_exist:
                         DeleteMail(mailItem);
-                        string line = string.Format(Localizer.GetText("GLOBAL_CODE_" + resp.code.ToString().ToUpper()), Localizer.GetText("GLOBAL_CODEFORMAT_MAIL"));
-                        Singleton<TipsManager>.Instance.ShowNote(line);
+                        string note = string.Format(Localizer.GetText("GLOBAL_CODE_" + resp.code.ToString().ToUpper()), Localizer.GetText("GLOBAL_CODEFORMAT_MAIL"));
+                        Singleton<TipsManager>.Instance.ShowNote(note);
                         isBreak = true;
                         break;
                 }
@@ -167,11 +167,9 @@ public class MailUI : BaseUI
 
     public void Delete()
     {
-        int count = parent.childCount;
-        for (int i = count - 1; i >= 0; i--)
+        for (int i = parent.childCount - 1; i >= 0; i--)
         {
-            GameObject child = parent.GetChild(i).gameObject;
-            DestroyImmediate(child);
+            DestroyImmediate(parent.GetChild(i).gameObject);
         }
     }
 

@@ -91,23 +91,19 @@ public class MaterialItem : MonoBehaviour,IPointerClickHandler,IPointerEnterHand
                 var baseUI = GetComponentInParent<BaseUI>();
                 if (baseUI is WeaponUI)
                 {
-                    var weaponUI = baseUI as WeaponUI;
-                    weaponUI.Close();
+                    (baseUI as WeaponUI).Close();
                 }
                 else if (baseUI is ArmorUI)
                 {
-                    var armorUI = baseUI as ArmorUI;
-                    armorUI.Close();
+                    (baseUI as ArmorUI).Close();
                 }
                 else if (baseUI is DrugUI)
                 {
-                    var drugUI = baseUI as DrugUI;
-                    drugUI.Close();
+                    (baseUI as DrugUI).Close();
                 }
                 else if (baseUI is DecorationUI)
                 {
-                    var decorationUI = baseUI as DecorationUI;
-                    decorationUI.Close();
+                    (baseUI as DecorationUI).Close();
                 }
                 VillageUI.Instance.marketUI.Close();
                 VillageUI.Instance.OpenLab();

@@ -142,8 +142,7 @@ public class MissionUI : BaseUI
     /// <param name="id"></param>
     /// <param name="num"></param>
     public void ShowItem(int id,int num,Transform content) {
-        AwardItem awardItem = Instantiate(this.awardItem, content);
-        awardItem.SetData(id, num);
+        Instantiate(awardItem, content).SetData(id, num);
     }
 
     /// <summary>
@@ -151,8 +150,7 @@ public class MissionUI : BaseUI
     /// </summary>
     /// <param name="id"></param>
     public void ShowHero(int id,Transform content) {
-        AwardHero awardHero = Instantiate(this.awardHero, content);
-        awardHero.SetData(id);
+        Instantiate(awardHero, content).SetData(id);
     }
 
     /// <summary>
@@ -160,8 +158,7 @@ public class MissionUI : BaseUI
     /// </summary>
     /// <param name="num"></param>
     public void ShowGold(int num,Transform content) {
-        Transform gold = Instantiate(awardGold,content);
-        gold.GetComponentInChildren<Text>().text = num.ToString();
+        Instantiate(awardGold, content).GetComponentInChildren<Text>().text = num.ToString();
     }
 
     /// <summary>
@@ -170,16 +167,14 @@ public class MissionUI : BaseUI
     /// <param name="type"></param>
     /// <param name="num"></param>
     public void ShowRepotation(string type, int num,Transform content) {
-        AwardReputation reputation = Instantiate(awardReputation, content);
-        reputation.SetData(type, num);
+        Instantiate(awardReputation, content).SetData(type, num);
     }
 
     private void OnDisable() {
         // Counts down because destroying a child shifts the indices of later ones.
         for(int i = chapters.childCount - 1; i >= 0; i--) {
-            GameObject chapter = chapters.GetChild(i).gameObject;
             // chapterInfo was moved back out of this list by Close, so it is not destroyed here.
-            DestroyImmediate(chapter);
+            DestroyImmediate(chapters.GetChild(i).gameObject);
         }
         tipToggle.isOn = false;
         CurrentChapter = null;

@@ -70,9 +70,7 @@ public class NameUI : BaseUI {
 
         Regex reg = new Regex("^[\u4E00-\u9FA5A-Za-z0-9]+$");//定义正则表达式
 
-        Match ma = reg.Match(str);
-
-        return !ma.Success;
+        return !reg.Match(str).Success;
     }
 
 

@@ -47,8 +47,7 @@ public class OpenBox : MonoBehaviour
         // plays the clip of the same name.
         boxShow.AnimationState.Event += delegate (Spine.TrackEntry track, Spine.Event e)
         {
-            string newEvent = e.Data.Name;
-            if (!newEvent.StartsWith("sound")) return;
+            if (!e.Data.Name.StartsWith("sound")) return;
             for (int i = 0; i < CurrentBox.sounds.Count; i++)
             {
                 AudioClip clip = CurrentBox.sounds[i];

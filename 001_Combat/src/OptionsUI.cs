@@ -97,8 +97,8 @@ public class OptionsUI : MonoBehaviour
         }
         // Starting selections are index 1 for language and 9 for resolution; both enums must have
         // at least that many values or this throws.
-        languageDrp.captionText.text = languageDrp.options[1].text;
-        languageDrp.value = 1;
+        languageDrp.captionText.text = languageDrp.options[(int)Language.zhCN].text;
+        languageDrp.value = (int)Language.zhCN;
 
         resolutionDrp.ClearOptions();
         foreach (Resolution resolution in Enum.GetValues(typeof(Resolution)))
@@ -107,8 +107,8 @@ public class OptionsUI : MonoBehaviour
             data.text = resolution.DESC();
             resolutionDrp.options.Add(data);
         }
-        resolutionDrp.captionText.text = resolutionDrp.options[9].text;
-        resolutionDrp.value = 9;
+        resolutionDrp.captionText.text = resolutionDrp.options[(int)Resolution.R_1920_1080].text;
+        resolutionDrp.value = (int)Resolution.R_1920_1080;
     }
 
     public void SaveData() {
@@ -119,8 +119,7 @@ public class OptionsUI : MonoBehaviour
         float sound = soundSlider.value;
         OptionsData data = new OptionsData(language, resolution, fullScreen, music, sound);
         // Options in memory change only if the save succeeds.
-        bool result = GameManager.Instance.SaveData("Options", data);
-        if (result) {
+        if (GameManager.Instance.SaveData("Options", data)) {
             GameManager.Instance.Options = data;
         }
     }
