@@ -31,7 +31,7 @@ public static class ParseMessage
             {
                 int type = vItem.access.types[i];
                 //通关副本
-                if (type == 1)
+                if (type == (int)View.Access.Checkpoint)
                 {
                     stringBuilder.AppendFormat("{0}（", Localizer.GetText("GLOBAL_ITEMACCESS_POINT"));
                     // The closing "）" is appended together with the last id, so it appears only
@@ -51,27 +51,27 @@ public static class ParseMessage
                         }
                     }
                 }
-                else if (type == 2)
+                else if (type == (int)View.Access.Farm)
                 {
                     stringBuilder.Append(Localizer.GetText("GLOBAL_ITEMACCESS_FARM"));
                 }
-                else if (type == 3)
+                else if (type == (int)View.Access.Ore)
                 {
                     stringBuilder.Append(Localizer.GetText("GLOBAL_ITEMACCESS_ORE"));
                 }
-                else if (type == 4)
+                else if (type == (int)View.Access.Fish)
                 {
                     stringBuilder.Append(Localizer.GetText("GLOBAL_ITEMACCESS_FISH"));
                 }
-                else if (type == 5)
+                else if (type == (int)View.Access.Shop)
                 {
                     stringBuilder.Append(Localizer.GetText("GLOBAL_ITEMACCESS_SHOP"));
                 }
-                else if (type == 6)
+                else if (type == (int)View.Access.Research)
                 {
                     stringBuilder.Append(Localizer.GetText("GLOBAL_ITEMACCESS_LAB"));
                 }
-                else if (type == 7)
+                else if (type == (int)View.Access.Task)
                 {
                     stringBuilder.Append(Localizer.GetText("GLOBAL_ITEMACCESS_MISSION"));
                 }
@@ -134,18 +134,18 @@ public static class ParseMessage
             stringBuilder.AppendFormat(Localizer.GetText("GLOBAL_ATTR_RESISTANCE") + " <color={0}>- {1}</color>\n", "#2FDB62FF", -vEquip.resistance);
 
         terms = new List<int>();
-        var list = vEquip.GetAttributes();
-        for (int i = 0; i < list.Count; i++)
+        var attributes = vEquip.GetAttributes();
+        for (int i = 0; i < attributes.Count; i++)
         {
             string showStr;
             // The text returned through showStr is what gets printed, not the raw attribute.
-            var list1 = list[i].ExtractTerm(out showStr);
-            if (list1 != null && list1.Length > 0)
+            var termIds = attributes[i].ExtractTerm(out showStr);
+            if (termIds != null && termIds.Length > 0)
             {
-                for (int j = 0; j < list1.Length; j++)
+                for (int j = 0; j < termIds.Length; j++)
                 {
-                    if (terms.Contains(list1[j])) continue;
-                    terms.Add(list1[j]);
+                    if (terms.Contains(termIds[j])) continue;
+                    terms.Add(termIds[j]);
                 }
             }
 
@@ -215,8 +215,7 @@ public static class ParseMessage
         if (!string.IsNullOrEmpty(skill.desc))
         {
             string str = string.Empty;
-            var str2 = skill.desc.Replace("{0}", skill.val.ToString());
-            var list = str2.ExtractTerm(out str);
+            var list = skill.desc.Replace("{0}", skill.val.ToString()).ExtractTerm(out str);
             if(list!=null && list.Length > 0)
             {
                 terms = list.Distinct().ToList();

@@ -167,16 +167,15 @@ public class PlotDialog : MonoBehaviour
 
         // Each drawn character produces 4 vertices; for 10 characters the last glyph starts at vertex
         // 36 and end + 2 is its third corner. An empty line draws none and leaves the light hidden.
-        int charCount = textGenerator.verts.Count / 4 - 1;
-        if (charCount < 0)
+        int lastCharIndex = textGenerator.verts.Count / 4 - 1;
+        if (lastCharIndex < 0)
             return;
-        int end = charCount * 4;                             //找到第n个项点位置
+        int end = lastCharIndex * 4;                             //找到第n个项点位置
 
         Vector3 lastVec = textGenerator.verts[end + 2].position;    //获得若干项点中最后一个的位置，相对UGUI父物体（UGUI界面中心）的位置
         // Offsets the light 30 units right and 3 down from that corner so it sits just after the
         // text.
-        Vector3 startVec = new Vector3(lastVec.x + 30, lastVec.y - 3, 0);
-        Light.transform.localPosition = startVec;
+        Light.transform.localPosition = new Vector3(lastVec.x + 30, lastVec.y - 3, 0);
 
         DoLight(true);
     }

@@ -57,12 +57,12 @@ public class PlotLast : MonoBehaviour
         showPointT.gameObject.SetActive(false);
 
         // Last usable item index; slots past it are hidden, e.g. 2 items fill slots 0 and 1 only.
-        int itemsCount = task.items.Count - 1;
+        int lastItemIndex = task.items.Count - 1;
 
         for (int i = 0; i < needItems.Length; i++)
         {
             NeedItem need = needItems[i];
-            if (i <= itemsCount)
+            if (i <= lastItemIndex)
             {
                 View.RItem item = task.items[i];
                 need.SetData(item.id, item.num);
@@ -123,18 +123,18 @@ public class PlotLast : MonoBehaviour
         {
             View.Checkpoint cp = GameManager.Instance.GetCheckpoint(task.checkpoint);
 
-            string temp = string.Empty;
+            string pointText = string.Empty;
 
             if (results.Contains(task.checkpoint))
             {
-                temp = string.Format("完成关卡：{0}（<color=#00FF00FF>{1}</color>）", cp.name, "已完成");
+                pointText = string.Format("完成关卡：{0}（<color=#00FF00FF>{1}</color>）", cp.name, "已完成");
             }
             else
             {
-                temp = string.Format("完成关卡：{0}（<color=#FF0000FF>{1}</color>）", cp.name, "未完成");
+                pointText = string.Format("完成关卡：{0}（<color=#FF0000FF>{1}</color>）", cp.name, "未完成");
             }
 
-            neenPoint.text = temp;
+            neenPoint.text = pointText;
         });
 
         no.onClick.RemoveAllListeners();
@@ -167,12 +167,12 @@ public class PlotLast : MonoBehaviour
             showItemT.gameObject.SetActive(true);
             showPointT.gameObject.SetActive(false);
 
-            int itemsCount = task.items.Count - 1;
+            int lastItemIndex = task.items.Count - 1;
 
             for (int i = 0; i < needItems.Length; i++)
             {
                 NeedItem need = needItems[i];
-                if (i <= itemsCount)
+                if (i <= lastItemIndex)
                 {
                     View.RItem item = task.items[i];
                     need.SetData(item.id, item.num);
@@ -195,18 +195,18 @@ public class PlotLast : MonoBehaviour
             {
                 View.Checkpoint cp = GameManager.Instance.GetCheckpoint(task.checkpoint);
 
-                string temp = string.Empty;
+                string pointText = string.Empty;
 
                 if (results.Contains(task.checkpoint))
                 {
-                    temp = string.Format("完成关卡：{0}（<color=#00FF00FF>{1}</color>）", cp.name, "已完成");
+                    pointText = string.Format("完成关卡：{0}（<color=#00FF00FF>{1}</color>）", cp.name, "已完成");
                 }
                 else
                 {
-                    temp = string.Format("完成关卡：{0}（<color=#FF0000FF>{1}</color>）", cp.name, "未完成");
+                    pointText = string.Format("完成关卡：{0}（<color=#FF0000FF>{1}</color>）", cp.name, "未完成");
                 }
                 
-                neenPoint.text = temp;
+                neenPoint.text = pointText;
             });
         }
 
@@ -252,12 +252,12 @@ public class PlotLast : MonoBehaviour
         List<View.VNext> list = vPlot.content.next;
 
         // Choices beyond the number of buttons are never shown.
-        int listCount = list.Count - 1;
+        int lastChoiceIndex = list.Count - 1;
 
         for (int i = 0; i < selects.Length; i++)
         {
             Button select = selects[i];
-            if (i <= listCount)
+            if (i <= lastChoiceIndex)
             {
                 View.VNext next = list[i];
 

@@ -32,13 +32,13 @@ public class PlotUI : BaseUI
             // not fire.
             next.onClick.RemoveAllListeners();
 
-            if (plotEvent.type == 1)
+            if (plotEvent.type == PlotEventType.PLAY)
             {
                 // 剧情
                 next.onClick.AddListener(plotDialog.Next);
                 ShowPlot(plotEvent.plot);
             }
-            else if (plotEvent.type == 2)
+            else if (plotEvent.type == PlotEventType.DIALOG)
             {
                 // 随机剧情
 

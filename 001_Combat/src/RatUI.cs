@@ -71,8 +71,8 @@ public class RatUI : BaseUI
     {
         // The first-visit flag is saved as false right away, so the tip opens only on the first
         // visit.
-        UIFirstData isFirst = GameManager.Instance.ReadData<UIFirstData>("RatFirst");
-        if (isFirst.isFirst)
+        UIFirstData firstData = GameManager.Instance.ReadData<UIFirstData>("RatFirst");
+        if (firstData.isFirst)
         {
             tipToggle.isOn = true;
             TipsManager.Instance.AddUITip(tipToggle.transform);

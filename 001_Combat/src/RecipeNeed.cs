@@ -26,8 +26,7 @@ public class RecipeNeed : MonoBehaviour
         recipeShows.Clear();
         for (int i = 0; i < items.Count; i++)
         {
-            Transform gameObject = Life.VillageController.Pool.Spawn(recipeShow.transform, transform);
-            RecipeShow show = gameObject.GetComponent<RecipeShow>();
+            RecipeShow show = Life.VillageController.Pool.Spawn(recipeShow.transform, transform).GetComponent<RecipeShow>();
             show.SetData(items[i]);
             recipeShows.Add(show);
         }

@@ -102,10 +102,10 @@ public class ShopUI : BaseUI
         money[1].text = userInfo.diamond.ToString();
 
         //查询两种货币数量
-        HttpManager.Post<int>(GameConfig.ItemSum, new VId(99999), delegate (int have) {
+        HttpManager.Post<int>(GameConfig.ItemSum, new VId(Constants.heroID), delegate (int have) {
             money[2].text = have.ToString();
         });
-        HttpManager.Post<int>(GameConfig.ItemSum, new VId(99991), delegate (int have) {
+        HttpManager.Post<int>(GameConfig.ItemSum, new VId(Constants.ratID), delegate (int have) {
             money[3].text = have.ToString();
         });
     }
@@ -169,8 +169,8 @@ public class ShopUI : BaseUI
             for (int i = 0; i < results.Count; i++)
             {
                 Transform itemObj = Life.VillageController.Pool.Spawn(shopItem[1], content);
-                ShopServiceItem goodsItem = itemObj.GetComponent<ShopServiceItem>();
-                goodsItem.SetData(results[i]);
+                ShopServiceItem serviceItem = itemObj.GetComponent<ShopServiceItem>();
+                serviceItem.SetData(results[i]);
             }
         });
     }
@@ -185,8 +185,8 @@ public class ShopUI : BaseUI
             for (int i = 0; i < results.Count; i++)
             {
                 Transform itemObj = Life.VillageController.Pool.Spawn(shopItem[2], content);
-                ShopGiftItem goodsItem = itemObj.GetComponent<ShopGiftItem>();
-                goodsItem.SetData(results[i]);
+                ShopGiftItem giftItem = itemObj.GetComponent<ShopGiftItem>();
+                giftItem.SetData(results[i]);
             }
         });
     }

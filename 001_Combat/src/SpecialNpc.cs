@@ -46,12 +46,12 @@ public class SpecialNpc : MonoBehaviour, IPointerClickHandler, IPointerEnterHand
     public virtual void OnPointerEnter(PointerEventData eventData)
     {
         // Tip channel 2 is shown with the name on enter and hidden on exit.
-        Singleton<EventManager>.Instance.QueueEvent(new MouseTipsEvent(2, true, Name, null));
+        Singleton<EventManager>.Instance.QueueEvent(new MouseTipsEvent(MouseTipType.NPC, true, Name, null));
     }
 
 
     public virtual void OnPointerExit(PointerEventData eventData)
     {
-        Singleton<EventManager>.Instance.QueueEvent(new MouseTipsEvent(2, false, string.Empty, null));
+        Singleton<EventManager>.Instance.QueueEvent(new MouseTipsEvent(MouseTipType.NPC, false, string.Empty, null));
     }
 }

@@ -46,13 +46,13 @@ public class StartUI : BaseUI
     {
         yield return new WaitForSeconds(0.2f);
 
-        float num0 = 0;
+        float comFadeTime = 0;
         float a = 0.0f;
 
-        while (num0 < 0.5f)
+        while (comFadeTime < 0.5f)
         {
             yield return new WaitForSeconds(0.005f);
-            num0 += 0.005f;
+            comFadeTime += 0.005f;
             a += 0.01f;
 
             comLogo.color = new Color(1, 1, 1, a);
@@ -65,14 +65,14 @@ public class StartUI : BaseUI
 
         yield return new WaitForSeconds(1.0f);
 
-        float num1 = 1;
-        while (num1 > 0) { 
+        float comFadeOutAlpha = 1;
+        while (comFadeOutAlpha > 0) { 
         
             yield return new WaitForSeconds(0.010f);
-            num1 -= 0.010f;
-            comLogo.color = new Color(1, 1, 1, num1);
+            comFadeOutAlpha -= 0.010f;
+            comLogo.color = new Color(1, 1, 1, comFadeOutAlpha);
         }
-        comLogo.color = new Color(1, 1, 1, num1);
+        comLogo.color = new Color(1, 1, 1, comFadeOutAlpha);
 
 
         yield return new WaitForSeconds(0.5f);
@@ -81,22 +81,22 @@ public class StartUI : BaseUI
             AudioManager.Instance.PlayMusic(music);
         });
 
-        float num2 = 0;
-        while (num2 < 1)
+        float gameLogoAlpha = 0;
+        while (gameLogoAlpha < 1)
         {
             yield return new WaitForSeconds(0.010f);
-            num2 += 0.010f;
-            gameLogo.color = new Color(1, 1, 1, num2);
+            gameLogoAlpha += 0.010f;
+            gameLogo.color = new Color(1, 1, 1, gameLogoAlpha);
         }
-        gameLogo.color = new Color(1, 1, 1, num2);
+        gameLogo.color = new Color(1, 1, 1, gameLogoAlpha);
 
 
-        float num3 = 0;
+        float bgFadeTime = 0;
         float b = 1f;
-        while (num3 < 1.5f)
+        while (bgFadeTime < 1.5f)
         {
             yield return new WaitForSeconds(0.015f);
-            num3 += 0.015f;
+            bgFadeTime += 0.015f;
             b -= 0.01f;
 
             bgImage.color = new Color(0, 0, 0, b);
@@ -105,13 +105,13 @@ public class StartUI : BaseUI
         bgImage.color = new Color(0, 0, 0, b);
 
 
-        float num4 = 0;
+        float goFadeTime = 0;
         float c = 0.0f;
 
-        while (num4 < 0.2f)
+        while (goFadeTime < 0.2f)
         {
             yield return new WaitForSeconds(0.002f);
-            num4 += 0.002f;
+            goFadeTime += 0.002f;
             c += 0.01f;
 
             goT.color = new Color(1, 1, 1, c);
@@ -130,22 +130,22 @@ public class StartUI : BaseUI
 
         goT.transform.DOScale(1f, 0f).SetEase(Ease.Linear);
 
-        float num = 0.5f;
+        float timeLeft = 0.5f;
 
-        float color = 1f;
-        while (num > 0f)
+        float alpha = 1f;
+        while (timeLeft > 0f)
         {
             yield return new WaitForSeconds(0.005f);
-            num -= 0.005f;
+            timeLeft -= 0.005f;
 
-            color -= 0.01f;
-            gameLogo.color = new Color(1, 1, 1, color);
-            goT.color = new Color(1, 1, 1, color);
+            alpha -= 0.01f;
+            gameLogo.color = new Color(1, 1, 1, alpha);
+            goT.color = new Color(1, 1, 1, alpha);
 
         }
 
-        gameLogo.color = new Color(1, 1, 1, color);
-        goT.color = new Color(1, 1, 1, color);
+        gameLogo.color = new Color(1, 1, 1, alpha);
+        goT.color = new Color(1, 1, 1, alpha);
 
         mainUI.gameObject.SetActive(true);
 

@@ -54,8 +54,8 @@ public class StoryItem : MonoBehaviour
         }
         if (reward.heroes != null && reward.heroes.Length > 0) {
             for (int i = 0; i < reward.heroes.Length; i++) {
-                int item = reward.heroes[i];
-                missionUI.ShowHero(item,award);
+                int heroId = reward.heroes[i];
+                missionUI.ShowHero(heroId,award);
             }
         }
         // Zero gold shows no gold icon.

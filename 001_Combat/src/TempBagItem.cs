@@ -71,8 +71,7 @@ public class TempBagItem : MonoBehaviour, IPointerClickHandler
             RaycastHit result;
             // Casts from the screen-space mouse position along +z for 10 units to find an IClick
             // target.
-            bool b = Physics.Raycast(Input.mousePosition, new Vector3(0, 0, 1), out result, 10);
-            if (b)
+            if (Physics.Raycast(Input.mousePosition, new Vector3(0, 0, 1), out result, 10))
             {
                 if (result.transform.GetComponent(typeof(IClick)))
                 {

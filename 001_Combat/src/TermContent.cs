@@ -50,13 +50,13 @@ public class TermContent : MonoBehaviour
                 term.Hide();
                 continue;
             }
-            var vnm = GameManager.Instance.GetTerm(terms[i]);
-            if (vnm == null)
+            var vTerm = GameManager.Instance.GetTerm(terms[i]);
+            if (vTerm == null)
             {
                 term.Hide();
                 continue;
             }
-            term.SetData(vnm);
+            term.SetData(vTerm);
             h += term.GetHeight;
         }
 

@@ -28,8 +28,7 @@ public class TermItem : MonoBehaviour
         // inactive.
         Awake();
         string str = string.Empty;
-        string name = Localizer.To(vTerm.name);
-        str += $"<size=20><color={"#FF6529FF"}>{name}</color></size>：";
+        str += $"<size=20><color={"#FF6529FF"}>{Localizer.To(vTerm.name)}</color></size>：";
         str += $"<color={"#2BA7FFFF"}>{Localizer.To(vTerm.desc).ParseLine()}</color>";
         info.text = str;
         // Adds 20 of padding to each side: a 300-wide text needing 60 high gives a 320 by 80 item.

@@ -54,7 +54,7 @@ public class TestCheat : MonoBehaviour
         int.TryParse(itemNum.text, out num);
 
         // The body posted to the item-add endpoint; its field names form the request shape.
-        HttpManager.Post(GameConfig.ItemAdd, new AAAAA { id = id, num = num });
+        HttpManager.Post(GameConfig.ItemAdd, new ItemAddRequest { id = id, num = num });
     }
 
     public void AddGold()
@@ -71,7 +71,7 @@ public class TestCheat : MonoBehaviour
 /// <summary>
 /// Request body for the item-add call: the item id and the quantity.
 /// </summary>
-public class AAAAA
+public class ItemAddRequest
 {
     public int id;
     public int num;

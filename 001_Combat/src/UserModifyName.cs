@@ -79,8 +79,7 @@ public class UserModifyName : MonoBehaviour
     public bool IsSpecialChar(string str)
     {
         Regex regex = new Regex(@"^[\u4E00-\u9FA5A-Za-z0-9]+$");
-        Match m = regex.Match(str);
-        return !m.Success; 
+        return !regex.Match(str).Success; 
     }
 
     /// <summary>

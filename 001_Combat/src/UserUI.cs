@@ -79,11 +79,11 @@ public class UserUI : MonoBehaviour, IPointerClickHandler
         diamondMoney.text = user.diamond.ToString();
         // Each item id is queried separately, and each label fills in whenever its own reply
         // arrives, in no fixed order.
-        HttpManager.Post<int>(GameConfig.ItemSum, new VId(99990), (have) => { boxMoney.text = have.ToString(); });
-        HttpManager.Post<int>(GameConfig.ItemSum, new VId(99993), (have) => { highBoxMoney.text = have.ToString(); });
-        HttpManager.Post<int>(GameConfig.ItemSum, new VId(99999), (have) => { heroMoney.text = have.ToString(); });
-        HttpManager.Post<int>(GameConfig.ItemSum, new VId(99991), (have) => { ratMoney.text = have.ToString(); });
-        HttpManager.Post<int>(GameConfig.ItemSum, new VId(99992), (have) => { ticketMoney.text = have.ToString(); });
+        HttpManager.Post<int>(GameConfig.ItemSum, new VId(Constants.boxID), (have) => { boxMoney.text = have.ToString(); });
+        HttpManager.Post<int>(GameConfig.ItemSum, new VId(Constants.highBoxID), (have) => { highBoxMoney.text = have.ToString(); });
+        HttpManager.Post<int>(GameConfig.ItemSum, new VId(Constants.heroID), (have) => { heroMoney.text = have.ToString(); });
+        HttpManager.Post<int>(GameConfig.ItemSum, new VId(Constants.ratID), (have) => { ratMoney.text = have.ToString(); });
+        HttpManager.Post<int>(GameConfig.ItemSum, new VId(Constants.ticketID), (have) => { ticketMoney.text = have.ToString(); });
 
         jewelMedal.text = user.diamondMedal.ToString();
         goldMedal.text = user.goldMedal.ToString();

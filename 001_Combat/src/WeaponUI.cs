@@ -70,8 +70,8 @@ public class WeaponUI : BaseUI
     {
         // The flag is saved as false right away, so the guide tip appears only on the first
         // opening.
-        UIFirstData isFirst = GameManager.Instance.ReadData<UIFirstData>("WeaponFirst");
-        if(isFirst.isFirst)
+        UIFirstData firstData = GameManager.Instance.ReadData<UIFirstData>("WeaponFirst");
+        if(firstData.isFirst)
         {
             tipToggle.isOn = true;
             Singleton<TipsManager>.Instance.AddUITip(tipToggle.transform);
@@ -98,8 +98,7 @@ public class WeaponUI : BaseUI
             unLock.Clear();
             for (int i = 0; i < equips.Count; i++)
             {
-                int equipId = equips[i].equipId;
-                unLock.Add(equipId);
+                unLock.Add(equips[i].equipId);
             }
             woodItem.SetData(GameManager.Instance.GetEquipment(woodID));
             woodItem.IsLight = unLock.Contains(woodID);

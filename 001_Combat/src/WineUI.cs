@@ -104,21 +104,21 @@ public class WineUI : BaseUI
         {
             // Starts from all known heroes and removes each one the server returns; what is left
             // becomes the locked list. Only heroes with status 1 count as hireable.
-            var ls = GameManager.Heroes;
-            var hs = new List<VHero>();
+            var lockedHeroes = GameManager.Heroes;
+            var hireableHeroes = new List<VHero>();
             for (int i = 0; i < heroes.Count; i++)
             {
                 var hero = GameManager.Instance.GetHero(heroes[i].heroId);
-                ls.Remove(hero);
+                lockedHeroes.Remove(hero);
                 if (heroes[i].status == 1)
-                    hs.Add(hero);
+                    hireableHeroes.Add(hero);
             }
             OpenButton(false);
             // Listeners from an earlier step would otherwise fire together with the new one.
             sure.onClick.RemoveAllListeners();
             // The "no one to recommend" line appears only when there is neither a hireable nor a
             // locked hero.
-            if (ls.Count <= 0 && hs.Count <= 0)
+            if (lockedHeroes.Count <= 0 && hireableHeroes.Count <= 0)
             {
                 dialog.text = employNoS;
                 sureT.text = knowS;
@@ -128,8 +128,8 @@ public class WineUI : BaseUI
             {
                 // Must be set before the hiring panel opens, because its OnEnable reads these
                 // lists.
-                employUI.lockList = ls;
-                employUI.heroList = hs;
+                employUI.lockList = lockedHeroes;
+                employUI.heroList = hireableHeroes;
                 dialog.text = employYesS;
                 sureT.text = employAfterS;
                 sure.onClick.AddListener(() =>

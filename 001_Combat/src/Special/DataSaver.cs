@@ -68,13 +68,12 @@ namespace Special
             nexts.Add(a);
             nexts.Add(b);
             nexts.Add(c);
-            Data data = new Data()
+            return new Data()
             {
                 id = 0,
                 dialog = "你好，旅行者，有什么我可以效劳的吗？",
                 next = nexts
             };
-            return data;
         }
         
         public Data Data2()
@@ -92,13 +91,12 @@ namespace Special
             };
             nexts.Add(b);
             nexts.Add(c);
-            Data data = new Data()
+            return new Data()
             {
                 id = 1,
                 dialog = "我们所在的地方叫做洛基城，处于艾尔卡罗的中心位置，是一个贸易发达的中立城市。",
                 next = nexts
             };
-            return data;
         }
         
         /// <summary>
@@ -138,13 +136,12 @@ namespace Special
             nexts.Add(c);
             nexts.Add(d);
             nexts.Add(e);
-            Data data = new Data()
+            return new Data()
             {
                 id = 2,
                 dialog = "洛基城的交通发达，可以通往艾尔卡罗的各大城市。你想往哪里走呢？",
                 next = nexts
             };
-            return data;
         }
         
         /// <summary>
@@ -166,13 +163,12 @@ namespace Special
             };
             nexts.Add(b);
             nexts.Add(c);
-            Data data = new Data()
+            return new Data()
             {
                 id = 21,
                 dialog = "从洛基城往西北方向走，你很快会进入奥兰帝国境内。\n亚德里克是奥兰帝国的王都，在帝国的中心，要到达那里，你可能还需要路径卡斯特农场和卡斯特城。\n奥兰帝国曾经是艾尔卡罗最强盛的帝国，只是连年的战乱和分裂，导致他们已经大不如前了。即便如此，他们如今还是非常有实力的。",
                 next = nexts
             };
-            return data;
         }
         
         public Data Data5()
@@ -190,13 +186,12 @@ namespace Special
             };
             nexts.Add(b);
             nexts.Add(c);
-            Data data = new Data()
+            return new Data()
             {
                 id = 22,
                 dialog = "梦禾莱哈的意思是生命之树，在洛基城西北面，与奥兰帝国和驻戎部落接壤。\n艾尔卡罗的高阶精灵主要住在梦禾莱哈。梦禾莱哈受毗邻月光泉，在那里出生的精灵都会在月光泉中接受祝福，只有接受过祝福的精灵才是高阶精灵。\n从这里去梦禾莱哈，是需要通过一个吊桥的，桥口常年有哨兵驻扎，防止闲杂人扰乱高阶精灵的生活秩序。",
                 next = nexts
             };
-            return data;
         }
         
         public Data Data6()
@@ -214,13 +209,12 @@ namespace Special
             };
             nexts.Add(b);
             nexts.Add(c);
-            Data data = new Data()
+            return new Data()
             {
                 id = 23,
                 dialog = "从这里往南走，就是鼎鼎有名的海神湾了。\n那里的领主不仅庇护着沿海的居民，也与海洋之中的许多种族保持着良好的关系。\n海神湾的商人与莫巴哈来往密切，你要是想从商队身上赚些钱花，不妨过去碰碰运气。",
                 next = nexts
             };
-            return data;
         }
         
         public Data Data7()
@@ -238,13 +232,12 @@ namespace Special
             };
             nexts.Add(b);
             nexts.Add(c);
-            Data data = new Data()
+            return new Data()
             {
                 id = 24,
                 dialog = "圣拉尔莫在奥兰帝国以南，是阐提的重要城市。因为相隔一座大山，从洛基城没办法直接到达圣拉尔莫。如果你想去那里看看，我会建议你从海神湾出发。\n阐提的首领，莫琪尔，本是奥兰帝国前国王的私生子，也不知道是不是为了争权夺位，竟然毒死了自己的父亲。\n奥兰帝国现任国王奥斯本打败了莫琪尔，但却没能彻底消灭他。莫琪尔占据了圣拉尔莫，割据一方。到现在为止，两方的交战仍然没有停止。",
                 next = nexts
             };
-            return data;
         }
     }
 

@@ -78,21 +78,21 @@ namespace Game.FormulaExt
             strs = new List<string>();
             while ((begin = str.IndexOf(beginSym)) != -1)
             {
-                int len = begin + beginSym.Length;
-                int end = str.IndexOf(endSym, len);
+                int exprStart = begin + beginSym.Length;
+                int end = str.IndexOf(endSym, exprStart);
                 if (end == -1)
                 {
                     throw new Exception(str + "找不到公式结束符'}'");
                 }
 
-                string formula = str.Substring(len, end - len);
-                string[] strs2 = formula.Split(',');
-                string formula2 = strs2[0];
-                SimpleExpression.Node root = SimpleExpression.Parser.Parse(formula2);
-                Formula f = new Formula(root, formula2);
-                if (strs2.Length > 1)
+                string formula = str.Substring(exprStart, end - exprStart);
+                string[] parts = formula.Split(',');
+                string expression = parts[0];
+                SimpleExpression.Node root = SimpleExpression.Parser.Parse(expression);
+                Formula f = new Formula(root, expression);
+                if (parts.Length > 1)
                 {
-                    f.type = (FormulaType) Enum.Parse(typeof(FormulaType),strs2[1]);
+                    f.type = (FormulaType) Enum.Parse(typeof(FormulaType),parts[1]);
                 }
 
                 set.Add(f);
