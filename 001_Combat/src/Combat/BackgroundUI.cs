@@ -89,41 +89,34 @@ namespace Combat
 
         public Monster InstantiateMonster(Item item)
         {
-            Monster monster = Object.Instantiate<Monster>(monsterPT, item.transform.position, Quaternion.identity, objectT);
-            return monster;
+            return Object.Instantiate<Monster>(monsterPT, item.transform.position, Quaternion.identity, objectT);
         }
 
         public Hero InstantiateHero(Item item)
         {
-            Hero hero = Object.Instantiate<Hero>(heroPT, item.transform.position, Quaternion.identity, objectT);
-            return hero;
+            return Object.Instantiate<Hero>(heroPT, item.transform.position, Quaternion.identity, objectT);
         }
 
         public Boss InstantiateBoss(Item item)
         {
-            Boss boss = Object.Instantiate<Boss>(bossPT, item.transform.position, Quaternion.identity, objectT);
-
-            return boss;
+            return Object.Instantiate<Boss>(bossPT, item.transform.position, Quaternion.identity, objectT);
         }
 
         public Organ InstantiateOrgan(Item item)
         {
-            Organ organ = Object.Instantiate<Organ>(organPT, item.transform.position, Quaternion.identity, objectT);
-            return organ;
+            return Object.Instantiate<Organ>(organPT, item.transform.position, Quaternion.identity, objectT);
         }
 
         public Transform InstantiateTrigger()
         {
-            var trigger = Object.Instantiate<Transform>(triggerPT, objectT);
-            return trigger;
+            return Object.Instantiate<Transform>(triggerPT, objectT);
         }
 
         public Transform InstantiateEffect()
         {
             // Effects come from the shared pool rather than being instantiated, so they are
             // expected to be returned to the pool instead of destroyed.
-            Transform go = CombatController.Pool.Spawn(effectPT, objectT);
-            return go;
+            return CombatController.Pool.Spawn(effectPT, objectT);
         }
 
     }

@@ -148,11 +148,11 @@ namespace Combat
 
         public void Wild(Organism organism)
         {
-            organism.OnHurt += (ors, d) =>
+            organism.OnHurt += (victim, d) =>
             {
                 d.isCrit = true;
-                if (ors.IsRisk)
-                    ors.SuddenDie();
+                if (victim.IsRisk)
+                    victim.SuddenDie();
             };
             // Rage mode: every hurt hit becomes a critical, units at risk die at once, and damage
             // taken is multiplied further.
@@ -214,8 +214,7 @@ namespace Combat
                 Character character = organism as Character;
                 if (CanHitBack(character.Position))
                 {
-                    var pos = character.Position;
-                    return pos;
+                    return character.Position;
                 }
             }
 
@@ -474,7 +473,7 @@ namespace Combat
         public void PropertyCopy(VBoss vBoss, Item item)
         {
             PropertyCopy(vBoss);
-            this.Status = 2;
+            this.Status = (int)ItemStatus.Enemy;
             this.width = vBoss.width;
             this.height = vBoss.height;
 

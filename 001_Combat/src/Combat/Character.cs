@@ -37,7 +37,7 @@ namespace Combat
         /// <summary>
         /// Bit 0 of atkR marks melee reach, so a mask like 3 counts as melee while 2 does not.
         /// </summary>
-        public bool IsMelee { get { return ((int)atkR & 1) > 0; } }
+        public bool IsMelee { get { return (atkR & 1) > 0; } }
 
         void Start()
         {
@@ -128,8 +128,7 @@ namespace Combat
             Item citem = MapController.Instance.GetItem(cPos);
             if (citem != null)
             {
-                bool canControl = citem.IsOccupiable(this);
-                return canControl ? cPos : null;
+                return citem.IsOccupiable(this) ? cPos : null;
             }
             return null;
         }

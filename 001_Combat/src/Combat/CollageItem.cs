@@ -44,9 +44,7 @@ namespace Combat
             {
                 // The tile follows the pointer; local z is reset to 0 so it stays on the canvas
                 // plane.
-                var pos = Camera.main.ScreenToWorldPoint(Input.mousePosition);
-
-                this.transform.position = pos;
+                this.transform.position = Camera.main.ScreenToWorldPoint(Input.mousePosition);
 
                 var localPos = this.transform.localPosition;
                 localPos.z = 0;
@@ -71,9 +69,7 @@ namespace Combat
                     // never rolled; this assumes None sits last.
                     int length = Enum.GetValues(typeof(Collage)).Length - 1;
 
-                    int value = UnityEngine.Random.Range(0, length);
-
-                    collage = (Collage)value;
+                    collage = (Collage)UnityEngine.Random.Range(0, length);
                 }
             }
             // shieldToSword applies even to an explicitly requested Shield.
@@ -96,8 +92,8 @@ namespace Combat
             EventSystem.current.RaycastAll(eventData, list);
             foreach (var item in list)
             {
-                var temp = item.gameObject.GetComponent(typeof(ICollageHandler)) as ICollageHandler;
-                if (temp != null && item.gameObject != this.gameObject)
+                var handler = item.gameObject.GetComponent(typeof(ICollageHandler)) as ICollageHandler;
+                if (handler != null && item.gameObject != this.gameObject)
                 {
                     // Records the handler the tile started over, such as its own slot, so dropping
                     // back onto it does nothing.
@@ -127,8 +123,8 @@ namespace Combat
             //如果鼠标下面是可以交换的物体，就交换
             foreach (var item in list)
             {
-                var temp = item.gameObject.GetComponent(typeof(ICollageHandler)) as ICollageHandler;
-                if (temp != null)
+                var handler = item.gameObject.GetComponent(typeof(ICollageHandler)) as ICollageHandler;
+                if (handler != null)
                 {
                     // Only the first handler hit other than this tile counts; dropping on the
                     // starting handler cancels.
@@ -136,7 +132,7 @@ namespace Combat
                     {
                         if (item.gameObject.transform != oldParent)
                         {
-                            temp.Handle(this.transform);
+                            handler.Handle(this.transform);
                         }
                         break;
                     }
@@ -162,12 +158,12 @@ namespace Combat
         /// </summary>
         public void Handle(Transform targetT)
         {
-            var p1 = this.transform.parent;
+            var parent = this.transform.parent;
             var index = this.transform.GetSiblingIndex();
             this.transform.SetParent(targetT.parent);
             this.transform.SetSiblingIndex(targetT.GetSiblingIndex());
 
-            targetT.SetParent(p1);
+            targetT.SetParent(parent);
             targetT.SetSiblingIndex(index);
         }
 

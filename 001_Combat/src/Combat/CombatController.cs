@@ -282,7 +282,7 @@ namespace Combat
       {
         List<Organism> rs = new List<Organism>();
         // The boss is included here, but its organs are not.
-        rs.AddRange((Monster[])eMonsters.ToArray());
+        rs.AddRange(eMonsters.ToArray());
         if(boss!=null) 
           rs.Add(boss);
         return rs;
@@ -294,8 +294,8 @@ namespace Combat
       get
       {
         List<Character> rs = new List<Character>();
-        rs.AddRange((Monster[])aMonsters.ToArray());
-        rs.AddRange((Hero[])heroes.ToArray());
+        rs.AddRange(aMonsters.ToArray());
+        rs.AddRange(heroes.ToArray());
         return rs;
       }
     }
@@ -306,7 +306,7 @@ namespace Combat
       {
         List<Organism> rs = new List<Organism>();
         rs.AddRange(Enemies);
-        rs.AddRange((Character[])Armies.ToArray());
+        rs.AddRange(Armies.ToArray());
         return rs;
       }
     }
@@ -460,7 +460,7 @@ namespace Combat
     {
       var monster = backgroundUI.InstantiateMonster(item);
       VMonster mc = GameManager.Instance.GetMonster(id);
-      monster.Status = isEnemy ? 2 : 1;
+      monster.Status = isEnemy ? (int)ItemStatus.Enemy : (int)ItemStatus.Army;
       monster.PropertyCopy(mc);
       // Only enemy monsters of level 20 get the elite scaling. Ally monsters and other levels keep
       // their base stats.
@@ -511,8 +511,7 @@ namespace Combat
     }
 
     public void RemoveMonster (Monster monster) {
-      MapEditor.Trigger trigger = new MapEditor.Trigger(MapEditor.TriggerType.MonsterDie, monster.id);
-      this.DoEvent(trigger);
+      DoEvent(new MapEditor.Trigger(MapEditor.TriggerType.MonsterDie, monster.id));
 
       if (monster.IsEnemy)
       { // 怪物死亡
@@ -532,15 +531,15 @@ namespace Combat
       }
     }
 
-    public void RemoveOrganism(Organism ors)
+    public void RemoveOrganism(Organism organism)
     {
-      if (ors is Hero)
+      if (organism is Hero)
       {
-        RemoveHero(ors as Hero);
+        RemoveHero(organism as Hero);
       }
-      if (ors is Monster)
+      if (organism is Monster)
       {
-        RemoveMonster(ors as Monster);
+        RemoveMonster(organism as Monster);
       }
     }
 
@@ -567,8 +566,7 @@ namespace Combat
       // 死亡
       if (isDie)
       {
-        MapEditor.Trigger trigger = new MapEditor.Trigger(MapEditor.TriggerType.HeroDie, hero.id);
-        this.DoEvent(trigger);
+        DoEvent(new MapEditor.Trigger(MapEditor.TriggerType.HeroDie, hero.id));
 
         // 英雄死亡，失败条件
         if ( (LoseHeroDie && isDie) || // 所有英雄死亡
@@ -674,7 +672,7 @@ namespace Combat
 				// An organ registers its boss as the affected unit, so later organs of the same
 				// boss merge into one presentation.
 				if (target is Organ) {
-					addedVictims.Add((Organism)(target as Organ).Boss);
+					addedVictims.Add((target as Organ).Boss);
 				} else {
 					addedVictims.Add (target);
 				}
@@ -699,10 +697,10 @@ namespace Combat
           target.Attack(attacker, backDamage);
 
           //反伤是独立攻击者，是victim反击attacker，动画结束才结算
-          Content sponsorContent2 = new Content();
-          sponsorContent2.isAttacker = false;
-          sponsorContent2.damages.Add(backDamage);
-          anmData.contents.Add(sponsorContent2);
+          Content backContent = new Content();
+          backContent.isAttacker = false;
+          backContent.damages.Add(backDamage);
+          anmData.contents.Add(backContent);
           //原方追加伤害
           if (attacker.backToBack && !attacker.isDestroyed)
           {
@@ -712,10 +710,10 @@ namespace Combat
             attacker.Attack(target, attackerBackDamage);
 
             //结算
-            Content sponsorContent3 = new Content();
-            sponsorContent3.isAttacker = true;
-            sponsorContent3.damages.Add(attackerBackDamage);
-            anmData.contents.Add(sponsorContent3);
+            Content backToBackContent = new Content();
+            backToBackContent.isAttacker = true;
+            backToBackContent.damages.Add(attackerBackDamage);
+            anmData.contents.Add(backToBackContent);
           }
         }
 
@@ -1326,8 +1324,7 @@ namespace Combat
     {
       Transform trans = backgroundUI.InstantiateEffect();
       trans.position = pos;
-      Effect effect = trans.GetComponent<Effect>();
-      return effect;
+      return trans.GetComponent<Effect>();
     }
 
     #region Chartlet
@@ -1474,8 +1471,8 @@ namespace Combat
     public void ShowEneryButton() {
       if (Current != null && Current.skill is EnergySkill)
       {
-        EnergySkill actor = Current.skill as EnergySkill;
-        if (actor.CanActive())
+        EnergySkill energySkill = Current.skill as EnergySkill;
+        if (energySkill.CanActive())
         {
           EventManager.Instance.QueueEvent(new EnergyButton(true));
         }
@@ -1501,9 +1498,9 @@ namespace Combat
       Texture[] picks = CollageController.Instance.Flash(steps);
       int i = 0;
       // 显示当前路径的格子贴图
-      foreach (var item2 in MapController.Instance.Route)
+      foreach (var routeItem in MapController.Instance.Route)
       {
-        item2.ShowCollage(picks[i]);
+        routeItem.ShowCollage(picks[i]);
         ++i;
       }
 
@@ -1671,8 +1668,7 @@ namespace Combat
         return;
       events.ForEach(evt =>
       {
-        var _trigger = evt.trigger;
-        if (trigger.Equals(_trigger))
+        if (trigger.Equals(evt.trigger))
         {
           // Any matching event pauses combat. The enemy loop, turn start and result flow all wait
           // until Continue clears isPause.
@@ -1728,9 +1724,9 @@ namespace Combat
           }
           break;
         case MapEditor.Result.EnemyLeave:
-          Monster m1 = GetEMonster(first);
-          if (m1 != null)
-            m1.Die();
+          Monster monster = GetEMonster(first);
+          if (monster != null)
+            monster.Die();
           break;
         case MapEditor.Result.Win:
           Win();

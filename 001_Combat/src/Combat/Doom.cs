@@ -34,8 +34,7 @@ namespace Combat
                 // When the holder dies, a copy passes to the first enemy in the list only.
                 foreach (var organism in CombatController.Instance.Enemies)
                 {
-                    BaseBuff buff = Clone();
-                    organism.AddBuff(buff);
+                    organism.AddBuff(Clone());
                     break;
                 }
             }

@@ -48,16 +48,16 @@ namespace Combat
             {
                 terms.Clear();
                 //栈清空
-                string t = string.Empty;
+                string showText = string.Empty;
                 string value = _skill.desc.Replace("{0}", _skill.val.ToString());
-                // ExtractTerm gives back the term ids and also the text to show, through t.
-                int[] s = StringExtends.ExtractTerm(value, out t);
-                if (s != null && s.Length > 0)
+                // ExtractTerm gives back the term ids and also the text to show, through showText.
+                int[] termIds = StringExtends.ExtractTerm(value, out showText);
+                if (termIds != null && termIds.Length > 0)
                 {
                     //去掉重复
-                    terms = s.Distinct().ToList();
+                    terms = termIds.Distinct().ToList();
                 }
-                stringBuilder.Append(t);
+                stringBuilder.Append(showText);
             }
             showS = stringBuilder.ToString();
         }

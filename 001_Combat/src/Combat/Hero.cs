@@ -120,8 +120,7 @@ namespace Combat
             {
                 Damage damage = NormalDamage;
                 damage.position = item.position;
-                CombatData data = new CombatData(this, item.Body, damage);
-                yield return CombatController.Instance.DoAttack(data);
+                yield return CombatController.Instance.DoAttack(new CombatData(this, item.Body, damage));
                 // Follows up on the first target in reach only.
                 break;
             }
@@ -388,7 +387,7 @@ namespace Combat
             }
             if (attr.attackedToBurn)
             {
-                OnAttacked += (o, Damage) => { o.AddBuff<Burn>(); };
+                OnAttacked += (o, damage) => { o.AddBuff<Burn>(); };
             }
             fightShd |= attr.fightShd;
             noMedicinal |= attr.noMedicinal;
@@ -422,7 +421,7 @@ namespace Combat
             moveAttr = vhero.moveAttr;
             collage = vhero.collage;
             // Status 1 marks player control here.
-            Status = 1;
+            Status = (int)ItemStatus.Army;
             SetSkill(vhero.skill);
 			Singleton<BundleManager>.Instance.Load(BundleConfig.ANIMATION_HERO + Id, SetAnimationBundle);
             Singleton<BundleManager>.Instance.Load(BundleConfig.SPRITE_HERO + id, "head", (UnityEngine.Texture2D t) => { headTexture = t; });

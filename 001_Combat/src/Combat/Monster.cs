@@ -67,22 +67,22 @@ namespace Combat
                 skill = null;
                 return;
             }
-            var animData = GameManager.Instance.GetPassiveSkill(skillID);
+            var passiveData = GameManager.Instance.GetPassiveSkill(skillID);
         
             // The class name comes from data and must match a type in Combat.MonsterSkill;
             // otherwise the slot stays empty and an error is logged.
-            var type = Type.GetType($"Combat.MonsterSkill." + animData.scriptName);
+            var type = Type.GetType($"Combat.MonsterSkill." + passiveData.scriptName);
             if (type == null)
             {
-                Debug.LogError("找不到怪物被动:" + animData.scriptName);
+                Debug.LogError("找不到怪物被动:" + passiveData.scriptName);
                 skill = null;
                 return;
             }
             skill = Activator.CreateInstance(type) as BaseSkill;
-            skill.id = animData.id;
-            skill.val = animData.val;
-            skill.name = animData.name;
-            skill.desc = animData.desc;
+            skill.id = passiveData.id;
+            skill.val = passiveData.val;
+            skill.name = passiveData.name;
+            skill.desc = passiveData.desc;
             skill.OwnTo(this);
         }
 

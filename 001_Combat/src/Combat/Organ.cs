@@ -177,8 +177,7 @@ namespace Combat
 			if (passiveSkill != null)
 				passiveSkill.UnDo();
 
-			var asset = skeletonAnimation.skeletonDataAsset;
-			var sk = asset.GetSkeletonData(true);
+			var sk = skeletonAnimation.skeletonDataAsset.GetSkeletonData(true);
 			var skin = Spine.Unity.Modules.AttachmentTools.SkinUtilities.GetClone(skeletonAnimation.Skeleton.Skin);
 			Spine.Unity.Modules.AttachmentTools.SkinUtilities.Append(skin, sk.FindSkin(_skin));
 			skeletonAnimation.Skeleton.Skin = skin;
@@ -202,31 +201,31 @@ namespace Combat
 			base.PropertyCopy(vOrgan);
 			_skin = vOrgan.skin;
 			Status = (int)ItemStatus.Enemy;
-			foreach (var _s in vOrgan.skills)
+			foreach (var vSkill in vOrgan.skills)
 			{
-				System.Type t = System.Type.GetType("Combat.BossSkill." + _s.scriptName);
+				System.Type t = System.Type.GetType("Combat.BossSkill." + vSkill.scriptName);
 				if (t == null)
 				{
-					UnityEngine.Debug.LogError("找不到BOSS技能:" + _s.scriptName);
+					UnityEngine.Debug.LogError("找不到BOSS技能:" + vSkill.scriptName);
 					continue;
 				}
 				var clsObj = System.Activator.CreateInstance(t);//获得实例化类对象
 				if (clsObj is BossSkill.OrganSkill)
 				{
 					var s = clsObj as BossSkill.OrganSkill;
-					s.id = _s.id;
-					s.name = _s.name;
-					s.animation = _s.animation;
-					s.desc = _s.desc;
+					s.id = vSkill.id;
+					s.name = vSkill.name;
+					s.animation = vSkill.animation;
+					s.desc = vSkill.desc;
 					s.OwnTo(this);
 					skill = s;
 				} else if (clsObj is BossSkill.PassiveSkill)
 				{
 					var s = clsObj as BossSkill.PassiveSkill;
-					s.id = _s.id;
-					s.name = _s.name;
-					s.animation = _s.animation;
-					s.desc = _s.desc;
+					s.id = vSkill.id;
+					s.name = vSkill.name;
+					s.animation = vSkill.animation;
+					s.desc = vSkill.desc;
 					s.OwnTo(Boss);
 					passiveSkill = s;
 				}

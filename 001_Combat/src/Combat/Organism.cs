@@ -299,7 +299,7 @@ namespace Combat
             OnFight += _attrOnFight;
             OnAttack += _attrOnAttack;
             BeforeHurted += _attrBeforeHurted;
-            AfterHurted += _attrAfterDamaged;
+            AfterHurted += _attrAfterHurted;
 
             OnDebuff += delegate (BaseBuff buff)
             {
@@ -382,7 +382,7 @@ namespace Combat
                 damage.SetScale(0);
         }
 
-        private void _attrAfterDamaged(Organism attacker, Damage damage)
+        private void _attrAfterHurted(Organism attacker, Damage damage)
         {
             if (damage.magic > 0 && magicCrit) nextFightCrit = true;
 
@@ -508,9 +508,9 @@ namespace Combat
             if (!CanAddBuff(buff)) return false;
             if (buff.IsDebuff)
             {
-                bool temp = isPrevent;
+                bool wasPrevented = isPrevent;
                 OnDebuff?.Invoke(buff);
-                if (temp) return true;
+                if (wasPrevented) return true;
             }
 
             var effect = Singleton<CombatController>.Instance.CreateEffect(transform.position);
@@ -803,7 +803,7 @@ namespace Combat
             damage.physic = notPhysic ? 0 : damage.physic;
             damage.magic = notMagic ? 0 : damage.magic;
             damage.chaos = notChaos ? 0 : damage.chaos;
-            float spurtDamage = 0;
+            float dealtDamage = 0;
             if (isAttack)
             {
                 // Each target in range takes victim.shareDamage of the damage, and the main hit is
@@ -819,7 +819,7 @@ namespace Combat
                         shareDamage.SetScale(victim.shareDamage);
                         target.Damaged(shareDamage);
                         originScale -= victim.shareDamage;
-                        spurtDamage += shareDamage.Final();
+                        dealtDamage += shareDamage.Final();
                     }
                     damage.SetScale(Mathf.Max(originScale, 0));
 
@@ -835,7 +835,7 @@ namespace Combat
                         shareDamage.IsAOE = true;
                         shareDamage.SetScale(spurt);
                         target.Damaged(shareDamage);
-                        spurtDamage += shareDamage.Final();
+                        dealtDamage += shareDamage.Final();
                     }
                 }
             }
@@ -851,11 +851,11 @@ namespace Combat
             if (victim.AfterHurted != null) victim.AfterHurted(this, damage);
             // The DPS and lifesteal totals include shared and splash damage plus the main hit, as
             // measured after the victim's own mitigation.
-            spurtDamage += damage.Final();
-            if (DpsDelegates != null) DpsDelegates(spurtDamage);
+            dealtDamage += damage.Final();
+            if (DpsDelegates != null) DpsDelegates(dealtDamage);
             if (AfterHurt != null) AfterHurt(victim, damage);
             // Lifesteal is computed on the total dealt to every target, not only the main victim.
-            AddHP(spurtDamage * leach);
+            AddHP(dealtDamage * leach);
         }
 
         /// <summary>
@@ -969,8 +969,7 @@ namespace Combat
         bool CanCritHit(Organism victim, Damage damage)
         {
             if (victim.noCrit) return false;
-            bool isCrit = critCount > 0 || damage.isCrit;
-            return isCrit;
+            return critCount > 0 || damage.isCrit;
         }
         #endregion
 
@@ -1001,8 +1000,7 @@ namespace Combat
                     if (hp > maxHp)
                     {
                         // Only the part above maxHp is reported as overflow, before HP is clamped.
-                        float more = hp - maxHp;
-                        OverflowTreat?.Invoke(more);
+                        OverflowTreat?.Invoke(hp - maxHp);
                         hp = maxHp;
                     }
                     if (Singleton<CombatController>.Instance.OnTreat != null && treat > 0) Singleton<CombatController>.Instance.OnTreat(this);

@@ -43,9 +43,9 @@ namespace Combat
             Singleton<Combat.CombatController>.Instance.OnTurnEndable += () => { Light(true); };
         }
 
-        public void Light(bool isTrue)
+        public void Light(bool isOn)
         {
-            light.enabled = isTrue;
+            light.enabled = isOn;
         }
 
         /// <summary>

@@ -18,11 +18,11 @@ namespace Combat
         public Transform trial;//培养场
         public Button back; //返回按钮
 
-        ResultUI uIResult;
+        ResultUI resultUI;
         void Awake()
         {
-            uIResult = Singleton<UIManager>.Instance.Get<ResultUI>();
-            back.onClick.AddListener(uIResult.Back);
+            resultUI = Singleton<UIManager>.Instance.Get<ResultUI>();
+            back.onClick.AddListener(resultUI.Back);
         }
         void Start()
         {
@@ -33,27 +33,27 @@ namespace Combat
         {
             // Becomes true only if something visible was added. When it is false the panel hides
             // and the caller navigates away.
-            bool isOut = false;//表示是否存在任何东西
+            bool hasReward = false;//表示是否存在任何东西
             if (reward.items != null && reward.items.Count > 0)
             {
                 SetItem(reward.items);
-                isOut = true;
+                hasReward = true;
             }
             if (reward.box != null)
             {
                 if (reward.box.normalBox > 0 || reward.box.middleBox > 0 || reward.box.seniorBox > 0 || reward.box.vipBox > 0)
                 {
                     SetBox(reward.box);
-                    isOut = true;
+                    hasReward = true;
                 }
             }
             if (reward.gold > 0)
             {
                 SetGold(reward.gold);
-                isOut = true;
+                hasReward = true;
             }
-            gameObject.SetActive(isOut);
-            return isOut;
+            gameObject.SetActive(hasReward);
+            return hasReward;
         }
         /// <summary>
         /// 设置物品
@@ -64,8 +64,7 @@ namespace Combat
             for (int i = 0; i < items.Count; i++)
             {
                 RItem ri = items[i];
-                AwardItem awardItem = Instantiate(item, content);
-                awardItem.SetData(ri.id, ri.num);
+                Instantiate(item, content).SetData(ri.id, ri.num);
             }
         }
         /// <summary>
@@ -76,24 +75,20 @@ namespace Combat
         {
             if (boxInfo.normalBox > 0)
             {
-                AwardBox awardBox = Instantiate(box, content);
                 // The first argument is the chest tier: 1 normal, 2 middle, 3 senior, 4 VIP.
-                awardBox.SetData(1, boxInfo.normalBox);
+                Instantiate(box, content).SetData(1, boxInfo.normalBox);
             }
             if (boxInfo.middleBox > 0)
             {
-                AwardBox awardBox = Instantiate(box, content);
-                awardBox.SetData(2, boxInfo.middleBox);
+                Instantiate(box, content).SetData(2, boxInfo.middleBox);
             }
             if (boxInfo.seniorBox > 0)
             {
-                AwardBox awardBox = Instantiate(box, content);
-                awardBox.SetData(3, boxInfo.seniorBox);
+                Instantiate(box, content).SetData(3, boxInfo.seniorBox);
             }
             if (boxInfo.vipBox > 0)
             {
-                AwardBox awardBox = Instantiate(box, content);
-                awardBox.SetData(4, boxInfo.vipBox);
+                Instantiate(box, content).SetData(4, boxInfo.vipBox);
             }
         }
         /// <summary>
@@ -104,8 +99,7 @@ namespace Combat
         {
             // In Trial mode the amount is shown in the trial slot, otherwise in the common slot.
             // Moving it to last sibling places it after the items and chests.
-            CombatMode mode = Singleton<CombatController>.Instance.CombatMode;
-            switch (mode)
+            switch (Singleton<CombatController>.Instance.CombatMode)
             {
                 case CombatMode.Trial:
                     trial.gameObject.SetActive(true);

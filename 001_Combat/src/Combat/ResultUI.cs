@@ -56,9 +56,8 @@ namespace Combat
             if (Result.isWin && Result.reward != null)
             {
                 //切换奖励
-                bool isOut = resultReward.SetReward(Result.reward);
                 //有奖励
-                if (isOut)
+                if (resultReward.SetReward(Result.reward))
                 {
                     return;
                 }
@@ -72,8 +71,7 @@ namespace Combat
         /// </summary>
         public void Back()
         {
-            CombatMode mode = Singleton<CombatController>.Instance.CombatMode;
-            switch (mode)
+            switch (Singleton<CombatController>.Instance.CombatMode)
             {
                 case CombatMode.Trial:
                     Singleton<UIProgress>.Instance.LoadScene("Scenes/Trial/Main");

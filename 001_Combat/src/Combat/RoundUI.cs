@@ -40,27 +40,27 @@ namespace Combat
         /// Coroutine that returns only after the whole banner animation has finished, because
         /// OverEvent clears _isPlay from the last tween's callback.
         /// </summary>
-        public IEnumerator Play(int isMe, int turn)
+        public IEnumerator Play(int side, int turn)
         {
             _isPlay = true;
-            SetData(isMe, turn);
+            SetData(side, turn);
             yield return new WaitUntil(() => !_isPlay);
         }
 
         /// <summary>
-        /// isMe indexes every sprite array, so each array needs an entry for each value passed.
+        /// side indexes every sprite array, so each array needs an entry for each value passed.
         /// turn is split into two digits: 27 gives roundS[2] and roundS[7]; a turn of 100 or more
         /// overflows roundS.
         /// </summary>
-        public void SetData(int isMe, int turn)
+        public void SetData(int side, int turn)
         {
             all.gameObject.SetActive(true);
-            light.sprite = lightS[isMe];
-            who.sprite = whoS[isMe];
-            topFlower.sprite = flowerS[isMe];
-            downFlower.sprite = flowerS[isMe];
-            topBean.sprite = beanS[isMe];
-            downBean.sprite = beanS[isMe];
+            light.sprite = lightS[side];
+            who.sprite = whoS[side];
+            topFlower.sprite = flowerS[side];
+            downFlower.sprite = flowerS[side];
+            topBean.sprite = beanS[side];
+            downBean.sprite = beanS[side];
             tens.sprite = roundS[turn / 10];
             units.sprite = roundS[turn % 10];
             DoAnimation();
