@@ -204,7 +204,7 @@ namespace Combat.BossSkill
 		public override IEnumerator Do()
 		{
 			var targets = _target.RangeArmies(1);
-			var date = NewData();
+			var data = NewData();
 			foreach (var t in targets)
 			{
 				// The target is pushed one step away from the point it is attacked at. For
@@ -216,16 +216,16 @@ namespace Combat.BossSkill
 				if (tItem != null && tItem.IsOccupiable(t))
 				{
 					t.Blink(tItem, false);
-					date.affects.Add(new VictimData(t, Damage.Clone()));
+					data.affects.Add(new VictimData(t, Damage.Clone()));
 				}
 				else {
 					Damage d = Damage.Clone();
 					d.isCrit = true;
-					date.affects.Add(new VictimData(t, d));
+					data.affects.Add(new VictimData(t, d));
 					t.AddBuff<Vertigo>(1);
 				}
 			}
-			yield return CombatController.Instance.DoAttack(date);
+			yield return CombatController.Instance.DoAttack(data);
 		}
 	}
 
@@ -356,9 +356,9 @@ namespace Combat.BossSkill
 			// Two charges, the first at 66% HP or less and the second at 33% or less. If HP is
 			// already below 33% before the first use, the first charge still fires, and the second
 			// can follow on a later check.
-			bool flag = _target.HpScale <= 0.66f && times == 2;
-			flag |= _target.HpScale <= 0.33f && times == 1;
-			return flag;
+			bool canCast = _target.HpScale <= 0.66f && times == 2;
+			canCast |= _target.HpScale <= 0.33f && times == 1;
+			return canCast;
 		}
 
 		public override IEnumerator Do()
@@ -486,9 +486,9 @@ namespace Combat.BossSkill
 
 		public override bool Can()
 		{
-			bool flag = _target.HpScale <= 0.66f && times == 2;
-			flag |= _target.HpScale <= 0.33f && times == 1;
-			return flag;
+			bool canCast = _target.HpScale <= 0.66f && times == 2;
+			canCast |= _target.HpScale <= 0.33f && times == 1;
+			return canCast;
 		}
 
 		public override IEnumerator Do()
@@ -634,9 +634,9 @@ namespace Combat.BossSkill
 		public override bool Can()
 		{
 			// Thresholds are 60% and 30% HP, one use each.
-			bool flag = _target.HpScale <= 0.6f && times == 2;
-			flag |= _target.HpScale <= 0.3f && times == 1;
-			return flag;
+			bool canCast = _target.HpScale <= 0.6f && times == 2;
+			canCast |= _target.HpScale <= 0.3f && times == 1;
+			return canCast;
 		}
 
 		public override IEnumerator Do()

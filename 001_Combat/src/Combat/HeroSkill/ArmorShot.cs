@@ -29,7 +29,7 @@ namespace Combat.HeroSkill
         protected override IEnumerator _DoRelease2(Item item)
         {
             var dir = item.position - _target.Position;
-            var enemies = MapController.Instance.GetRayTargets(_target.Position, dir, 12);
+            var enemies = MapController.Instance.GetRayTargets(_target.Position, dir, MapEditor.Config.MAX_CELL);
             var data = new CombatData();
             data.attacker = _target;
             data.animationName = "skill";

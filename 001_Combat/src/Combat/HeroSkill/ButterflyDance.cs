@@ -38,10 +38,10 @@ namespace Combat.HeroSkill
 
         protected override IEnumerator _DoRelease2(Item item)
         {
-            foreach (var argme in Singleton<CombatController>.Instance.Armies)
+            foreach (var ally in Singleton<CombatController>.Instance.Armies)
             {
                 // Heals half of each ally's own max HP, e.g. maxHp 800 gives 400.
-                _target.Treat(argme, argme.maxHp * 0.5f);
+                _target.Treat(ally, ally.maxHp * 0.5f);
             }
             TrackEntry entry = _target.skeletonAnimation.state.SetAnimation(0, "skill", false);
             yield return new WaitForSpineAnimationComplete(entry);

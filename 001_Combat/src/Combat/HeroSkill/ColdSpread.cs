@@ -142,7 +142,7 @@ namespace Combat.HeroSkill
                 }
                 else
                 {
-                    _target.Treat(target, (float)treatV);
+                    _target.Treat(target, treatV);
                 }
             }
             yield return CombatController.Instance.DoAttack(data);
@@ -249,9 +249,9 @@ namespace Combat.HeroSkill
             _target.DpsDelegates += (val) =>
             {
                 // Half of each value passed to DpsDelegates becomes shield.
-                _target.AddSHD((float)val * 0.5f);
+                _target.AddSHD(val * 0.5f);
             };
-            _target.AfterDamaged += (val) =>
+            _target.AfterDamaged += (damage) =>
             {
                 _target.AddBuff<Focus>(1);
             };
@@ -330,7 +330,7 @@ namespace Combat.HeroSkill
         {
             _target.OverflowTreat += (val) =>
             {
-                _target.AddSHD((float)val);
+                _target.AddSHD(val);
                 foreach (var item in _target.GetNeibors(ItemStatus.Enemy, false))
                 {
                     item.AddBuff<Imprison>(1);
@@ -506,7 +506,7 @@ namespace Combat.HeroSkill
             // layer adds 15 percent, so three layers give 1.45 times, and then it resets.
             _target.spurt++;
             _target.OnFight += (victim, damage) => {
-                damage.SetScale(1 + _layer * 0.15f);
+                damage.SetScale(1 + _layer * val);
                 _layer = 0;
             };
             _target.OnMove += (collages) => {          
@@ -753,7 +753,7 @@ namespace Combat.HeroSkill
         {
             victim.AddBuff<Bleed>(1, _target);
         }
-        void Tortoise(Organism atktker,Damage damage)
+        void Tortoise(Organism attacker,Damage damage)
         {
             _target.AddBuff<ArmorUp>(1);
         }
@@ -796,8 +796,8 @@ namespace Combat.HeroSkill
         public override List<SkillData> GetSkillDatas()
         {
             var list = base.GetSkillDatas();
-            var myList = list[0] as HeroSkillData;
-            myList.collages = condition;
+            var activeData = list[0] as HeroSkillData;
+            activeData.collages = condition;
             return list;
         }
 

@@ -27,7 +27,7 @@ namespace Combat.HeroSkill
             if (dieHooked)
                 return;
             dieHooked = true;
-            Singleton<CombatController>.Instance.OnDie += (_ou) =>
+            Singleton<CombatController>.Instance.OnDie += (dead) =>
             {
                 if (_target == null)
                     return;
@@ -36,7 +36,7 @@ namespace Combat.HeroSkill
                 {
                     // The mark is removed only when the unit that died is the source recorded on
                     // this hero's DuelMark.
-                    if (i is DuelMark && i.source == _ou)
+                    if (i is DuelMark && i.source == dead)
                     {
                         state = true;
                         break;

@@ -45,8 +45,7 @@ namespace Combat.HeroSkill
             var itemIE = GetItems(item);
             while (itemIE.MoveNext())
             {
-                Item it = itemIE.Current;
-                MapController.Instance.ShowItem(it, 1);
+                MapController.Instance.ShowItem(itemIE.Current, 1);
             }
             
         }
@@ -57,8 +56,8 @@ namespace Combat.HeroSkill
             {
                 // Cost counts as a percent of max HP, at least 1; e.g. cost 20 on max 500 takes
                 // 100 HP.
-                float energy = Mathf.Max(1, TrueEnergy / 100f * _target.maxHp);
-                _target.AddHP(-1*energy);
+                float hpCost = Mathf.Max(1, TrueEnergy / 100f * _target.maxHp);
+                _target.AddHP(-1*hpCost);
             }
             else
             {

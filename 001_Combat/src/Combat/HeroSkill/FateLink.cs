@@ -26,11 +26,11 @@ namespace Combat.HeroSkill
         protected override IEnumerator<Item> GetItems(Item item)
         {
             // 治疗队友、治疗自己
-            foreach (var armg in Singleton<CombatController>.Instance.Armies)
+            foreach (var ally in Singleton<CombatController>.Instance.Armies)
             {
-                if (armg != _target)
+                if (ally != _target)
                 {
-                    yield return armg.Item;
+                    yield return ally.Item;
                 }
             }
             // The hero's own tile is added last, so the hero can also heal itself.

@@ -39,8 +39,7 @@ namespace Combat.HeroSkill
                     i.Body.skeletonAnimation.state.ClearTracks();
                     i.Body.skeletonAnimation.state.AddAnimation(0, "hurt", false, 0f);
                     i.Body.skeletonAnimation.state.AddAnimation(0, "idle", true, 0f);
-                    Damage clone = damage.Clone();
-                    i.Body.Damaged(clone);
+                    i.Body.Damaged(damage.Clone());
                 }
             }
 

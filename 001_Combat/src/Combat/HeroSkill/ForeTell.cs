@@ -21,7 +21,7 @@ namespace Combat.HeroSkill
 
         public override void DoPassive()
         {
-            _target.OnFight += (ors, damage) =>
+            _target.OnFight += (victim, damage) =>
             {
                 // Each fight discounts 10 energy, or 20 on a crit, until the skill is released.
                 reduceEnergy += damage.isCrit ? 20 : 10;

@@ -28,21 +28,21 @@ namespace Combat.HeroSkill
             TrackEntry entry = _target.skeletonAnimation.state.SetAnimation(0, "passive", false);
             yield return new WaitForSpineAnimationComplete(entry);
             float treatV = formulas[2].Calculate(_target.Context);
-            foreach (var argme in Singleton<CombatController>.Instance.Armies)
+            foreach (var ally in Singleton<CombatController>.Instance.Armies)
             {
                 // Only allies that currently hold a shield are healed; the rest get a zero-value
                 // treat.
-                var value = argme.shd > 0 ? treatV : 0;
-                _target.Treat(argme, value);
+                var value = ally.shd > 0 ? treatV : 0;
+                _target.Treat(ally, value);
             }
         }
 
         protected override IEnumerator<Item> GetItems(Item item)
         {
-            foreach (var argme in Singleton<CombatController>.Instance.Armies)
+            foreach (var ally in Singleton<CombatController>.Instance.Armies)
             {
                 // Any ally can be targeted.
-                yield return argme.Item;
+                yield return ally.Item;
             }
         }
 
@@ -53,14 +53,13 @@ namespace Combat.HeroSkill
 
             // Damages each enemy around the chosen ally, forcing a hurt animation followed by
             // idle.
-            List<Organism> organs = Singleton<MapController>.Instance.GetRangeTargets(item.position, ItemStatus.Enemy);
-            foreach (var organ in organs)
+            List<Organism> enemies = Singleton<MapController>.Instance.GetRangeTargets(item.position, ItemStatus.Enemy);
+            foreach (var enemy in enemies)
             {
-                Damage damage = formulas[1].ToDamage(_target.Context);
-                _target.Hurt(organ, damage);
-                organ.skeletonAnimation.state.ClearTracks();
-                organ.skeletonAnimation.state.AddAnimation(0, "hurt", false, 0f);
-                organ.skeletonAnimation.state.AddAnimation(0, "idle", true, 0f);
+                _target.Hurt(enemy, formulas[1].ToDamage(_target.Context));
+                enemy.skeletonAnimation.state.ClearTracks();
+                enemy.skeletonAnimation.state.AddAnimation(0, "hurt", false, 0f);
+                enemy.skeletonAnimation.state.AddAnimation(0, "idle", true, 0f);
             }
             float treatV = formulas[0].Calculate(_target.Context);
             // Heals the chosen ally, then the hero's own shield is emptied.

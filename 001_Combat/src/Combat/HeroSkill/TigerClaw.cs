@@ -46,7 +46,7 @@ namespace Combat.HeroSkill
             _Vector dir = item.position - _target.Position;
             // Dashes up to 12 tiles toward the target direction, stopping at the first tile that
             // can't be occupied.
-            foreach (var i in Singleton<MapController>.Instance.GetRayItems(_target.Position, dir, 12))
+            foreach (var i in Singleton<MapController>.Instance.GetRayItems(_target.Position, dir, MapEditor.Config.MAX_CELL))
             {
                 if (i.IsOccupiable(_target))
                 {

@@ -102,8 +102,8 @@ namespace Combat.HeroSkill
 
         IEnumerator Change(bool isPeople)
         {
-            var peo = _target.skeletonAnimation.state.SetAnimation(0, "passive",false);
-            yield return new WaitForSpineAnimationComplete(peo);
+            var entry = _target.skeletonAnimation.state.SetAnimation(0, "passive",false);
+            yield return new WaitForSpineAnimationComplete(entry);
             if (isPeople)
             {
                 _target.SetAnimationDataAsset(peopleSkeleton);

@@ -30,20 +30,20 @@ namespace Combat.MonsterSkill
             Item damagePostion = null;
             foreach (Organism org in CombatController.Instance.Enemies)
             {
-                int _minRange = int.MaxValue;
+                int distance = int.MaxValue;
                 if (org is Boss)
                 {
                     // A boss measures distance from its whole body; below, the cell at that exact
                     // distance becomes the hit point.
-                    _minRange = (org as Boss).Distance(_target.Position);
+                    distance = (org as Boss).Distance(_target.Position);
                 }
                 if (org is Character)
                 {
-                    _minRange = (org as Character).Position.Distance(_target.Position);
+                    distance = (org as Character).Position.Distance(_target.Position);
                 }
-                if (_minRange < minRange)
+                if (distance < minRange)
                 {
-                    minRange = _minRange;
+                    minRange = distance;
                     target = org;
                     damagePostion = org is Character ? (org as Character).Item : null;
                 }

@@ -9,7 +9,7 @@ namespace Combat.MonsterSkill
         public Devour() : base() { }
         protected override void Do()
         {
-            _target.AfterHurt += (Organism or, Damage damage) =>
+            _target.AfterHurt += (Organism victim, Damage damage) =>
             {
                 // This hook is never removed, so a destroyed monster must ignore later hits.
                 if (_target.isDestroyed)
@@ -17,9 +17,9 @@ namespace Combat.MonsterSkill
                     return;
                 }
 
-                if (or is Character && or.isDestroyed)
+                if (victim is Character && victim.isDestroyed)
                 {
-                    _Vector pos = (or as Character).Position;
+                    _Vector pos = (victim as Character).Position;
                     // Only kills in a directly adjacent cell heal; val percent of max HP, e.g. 20
                     // on 1000 heals 200.
                     if (pos.Distance(_target.Position) == 1)

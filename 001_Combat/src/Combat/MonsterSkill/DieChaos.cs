@@ -15,8 +15,7 @@ namespace Combat.MonsterSkill
                 var list = _target.GetNeibors(ItemStatus.Army, false);
                 foreach (var e in list)
                 {
-                    Damage damage = Damage.newInstance(_target.ATK, DamageType.Chaos);
-                    e.Damaged(damage);
+                    e.Damaged(Damage.newInstance(_target.ATK, DamageType.Chaos));
                 }
             };
         }

@@ -15,8 +15,7 @@ namespace Combat.MonsterSkill
                 foreach (var e in list)
                 {
                     // POW as magic damage, on army-side neighbours.
-                    Damage damage = Damage.newInstance(_target.POW, DamageType.Magic);
-                    e.Damaged(damage);
+                    e.Damaged(Damage.newInstance(_target.POW, DamageType.Magic));
                 }
             };
         }

@@ -9,10 +9,10 @@ namespace Combat.MonsterSkill
         public SuddenDie() : base() { }
         protected override void Do()
         {
-            _target.AfterHurt += (ors, d) =>
+            _target.AfterHurt += (victim, d) =>
             {
                 // Every unit it hurts dies outright, whatever the damage.
-                ors.SuddenDie();
+                victim.SuddenDie();
             };
         }
     }

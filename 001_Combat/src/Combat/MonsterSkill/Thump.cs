@@ -9,10 +9,10 @@ namespace Combat.MonsterSkill
         public Thump() : base() { }
         protected override void Do()
         {
-            _target.OnFight += (ors, d) =>
+            _target.OnFight += (victim, d) =>
             {
                 // One Vertigo on every victim of a fight.
-                ors.AddBuff<Vertigo>(1, null);
+                victim.AddBuff<Vertigo>(1, null);
             };
         }
     }
