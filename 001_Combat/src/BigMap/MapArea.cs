@@ -64,9 +64,9 @@ namespace BigMap {
 
             // An overriding canvas at sorting order 1 draws the region above its neighbours; the
             // raycaster keeps it clickable on that canvas.
-            Canvas tempC = gameObject.AddComponent<Canvas>();
-            tempC.overrideSorting = true;
-            tempC.sortingOrder = 1;
+            Canvas canvas = gameObject.AddComponent<Canvas>();
+            canvas.overrideSorting = true;
+            canvas.sortingOrder = 1;
             gameObject.AddComponent<GraphicRaycaster>();
             GameManager.Instance.PlaySound("building-enter");
             base.Flash();

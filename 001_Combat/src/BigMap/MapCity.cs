@@ -45,11 +45,11 @@ namespace BigMap {
         public void ShowPlot()
         {
             // The marker shows if this city or any of its child cities has a plot trigger.
-            bool isCan = false;
+            bool hasPlot = false;
             var plotCitys = MapController.Instance.plotCitys;
             if(plotCitys.Contains(_city.id))
             {
-                isCan = true;
+                hasPlot = true;
             }
             else 
             {
@@ -57,12 +57,12 @@ namespace BigMap {
                 if (children != null && children.Count > 0) {
                     for (int i = 0; i < children.Count; i++) {
                         if (plotCitys.Contains (children[i].id)) {
-                            isCan = true;
+                            hasPlot = true;
                         }
                     }
                 }
             }
-            plotGo.SetActive(isCan);
+            plotGo.SetActive(hasPlot);
         }
 
         public void ShowName(SelectArea area) {
@@ -97,7 +97,7 @@ namespace BigMap {
                 if (!Unlock) {
                     var tip = string.Format (StringExtends.ParseLine (Localizer.GetText ("MAP_TIP_UNLOCKCITY")),
                                   GameManager.Instance.GetCheckpoint (_city.pointId).name);
-                    EventManager.Instance.QueueEvent (new MouseTipsEvent (2, true, tip, null));
+                    EventManager.Instance.QueueEvent (new MouseTipsEvent (TipsType.Map, true, tip, null));
                 }
             }
         }
@@ -107,7 +107,7 @@ namespace BigMap {
             EventManager.Instance.QueueEvent (new MapShowEvent (false, string.Empty));
             // Only locked cities raised the unlock tip, so only they send the hide.
             if (!Unlock) {
-                EventManager.Instance.QueueEvent (new MouseTipsEvent (2, false, null, null));
+                EventManager.Instance.QueueEvent (new MouseTipsEvent (TipsType.Map, false, null, null));
             }
         }
     }

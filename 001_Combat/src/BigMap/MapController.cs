@@ -81,17 +81,17 @@ namespace BigMap {
         public void GetPlot() {
             HttpManager.Post<List<View.VPlot>>(GameConfig.PlotQuery, delegate (List<View.VPlot> plots) {
                 for (int i = 0; i < plots.Count; i++) {
-                    var v = plots[i];
+                    var plot = plots[i];
                     // Types 1 and 2 trigger directly on a city id; types 3 and 4 trigger on an NPC
                     // whose city is marked instead. Other types are ignored.
-                    if (v.type == 1 || v.type == 2) {
+                    if (plot.type == 1 || plot.type == 2) {
                         // Keeps each city id at most once.
-                        if (plotCitys.Contains(v.triggerId))
+                        if (plotCitys.Contains(plot.triggerId))
                             continue;
-                        plotCitys.Add(v.triggerId);
+                        plotCitys.Add(plot.triggerId);
                     }
-                    else if (v.type == 3 || v.type == 4) {
-                        var _npc = GameManager.Instance.GetNPC(v.triggerId);
+                    else if (plot.type == 3 || plot.type == 4) {
+                        var _npc = GameManager.Instance.GetNPC(plot.triggerId);
                         if (plotCitys.Contains(_npc.cityId))
                             continue;
                         plotCitys.Add(_npc.cityId);

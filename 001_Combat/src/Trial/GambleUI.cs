@@ -112,8 +112,7 @@ namespace Trial
                 Singleton<TrialController>.Instance.Pass();
             else
             {
-                string serverInfo = "你还有 <color=red>{0}</color> 次机会未使用！是否确认放弃并返回大厅？";
-                string message = string.Format(serverInfo, time);
+                string message = string.Format("你还有 <color=red>{0}</color> 次机会未使用！是否确认放弃并返回大厅？", time);
                 Singleton<TipsManager>.Instance.ShowConfirm(message, null, Singleton<TrialController>.Instance.Pass);
             }
         }

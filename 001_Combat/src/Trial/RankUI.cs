@@ -53,17 +53,15 @@ namespace Trial
                      // Delete.
                      Transform item = TrialController.Pool.Spawn(rankItem, content);
                      TrialController.Pool.Spawn(rankLine, content);
-                     RankItem rankItem1 = item.GetComponent<RankItem>();
                      // The rank shown is the position in the reply, 1-based.
-                     rankItem1.SetData(i + 1, list[i]);
+                     item.GetComponent<RankItem>().SetData(i + 1, list[i]);
                  }
                  // rank is 0 or less when the player isn't ranked, and then the player's own row
                  // is hidden.
                  if (rank.rank > 0)
                  {
                      rankMe.SetActive(true);
-                     RankItem rankItem2 = rankMe.GetComponentInChildren<RankItem>();
-                     rankItem2.SetData(rank.rank, GameManager.Instance.User.nickName, rank.point, rank.hero);
+                     rankMe.GetComponentInChildren<RankItem>().SetData(rank.rank, GameManager.Instance.User.nickName, rank.point, rank.hero);
                  }
                  else
                  {

@@ -70,8 +70,7 @@ namespace Trial
             {
                 return;
             }
-            Transform t = Instantiate(awardGold, content);
-            t.GetComponentInChildren<Text>().text = gold.ToString();
+            Instantiate(awardGold, content).GetComponentInChildren<Text>().text = gold.ToString();
         }
         /// <summary>
         /// 设置道具
@@ -85,8 +84,7 @@ namespace Trial
             }
             for (int i = 0; i < items.Count; i++)
             {
-                AwardItem newAward = Instantiate(awardItem, content);
-                newAward.SetData(items[i].id, items[i].num);
+                Instantiate(awardItem, content).SetData(items[i].id, items[i].num);
             }
         }
         /// <summary>
@@ -102,23 +100,19 @@ namespace Trial
             // Box tiers 1-4 are normal, middle, senior and vip; a count of zero adds no tile.
             if (boxInfo.normalBox > 0)
             {
-                AwardBox newAward = Instantiate(awardBox, content);
-                newAward.SetData(1, boxInfo.normalBox);
+                Instantiate(awardBox, content).SetData(1, boxInfo.normalBox);
             }
             if (boxInfo.middleBox > 0)
             {
-                AwardBox newAward = Instantiate(awardBox, content);
-                newAward.SetData(2, boxInfo.middleBox);
+                Instantiate(awardBox, content).SetData(2, boxInfo.middleBox);
             }
             if (boxInfo.seniorBox > 0)
             {
-                AwardBox newAward = Instantiate(awardBox, content);
-                newAward.SetData(3, boxInfo.seniorBox);
+                Instantiate(awardBox, content).SetData(3, boxInfo.seniorBox);
             }
             if (boxInfo.vipBox > 0)
             {
-                AwardBox newAward = Instantiate(awardBox, content);
-                newAward.SetData(4, boxInfo.vipBox);
+                Instantiate(awardBox, content).SetData(4, boxInfo.vipBox);
             }
         }
         /// <summary>

@@ -108,9 +108,9 @@ namespace Trial
         }
         
         //选择or取消 英雄
-        public void HeroClick(TrialHeroClick summonHero)
+        public void HeroClick(TrialHeroClick heroClick)
         {
-            HeroItem item = summonHero.Hero;
+            HeroItem item = heroClick.Hero;
             // A click on a chosen hero deselects it; otherwise it is added unless ten are already
             // chosen.
             if (heroItems.Contains(item))
@@ -121,7 +121,7 @@ namespace Trial
             else
             {
                 // Ten matches the number of HeroSelect slots that SetHero fills by index.
-                if (heroItems.Count >= 10)
+                if (heroItems.Count >= GameConfig.TRIAL_HERO_NUM)
                 {
                     Singleton<TipsManager>.Instance.ShowNote("你的探险队最多可以容纳10人！");
                     return;

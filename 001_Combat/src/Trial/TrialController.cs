@@ -178,8 +178,7 @@ namespace Trial
             _sr.ReadLine();//略过第一行
             while (!_sr.EndOfStream)
             {
-                string strLine = _sr.ReadLine();
-                string[] strArray = strLine.Split(',');
+                string[] strArray = _sr.ReadLine().Split(',');
                 // A row that does not parse, or a repeated rank key, throws and stops the whole
                 // load.
                 int key = int.Parse(strArray[0]);
@@ -189,8 +188,7 @@ namespace Trial
                 int middle = int.Parse(strArray[4]);
                 int high = int.Parse(strArray[5]);
                 int medal = int.Parse(strArray[6]);
-                TrialAwardData taData = new TrialAwardData(key, ticket, hero, lower, middle, high, medal);
-                awards.Add(key, taData);
+                awards.Add(key, new TrialAwardData(key, ticket, hero, lower, middle, high, medal));
             }
             _sr.Close();
             _sr.Dispose();

@@ -55,8 +55,7 @@ namespace Trial
             {
                 Singleton<TipsManager>.Instance.ShowConfirm("你上次有未完成的试炼被中断，是否继续？", null, () =>
                 {
-                    View.Card card = Singleton<TrialController>.Instance.vCard.select;
-                    EnterTrial(card);
+                    EnterTrial(Singleton<TrialController>.Instance.vCard.select);
                 });
                 return;
             }

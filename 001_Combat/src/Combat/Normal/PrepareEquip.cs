@@ -134,8 +134,7 @@ namespace Combat.Normal {
             // Clear every slot first so items absent from the new page are unlinked.
             for (int i = 0; i < equipSelects.Length; i++) {
                 if (equipSelects[i].Equip != null) {
-                    PreEquip preEquip = equipSelects[i].Equip;
-                    preEquip.EquipLeave();
+                    equipSelects[i].Equip.EquipLeave();
                 }
             }
             ShowEquip(vEquipPage.weaponId, EquipType.Weapon, 0);

@@ -169,7 +169,7 @@ namespace Combat.Normal
 
             // 4 is taken as the total slot count. Example: 1 hero already placed and 2 items on
             // the map gives surplusCount 3 and num 1, so the last slot is banned.
-            int surplusCount = 4 - preOnHeroes.Count;
+            int surplusCount = CombatController.MAX_HERO - preOnHeroes.Count;
             if (forceHeroCount < surplusCount)
             {
                 int num = surplusCount - forceHeroCount;
@@ -178,8 +178,7 @@ namespace Combat.Normal
                 // over are always the leading ones.
                 for (int i = 0; i < num; i++)
                 {
-                    HeroSelect hSeslect = heroSelects[lastIndex - i];
-                    hSeslect.Ban();
+                    heroSelects[lastIndex - i].Ban();
                 }
             }
 
@@ -323,14 +322,14 @@ namespace Combat.Normal
                 int highBoxCount = info[1].have;
                 int highBoxNeed = info[1].num;
 
-                Text text1 = box.GetComponentInChildren<Text>();
-                text1.text = string.Format("{0}/{1}", boxCount, boxNeed);
-                text1.color = boxCount >= boxNeed ? Color.white : Color.red;
+                Text boxText = box.GetComponentInChildren<Text>();
+                boxText.text = string.Format("{0}/{1}", boxCount, boxNeed);
+                boxText.color = boxCount >= boxNeed ? Color.white : Color.red;
                 box.interactable = boxCount >= boxNeed ? true : false;
 
-                Text text2 = highBox.GetComponentInChildren<Text>();
-                text2.text = string.Format("{0}/{1}", highBoxCount, highBoxNeed);
-                text2.color = highBoxCount >= highBoxNeed ? Color.white : Color.red;
+                Text highBoxText = highBox.GetComponentInChildren<Text>();
+                highBoxText.text = string.Format("{0}/{1}", highBoxCount, highBoxNeed);
+                highBoxText.color = highBoxCount >= highBoxNeed ? Color.white : Color.red;
                 highBox.interactable = highBoxCount >= highBoxNeed ? true : false;
 
                 // The normal chest is preferred whenever it is affordable. The high chest is

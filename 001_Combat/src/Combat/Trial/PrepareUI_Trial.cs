@@ -287,7 +287,6 @@ namespace Combat.Trial
                 Singleton<TipsManager>.Instance.ShowNote(Localizer.GetText("GLOBAL_TIP_CHOOSEHERO"));
                 return;
             }
-            CombatMode mode = Singleton<CombatController>.Instance.CombatMode;
             //上场英雄
             List<int> onHeroIds = Singleton<CombatController>.Instance.OnHeroes.Select(h => h.id).ToList();
             //开始培养
