@@ -219,8 +219,8 @@ public class AnimationScript : BaseUI
                     Debug.LogError(organism.cname + "找不到音效" + audioKey);
                     return;
                 }
-                // intValue is a percentage, and 0 means full volume. 60 gives 0.6.
-                var volume = e.intValue == 0 ? 1 : e.intValue / 100f;
+                // Int is a percentage, and 0 means full volume. 60 gives 0.6.
+                var volume = e.Int == 0 ? 1 : e.Int / 100f;
                 AudioManager.Instance.PlaySound(audio, volume);
             }
         };

@@ -53,9 +53,9 @@ public class OpenBox : MonoBehaviour
                 AudioClip clip = CurrentBox.sounds[i];
                 if (clip.name.Equals(e.Data.Name))
                 {
-                    // An event intValue of 0 means full volume; otherwise it is a percentage, so
+                    // An event Int of 0 means full volume; otherwise it is a percentage, so
                     // 50 gives 0.5.
-                    float volume = e.intValue == 0 ? 1 : e.intValue / 100f;
+                    float volume = e.Int == 0 ? 1 : e.Int / 100f;
                     AudioManager.Instance.PlaySound(clip, volume);
                     break;
                 }

@@ -745,7 +745,7 @@ namespace Combat
                     }
                     // A sound event's int value is a volume percent, and 0 means full volume.
                     // Example: 40 gives 0.4.
-                    float volume = e.intValue == 0 ? 1f : e.intValue / 100f;
+                    float volume = e.Int == 0 ? 1f : e.Int / 100f;
                     AudioManager.Instance.PlaySound(clip, volume);
                 }
             };

@@ -157,7 +157,7 @@ namespace Spine
     public class Event
     {
         // Sound events carry a volume percent here (0 = full volume).
-        public int intValue;
+        public int Int;
 
         public Event(EventData data)
         {
