@@ -1,5 +1,5 @@
 // Stand-in for the game's map editor (not available here): writes the battle maps (.eld, a BinaryFormatter MapEditor.Map,
-// the format Serializer reads) to 001_Combat/StreamingAssets. Run: dotnet run --project stubs/MapWriter
+// the format Serializer reads) to Combat/StreamingAssets. Run: dotnet run --project stubs/MapWriter
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -8,7 +8,7 @@ using MapEditor;
 
 static class Program
 {
-    static string dir = Path.Combine("001_Combat", "StreamingAssets");
+    static string dir = Path.Combine("Combat", "StreamingAssets");
 
     static void Main(string[] args)
     {
