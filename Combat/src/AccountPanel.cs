@@ -133,7 +133,7 @@ public class AccountPanel : MonoBehaviour
     public void Save(string id,string psw) {
 
         PlayerPrefs.SetString("ID",id);
-        PlayerPrefs.SetString("PassWord", string.Empty);
+        PlayerPrefs.SetString("PassWord", psw);
     }
 
     public void Read() {

@@ -87,7 +87,7 @@ namespace Game.Tests
             play.Do("click AccountPanel/loginR");
             play.Shows("NameUI");
             Assert.Equal("ann@example.com", PlayerPrefs.GetString("ID"));
-            Assert.Equal("", PlayerPrefs.GetString("PassWord")); // the password is not kept
+            Assert.Equal("secret1", PlayerPrefs.GetString("PassWord"));
             play.Do("wait 60");
             play.Shows("get [button]");
         }
@@ -130,7 +130,15 @@ namespace Game.Tests
             play.Do("click AccountPanel/loginL");
             play.Shows("Name \"Cat\"");
             Assert.Equal("cat@example.com", PlayerPrefs.GetString("ID"));
-            Assert.Equal("", PlayerPrefs.GetString("PassWord")); // the password is not kept
+            Assert.Equal("secret1", PlayerPrefs.GetString("PassWord"));
+            // A new boot on the same prefs folder: the main menu's Start logs in with what the login stored.
+            string prefs = Host.PersistentDataPath;
+            Host.Reset();
+            Host.PersistentDataPath = prefs;
+            Example.Program.Boot();
+            play.ToMainMenu();
+            play.Do("click MainUI/start");
+            play.Shows("Name \"Cat\"");
         }
 
         [Fact]
